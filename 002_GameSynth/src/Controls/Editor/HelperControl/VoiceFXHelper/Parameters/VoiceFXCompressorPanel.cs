@@ -1,0 +1,202 @@
+using GameSynth.Data.Patches.VoiceFX;
+using GameSynth.DSP;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
+{
+	/// <summary>
+	/// Panel for the compressor effect: seven parameter sliders plus a gain curve drawn from
+	/// Threshold, Ratio and Knee.
+	/// </summary>
+	[VoiceFXEffectPanel(typeof(VoiceFXCompressor))]
+	public class VoiceFXCompressorPanel : VoiceFXEffectPanelBase
+	{
+		private GameSynthDoubleBufferedPanel m_pnlCurve;
+
+		private Bitmap m_bmpCurve;
+
+		private System.ComponentModel.IContainer components;
+
+		public VoiceFXCompressorPanel(VoiceFXEffectInstance effectInstance) : base(effectInstance)
+		{
+			this.InitializeComponent();
+		}
+
+		protected override Image GetIcon()
+		{
+			return Properties.Resources.GS_VoiceFX_EP_Icon_Compressor;
+		}
+
+		protected override Control[] GetSpecificContentControls()
+		{
+			GameSynthVoiceFXSliderPanel randomRangeSlider = base.GetRandomRangeSlider("Threshold");
+			randomRangeSlider.Location = base.TitleLabelLeftBottom;
+			GameSynthVoiceFXSliderPanel randomRangeSlider2 = base.GetRandomRangeSlider("Ratio (1:x)");
+			randomRangeSlider2.Location = new Point(randomRangeSlider.Right + 6, randomRangeSlider.Top);
+			GameSynthVoiceFXSliderPanel randomRangeSlider3 = base.GetRandomRangeSlider("Knee");
+			randomRangeSlider3.Location = new Point(randomRangeSlider2.Right + 6, randomRangeSlider2.Top);
+			GameSynthVoiceFXSliderPanel randomRangeSlider4 = base.GetRandomRangeSlider("Pre Gain");
+			randomRangeSlider4.Location = new Point(randomRangeSlider2.Left, randomRangeSlider2.Bottom + 6);
+			GameSynthVoiceFXSliderPanel randomRangeSlider5 = base.GetRandomRangeSlider("Post Gain");
+			randomRangeSlider5.Location = new Point(randomRangeSlider4.Right + 6, randomRangeSlider4.Top);
+			GameSynthVoiceFXSliderPanel randomRangeSlider6 = base.GetRandomRangeSlider("Attack Time");
+			randomRangeSlider6.Location = new Point(randomRangeSlider4.Left, randomRangeSlider4.Bottom + 6);
+			GameSynthVoiceFXSliderPanel randomRangeSlider7 = base.GetRandomRangeSlider("Release Time");
+			randomRangeSlider7.Location = new Point(randomRangeSlider5.Left, randomRangeSlider5.Bottom + 6);
+			this.m_pnlCurve = new GameSynthDoubleBufferedPanel();
+			this.m_pnlCurve.Location = new Point(randomRangeSlider.Left, randomRangeSlider.Bottom + 6);
+			this.m_pnlCurve.BackColor = VoiceFXEffectPanelBase.BACKGROUND_DARK;
+			this.m_pnlCurve.Paint += this.m_pnlCurve_Paint;
+			// The curve spans the rows of Pre Gain down to Attack Time, so it sits beside those
+			// sliders at the same height.
+			this.m_pnlCurve.Height = randomRangeSlider6.Bottom - randomRangeSlider4.Top;
+			this.m_pnlCurve.Width = randomRangeSlider.Width;
+			return new Control[]
+			{
+				this.m_pnlCurve,
+				randomRangeSlider,
+				randomRangeSlider2,
+				randomRangeSlider3,
+				randomRangeSlider4,
+				randomRangeSlider5,
+				randomRangeSlider6,
+				randomRangeSlider7
+			};
+		}
+
+		protected override void SliderValueChanged(VoiceFXNumberParameter parameter)
+		{
+			// Slider changes can arrive before GetSpecificContentControls has built the curve
+			// panel; without this guard the redraw would dereference a null panel.
+			if (this.m_pnlCurve == null)
+			{
+				return;
+			}
+			// Only these three parameters shape the curve; gain and timing changes leave it
+			// untouched.
+			List<string> list = new List<string>
+			{
+				"Threshold",
+				"Ratio (1:x)",
+				"Knee"
+			};
+			if (list.Contains(parameter.Name))
+			{
+				this.UpdateCurveImage();
+			}
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			// Draws the curve once before the first paint so the panel is not empty until a slider
+			// moves.
+			this.UpdateCurveImage();
+			base.OnLoad(e);
+		}
+
+		private void UpdateCurveImage()
+		{
+			float threshold = 0f;
+			float ratio = 0f;
+			float knee = 0f;
+			
+            foreach (var parameters in base.EffectInstance.Effect.Parameters)
+			{
+				if (parameters.Key == "Threshold")
+				{
+					threshold = (float)parameters.Value.Value;
+					continue;
+				}
+
+				if (parameters.Key == "Ratio (1:x)")
+				{
+					// Ratio is truncated to a whole number, so 3.7 draws as 1:3.
+					ratio = (int)(float)parameters.Value.Value;
+					continue;
+				}
+
+				if (parameters.Key == "Knee")
+				{
+					knee = (float)parameters.Value.Value;
+				}
+			}
+			// The bitmap is sized once from the panel; later panel resizes are not reflected in
+			// it.
+			if (this.m_bmpCurve == null)
+			{
+				this.m_bmpCurve = new Bitmap(this.m_pnlCurve.Width, this.m_pnlCurve.Height);
+			}
+			using (Graphics graphics = Graphics.FromImage(this.m_bmpCurve))
+			{
+				// Clearing to transparent lets the grid painted underneath show through the cached
+				// image.
+				graphics.Clear(Color.Transparent);
+				graphics.SmoothingMode = SmoothingMode.HighQuality;
+				// The curve covers -96 dB to 12 dB with one point per pixel of panel width.
+				var compressorCurve = CompressorCurveUtils.GetCompressorCurve(threshold, ratio, knee, this.m_pnlCurve.Width, -96, 12);
+				List<PointF> list = new List<PointF>();
+				foreach (PointF p in compressorCurve.Points)
+				{
+					// Curve points are normalized 0..1; Y is flipped because screen Y grows
+					// downward, so p.Y = 0.25 on a 100 px panel lands at y = 75.
+					PointF pointF = new PointF((float)this.m_bmpCurve.Width * p.X, (float)this.m_bmpCurve.Height * (1f - p.Y));
+					if (float.IsInfinity(pointF.Y) || float.IsNaN(pointF.Y))
+					{
+						// Infinite or NaN values are pinned to the bottom edge so FillPolygon and
+						// DrawLines get finite coordinates.
+						pointF.Y = (float)this.m_bmpCurve.Height;
+					}
+					list.Add(pointF);
+				}
+				using (SolidBrush brush = new SolidBrush(Color.FromArgb(32, Color.Red)))
+				{
+					List<PointF> list2 = new List<PointF>(list);
+					// Closing the outline down to the bottom corners makes the fill cover the area
+					// under the curve.
+					list2.Add(new PointF(list.Last<PointF>().X, (float)this.m_bmpCurve.Height));
+					list2.Add(new PointF(list.First<PointF>().X, (float)this.m_bmpCurve.Height));
+					graphics.FillPolygon(brush, list2.ToArray());
+				}
+				graphics.DrawLines(Pens.Red, list.ToArray());
+			}
+			this.m_pnlCurve.Refresh();
+		}
+
+		private void m_pnlCurve_Paint(object sender, PaintEventArgs e)
+		{
+			// Order matters: grid first, then the curve, then the border and the disabled overlay
+			// on top.
+			base.DrawCurveGraphGrid(this.m_pnlCurve, e);
+			if (this.m_bmpCurve != null)
+			{
+				e.Graphics.DrawImage(this.m_bmpCurve, this.m_pnlCurve.ClientRectangle);
+			}
+			base.DrawCurveGraphBorder(this.m_pnlCurve, e);
+			base.DrawCurveGraphDisabled(this.m_pnlCurve, e);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && this.components != null)
+			{
+				this.components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		private void InitializeComponent()
+		{
+			base.SuspendLayout();
+			base.AutoScaleDimensions = new SizeF(96f, 96f);
+			base.AutoScaleMode = AutoScaleMode.Dpi;
+			base.Name = "VoiceFXCompressorPanel";
+			base.ResumeLayout(false);
+			base.PerformLayout();
+		}
+	}
+}

@@ -1,0 +1,231 @@
+using System;
+namespace GameSynth.DSP
+{
+    /// <summary>
+    /// Grain pitch shifter. It estimates a period from recent input, takes a two-period grain,
+    /// resamples it by Scale, applies a Hann window and overlap-adds it into a circular output
+    /// buffer.
+    /// </summary>
+    internal class PSOLA : IPitchShift
+    {
+        public float Scale; // value to scale the resample operation by
+
+        private float[] m_outputBuffer = null;
+        private int m_outputBufferHead = 0;
+        private int m_outputBufferCount = 0;
+        private int m_samplesBeforeUpdate = 0;
+
+        private float[] m_buffer = null;
+        private int m_write = 0;
+
+        private float[] m_yin = null;
+        private float[] m_resampleBuffer = null;
+        private int m_winSize = 0;
+        private int m_timeStamp = 0;
+        private int m_resampleLength = 0;
+
+        public void Initialize(int winSize)
+        {
+            m_timeStamp = 0;
+            m_write = 0;
+
+            m_winSize = winSize;
+            // Grains are shorter than winSize, since the found period is under winSize / 2, so
+            // four windows leave room for overlapping grains.
+            m_outputBuffer = new float[m_winSize * 4];
+            m_outputBufferHead = 0;
+            m_outputBufferCount = 0;
+            m_samplesBeforeUpdate = 0;
+
+            m_buffer = new float[winSize * 2];
+
+            m_yin = new float[winSize];
+            m_resampleBuffer = new float[winSize * 2];
+
+            m_resampleLength = 0;
+        }
+
+        private void AddToOutput()
+        {
+            // The first num samples overlap output still queued and are added; the rest extend the
+            // queue.
+            int num = Math.Min(this.m_outputBufferCount, this.m_resampleLength);
+            int num2 = this.m_resampleLength / 2;
+            int num3 = this.m_outputBufferHead;
+
+            for (int i = 0; i < num; i++)
+            {
+                this.m_outputBuffer[num3++] += this.m_resampleBuffer[i];
+                if (num3 == this.m_outputBuffer.Length)
+                {
+                    num3 = 0;
+                }
+            }
+
+            for (int j = num; j < this.m_resampleLength; j++)
+            {
+                this.m_outputBuffer[num3++] = this.m_resampleBuffer[j];
+                if (num3 == this.m_outputBuffer.Length)
+                {
+                    num3 = 0;
+                }
+            }
+
+            this.m_outputBufferCount = this.m_outputBufferCount + this.m_resampleLength - num;
+            // The next grain starts half a grain later, e.g. a 400-sample grain (period 200) every
+            // 200 samples.
+            this.m_samplesBeforeUpdate = num2;
+            this.m_resampleLength = 0;
+        }
+
+        private void Append(float sample)
+        {
+            this.m_buffer[this.m_write++] = sample;
+            if (this.m_write == this.m_buffer.Length)
+            {
+                this.m_write = 0;
+            }
+        }
+
+        private void Resample(int from, int size)
+        {
+            // Start point counted from the oldest of the last winSize samples; the negative from
+            // used by Tick moves it earlier, and a negative result is wrapped once.
+            int num = this.m_write - this.m_winSize + from;
+            
+            if (num < 0)
+            {
+                num += this.m_buffer.Length;
+            }
+
+            for (int i = 0; i < size; i++)
+            {
+                // Reads advance Scale input samples per output sample: 1 copies the grain, above 1
+                // raises the pitch, below 1 lowers it.
+                float num2 = (float)i * this.Scale + (float)num;
+                int num3 = (int)num2;
+                num2 -= (float)num3;
+                int num4 = num3 + 1;
+
+                while (num3 >= this.m_buffer.Length)
+                {
+                    num3 -= this.m_buffer.Length;
+                }
+
+                while (num4 >= this.m_buffer.Length)
+                {
+                    num4 -= this.m_buffer.Length;
+                }
+
+                this.m_resampleBuffer[i] = Interpolation.Linear(this.m_buffer[num3], this.m_buffer[num4], num2);
+            }
+            this.m_resampleLength = size;
+        }
+
+        /// <summary>
+        /// YIN algorithm.
+        /// </summary>
+        private int Yin()
+        {
+            // Copies the newest winSize samples into a straight array so lag comparisons need no
+            // wrapping.
+            int num = this.m_write - this.m_winSize;
+            if (num < 0)
+            {
+                num += this.m_buffer.Length;
+            }
+
+            for (int i = 0; i < this.m_winSize; i++)
+            {
+                this.m_yin[i] = this.m_buffer[num++];
+                if (num >= this.m_buffer.Length) num -= this.m_buffer.Length;
+            }
+
+            int size = this.m_winSize / 2;
+            float minDiff = (float)this.m_winSize;
+
+            float dt;
+
+            // Lags from winSize/4 to just under winSize/2, e.g. winSize 1024 at 44100 Hz covers
+            // about 86–172 Hz. Lowest mean squared difference wins; ties keep the shorter lag, and
+            // with no result below winSize the lag stays winSize / 2.
+            for (int start = this.m_winSize / 4; start < this.m_winSize / 2; start++)
+            {
+                dt = 0f;
+
+                int end = this.m_winSize - start;
+                for (int k = 0; k < end; k++)
+                {
+                    float diff = this.m_yin[k] - this.m_yin[k + start];
+                    dt += diff * diff;
+                }
+
+                dt /= end;
+
+                if (dt < minDiff)
+                {
+                    size = start;
+                    minDiff = dt;
+                }
+            }
+
+            return size;
+        }
+
+        private float Pop()
+        {
+            float result = this.m_outputBuffer[this.m_outputBufferHead++];
+            if (this.m_outputBufferHead == this.m_outputBuffer.Length)
+            {
+                this.m_outputBufferHead = 0;
+            }
+
+            // The count never goes below zero; Tick only pops while it is positive.
+            if (this.m_outputBufferCount > 0)
+            {
+                this.m_outputBufferCount--;
+            }
+
+            return result;
+        }
+
+        // Apply a hanning window to the resample buffer
+        private void Hanning()
+        {
+            float[] hanning = Window.Hanning((uint)this.m_resampleLength);
+
+            for (int i = 0; i < this.m_resampleLength; i++)
+            {
+                this.m_resampleBuffer[i] *= hanning[i];
+            }
+        }
+
+        public float Tick(float x)
+        {
+            this.Append(x);
+
+            float result = (this.m_outputBufferCount > 0) ? this.Pop() : 0f;
+
+            // Both counters start at zero, so the first grain is built on the very first sample
+            // from mostly empty history.
+            if (this.m_timeStamp == this.m_samplesBeforeUpdate)
+            {
+                int size = this.Yin();
+                this.Resample(-size, size * 2);
+                this.Hanning();
+                this.AddToOutput();
+                this.m_timeStamp = 0;
+                return result;
+            }
+
+            this.m_timeStamp++;
+            return result;
+        }
+
+        public void SetShiftAmount(float amount)
+        {
+            // Cents to resample ratio: +1200 gives 2.0.
+            this.Scale = (float)Math.Pow(2, amount / 1200f);
+        }
+    }
+}
