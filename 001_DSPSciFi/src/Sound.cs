@@ -199,7 +199,7 @@ namespace DSP_SciFi
                     xmlDoc.Load(stream);
                 }
                 if (m_gsPatch == null ||
-                    !m_gsPatch.Read(stream, name, GameSynth.Data.Patch.LoadingSource.File))
+                    !m_gsPatch.Read(stream, name, GameSynth.Data.Patch.LoadingSource.PatchPlayer))
                 {
                     throw new Exception();
                 }

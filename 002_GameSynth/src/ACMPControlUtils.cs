@@ -341,7 +341,7 @@ namespace GameSynth
         {
             // Assignment is only allowed in editing mode; otherwise the user gets a message and
             // nothing changes.
-            if (Globals.Playback.EngineMode != PlaybackManager.Mode.InEditing) {
+            if (Globals.Playback.EngineMode != Playback.Mode.Idle) {
                 GameSynthMessageBox.Show(button, "You cannot add an automation curve while playing.", "Unable to do it", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Message);
                 return;
             }
@@ -372,7 +372,7 @@ namespace GameSynth
         }
         private static void AssignMetaParameter(string metaParameterName, Control button)
         {
-            if (Globals.Playback.EngineMode != PlaybackManager.Mode.InEditing) {
+            if (Globals.Playback.EngineMode != Playback.Mode.Idle) {
                 GameSynthMessageBox.Show(button, "You cannot add a meta-parameter while playing.", "Unable to do it", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Message);
                 return;
             }

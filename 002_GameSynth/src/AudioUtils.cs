@@ -7,7 +7,6 @@ using GameSynth.Data;
 using GameSynth.DSP;
 
 using tsugi.DSP;
-using GameSynth.MixDown;
 
 
 

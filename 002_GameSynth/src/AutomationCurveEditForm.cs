@@ -223,7 +223,7 @@ namespace GameSynth
 
 					string text = string.Empty;
 
-					if (paramInfo.m_type == EParameterType.Float)
+					if (paramInfo.m_type == NumberParameter.NumberType.Float)
 					{
 						text += value.ToString("0.00");
 					}
@@ -265,7 +265,7 @@ namespace GameSynth
 
 								string text = string.Empty;
 
-								if (param.Type == EParameterType.Float)
+								if (param.Type == NumberParameter.NumberType.Float)
 								{
 									text += value.ToString("0.00");
 								}

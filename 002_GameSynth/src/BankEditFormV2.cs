@@ -638,7 +638,7 @@ namespace GameSynth
             this.m_dicPatchModelLogos = new Dictionary<string, Image>();
             int maxW = 0;
 
-            foreach (Module module in Assembly.GetAssembly(typeof(Patch)).GetModules())
+            foreach (System.Reflection.Module module in Assembly.GetAssembly(typeof(Patch)).GetModules())
             {
                 foreach (Type type in module.GetTypes())
                 {

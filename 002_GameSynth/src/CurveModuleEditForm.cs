@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using GameSynth.Controls;
 using GameSynth.Controls.Editor;
 using GameSynth.DSP;
-using GameSynth.DSP.FeatureExtraction;
+using static GameSynth.DSP.FeatureExtraction;
 using GameSynth.Properties;
 using GameSynth.Data;
 

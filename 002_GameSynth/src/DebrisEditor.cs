@@ -751,11 +751,11 @@ namespace GameSynth
                 {
                     // The default is already used by another stroke source, so fall back to no
                     // destination.
-                    indexToChange = (int)Modulation.Destination.None;
+                    indexToChange = (int)DebrisPatch.ModDest.None;
                 }
             }
 
-            if (gscbp.SelectedIndex != (int)Modulation.Destination.None &&
+            if (gscbp.SelectedIndex != (int)DebrisPatch.ModDest.None &&
                 duplicateCheckingValues.Contains(gscbp.SelectedIndex))
             {
                 // Setting SelectedIndex raises SelectedIndexChanged again. That pass finds no
@@ -1129,9 +1129,9 @@ namespace GameSynth
         {
             m_playButton = m_sketchPad;
 
-            // Stop and fade-out count as idle, so this press starts playback. Any other mode makes
+            // Idle and fade-out count as idle, so this press starts playback. Any other mode makes
             // it a stop button.
-            if (Globals.Playback.EngineMode == Playback.Mode.Stop ||
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle ||
                 Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
             {
                 m_sketchPad.SetPlayButtonImages(false);

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using GameSynth.Controls;
 using GameSynth.Controls.Editor;
 using GameSynth.Controls.Editor.HelperControl.WhooshHelper;
-using GameSynth.Controls.Editor.SpectralModelEditor;
 using GameSynth.Data;
 using Microsoft.Ink;
 using Sensel;
@@ -1101,8 +1100,8 @@ namespace GameSynth
             WhooshPresetStrokesListPanel.StrokeData data)
         {
             // Playback is stopped at once before the preset strokes replace the drawing. This step
-            // is skipped when there is no engine.
-            if (Globals.Playback.EngineMode != Playback.Mode.NoEngine)
+            // is skipped when the engine is idle.
+            if (Globals.Playback.EngineMode != Playback.Mode.Idle)
             {
                 Globals.Playback.StopSynth(Playback.StoppingMode.Immediate);
                 Globals.Patch.IsPlaying = false;

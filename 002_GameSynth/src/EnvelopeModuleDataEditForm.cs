@@ -7,7 +7,6 @@ namespace GameSynth
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.Drawing.Drawing2D;
-    using GameSynth.Controls.GameSynthEngine;
     using GameSynth.Controls.EnvelopeModuleEditor;
 
     /// <summary>

@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.IO;
 using GameSynth.Controls.Editor;
-using tsugiAnimation;
 using GameSynth.Properties;
 using System.Timers;
 using System.Drawing.Imaging;
@@ -1116,7 +1115,7 @@ namespace GameSynth
       {
         GameSynthMessageBox.Show("Could not open the file: " + Environment.NewLine + path + Environment.NewLine + 
                                     "Please make sure that you have access rights and that the file was not moved, renamed or deleted.",
-                                    "Unable to read the picture", GameSynth.Controls.GameSynthMessageBox.Buttons.Ok, GameSynth.Controls.GameSynthMessageBox.Types.Error);
+                                    "Unable to read the picture", GameSynth.GameSynthMessageBox.Buttons.Ok, GameSynth.GameSynthMessageBox.Types.Error);
       }
     }
 
@@ -1347,7 +1346,7 @@ namespace GameSynth
     private void m_sketchPad_PlayButtonClicked(SketchPadControl sender)
     {
       m_playButton = m_sketchPad;
-      if (Globals.Playback.EngineMode == Playback.Mode.Off
+      if (Globals.Playback.EngineMode == Playback.Mode.Idle
           || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
       {
         m_sketchPad.SetPlayButtonImages(false);
@@ -1443,7 +1442,7 @@ namespace GameSynth
         }
         catch
         {
-          GameSynthMessageBox.Show("Could not use the file dropped as a background picture.", "Error", GameSynth.Controls.GameSynthMessageBox.Buttons.Ok, GameSynth.Controls.GameSynthMessageBox.Types.Error);
+          GameSynthMessageBox.Show("Could not use the file dropped as a background picture.", "Error", GameSynth.GameSynthMessageBox.Buttons.Ok, GameSynth.GameSynthMessageBox.Types.Error);
         }
       }
     }
@@ -1541,7 +1540,7 @@ namespace GameSynth
           m_sketchPad.StrokePanel.Invalidate();
 
         // Stop sketchpad animation.
-        if (Globals.Playback.EngineMode == Playback.Mode.Off)
+        if (Globals.Playback.EngineMode == Playback.Mode.Idle)
         {
           StopAnimation();
         }
@@ -1578,7 +1577,7 @@ namespace GameSynth
         foreach (Footprint footstep in m_listFootprints)
         {
           // Stops drawing as soon as playback ends, so no leftover frame shows after stop.
-          if (Globals.Patch.IsPlaying == false || Globals.Playback.EngineMode == Playback.Mode.Off)
+          if (Globals.Patch.IsPlaying == false || Globals.Playback.EngineMode == Playback.Mode.Idle)
           {
             e.Cancel = true;
             break;

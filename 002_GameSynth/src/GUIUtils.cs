@@ -162,7 +162,7 @@ namespace GameSynth
       doubleBufferedPanel.Height = 100;
 
       // Add controls related to event names.
-      String[] eventNames = patch.Event_GetNames(Patch.EventType.All);
+      String[] eventNames = patch.Event_GetNames(Patch.EventType.All).ToArray();
       foreach (String name in eventNames)
       {
         Controls.ModelSettingItem.CheckBoxItem item = new Controls.ModelSettingItem.CheckBoxItem(name, patch.Event_IsActivated(name));
@@ -365,9 +365,9 @@ namespace GameSynth
       return comv;
     }
 
-    public static Controls.Editor.GameSynthCheckBoxPanel GetParameterCheckBox(BooleanParameter param, string paramName = null)
+    public static Controls.GameSynthCheckBoxPanel GetParameterCheckBox(BooleanParameter param, string paramName = null)
     {
-      return new Controls.Editor.GameSynthCheckBoxPanel((paramName != null) ? paramName : param.Name)
+      return new Controls.GameSynthCheckBoxPanel((paramName != null) ? paramName : param.Name)
       {
         Checked = (bool)param.Value
       };

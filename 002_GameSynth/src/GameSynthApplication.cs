@@ -22,7 +22,7 @@ namespace GameSynth {
 
         protected override void OnCreateMainForm() {
 
-            Controls.ProgressTracker progressTracker = new Controls.ProgressTracker();
+            ProgressTracker progressTracker = new ProgressTracker();
             // Three steps, so the splash shows about 33, 66 and 100 percent.
             progressTracker.NumOperations = 3;
 
@@ -30,7 +30,7 @@ namespace GameSynth {
 
             LauncherPanel.LoadLauncherSettings();
             LauncherPanel.GetVersionInfomationDataAndBanner();
-            MainForm.LauncherForm = new LauncherForm();
+            GameSynth.MainForm.LauncherForm = new LauncherForm();
 
             progressTracker.CurOperation++;
             SetProgress((int)progressTracker.Percent);

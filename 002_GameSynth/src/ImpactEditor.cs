@@ -10,7 +10,7 @@ using GameSynth.Controls.Editor;
 using GameSynth.Controls.Editor.HelperControl;
 using GameSynth.Controls.Editor.HelperControl.ImpactHelper;
 using GameSynth.Data;
-using GameSynth.Controls.ResonantPanel;
+using static GameSynth.Controls.ResonantPanel;
 using GameSynth.Properties;
 using GameSynth.DSP;
 
@@ -447,7 +447,7 @@ namespace GameSynth
         #region Implement Event Handler
 
         // Impact Editor
-        private void SetModesParameterData(PeakData[] peakDataArray)
+        private void SetModesParameterData(ResonantPanel.PeakData[] peakDataArray)
         {
             // If the patch has no "Resonant Modes" parameter, the peak change is ignored.
             short index = Globals.Patch.Parameter_GetIndex("Resonant Modes");
@@ -459,7 +459,7 @@ namespace GameSynth
                 // ColorIndex the middle argument.
                 modePm.Modes.Clear();
 
-                foreach (PeakData d in peakDataArray)
+                foreach (ResonantPanel.PeakData d in peakDataArray)
                 {
                     Mode mode = new Mode(d.Position.X, d.ColorIndex, d.Position.Y);
 
@@ -514,7 +514,7 @@ namespace GameSynth
             Globals.Patch.Parameter_SetValue(Globals.Patch.Parameter_GetIndex(sender.ParameterName), sender.Text);
         }
 
-        private void m_pnlResonantSection_ResonantPeakLocationChanged(ImpactResonantSectionPanel sender, PeakData[] peakDataArray)
+        private void m_pnlResonantSection_ResonantPeakLocationChanged(ImpactResonantSectionPanel sender, ResonantPanel.PeakData[] peakDataArray)
         {
             SetModesParameterData(peakDataArray);
         }
@@ -568,7 +568,7 @@ namespace GameSynth
                 PlaybackExt.InvokePlaybackFinishedCallback(Globals.Playback);
             }
 
-            if (Globals.Playback.EngineMode == Playback.Mode.StandBy || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
             {
                 ResetTextPanelPlayButtonImage();
 

@@ -139,7 +139,7 @@ namespace GameSynth
 					}
 					else if (parameter as BooleanParameter != null)
 					{
-						Editor.GameSynthCheckBoxPanel checkBoxPanel = GUIUtils.GetParameterCheckBox((BooleanParameter)parameter, null);
+						GameSynthCheckBoxPanel checkBoxPanel = GUIUtils.GetParameterCheckBox((BooleanParameter)parameter, null);
 						checkBoxPanel.CheckedChanged += gscbp_CheckedChanged;
 
 						control = checkBoxPanel;
@@ -801,7 +801,7 @@ namespace GameSynth
 			}
 		}
 
-		private void gscbp_CheckedChanged(Editor.GameSynthCheckBoxPanel sender, bool check)
+		private void gscbp_CheckedChanged(GameSynthCheckBoxPanel sender, bool check)
 		{
 			Globals.Patch.Parameter_SetValue(Globals.Patch.Parameter_GetIndex(sender.ParameterName), check);
 		}
@@ -830,9 +830,9 @@ namespace GameSynth
 		private void m_sketchPad_PlayButtonClicked(SketchPadControl sender)
 		{
 			m_playButton = m_sketchPad;
-			// Sample or fade-out mode starts playback. Any other mode is treated as playing, and
+			// Idle or fade-out mode starts playback. Any other mode is treated as playing, and
 			// this click stops it.
-			if ((Globals.Playback.EngineMode == Playback.Mode.Sample) ||
+			if ((Globals.Playback.EngineMode == Playback.Mode.Idle) ||
 				(Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut))
 			{
 				m_sketchPad.SetPlayButtonImages(false);

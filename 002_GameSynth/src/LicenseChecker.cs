@@ -189,8 +189,8 @@ namespace GameSynth
         {
             #region Check dependicies
 
-            tsugiLicensing.LicensingResult licenseCheckServerResult = LicenseUtils.CheckServerLicenseText();
-            if (licenseCheckServerResult != tsugiLicensing.LicensingResult.Success)
+            LicenseUtils.LicenseTextCheckResult licenseCheckServerResult = LicenseUtils.CheckServerLicenseText();
+            if (licenseCheckServerResult != LicenseUtils.LicenseTextCheckResult.Ok)
             {
                 return tsugiLicensing.LicensingResult.FailedDueToNoLicenseKeyAvailable;
             }

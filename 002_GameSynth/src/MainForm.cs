@@ -104,9 +104,9 @@ namespace GameSynth
 
             Assembly currentAssem;
             currentAssem = Assembly.GetExecutingAssembly();
-            // The folder is cut at the last backslash of the assembly path, so it has no trailing
+            // The folder is cut at the last separator of the assembly path, so it has no trailing
             // separator. DisplayManual adds its own separator.
-            m_exeFolder = currentAssem.Location.Substring(0, currentAssem.Location.LastIndexOf("\\"));
+            m_exeFolder = currentAssem.Location.Substring(0, currentAssem.Location.LastIndexOf(Path.DirectorySeparatorChar));
 			
 			ReadSettings();
 
@@ -733,8 +733,8 @@ namespace GameSynth
                         NewPatch();
                         break;
 
-                    case LauncherForm.ProjectOpenModes.Load:
-                    case LauncherForm.ProjectOpenModes.AlreadyOpened:
+                    case LauncherForm.ProjectOpenModes.OpenOther:
+                    case LauncherForm.ProjectOpenModes.Open:
                         LoadPatchHelper(LauncherForm.ProjectPath, true);
                         break;
                 }
@@ -1928,11 +1928,11 @@ namespace GameSynth
             string filePath = "";
             if (CultureInfo.CurrentCulture.Name == "ja-JP")
             {
-                filePath = m_exeFolder + "\\GameSynth Documentation (JP).pdf";
+                filePath = m_exeFolder + Path.DirectorySeparatorChar + "GameSynth Documentation (JP).pdf";
             }
             else
             {
-                filePath = m_exeFolder + "\\GameSynth Documentation.pdf";
+                filePath = m_exeFolder + Path.DirectorySeparatorChar + "GameSynth Documentation.pdf";
             }
 
             try
@@ -2492,7 +2492,7 @@ namespace GameSynth
 
             // Playing starts only from stopped or fade-out. In any other state the button acts as
             // stop.
-            if (Globals.Playback.EngineMode == Playback.Mode.Stopped || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
             {
                 Globals.Patch.IsPlaying = false;
                 // The play-state handler is subscribed for each playback and removes itself once
@@ -2621,7 +2621,7 @@ namespace GameSynth
 
             // Meta-parameter preview uses a separate handler that restores that form's play button
             // when playback ends.
-            if (Globals.Playback.EngineMode == Playback.Mode.Stopped || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
             {
                 Globals.Patch.ChangedPlayingState += new Patch.PatchEventHandler(Patch_ChangedPlayingStateForMetaParameter);
                 m_btnPlayForMetaParameter = sender.ListForm.PlayButton;
@@ -2958,7 +2958,7 @@ namespace GameSynth
 
             switch(LicenseUtils.CheckServerLicenseText())
             {
-                case LicenseUtils.LicenseRetCodes.Ok:
+                case LicenseUtils.LicenseTextCheckResult.Ok:
                     // A trial needs both the clock check and the time limit to pass. Otherwise the
                     // form closes with the error flag set.
                     if (FreeTrialLicenseChecker.CheckEqualComputerUtcAndNtpUtc() == false)

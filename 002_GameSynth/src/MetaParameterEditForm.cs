@@ -438,7 +438,7 @@ namespace GameSynth
 									doc.XmlResolver = null;
 									doc.Load(ofd.FileName);
 
-									GameSynth.Data.Curve curve = new Curve();
+									GameSynth.Data.Curve curve = new GameSynth.Data.Curve();
 									curve.Read(doc.SelectSingleNode("MetaParameterCurve"));
 
 									m_pnlCurveDrawer.SetCurveToCurrentEditingParameterCurve(curve.Data);

@@ -411,7 +411,7 @@ namespace GameSynth
         /// The duration dialog opens centred on the stroke panel. The chosen duration, in seconds,
         /// is stored before the base class builds the preset stroke.
         /// </summary>
-        public override void CreatePresetStrokeData(WhooshHelper.WhooshPresetStrokesListPanel.StrokeData data)
+        public override void CreatePresetStrokeData(Controls.Editor.HelperControl.WhooshHelper.WhooshPresetStrokesListPanel.StrokeData data)
         {
             using (var form = new ImpactStrokeDurationSettingsForm())
             {
@@ -982,7 +982,7 @@ namespace GameSynth
                     if (patch != null)
                     {
                         GameSynthSampleListPanel.SamplesChangeModes mode = sender.Mode;
-                        if ((mode == GameSynthSampleListPanel.SamplesChangeModes.Add) || (mode == GameSynthSampleListPanel.SamplesChangeModes.Both))
+                        if ((mode == GameSynthSampleListPanel.SamplesChangeModes.ChangeSamplesCount) || (mode == GameSynthSampleListPanel.SamplesChangeModes.Both))
                         {
                             patch.UpdateWaves();
                             this.m_allParameterDic["Snap to Markers"].Enabled = patch.HasWaveMarkers();
@@ -1066,7 +1066,7 @@ namespace GameSynth
             this.m_playButton = this.m_sketchPad;
             this.StopSampleListSamplePlayback();
 
-            if (Globals.Playback.EngineMode == Playback.Mode.Stop || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
             {
                 this.m_sketchPad.SetPlayButtonImages(false);
                 Globals.Patch.ChangedPlayingState += this.Patch_ChangedPlayingState;
@@ -1269,7 +1269,7 @@ namespace GameSynth
                     {
                         // Drawing is abandoned as soon as playback ends. The cancelled flag then
                         // triggers the cleanup below.
-                        if (!Globals.Patch.IsPlaying || Globals.Playback.EngineMode == Playback.Mode.Stop)
+                        if (!Globals.Patch.IsPlaying || Globals.Playback.EngineMode == Playback.Mode.Idle)
                         {
                             e.Cancel = true;
                             break;

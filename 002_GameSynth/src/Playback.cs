@@ -4,11 +4,8 @@ using PortAudioSharp;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 
-using GameSynth.DSP.OnePole;
 using GameSynth.DSP;
-using GameSynth.DSP.Epsilon;
-using GameSynth.DSP.Resamplers;
-using GameSynth.Controls.UIElement;
+using GameSynth.Data;
 
 namespace GameSynth {
 	/// <summary>

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Microsoft.VisualBasic.ApplicationServices;
-using Microsoft.WindowsAPICodePack.Shell;
+using GameSynth.Data;
 
 namespace GameSynth
 {
@@ -14,7 +17,27 @@ namespace GameSynth
         [System.STAThread]
 		private static void Main() 
         {
-           
+            Globals.GameSynthVersion = Assembly.GetExecutingAssembly().GetName().Version;
+            Globals.Logger = new Logger();
+            Globals.Logger.File = MainForm.GAMESYNTH_DATA_FOLDER + "log.txt";
+            Globals.Logger.StartLogging();
+            CatchUnhandledExceptions();
+
+            Globals.Random = new Random();
+            Globals.Settings = new Settings();
+            Globals.PlatformsManager = new PlatformsManager();
+            Globals.ModelsInfo = new List<ModelInformation>();
+            Globals.TutorialManager = new TutorialManager();
+            Globals.Playback = new Playback();
+
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            GameSynthApplication application = new GameSynthApplication();
+            application.StartupNextInstance += new StartupNextInstanceEventHandler(application_StartupNextInstance);
+            application.Run(Environment.GetCommandLineArgs());
+
+            Globals.Playback.StopAndDispose();
+            Globals.Logger.StopLogging();
         }
 
         /// <summary>
@@ -61,6 +84,10 @@ namespace GameSynth
 
         private static void CatchUnhandledExceptions()
         {
+#if DEBUG == false
+            Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
+            AppDomain.CurrentDomain.UnhandledException += new System.UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
+#endif
         }
 
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)

@@ -1016,7 +1016,7 @@ namespace GameSynth
             // Remembering the sketch pad as the play button lets the stop handler reset this same
             // button's images.
             m_playButton = m_sketchPad;
-            if (Globals.Playback.EngineMode == Playback.Mode.Stopped || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
             {
                 //ボタン初期化
                 m_sketchPad.SetPlayButtonImages(false);

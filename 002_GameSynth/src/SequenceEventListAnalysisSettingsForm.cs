@@ -5,8 +5,6 @@ using GameSynth.Controls;
 using GameSynth.Controls.Editor;
 using GameSynth.Properties;
 using GameSynth.Data;
-using GameSynth.Effects;
-using GameSynth.Codes;
 
 namespace GameSynth
 {

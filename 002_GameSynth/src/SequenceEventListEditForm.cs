@@ -1,8 +1,8 @@
 using GameSynth.Controls;
 using GameSynth.DSP;
-using GameSynth.DSP.FeatureExtraction;
+using static GameSynth.DSP.FeatureExtraction;
 using GameSynth.Data;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

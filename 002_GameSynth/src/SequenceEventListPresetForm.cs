@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using GameSynth.Controls;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 
 namespace GameSynth
 {

@@ -4,8 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Xml;
-using GameSynth.Assemblables;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 using System.Globalization;
 
 namespace GameSynth

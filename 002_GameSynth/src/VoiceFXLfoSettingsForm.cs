@@ -7,7 +7,6 @@ using GameSynth.Data;
 using GameSynth.Controls.Editor;
 using GameSynth.Data.Patches.VoiceFX;
 using GameSynth.Controls.Editor.HelperControl;
-using GameSynth.Attributes;
 
 namespace GameSynth
 {
@@ -234,7 +233,7 @@ namespace GameSynth
 			// Two pixels are taken off the height so the curve stays off the bottom border.
 			rect.Height = m_pnlLfo.ClientRectangle.Height - 2;
 
-			VoiceFXHelper.VoiceFXModulationLfoPanel.DrawCurve(e.Graphics, m_lfoData, rect, m_curveColor);
+			Controls.Editor.HelperControl.VoiceFXHelper.VoiceFXModulationLfoPanel.DrawCurve(e.Graphics, m_lfoData, rect, m_curveColor);
 		}
 
 		private void m_cmbShape_SelectedIndexChanged(GameSynthComboBoxPanel sender, int selectedIdex)

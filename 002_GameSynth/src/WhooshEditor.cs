@@ -6,7 +6,6 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Windows.Forms;
 using Microsoft.StylusInput.PluginData;
-using CylerelSoundLib;
 using GameSynth.Controls;
 using GameSynth.Controls.Editor;
 using GameSynth.Controls.Editor.HelperControl.WhooshHelper;
@@ -349,7 +348,7 @@ namespace GameSynth
 				// TryParse leaves useSample false when the stored value does not read as a
 				// boolean, so the envelope falls back to Duration mode.
 				bool.TryParse(whoosh.Parameter_GetValue("Use Sample For Envelope").ToString(), out useSample);
-				m_sectionEnvelope.SwitchEnvelopeMode(useSample ? EnvelopeModel.EnvelopeMode.Sample : EnvelopeModel.EnvelopeMode.Duration);
+				m_sectionEnvelope.SwitchEnvelopeMode(useSample ? EnvelopeModel.EnvelopeMode.FromAnalysis : EnvelopeModel.EnvelopeMode.MultiSegment);
 
 				// A patch with no read path, or one whose file mentions "Tone", is switched to
 				// sequential deflector mode; any other file goes through
@@ -486,7 +485,7 @@ namespace GameSynth
 		{
 			Globals.TutorialManager.ShowTutorial(
 				TutorialManager.TutorialID.Whoosh1
-				, getPositionInfo: (TutorialManager.TutorialID id) =>
+				, funcOfGetTipOfArrow: (TutorialManager.TutorialID id) =>
 				{
 					Point? point = null;
 					if (id == TutorialManager.TutorialID.Whoosh2)
@@ -518,15 +517,15 @@ namespace GameSynth
 					}
 					return point;
 				}
-				, serchTargetControl: (TutorialManager.TutorialID id) =>
+				, funcOfGetPrentOfFormForNoneDirection: (TutorialManager.TutorialID id) =>
 				{
 					return null;
 				}
-				, hightlightTargetControl: (TutorialManager.TutorialID id) =>
+				, funcOfGetUndefinedTargetControl: (TutorialManager.TutorialID id) =>
 				{
 					return null;
 				}
-				, endTutorialAction: null
+				, funcOfGetDirectionForUndefined: null
 				);
 		}
 
@@ -681,7 +680,7 @@ namespace GameSynth
 
 			// A fading synth counts as stopped, so a click during fade-out starts a new playback
 			// instead of cutting the fade.
-			if (Globals.Playback.EngineMode == Playback.Mode.Stop || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+			if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
 			{
 				m_sketchPad.SetPlayButtonImages(false);
 				// The handler is attached for this playback only; Patch_ChangedPlayingState
@@ -723,7 +722,7 @@ namespace GameSynth
 			WhooshPatch whoosh = Globals.Patch as WhooshPatch;
 			if (whoosh != null)
 			{
-				if (whoosh.EnvelopeModel.Mode == EnvelopeModel.EnvelopeMode.Duration)
+				if (whoosh.EnvelopeModel.Mode == EnvelopeModel.EnvelopeMode.MultiSegment)
 				{
 					duration = (float)Globals.Patch.Parameter_GetValue("Envelope Duration");
 				}
@@ -813,7 +812,7 @@ namespace GameSynth
 
 			StopSamplePlayback();
 
-			if (Globals.Playback.EngineMode == Playback.Mode.Stop || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+			if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
 			{
 				playButtonControl.SetPlayButtonImages(false);
 				Globals.Patch.ChangedPlayingState += new Patch.PatchEventHandler(Patch_ChangedPlayingState);
@@ -873,7 +872,7 @@ namespace GameSynth
 
 			StopSamplePlayback();
 
-			if (Globals.Playback.EngineMode == Playback.Mode.Stop || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
+			if (Globals.Playback.EngineMode == Playback.Mode.Idle || Globals.Playback.EngineMode == Playback.Mode.SynthFadeOut)
 			{
 				playButtonControl.SetPlayButtonImages(false);
 				Globals.Patch.ChangedPlayingState += new Patch.PatchEventHandler(Patch_ChangedPlayingState);

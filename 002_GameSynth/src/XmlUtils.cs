@@ -640,7 +640,7 @@ namespace GameSynth
             // Curves and the stretched background are built only when the data is loaded outside
             // the patch editor. A SelectedUserBackgroundIndex of -1 means no background is
             // selected.
-            if (source != Patch.LoadingSource.PatchEditor)
+            if (source != Patch.LoadingSource.GUI)
             {
                 sketchPadData.ParameterCurves = SketchPadUtils.BuildParameterCurveListForBank(sketchPadData);
                 if (sketchPadData.SelectedUserBackgroundIndex != -1)
@@ -680,7 +680,7 @@ namespace GameSynth
                         // A stroke recorded with pressure packets is taken as a tablet stroke; any
                         // other stroke is taken as a mouse stroke.
                         bool bHasPressure = sketchPadData.Strokes[i].PacketDescription.Contains(PacketProperty.NormalPressure);
-                        sketchPadData.StrokeSources[i] = (bHasPressure) ? StrokeSources.Tablet : StrokeSources.Mouse;
+                        sketchPadData.StrokeSources[i] = (bHasPressure) ? StrokeSources.Pen : StrokeSources.Mouse;
                     }
                 }
             }

@@ -294,6 +294,10 @@ namespace DSP_Motion
 
 		private static void CatchUnhandledExceptions()
 		{
+#if DEBUG == false
+			Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
+			AppDomain.CurrentDomain.UnhandledException += new System.UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
+#endif
 		}
 
 		private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)

@@ -1,5 +1,5 @@
 using GameSynth.Controls.SequenceEventList;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -66,7 +66,7 @@ namespace GameSynth.DSP {
             else if (m_MIndex < -1) {
                 // Negative phases are wrapped toward zero by removing the ceiling. For example,
                 // -1.3 becomes -0.3.
-                m_MIndex -= GameSynth.MathUtils.MathUtils.FastCeil(m_MIndex);
+                m_MIndex -= MathUtils.FastCeil(m_MIndex);
             }
             // The instantaneous carrier frequency is the base frequency plus depth × modulator
             // sine. The modulator is read before its phase advances.
@@ -77,7 +77,7 @@ namespace GameSynth.DSP {
                 m_CIndex -= (int)m_CIndex;
             }
             else if (m_CIndex < -1) {
-                m_CIndex -= GameSynth.MathUtils.MathUtils.FastCeil(m_CIndex);
+                m_CIndex -= MathUtils.FastCeil(m_CIndex);
             }
             return carSine;
         }

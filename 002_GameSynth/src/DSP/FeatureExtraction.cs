@@ -1,5 +1,5 @@
 using GameSynth.Data;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -223,7 +223,7 @@ namespace GameSynth.DSP
 
                 // The waveform is returned without normalization, so it keeps its signed -1..1
                 // shape, unlike the analysed curves below.
-                if ((int)paramCurve.CurveType == (int)(CurveParameter.CurveAnalysisType.WaveForm))
+                if ((int)paramCurve.CurveType == (int)(CurveParameter.CurveAnalysisType.None))
                 {
                     // 進捗
                     if (callback(0))

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using tsugiResample;
-using tszLib.Filters;
 
 namespace GameSynth.DSP
 {

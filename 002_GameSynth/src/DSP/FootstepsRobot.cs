@@ -1,5 +1,4 @@
 using System;
-using tszLib.Filters;
 
 namespace GameSynth.DSP
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using tszLib.Filters;
 
 namespace GameSynth.DSP
 {

@@ -1,4 +1,3 @@
-using GameSynth.MathUtils;
 using Buffer = GameSynth.AudioAPI.Buffer;
 namespace GameSynth.DSP
 {

@@ -1,5 +1,4 @@
 using System;
-using GameSynth.MathUtils;
 
 namespace GameSynth.DSP
 {
@@ -40,7 +39,7 @@ namespace GameSynth.DSP
             float newInterval = (float)m_random.NextDouble() * 5f - 4f - 0.5f * Size;
             newInterval = (float)Math.Pow(Interpolation.Linear(3.5f, 1.6f, Crack), newInterval * Fluctuation) * Speed;
             // Caps the rate at 45 per second; a rate of 0 gives an infinite interval.
-            newInterval = MathUtils.MathUtils.Clamp(newInterval, 0f, 45f);
+            newInterval = MathUtils.Clamp(newInterval, 0f, 45f);
             m_intervalInSamples = (int)(Globals.Settings.SampleRate / newInterval + 0.5f);
 
             UpdateEnvelope();

@@ -1,4 +1,3 @@
-using Common.Maths;
 
 namespace GameSynth.DSP {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using GameSynth.MathUtils;
 
 namespace GameSynth.DSP
 {
@@ -51,7 +50,7 @@ namespace GameSynth.DSP
             newInterval = (float)Math.Pow(Interpolation.Linear(3.5f, 1.6f, Crack), newInterval * Fluctuation) * Speed;
             // Caps the rate at 45 per second; a rate of 0 (Speed 0) would make the division below
             // give infinity.
-            newInterval = MathUtils.MathUtils.Clamp(newInterval, 0f, 45f);
+            newInterval = MathUtils.Clamp(newInterval, 0f, 45f);
             // Rate to sample count, rounded; at 44100 Hz and a rate of 2, 22050 samples.
             m_intervalInSamples = (int)(Globals.Settings.SampleRate / newInterval + 0.5f);
 

@@ -1,6 +1,5 @@
 using System;
 using GameSynth.Globals;
-using MathUtils;
 
 namespace GameSynth.DSP
 {
@@ -252,7 +251,7 @@ namespace GameSynth.DSP
             // sqrt(Glottis) is the modulation depth and 1 - depth the offset, so the gain stays
             // within [1 - depth, 1]. Glottis 0 gives a steady 1. Glottis 0.25 gives a gain between
             // 0.5 and 1.
-            float sqrtGlottis = MathUtils.MathUtils.Sqrt(Glottis);
+            float sqrtGlottis = MathUtils.Sqrt(Glottis);
             float glottisInv = 1 - sqrtGlottis;
             float output = 0;
 

@@ -1,5 +1,4 @@
 using System;
-using GameSynth.MathUtils;
 
 namespace GameSynth.DSP
 {
@@ -37,8 +36,8 @@ namespace GameSynth.DSP
         {
             m_timeStamp = 0;
 
-            // exp(u * LogRT80) * 2 - 1 is always at least 1 and grows with u.
-            float newFrq = (float)Math.Exp(m_random.NextDouble() * MathUtils.MathUtils.LogRT80) * 2f - 1f;
+            // exp(u * LogRT80) * 2 - 1 lies in (-1, 1] and falls as u grows.
+            float newFrq = (float)Math.Exp(m_random.NextDouble() * MathUtils.LogRT80) * 2f - 1f;
             // Unlike the other generators there is no clamp, so a Speed of 0 makes the interval
             // below overflow.
             newFrq = Speed * (float)Math.Pow(Interpolation.Linear(3.5f, 1.6f, Crack), newFrq * Fluctuation);

@@ -348,7 +348,7 @@ namespace GameSynth.DSP
             }
             else if(m_ptr < 0)
             {
-                m_ptr -= MathUtils.FastCeil(m_ptr);
+                m_ptr -= (float)Math.Floor(m_ptr);
             }
 
             return Table[flPoint] * (1 - point) + Table[ceilPoint] * point;
@@ -365,7 +365,7 @@ namespace GameSynth.DSP
             }
             else if (phase < 0)
             {
-                phase -= MathUtils.FastCeil(phase);
+                phase -= (float)Math.Floor(phase);
             }
 
             float point = phase * Table.Length;

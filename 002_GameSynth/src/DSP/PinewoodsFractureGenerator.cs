@@ -1,5 +1,4 @@
 using System;
-using GameSynth.MathUtils;
 namespace GameSynth.DSP
 {
     /// <summary>
@@ -40,7 +39,7 @@ namespace GameSynth.DSP
             float newFrq = (float)m_random.NextDouble() * 3.1f - 1.9f - Size;
             newFrq = (float)Math.Pow(Interpolation.Linear(3.5f, 1.6f, Crack), newFrq * Fluctuation) * Speed;
             // Caps the rate at 65 per second; a rate of 0 makes the interval infinite.
-            newFrq = MathUtils.MathUtils.Clamp(newFrq, 0f, 65f);
+            newFrq = MathUtils.Clamp(newFrq, 0f, 65f);
             m_intervalInSamples = (int)(Globals.Settings.SampleRate / newFrq + 0.5f);
 
             UpdateEnvelope();

@@ -66,7 +66,7 @@ namespace GameSynth.DSP
             float _lengthF = (float)_length;
 
             if (index < 0f)
-                index -= (MathUtils.FastCeil(index / _lengthF) * _lengthF);
+                index -= ((float)System.Math.Floor(index / _lengthF) * _lengthF);
 
             if (index >= _lengthF)
                 index -= (int)(index / _lengthF) * _lengthF;

@@ -8,7 +8,7 @@ namespace GameSynth.Data
 {
     public sealed class BooleanParameter : Parameter
     {
-        public BooleanParameter(string name, string description, bool def, Flags flags)
+        public BooleanParameter(string name, string description, bool def, Flags flags = Flags.None)
         {
             this.m_name = name;
             this.m_description = description;
@@ -134,7 +134,7 @@ namespace GameSynth.Data
 
     public sealed class PatternParameter : Parameter
     {
-        public PatternParameter(string name, string description, ushort[] def, Flags flags)
+        public PatternParameter(string name, string description, ushort[] def, Flags flags = Flags.None)
         {
             this.m_name = name;
             this.m_description = description;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Design;
 using GameSynth.DSP;
 using GameSynth.Export;
-using GameSynth.Forms;
 using GameSynth.Controls;
 using Microsoft.Ink;
 

@@ -7,9 +7,9 @@ using System.Xml;
 using System.IO;
 using GameSynth.DSP;
 using GameSynth.Export;
-using GameSynth.Forms;
 using GameSynth.Controls;
 using Microsoft.Ink;
+using static GameSynth.Data.Parameter;
 
 namespace GameSynth.Data
 {
@@ -27,7 +27,7 @@ namespace GameSynth.Data
         /// The order here must match the option lists of "Pos X", "Pos Y" and "Pressure", because
         /// Initialize casts the chosen option index straight to this enum.
         /// </summary>
-        private enum ModDest { None = 0, Amplitude, Pitch, Pan, ObjectsNumber, ObjectsSize, DelayMix };
+        public enum ModDest { None = 0, Amplitude, Pitch, Pan, ObjectsNumber, ObjectsSize, DelayMix };
 
         private int m_rndSeed = 98321;
         private Random m_random;

@@ -48,7 +48,7 @@ namespace GameSynth.Data
 
         #endregion
 
-        public EQCurveParameter(string name, string description, AbstractEQ eqInstance, Flags flags) : base()
+        public EQCurveParameter(string name, string description, AbstractEQ eqInstance, Flags flags = Flags.None) : base()
         {
             this.m_name = name;
             this.m_description = description;

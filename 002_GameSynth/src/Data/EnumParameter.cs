@@ -25,7 +25,7 @@ namespace GameSynth.Data
         /// <param name="unit">The unit of the parameter.</param>
         /// <param name="default">The default value of the parameter.</param>
         /// <param name="description">The description of the parameter</param>
-        public EnumParameter(string name, string description, string unit, Int16 def, string[] valueNames, Parameter.Flags flags)
+        public EnumParameter(string name, string description, string unit, Int16 def, string[] valueNames, Parameter.Flags flags = Parameter.Flags.None)
         {
             this.m_name = name;
             this.m_description = description;

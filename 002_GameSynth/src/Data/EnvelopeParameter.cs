@@ -41,7 +41,7 @@ namespace GameSynth.Data
         /// <param name="name">The name of the parameter.</param>
         /// <param name="type">The type of the parameter.</param>
         /// <param name="description">The description of the parameter</param>
-        public EnvelopeParameter(string name, string description, EnvelopeType type, Parameter.Flags flags)
+        public EnvelopeParameter(string name, string description, EnvelopeType type, Parameter.Flags flags = Parameter.Flags.None)
         {
             this.m_name = name;
             this.m_description = description;

@@ -23,7 +23,7 @@ namespace GameSynth.Data
             set { m_value = value; }
         }
 
-        public Event(string name, bool bActivated)
+        public Event(string name, bool bActivated = false)
         {
             m_name = name;
             m_bActivated = bActivated;

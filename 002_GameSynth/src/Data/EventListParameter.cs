@@ -6,7 +6,7 @@ using System.Linq;
 using System.Xml;
 using GameSynth;
 using GameSynth.Export;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 
 namespace GameSynth.Data
 {

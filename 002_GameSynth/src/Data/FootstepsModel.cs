@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using GameSynth.DSP;
 using GameSynth.Export;
-using GameSynth.Forms;
 
 namespace GameSynth.Data
 {

@@ -13,9 +13,7 @@ using System.Xml;
 using GameSynth;
 using GameSynth.DSP;
 using GameSynth.Export;
-using GameSynth.Forms;
 using GameSynth.Properties;
-using GameSynth.UI;
 
 using Microsoft.Ink;
 

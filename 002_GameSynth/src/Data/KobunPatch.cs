@@ -328,7 +328,7 @@ namespace GameSynth.Data
                     {
                         if (Event_IsActivated("End of sound"))
                         {
-                            RaiseEvent("End of sound");
+                            RaiseEvent("End of sound", null);
                         }
 
                         IsPlaying = false;

@@ -55,7 +55,7 @@ namespace GameSynth.Data
         public float MaxValue { get { return m_maxValue; } }
         Scale IRandomizable.Scale { get { return m_scale; } }
 
-        public NumberParameter(string name, string description, string unit, float def, float min, float max, NumberType type, Scale scale, Flags flags)
+        public NumberParameter(string name, string description, string unit, float def, float min, float max, NumberType type, Scale scale, Flags flags = Flags.None)
         {
             m_name = name;
             m_description = description;

@@ -6,7 +6,6 @@ using System.Drawing;
 using GameSynth.Export;
 using GameSynth.Music;
 using GameSynth.DSP;
-using GameSynth.Automation;
 using System.Xml;
 using Microsoft.Ink;
 using Sanford.Multimedia.Midi;
@@ -306,7 +305,7 @@ namespace GameSynth.Data {
 			// A value of -1 marks a destination as unmodulated for this run.
 			m_modulations = m_modulations.Select(i => -1f).ToArray();
 			MultiModeFilter.Type[] filterTypeChoices = {MultiModeFilter.Type.None, MultiModeFilter.Type.Lowpass12dB, MultiModeFilter.Type.Highpass12dB, MultiModeFilter.Type.Bandpass12dB };
-			uint filterTypeIndex = ((EnumParameter)Parameter_GetInfo(Parameter_GetIndex("Filter Type"))).GetRandomValueIndex(); // keep it to have the same mechanism between the different filter type
+			uint filterTypeIndex = (uint)((EnumParameter)Parameter_GetInfo(Parameter_GetIndex("Filter Type"))).GetRandomValueIndex(); // keep it to have the same mechanism between the different filter type
 			m_filterL = new MultiModeFilter(filterTypeChoices[filterTypeIndex]);
 			m_filterR = new MultiModeFilter(filterTypeChoices[filterTypeIndex]);
 			// The filter takes cutoff as a fraction of the sample rate. For example, 1000 Hz at
@@ -1150,7 +1149,7 @@ namespace GameSynth.Data {
 				// Outside plain XML loading the waves and the emitter shape are prepared here,
 				// because playback can start without Initialize rebuilding them when waves already
 				// exist.
-				if (source != Patch.LoadingSource.Xml) {
+				if (source != Patch.LoadingSource.GUI) {
 					if (m_waves.Count == 0) {
 						UpdateWaves();
 					}

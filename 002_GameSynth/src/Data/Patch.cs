@@ -176,7 +176,7 @@ namespace GameSynth.Data
 			}
 		}
 
-		public abstract bool Initialize(bool bFromSketchPad);
+		public abstract bool Initialize(bool bFromSketchPad = false);
 
 		public abstract int GetChannelsNumber();
 

@@ -617,7 +617,7 @@ namespace GameSynth.Data
             if (parameter == null)
                 return;
 
-            VoiceFXNumberParameter paramOut = parameter as VoiceFXNumberParameter;
+            VoiceFXNumberParameter paramOut = m_parameters[(int)parameterInfo.ParameterIndex] as VoiceFXNumberParameter;
 
             if (paramOut == null || paramOut.ModulationSource == VoiceFXParameter.Modulations.None)
                 return;

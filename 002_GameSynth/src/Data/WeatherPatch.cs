@@ -713,7 +713,7 @@ namespace GameSynth.Data
         #region IO
         public override byte[] GetBinaryObject(ref BinaryContext context)
         {
-            int alignment = context.Alignment;
+            uint alignment = context.Alignment;
 
             using (MemoryStream _m_memoryStream = new MemoryStream())
             {

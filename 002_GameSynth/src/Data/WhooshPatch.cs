@@ -702,7 +702,7 @@ namespace GameSynth.Data
 
             float durationRand = 0;
             float durationOrig = 0;
-            if (EnvelopeModel.Mode == EnvelopeModel.EnvelopeMode.Procedural)
+            if (EnvelopeModel.Mode == EnvelopeModel.EnvelopeMode.MultiSegment)
             {
                 durationRand = durationOrig = EnvelopeModel.Duration / 1000.0f;
             }
@@ -735,7 +735,7 @@ namespace GameSynth.Data
             // A procedural envelope is regenerated at the new length. An analysed envelope signal
             // is instead played faster or slower by the inverse ratio. For example, a ratio of 2
             // gives a playback speed of 0.5.
-            if (EnvelopeModel.Mode == EnvelopeModel.EnvelopeMode.Procedural)
+            if (EnvelopeModel.Mode == EnvelopeModel.EnvelopeMode.MultiSegment)
             {
                 EnvelopeModel.Duration = durationRand * 1000.0f;
             }
@@ -1352,7 +1352,7 @@ namespace GameSynth.Data
         // Retourne un tableau d'octets du Whoosh
         public override byte[] GetBinaryObject(ref BinaryContext context)
         {
-            int alignment = context.Alignment;
+            uint alignment = context.Alignment;
 
             using (var stream = new MemoryStream())
             {
@@ -1565,7 +1565,7 @@ namespace GameSynth.Data
                     }
                     else
                     {
-                        m_envelopeModel.Mode = EnvelopeModel.EnvelopeMode.Procedural;
+                        m_envelopeModel.Mode = EnvelopeModel.EnvelopeMode.MultiSegment;
                     }
                 }
             }
@@ -1682,7 +1682,7 @@ namespace GameSynth.Data
 
             if (patchType == null)
             {
-                Console.WriteLine("Can not recognize the model in the patch: " + Path.GetFileName(patchPath));
+                Console.WriteLine("Can not recognize the model in the patch: " + System.IO.Path.GetFileName(patchPath));
                 return;
             }
 
@@ -1853,7 +1853,7 @@ namespace GameSynth.Data
             }
             else
             {
-                m_envelopeModel.Mode = EnvelopeModel.EnvelopeMode.Procedural;
+                m_envelopeModel.Mode = EnvelopeModel.EnvelopeMode.MultiSegment;
             }
 
             if (m_envelopeModel.Mode == EnvelopeModel.EnvelopeMode.FromAnalysis)
@@ -1878,7 +1878,7 @@ namespace GameSynth.Data
             }
             else
             {
-                m_spectralModel.Mode = SpectralModel.SpectrumMode.Procedural;
+                m_spectralModel.Mode = SpectralModel.SpectrumMode.BandpassFilters;
             }
 
             if (m_spectralModel.Mode == SpectralModel.SpectrumMode.FromAnalysis)

@@ -1025,5 +1025,717 @@ namespace GameSynth.Properties
                 return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Playback16x16_Disabled", resourceCulture);
             }
         }
+
+        internal static System.Drawing.Bitmap GSBTN_Playback16x16_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Playback16x16_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Playback16x16_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Playback16x16_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Playback16x16_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Playback16x16_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Presets_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Presets_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Presets_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Presets_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Presets_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Presets_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Presets_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Presets_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Remove_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Remove_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Remove_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Remove_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Remove_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Remove_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Remove_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Remove_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Render_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Render_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Render_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Render_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Render_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Render_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Render_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Render_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListClear_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListClear_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListClear_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListClear_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListClear_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListClear_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListClear_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListClear_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListDefault_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListDefault_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListDefault_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListDefault_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListDefault_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListDefault_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SampleListDefault_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SampleListDefault_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Save_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Save_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Save_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Save_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Save_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Save_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Save_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Save_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SaveText_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SaveText_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SaveText_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SaveText_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SaveText_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SaveText_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SaveText_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SaveText_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomIn_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomIn_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomIn_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomIn_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomIn_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomIn_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomIn_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomIn_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomOut_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomOut_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomOut_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomOut_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomOut_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomOut_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_SELGridView_ZoomOut_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_SELGridView_ZoomOut_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Settings_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Settings_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Settings_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Settings_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Settings_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Settings_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Settings_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Settings_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_ShifPaddle_Up_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_ShifPaddle_Up_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_ShifPaddle_Up_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_ShifPaddle_Up_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_ShifPaddle_Up_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_ShifPaddle_Up_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_ShiftPaddle_Down_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_ShiftPaddle_Down_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_ShiftPaddle_Down_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_ShiftPaddle_Down_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_ShiftPaddle_Down_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_ShiftPaddle_Down_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Infinite_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Infinite_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Infinite_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Infinite_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Infinite_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Infinite_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Infinite_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Infinite_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop16x16_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop16x16_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop16x16_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop16x16_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop16x16_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop16x16_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Stop16x16_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Stop16x16_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Test_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Test_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Test_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Test_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Test_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Test_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_Test_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_Test_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestDefault_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestDefault_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestDefault_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestDefault_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestDefault_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestDefault_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestDefault_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestDefault_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestPlay_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestPlay_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestPlay_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestPlay_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestPlay_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestPlay_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestPlay_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestPlay_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestRandom_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestRandom_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestRandom_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestRandom_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestRandom_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestRandom_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestRandom_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestRandom_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestReset_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestReset_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestReset_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestReset_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestReset_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestReset_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestReset_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestReset_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestSpread_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestSpread_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestSpread_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestSpread_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestSpread_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestSpread_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_TestSpread_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_TestSpread_Pressed", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_VoiceFX_Input_Modulation_Settings_Disabled
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_VoiceFX_Input_Modulation_Settings_Disabled", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_VoiceFX_Input_Modulation_Settings_Hot
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_VoiceFX_Input_Modulation_Settings_Hot", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_VoiceFX_Input_Modulation_Settings_Normal
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_VoiceFX_Input_Modulation_Settings_Normal", resourceCulture);
+            }
+        }
+
+        internal static System.Drawing.Bitmap GSBTN_VoiceFX_Input_Modulation_Settings_Pressed
+        {
+            get
+            {
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("GSBTN_VoiceFX_Input_Modulation_Settings_Pressed", resourceCulture);
+            }
+        }
     }
 }

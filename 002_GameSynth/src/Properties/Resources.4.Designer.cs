@@ -933,5 +933,1832 @@ namespace GameSynth.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_FlipY_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_FlipY_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_FlipY_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_FlipY_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_FlipY_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_FlipY_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_FlipY_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_FlipY_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Left_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Left_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Left_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Left_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Left_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Left_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Left_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Left_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Minus_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Minus_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Minus_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Minus_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Minus_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Minus_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Minus_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Minus_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Play_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Play_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Play_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Play_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Play_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Play_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Play_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Play_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Plus_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Plus_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Plus_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Plus_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Plus_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Plus_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Plus_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Plus_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Random_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Random_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Random_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Random_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Random_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Random_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Random_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Random_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Right_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Right_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Right_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Right_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Right_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Right_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Right_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Right_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Stop_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Stop_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Stop_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Stop_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Stop_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Stop_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Stop_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Stop_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Up_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Up_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Up_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Up_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Up_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Up_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSGUP_Up_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSGUP_Up_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_ADSR {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_ADSR", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_AllpassFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_AllpassFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_ArithmeticAdd {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_ArithmeticAdd", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_ArithmeticDivide {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_ArithmeticDivide", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_ArithmeticMultiply {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_ArithmeticMultiply", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_ArithmeticSubtract {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_ArithmeticSubtract", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_AutomationCurve {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_AutomationCurve", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Beam {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Beam", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_BiquadFilter_BandpassFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_BiquadFilter_BandpassFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_BiquadFilter_HighpassFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_BiquadFilter_HighpassFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_BiquadFilter_LowpassFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_BiquadFilter_LowpassFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Blip {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Blip", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Bubble {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Bubble", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_BulletCasing {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_BulletCasing", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Cabinet {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Cabinet", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Chirp {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Chirp", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Chorus {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Chorus", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Clang {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Clang", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Clock {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Clock", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_CombFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_CombFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Compare_Different {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Compare_Different", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Compare_Equal {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Compare_Equal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Compare_Greater {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Compare_Greater", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Compare_Lesser {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Compare_Lesser", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Compressor {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Compressor", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Constant {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Constant", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Convolver {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Convolver", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Creature {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Creature", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_CrossSynthesis {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_CrossSynthesis", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Curve {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Curve", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Degrader {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Degrader", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Delay {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Delay", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Delay_Echo {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Delay_Echo", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Derivatives {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Derivatives", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Distribution {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Distribution", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Divider {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Divider", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Doppler {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Doppler", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_DTMF {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_DTMF", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Electricity {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Electricity", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Envelope {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Envelope", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_EnvelopeFollower {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_EnvelopeFollower", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Eq {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Eq", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Eq5Bands {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Eq5Bands", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_EQBandpass {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_EQBandpass", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_EQBell {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_EQBell", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_EQFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_EQFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_EQHighpass {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_EQHighpass", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_EQLowpass {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_EQLowpass", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Event {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Event", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Evolver {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Evolver", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Filter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Filter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Fire {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Fire", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Flag {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Flag", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Flanger {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Flanger", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Footsteps {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Footsteps", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_FormantFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_FormantFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Fracture {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Fracture", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Gain {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Gain", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Gait {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Gait", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Gear {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Gear", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Glottis {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Glottis", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Goo {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Goo", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Granular_Noise {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Granular_Noise", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Granular_Player {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Granular_Player", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_GunFoley {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_GunFoley", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_GunShot {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_GunShot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Hail {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Hail", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Impact {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Impact", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Leaves {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Leaves", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Lerp {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Lerp", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LFO_InvSawtooth {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LFO_InvSawtooth", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LFO_Random {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LFO_Random", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LFO_SampleAndHold {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LFO_SampleAndHold", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Limiter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Limiter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LMSFilter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LMSFilter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LogicGate_AND {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LogicGate_AND", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LogicGate_NAND {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LogicGate_NAND", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LogicGate_NOR {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LogicGate_NOR", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LogicGate_NOT {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LogicGate_NOT", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LogicGate_OR {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LogicGate_OR", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LogicGate_XNOR {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LogicGate_XNOR", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_LogicGate_XOR {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_LogicGate_XOR", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Looper {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Looper", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Machine {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Machine", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Mapper {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Mapper", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_MegaSaw {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_MegaSaw", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_MetaParameter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_MetaParameter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Mixer {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Mixer", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Modes {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Modes", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Monstrous {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Monstrous", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Motor {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Motor", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Noise {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Noise", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_NoiseBands {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_NoiseBands", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_NoiseGate {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_NoiseGate", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Oscillator_Sawtooth {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Oscillator_Sawtooth", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Oscillator_SineWave {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Oscillator_SineWave", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Oscillator_Square {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Oscillator_Square", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Oscillator_Triangle {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Oscillator_Triangle", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Output {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Output", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Pan {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Pan", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_PatchPlayer {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_PatchPlayer", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Pattern {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Pattern", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_PitchSwifter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_PitchSwifter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_PluckedString {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_PluckedString", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Rain {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Rain", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Rectifier_FullWave {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Rectifier_FullWave", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Rectifier_HalfWave {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Rectifier_HalfWave", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Repeater {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Repeater", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Retrigger {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Retrigger", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Reverb {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Reverb", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_RingModurator {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_RingModurator", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Rocks {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Rocks", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Saturator {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Saturator", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_ScaleOffset {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_ScaleOffset", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Selector {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Selector", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Sequencer {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Sequencer", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_SketchPad {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_SketchPad", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_SpectralDelay {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_SpectralDelay", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_SpectralSplitter {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_SpectralSplitter", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Steps {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Steps", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Stereo {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Stereo", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Switch {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Switch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Symbol_Infinite {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Symbol_Infinite", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Tempo {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Tempo", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_ThresholdEvent {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_ThresholdEvent", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Thunder {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Thunder", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Transients {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Transients", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Transitions {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Transitions", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Tube {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Tube", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_VocalTract {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_VocalTract", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Vocoder {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Vocoder", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_WaveTable {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_WaveTable", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSMI_Wind {
+            get {
+                object obj = ResourceManager.GetObject("GSMI_Wind", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Collapse_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Collapse_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Collapse_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Collapse_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Add_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Add_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Add_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Add_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Add_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Add_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Add_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Add_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Remove_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Remove_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Remove_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Remove_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Remove_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Remove_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Remove_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Remove_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Open_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Open_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Open_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Open_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Title_AutomationCurves {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Title_AutomationCurves", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Title_Events {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Title_Events", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Title_MetaParameters {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Title_MetaParameters", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Title_ModelSettings {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Title_ModelSettings", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Title_PatchInfo {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Title_PatchInfo", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_Title_Presets {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_Title_Presets", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_Default_Checked_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_Default_Checked_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_Default_Checked_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_Default_Checked_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_Default_Checked_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_Default_Checked_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_Default_Unchecked_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_Default_Unchecked_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_Default_Unchecked_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_Default_Unchecked_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_Default_Unchecked_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_Default_Unchecked_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_RetroTab_Checked {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_RetroTab_Checked", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_RetroTab_Unchecked_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_RetroTab_Unchecked_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_RetroTab_Unchecked_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_RetroTab_Unchecked_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRADIO_RetroTab_Unchecked_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSRADIO_RetroTab_Unchecked_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRRS_Knob {
+            get {
+                object obj = ResourceManager.GetObject("GSRRS_Knob", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRRS_Knob_Random_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSRRS_Knob_Random_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSRRS_VoiceFX_Thumb {
+            get {
+                object obj = ResourceManager.GetObject("GSRRS_VoiceFX_Thumb", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Footsteps_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Footsteps_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Footsteps_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Footsteps_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Footsteps_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Footsteps_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Impact_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Impact_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Impact_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Impact_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Impact_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Impact_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Modular_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Modular_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Modular_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Modular_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Modular_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Modular_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Particles_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Particles_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Particles_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Particles_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Particles_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Particles_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Retro_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Retro_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Retro_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Retro_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Retro_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Retro_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_VoiceFX_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_VoiceFX_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_VoiceFX_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_VoiceFX_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_VoiceFX_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_VoiceFX_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Weather_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Weather_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Weather_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Weather_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Weather_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Weather_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Whoosh_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Whoosh_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Whoosh_Noramal {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Whoosh_Noramal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSSMS_Model_Whoosh_Selected {
+            get {
+                object obj = ResourceManager.GetObject("GSSMS_Model_Whoosh_Selected", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Clear_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Clear_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Clear_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Clear_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Clear_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Clear_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Clear_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Clear_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Envelope_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Envelope_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Envelope_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Envelope_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Envelope_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Envelope_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Envelope_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Envelope_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pan_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pan_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pan_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pan_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pan_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pan_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pan_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pan_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Play_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Play_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Play_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Play_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Play_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Play_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Play_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Play_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pressure_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pressure_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pressure_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pressure_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pressure_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pressure_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Pressure_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Pressure_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Random_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Random_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Random_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Random_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Random_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Random_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Random_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Random_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Redo_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Redo_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Redo_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Redo_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Redo_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Redo_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Redo_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Redo_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Undo_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Undo_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Undo_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Undo_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Undo_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Undo_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSWP_Undo_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSWP_Undo_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static byte[] NotoSans_Regular {
+            get {
+                object obj = ResourceManager.GetObject("NotoSans_Regular", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap PIP_LP_Char_A {
+            get {
+                object obj = ResourceManager.GetObject("PIP_LP_Char_A", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap PIP_LP_Char_M {
+            get {
+                object obj = ResourceManager.GetObject("PIP_LP_Char_M", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap PIP_LP_CHK_Checked {
+            get {
+                object obj = ResourceManager.GetObject("PIP_LP_CHK_Checked", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap PIP_LP_CHK_Unchecked {
+            get {
+                object obj = ResourceManager.GetObject("PIP_LP_CHK_Unchecked", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

@@ -6,7 +6,340 @@ namespace GameSynth.Properties {
     // class via a tool like ResGen or Visual Studio.
     // To add or remove a member, edit your .ResX file then rerun ResGen
     // with the /str option, or rebuild your VS project.
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal partial class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+        
+        /// <summary>
+        ///   Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("GameSynth.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   Overrides the current thread's CurrentUICulture property for all
+        ///   resource lookups using this strongly typed resource class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CommandPanelLogo {
+            get {
+                object obj = ResourceManager.GetObject("CommandPanelLogo", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CorsorResonantDumpingChange {
+            get {
+                object obj = ResourceManager.GetObject("CorsorResonantDumpingChange", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorCannotModuleCopy {
+            get {
+                object obj = ResourceManager.GetObject("CursorCannotModuleCopy", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorColorPicker {
+            get {
+                object obj = ResourceManager.GetObject("CursorColorPicker", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorCreateObject {
+            get {
+                object obj = ResourceManager.GetObject("CursorCreateObject", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorHand {
+            get {
+                object obj = ResourceManager.GetObject("CursorHand", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorHandGrab {
+            get {
+                object obj = ResourceManager.GetObject("CursorHandGrab", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorMagnifier {
+            get {
+                object obj = ResourceManager.GetObject("CursorMagnifier", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorModulePlug {
+            get {
+                object obj = ResourceManager.GetObject("CursorModulePlug", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorMoveObject {
+            get {
+                object obj = ResourceManager.GetObject("CursorMoveObject", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorPencil {
+            get {
+                object obj = ResourceManager.GetObject("CursorPencil", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorScaleObject {
+            get {
+                object obj = ResourceManager.GetObject("CursorScaleObject", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap CursorSpectralPeakAngleChange {
+            get {
+                object obj = ResourceManager.GetObject("CursorSpectralPeakAngleChange", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_Error {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_Error", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_FootstepsPatch {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_FootstepsPatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_ImpactPatch {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_ImpactPatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_ModularPatch {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_ModularPatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_ParticlesPatch {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_ParticlesPatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_VoiceFXPatch {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_VoiceFXPatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_WeatherPatch {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_WeatherPatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_ModelIcon_WhooshPatch {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_ModelIcon_WhooshPatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_BE_SortGlyph_None {
+            get {
+                object obj = ResourceManager.GetObject("GS_BE_SortGlyph_None", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_Engines_Mixer_Thumb_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GS_Engines_Mixer_Thumb_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_1_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_1_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_1_Enabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_1_Enabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_2_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_2_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_2_Enabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_2_Enabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_3_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_3_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_3_Enabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_3_Enabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_4_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_4_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_4_Enabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_4_Enabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_5_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_5_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_5_Enabled {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_5_Enabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_CHK_Base_Dot {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_CHK_Base_Dot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_CHK_Disabled_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_CHK_Disabled_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_CHK_Disabled_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_CHK_Disabled_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_CHK_Transparent_Dot_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_CHK_Transparent_Dot_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_CHK_Transparent_Dot_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_CHK_Transparent_Dot_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_Filter_Bell {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_Filter_Bell", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_Filter_Highpass {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_Filter_Highpass", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_Filter_HighShelf {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_Filter_HighShelf", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GS_EQ5B_Filter_Lowpass {
+            get {
+                object obj = ResourceManager.GetObject("GS_EQ5B_Filter_Lowpass", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
         
         internal static global::System.Drawing.Bitmap GS_EQ5B_Filter_LowShelf {
             get {

@@ -821,5 +821,29 @@ namespace DSP_Motion.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        internal static System.Drawing.Bitmap MO_SPLASH_CYLEREL_LOGO {
+            get {
+                object obj = ResourceManager.GetObject("MO_SPLASH_CYLEREL_LOGO", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        internal static System.Drawing.Bitmap MO_SPLASH_DSPMOTION_ANIM {
+            get {
+                object obj = ResourceManager.GetObject("MO_SPLASH_DSPMOTION_ANIM", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        internal static System.Drawing.Bitmap MO_SPLASH_DSPMOTION_LOGO {
+            get {
+                object obj = ResourceManager.GetObject("MO_SPLASH_DSPMOTION_LOGO", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        internal static System.Drawing.Bitmap MO_SPLASH_QUOTE {
+            get {
+                object obj = ResourceManager.GetObject("MO_SPLASH_QUOTE", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

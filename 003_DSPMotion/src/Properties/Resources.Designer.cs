@@ -1,6 +1,73 @@
 namespace DSP_Motion.Properties {
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal partial class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+        
+        /// <summary>
+        ///   Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DSP_Motion.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   Overrides the current thread's CurrentUICulture property for all
+        ///   resource lookups using this strongly typed resource class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
 
+        internal static System.Drawing.Bitmap BANNER {
+            get {
+                
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("BANNER", resourceCulture)));
+            }
+        }
+        
+        internal static byte[] LexendGiga_Regular {
+            get {
+                
+                return ((byte[])(ResourceManager.GetObject("LexendGiga_Regular", resourceCulture)));
+            }
+        }
+        
+        internal static byte[] logotypejp_mp_m_1_1 {
+            get {
+                
+                return ((byte[])(ResourceManager.GetObject("logotypejp_mp_m_1_1", resourceCulture)));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap MO_ABOUT_DSPMOTION_LOGO {
+            get {
+                
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("MO_ABOUT_DSPMOTION_LOGO", resourceCulture)));
+            }
+        }
+        
         internal static System.Drawing.Bitmap MO_MAIN_DRAWINGPAD_BKGND_4 {
             get {
                 

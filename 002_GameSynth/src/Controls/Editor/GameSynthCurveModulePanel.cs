@@ -125,14 +125,14 @@ namespace GameSynth.Controls.Editor
                 {
                     // NONE keeps the signal's sign, so it is drawn around the vertical centre
                     // instead of being filled up from the bottom.
-                    case GameSynth.Data.CurveParameter.CurveAnalysisType.NONE:
+                    case GameSynth.Data.CurveParameter.CurveAnalysisType.None:
                         DrawOriginalSignal(g, pen, curveData, renderTargetSize);
                         break;
                     // These analysis types give values in the 0..1 range, drawn from the bottom
                     // edge upwards and filled below.
-                    case GameSynth.Data.CurveParameter.CurveAnalysisType.RMS:
-                    case GameSynth.Data.CurveParameter.CurveAnalysisType.STFT:
-                    case GameSynth.Data.CurveParameter.CurveAnalysisType.PITCH:
+                    case GameSynth.Data.CurveParameter.CurveAnalysisType.Amplitude:
+                    case GameSynth.Data.CurveParameter.CurveAnalysisType.Noisiness:
+                    case GameSynth.Data.CurveParameter.CurveAnalysisType.Pitch:
                         DrawCurve(g, pen, curveData, renderTargetSize);
                         break;
                     default:

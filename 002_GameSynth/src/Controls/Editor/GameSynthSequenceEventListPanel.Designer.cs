@@ -5,7 +5,7 @@ using System.IO.Compression;
 using System.Windows.Forms;
 
 using GameSynth.Data;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 
 namespace GameSynth.Controls.Editor
 {

@@ -9,7 +9,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using GameSynth.Data;
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 
 
 namespace GameSynth.Controls.Editor

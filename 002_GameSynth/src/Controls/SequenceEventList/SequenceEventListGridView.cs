@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using System.Linq;
 
-using GameSynth.Data.Patches.Modular.Sequencer;
+using static GameSynth.Data.Patches.Modular.Sequencer;
 using GameSynth.Properties;
 
 namespace GameSynth.Controls.SequenceEventList

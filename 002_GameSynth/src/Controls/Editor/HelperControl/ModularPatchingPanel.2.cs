@@ -416,7 +416,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 			{
 				return;
 			}
-			if (this.m_wireType == ModulePlug.PlugType.Signal)
+			if (this.m_wireType == ModulePlug.PlugType.Audio)
 			{
 				Color green = Color.Green;
 				Color lightGreen = Color.LightGreen;

@@ -14,8 +14,6 @@ using System.Linq;
 using System.IO;
 
 using System.Reflection;
-using Cylerel_File_Access.Feature_Extraction.Audio_Samples.BeatTempoEstimation;
-using Cylerel_File_Access.Audio_Output;
 using Sanford.Multimedia.Midi;
 
 namespace GameSynth.Controls.Editor.HelperControl

@@ -11,8 +11,6 @@ using System.Diagnostics;
 using GameSynth.Data.Parameters;
 using GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel;
 using System.Windows.Forms.VisualStyles;
-using GameSynth.Data.Patches.Modular.Modules.UI;
-using GameSynth.Data.Patches.Modular.Modules;
 using System.Globalization;
 using GameSynth.WwiseIntegration;
 

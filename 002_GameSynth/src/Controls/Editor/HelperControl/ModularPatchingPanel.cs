@@ -12,7 +12,6 @@ using GameSynth.Export;
 using GameSynth.Forms;
 using GameSynth.GameSynthControls.Editor;
 using System.Drawing.Text;
-using tsugiFeatureExtractorCS;
 
 namespace GameSynth.Controls.Editor.HelperControl
 {

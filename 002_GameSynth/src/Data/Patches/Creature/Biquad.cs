@@ -57,7 +57,7 @@ namespace GameSynth.Data.Patches.Creature
         private void Init(float frequency, float gain, float Q)
         {
             A = (float)Math.Pow(10, gain / 40);
-            w0 = Patches.Modular.Globals.Settings.AngularFreqScaler * frequency;
+            w0 = GameSynth.Globals.Settings.AngularFreqScaler * frequency;
             a_q = (float)Math.Sin(w0) / 2 * Q;
             a_q_db = (float)Math.Sin(w0) / 2 * (float)Math.Pow(10, Q / 20);
             S = 1;

@@ -34,7 +34,7 @@ namespace GameSynth.Data.Patches.Creature
         {
             block_length = 512;
             // e.g. 512 / 44100 is about 0.0116 s per block.
-            block_time = block_length / (float)Modular.Globals.Settings.SampleRate;
+            block_time = block_length / (float)GameSynth.Globals.Settings.SampleRate;
 
             always_voice = false;
             auto_wobble = true;

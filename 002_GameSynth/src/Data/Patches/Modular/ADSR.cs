@@ -121,7 +121,7 @@ namespace GameSynth.Data.Patches.Modular
             {
                 // No input plug -> Start the envelope and let it play once. Nothing will happen once
                 // the first cycle achieved.
-                if (state == InputPlugState.Free)
+                if (state == InputPlugState.NotConnected)
                 {
                     // With a free plug the envelope starts only on the first call; once finished
                     // it stays silent until Initialize runs again.

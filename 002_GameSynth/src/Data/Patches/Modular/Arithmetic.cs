@@ -55,7 +55,7 @@ namespace GameSynth.Data.Patches.Modular
                 String[] values = p.m_valueNames;
                 // Picks by display name, so the strings here must match the ones given to the
                 // Operation parameter.
-                switch (values[p.Value])
+                switch (values[(short)p.Value])
                 {
                     case "Addition":
                         bitmap = Resources.GSMI_ArithmeticAdd;

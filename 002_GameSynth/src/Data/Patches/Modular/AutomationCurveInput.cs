@@ -94,7 +94,7 @@ namespace GameSynth.Data.Patches.Modular
                         m_bTriggered = true;
                     }
                 }
-                else if (plugState == InputPlugState.Unconnected)
+                else if (plugState == InputPlugState.NotConnected)
                 {
                     // Without a trigger connection the curve starts once on the first call.
                     if (!m_bTriggered)

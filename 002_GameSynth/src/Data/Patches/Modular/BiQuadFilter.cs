@@ -58,7 +58,7 @@ namespace GameSynth.Data.Patches.Modular
 
                 EnumParameter filterType = (EnumParameter)m_parameters["Type"];
 
-                switch (filterType.m_valueNames[filterType.Value])
+                switch (filterType.m_valueNames[(short)filterType.Value])
                 {
                     case "Lowpass":
                         bitmap = Properties.Resources.GSMI_BiquadFilter_LowpassFilter;

@@ -104,7 +104,7 @@ namespace GameSynth.Data.Patches.Modular
             if (GetInputPlugValue(ref patch, (int)ModularPatch.Inputs.Trig, ref inputInstances, ref m_trigger, out trigState) == false)
             { //this is an optional input
                 //trigger once by itself when the trigger input is unplugged
-                if (m_bTriggered == false && trigState == InputPlugState.Unplugged)
+                if (m_bTriggered == false && trigState == InputPlugState.NotConnected)
                 {
                     m_trigger = 1.0f;
                     m_bTriggered = true; //don't retrigger

@@ -1,5 +1,4 @@
 using GameSynth.DSP;
-using GameSynth.Util;
 
 namespace GameSynth.Data.Patches.Modular
 {
@@ -12,7 +11,7 @@ namespace GameSynth.Data.Patches.Modular
         private float m_amp = 1.0f;
         private float m_duration = 1.0f;
         private float m_tone = 0.01f;
-        private Chirp m_chirp = null;
+        private DSP.Chirp m_chirp = null;
 
         public void UpdateParameters(float amp, float duration, float tone, uint time)
         {
@@ -24,12 +23,12 @@ namespace GameSynth.Data.Patches.Modular
 
             // The chirp is rebuilt here because Init may already have run with the default tone
             // and duration. Without this line the new values would be ignored.
-            m_chirp = new Chirp(m_tone, m_duration);
+            m_chirp = new DSP.Chirp(m_tone, m_duration);
         }
 
         public override void Init()
         {
-            m_chirp = new Chirp(m_tone, m_duration);
+            m_chirp = new DSP.Chirp(m_tone, m_duration);
         }
 
         public override void Terminate()

@@ -92,7 +92,7 @@ namespace GameSynth.Data.Patches.Modular
             // sample. m_bTriggered stops it from firing again on later samples.
             if (!this.GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state))
             {
-                if (m_bTriggered == false && state == InputPlugState.NoInput)
+                if (m_bTriggered == false && state == InputPlugState.NotConnected)
                 {
                     m_trigger = 1.0f;
                     m_bTriggered = true;

@@ -1,7 +1,6 @@
 using System;
 
 using GameSynth.DSP;
-using GameSynth.Util;
 
 namespace GameSynth.Data.Patches.Modular
 {

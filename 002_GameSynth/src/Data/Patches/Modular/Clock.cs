@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 
 using GameSynth.Properties;
-using GameSynth.Extensions;
 using GameSynth.DSP;
 
 #endregion
@@ -119,7 +118,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_bTriggered = true;
                 }
             }
-            else if (state == Module.InputPlugState.UnPlugged && !m_bTriggered)
+            else if (state == Module.InputPlugState.NotConnected && !m_bTriggered)
             {
                 m_trigger = 1;
                 m_bTriggered = true;

@@ -116,20 +116,20 @@ namespace GameSynth.Data.Patches.Modular
             // range as the Feedback parameter.
             if(GetInputPlugValue(ref patch, 1, ref inputInstances, ref feedback))
             {
-                feedback = GameSynth.Audio.AudioUtils.InnerValueToDisplayValue(feedback, NumberParameter.Scale.Linear, 0.01f, 0.99f);
+                feedback = AudioUtils.InnerValueToDisplayValue(feedback, NumberParameter.Scale.Linear, 0.01f, 0.99f);
 
                 // New tail size
                 GetTailSize();
             }
             if(GetInputPlugValue(ref patch, 2, ref inputInstances, ref damping))
             {
-                damping = GameSynth.Audio.AudioUtils.InnerValueToDisplayValue(damping, NumberParameter.Scale.FrequencyWide, 20, 20000);
+                damping = AudioUtils.InnerValueToDisplayValue(damping, NumberParameter.Scale.FrequencyWide, 20, 20000);
             }
             if(GetInputPlugValue(ref patch, 3, ref inputInstances, ref delay))
             {
                 // Maps the control to the 0.01..10 ms slider range, then converts it to samples
                 // like Initialize does.
-                delay = GameSynth.Audio.AudioUtils.InnerValueToDisplayValue(delay, NumberParameter.Scale.Linear, 0.01f, 10f) / 1000 * GameSynth.Globals.Settings.SampleRate;
+                delay = AudioUtils.InnerValueToDisplayValue(delay, NumberParameter.Scale.Linear, 0.01f, 10f) / 1000 * GameSynth.Globals.Settings.SampleRate;
                 
                 // New tail size
                 GetTailSize();
@@ -158,7 +158,7 @@ namespace GameSynth.Data.Patches.Modular
             // Counts the feedback passes needed for a unit impulse to fall below the threshold:
             // ceil(ln 0.001 / ln feedback). For feedback 0.5, that is ceil(-6.908 / -0.693) = 10.
             // Feedback of 0 counts as a single pass.
-            float k = feedback == 0.0f ? 1.0f : DSP.MathUtils.FastCeil(logTailThreshold / (float)Math.Log(feedback));
+            float k = feedback == 0.0f ? 1.0f : MathUtils.FastCeil(logTailThreshold / (float)Math.Log(feedback));
 
             // Tail length is delay × passes, rounded. For example, 220.5 × 10 gives 2205 samples.
             int tailSize = (int)(m_combFilter2.Delay * k + 0.5f);

@@ -54,7 +54,7 @@ namespace GameSynth.Data.Patches.Modular
                 Bitmap bitmap = Resources.GSMI_Compare_Different;
                 EnumParameter param = (EnumParameter)m_parameters["Comparison"];
                 String[] valueNames = param.m_valueNames;
-                switch (valueNames[param.Value])
+                switch (valueNames[(short)param.Value])
                 {
                     case "Equal":
                         bitmap = Resources.GSMI_Compare_Equal;

@@ -6,7 +6,6 @@ using System.Xml.Schema;
 
 using GameSynth.Properties;
 using GameSynth.DSP;
-using GameSynth.Audio;
 
 using GVector = GameSynth.DSP.GVector<float>;
 

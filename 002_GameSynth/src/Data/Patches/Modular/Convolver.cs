@@ -5,10 +5,8 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
-using GameSynth.Audio;
 using GameSynth.DSP;
 using GameSynth.Data;
-using GameSynth.Utility;
 using GameSynth.Properties;
 
 using GVector = GameSynth.DSP.GVector<float>;

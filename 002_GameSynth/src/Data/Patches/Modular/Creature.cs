@@ -59,11 +59,11 @@ namespace GameSynth.Data.Patches.Modular
             m_parameters.Add("Amplitude", new NumberParameter("Amplitude", "Oscillator amplitude", "", 0.5f, 0.0f, 1.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Amplitude, Parameter.Flags.Random));
             m_parameters.Add("Frequency", new NumberParameter("Frequency", "Oscillator frequency", "Hz", 100.0f, 0.01f, 1000.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.FrequencyNarrow, Parameter.Flags.Random));
 
-            m_parameters.Add("Vocalization", new GameSynth.Data.Patches.NumberParameter("Vocalization", "Vocalization", "", 1.0f, 1.0f, 100.0f, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.Flags.Random));
-            m_parameters.Add("Vibrato Depth", new GameSynth.Data.Patches.NumberParameter("Vibrato Depth", "Vibrato Depth", "%", 5.0f, 0.0f, 50.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Exp10Center, Parameter.Flags.Random));
-            m_parameters.Add("Vibrato Rate", new GameSynth.Data.Patches.NumberParameter("Vibrato Rate", "Vibrato Rate", "Hz", 6.0f, 0.01f, 50.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Exp10Center, Parameter.Flags.Random));
+            m_parameters.Add("Vocalization", new NumberParameter("Vocalization", "Vocalization", "", 1.0f, 1.0f, 100.0f, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.Flags.Random));
+            m_parameters.Add("Vibrato Depth", new NumberParameter("Vibrato Depth", "Vibrato Depth", "%", 5.0f, 0.0f, 50.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Exp10Center, Parameter.Flags.Random));
+            m_parameters.Add("Vibrato Rate", new NumberParameter("Vibrato Rate", "Vibrato Rate", "Hz", 6.0f, 0.01f, 50.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Exp10Center, Parameter.Flags.Random));
 
-            m_parameters.Add("Constriction Amount", new GameSynth.Data.Patches.NumberParameter("Constriction Amount", "Constriction Amount", "%", 50.0f, 0.0f, 100.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Linear, Parameter.Flags.Random));
+            m_parameters.Add("Constriction Amount", new NumberParameter("Constriction Amount", "Constriction Amount", "%", 50.0f, 0.0f, 100.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Linear, Parameter.Flags.Random));
             m_parameters.Add("Constriction Position", new NumberParameter("Constriction Position", "Constriction Position", "", 0.5f, 0.0f, 1.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.Linear, Parameter.Flags.Random));
 
             m_parameters.Add("Duration", new NumberParameter("Duration", "Duration", "s", 0.0f, 0.0f, 60.0f, NumberParameter.NumberType.Float, NumberParameter.Scale.DurationWithInfinity, Parameter.Flags.Random));
@@ -150,7 +150,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if (state == Module.InputPlugState.NoInput && m_bTriggered == false)
+            else if (state == Module.InputPlugState.NotConnected && m_bTriggered == false)
             {
                 m_bTriggered = true;
                 m_creature.voc_note_on(m_pitch, 100);

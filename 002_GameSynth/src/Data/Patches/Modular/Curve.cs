@@ -87,7 +87,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0;
                 }
             }
-            else if (plugState == InputPlugState.Unconnected)
+            else if (plugState == InputPlugState.NotConnected)
             {
                 if (!m_bTriggered)
                 {

@@ -99,7 +99,7 @@ namespace GameSynth.Data.Patches.Modular
                 // Fallback icon shown if the chosen name matches no case.
                 Bitmap result = Properties.Resources.GSMI_ArithmeticAdd;
                 EnumParameter filterParameter = ((EnumParameter)m_parameters["Filter"]);
-                switch (filterParameter.m_valueNames[filterParameter.Value])
+                switch (filterParameter.m_valueNames[(short)filterParameter.Value])
                 {
                     case "Lowpass": result = Properties.Resources.GSMI_EQLowpass; break;
                     case "Highpass": result = Properties.Resources.GSMI_EQHighpass; break;

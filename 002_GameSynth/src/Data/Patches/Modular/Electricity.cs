@@ -110,7 +110,7 @@ namespace GameSynth.Data.Patches.Modular
             {
                 // With nothing wired to the trigger input, playback starts once at the first
                 // sample; the !m_bTriggered check stops it restarting after it finishes.
-                if (plugState == Module.InputPlugState.NoInputs && !m_bTriggered)
+                if (plugState == Module.InputPlugState.NotConnected && !m_bTriggered)
                 {
                     m_bTriggered = true;
                     m_index = 0;
@@ -190,7 +190,7 @@ namespace GameSynth.Data.Patches.Modular
         private uint m_index;
         private uint m_durationInSamples;
 
-        private GameSynth.DSP.CombFilter m_combFilter = new CombFilter();
+        private GameSynth.DSP.CombFilter m_combFilter = new GameSynth.DSP.CombFilter();
         private bool m_bFinished = true;
     }
 }

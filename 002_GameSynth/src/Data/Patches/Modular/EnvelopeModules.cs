@@ -7,9 +7,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 
 using GameSynth.DSP;
-using GameSynth.GraphicDisplay;
-using GameSynth.Forms;
-using GameSynth.Utils;
 
 
 namespace GameSynth.Data.Patches.Modular
@@ -203,7 +200,7 @@ namespace GameSynth.Data.Patches.Modular
 
 		public override void Process(ref ModularPatch patch, int calculationIndex, ref InputInstance[] inputInstances)
 		{
-			InputPlugState inputPlugState = InputPlugState.Unconnected;
+			InputPlugState inputPlugState = InputPlugState.NotConnected;
 
 			// A true return means the trigger plug gave a value this sample; only a value of
 			// exactly 1.0 starts the pattern.
@@ -217,7 +214,7 @@ namespace GameSynth.Data.Patches.Modular
 					m_bTriggered = true;
 				}
 			}
-			else if (inputPlugState == InputPlugState.Disconnected && !m_bTriggered)
+			else if (inputPlugState == InputPlugState.NotConnected && !m_bTriggered)
 			{
 				m_trigger = 1.0f;
 				m_bTriggered = true;
@@ -406,7 +403,7 @@ namespace GameSynth.Data.Patches.Modular
 
 		public override void Process(ref ModularPatch patch, int calculationIndex, ref InputInstance[] inputInstances)
 		{
-			InputPlugState inputPlugState = InputPlugState.Unconnected;
+			InputPlugState inputPlugState = InputPlugState.NotConnected;
 
 			if (GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out inputPlugState))
 			{
@@ -420,7 +417,7 @@ namespace GameSynth.Data.Patches.Modular
 					m_bTriggered = true;
 				}
 			}
-			else if (inputPlugState == InputPlugState.Disconnected && !m_bTriggered)
+			else if (inputPlugState == InputPlugState.NotConnected && !m_bTriggered)
 			{
 				m_trigger = 1.0f;
 				m_bTriggered = true;
@@ -599,10 +596,10 @@ namespace GameSynth.Data.Patches.Modular
 
 		public override void Process(ref ModularPatch patch, int calculationIndex, ref InputInstance[] inputInstances)
 		{
-			InputPlugState inputPlugState = InputPlugState.Unconnected;
+			InputPlugState inputPlugState = InputPlugState.NotConnected;
 			GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out inputPlugState);
 			// if there's no connection to the trigger, we just howl
-			if (inputPlugState == InputPlugState.Disconnected && !m_bTriggered && m_durationInSamples != 0)
+			if (inputPlugState == InputPlugState.NotConnected && !m_bTriggered && m_durationInSamples != 0)
 			{
 				m_bTriggered = true;
 				m_index = 0;
@@ -769,7 +766,7 @@ namespace GameSynth.Data.Patches.Modular
 
 		public override void Process(ref ModularPatch patch, int calculationIndex, ref InputInstance[] inputInstances)
 		{
-			InputPlugState state = InputPlugState.Unconnected;
+			InputPlugState state = InputPlugState.NotConnected;
 
 			// if there's no connection to the trigger, we just trigger on each Init
 
@@ -788,7 +785,7 @@ namespace GameSynth.Data.Patches.Modular
 					m_trigger = 0.0f;
 				}
 			}
-			else if (state == InputPlugState.Disconnected && !m_bTriggered)
+			else if (state == InputPlugState.NotConnected && !m_bTriggered)
 			{
 				m_bTriggered = true;
 				m_index = 0;

@@ -8,7 +8,7 @@ namespace GameSynth.Data.Patches.Modular
     /// Ladder filter module: one audio input, optional control inputs for cutoff and resonance, one
     /// audio output.
     /// </summary>
-    [Module(Module.ModuleType.AudioProcessor)]
+    [Module(ModuleType.AudioProcessor)]
     public class Filter : Module
     {
         #region members

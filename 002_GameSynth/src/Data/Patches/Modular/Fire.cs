@@ -21,13 +21,13 @@ namespace GameSynth.Data.Patches.Modular
             m_size = DEFAULT_SIZE;
             // Plug x positions are k/7 for k=1..6, spacing six inputs evenly; input order sets the
             // indices 0 to 5 used in Process.
-            m_inputDefs.Add("trigger", new GameSynth.Data.Patches.ModulePlug("trigger", GameSynth.Data.Patches.ModulePlug.PlugType.Trigger, GameSynth.Data.Patches.ModulePlug.PlugDirection.Input, new PointF(0.14285715f, 0)));
+            m_inputDefs.Add("trigger", new ModulePlug("trigger", ModulePlug.PlugType.Trigger, ModulePlug.PlugDirection.Input, new PointF(0.14285715f, 0)));
 
-            m_inputDefs.Add("amplitude", new GameSynth.Data.Patches.ModulePlug("amplitude", GameSynth.Data.Patches.ModulePlug.PlugType.Control, GameSynth.Data.Patches.ModulePlug.PlugDirection.Input, new PointF(0.2857143f, 0)));
-            m_inputDefs.Add("intensity", new GameSynth.Data.Patches.ModulePlug("intensity", GameSynth.Data.Patches.ModulePlug.PlugType.Control, GameSynth.Data.Patches.ModulePlug.PlugDirection.Input, new PointF(0.42857143f, 0)));
-            m_inputDefs.Add("hiss", new GameSynth.Data.Patches.ModulePlug("hiss", GameSynth.Data.Patches.ModulePlug.PlugType.Control, GameSynth.Data.Patches.ModulePlug.PlugDirection.Input, new PointF(0.5714286f, 0)));
-            m_inputDefs.Add("crackle", new GameSynth.Data.Patches.ModulePlug("crackle", GameSynth.Data.Patches.ModulePlug.PlugType.Control, GameSynth.Data.Patches.ModulePlug.PlugDirection.Input, new PointF(0.71428573f, 0)));
-            m_inputDefs.Add("flame", new GameSynth.Data.Patches.ModulePlug("flame", GameSynth.Data.Patches.ModulePlug.PlugType.Control, GameSynth.Data.Patches.ModulePlug.PlugDirection.Input, new PointF(0.85714287f, 0)));
+            m_inputDefs.Add("amplitude", new ModulePlug("amplitude", ModulePlug.PlugType.Control, ModulePlug.PlugDirection.Input, new PointF(0.2857143f, 0)));
+            m_inputDefs.Add("intensity", new ModulePlug("intensity", ModulePlug.PlugType.Control, ModulePlug.PlugDirection.Input, new PointF(0.42857143f, 0)));
+            m_inputDefs.Add("hiss", new ModulePlug("hiss", ModulePlug.PlugType.Control, ModulePlug.PlugDirection.Input, new PointF(0.5714286f, 0)));
+            m_inputDefs.Add("crackle", new ModulePlug("crackle", ModulePlug.PlugType.Control, ModulePlug.PlugDirection.Input, new PointF(0.71428573f, 0)));
+            m_inputDefs.Add("flame", new ModulePlug("flame", ModulePlug.PlugType.Control, ModulePlug.PlugDirection.Input, new PointF(0.85714287f, 0)));
 
             m_outputDefs.Add("output", new ModulePlug("output", ModulePlug.PlugType.Audio, ModulePlug.PlugDirection.Output, new PointF(0.33f, 1)));
             m_outputDefs.Add("stopped", new ModulePlug("stopped", ModulePlug.PlugType.Trigger, ModulePlug.PlugDirection.Output, new PointF(0.66f, 1)));
@@ -94,7 +94,7 @@ namespace GameSynth.Data.Patches.Modular
 			}
 			else
 			{
-				if (plugState == Module.InputPlugState.NoInputs && !m_bTriggered)
+				if (plugState == Module.InputPlugState.NotConnected && !m_bTriggered)
 				{
 					m_bTriggered = true;
 					m_index = 0;

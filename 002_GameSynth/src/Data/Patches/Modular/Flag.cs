@@ -88,7 +88,7 @@ namespace GameSynth.Data.Patches.Modular
             }
             else
             {
-                if (plugState == Module.InputPlugState.NoInputs && !m_bTriggered)
+                if (plugState == Module.InputPlugState.NotConnected && !m_bTriggered)
                 {
                     m_bTriggered = true;
                     m_index = 0;

@@ -7,7 +7,7 @@ namespace GameSynth.Data.Patches.Modular
     /// <summary>
     /// Flanger module: all settings are fixed when the patch starts, and there is no control input.
     /// </summary>
-    [Module(Module.ModuleType.AudioProcessor)]
+    [Module(ModuleType.AudioProcessor)]
     public class Flanger : Module
     {
         #region members

@@ -413,7 +413,7 @@ namespace GameSynth.Data.Patches.Modular
             // With no cable on the trigger input the module fires once by itself; m_bTriggered
             // keeps that from repeating on later samples.
             bool triggerIsProcessing = GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out triggerState);
-            if (!triggerIsProcessing && !m_bTriggered && triggerState == InputPlugState.NoCable)
+            if (!triggerIsProcessing && !m_bTriggered && triggerState == InputPlugState.NotConnected)
             {
                 m_trigger     = 1.0f;
                 m_bTriggered  = true;

@@ -8,7 +8,7 @@ namespace GameSynth.Data.Patches.Modular
     /// Formant filter: three bandpass filters tuned to the formants of two chosen vowels, blended
     /// by a morph amount between 0 and 1.
     /// </summary>
-    [Module(Module.ModuleType.AudioProcessor)]
+    [Module(ModuleType.AudioProcessor)]
     public class FormantFilter : Module
     {
         #region members

@@ -8,7 +8,7 @@ namespace GameSynth.Data.Patches.Modular
     /// Gain module: multiplies audio by a linear factor taken from a dB parameter or from the
     /// amplitude control plug.
     /// </summary>
-    [Module(Module.ModuleType.AudioProcessor)]
+    [Module(ModuleType.AudioProcessor)]
     public class Gain : Module
     {
         #region members

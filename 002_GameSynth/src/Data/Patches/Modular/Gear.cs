@@ -303,7 +303,7 @@ namespace GameSynth.Data.Patches.Modular
                 }
             }
             else
-            if (triggerState == InputPlugState.NoCable && !m_bTriggered)
+            if (triggerState == InputPlugState.NotConnected && !m_bTriggered)
             {
                 m_bTriggered = true;
                 m_index = 0;

@@ -127,7 +127,7 @@ namespace GameSynth.Data.Patches.Modular
                 }
             }
             // Check free running
-            else if (plugState == InputPlugState.FreeRunning
+            else if (plugState == InputPlugState.NotConnected
               && m_bTriggered == false)
             {
                 m_bTriggered = true;

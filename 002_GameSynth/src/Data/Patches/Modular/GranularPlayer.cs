@@ -8,11 +8,33 @@ using GameSynth.Properties;
 namespace GameSynth.Data.Patches.Modular
 {
     /// <summary>
+    /// Order of the "Fading Curve" strings of GranularPlayer; its voices fade with it.
+    /// </summary>
+    public enum FadingCurve
+    {
+        None,
+        Linear,
+        Slow,
+        Fast,
+        SCurve
+    }
+
+    /// <summary>
     /// audio generator: play some samples with some ranges of parameters
     /// </summary>
     [Module(ModuleType.AudioGenerator)]
     class GranularPlayer : PolyphonicModule
     {
+        /// <summary>
+        /// Order of the "Sample Selection" strings.
+        /// </summary>
+        enum SelectionMode
+        {
+            ProbabilitiesOnly,
+            NoRepeat,
+            Shuffle
+        }
+
         float m_amp = 1;
         float m_trigger = 0;
         float m_tuning = 0;
@@ -169,7 +191,7 @@ namespace GameSynth.Data.Patches.Modular
 			// With the trigger plug unconnected, the module fires once on its own at the first
 			// tick; m_bTriggered keeps it from firing again.
 			if (!GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state) &&
-				!m_bTriggered && state == GameSynth.Data.Patches.Modular.Module.InputPlugState.Missing)
+				!m_bTriggered && state == GameSynth.Data.Patches.Modular.Module.InputPlugState.NotConnected)
             {
                 m_trigger = 1;
                 m_bTriggered = true;
@@ -399,7 +421,7 @@ namespace GameSynth.Data.Patches.Modular
         float m_start = 0;
         float m_fadingDuration = 0;
         FadingCurve m_fadingCurve;
-        Oscillator m_osc;
+        DSP.Oscillator m_osc;
 
         uint m_index;
         uint m_durationInSamples;
@@ -423,7 +445,7 @@ namespace GameSynth.Data.Patches.Modular
             Time = time;
 
             // update the oscillator
-            m_osc = new Oscillator(wavefile.Data);
+            m_osc = new DSP.Oscillator(wavefile.Data);
             // pitching
             m_osc.Frequency = (float)Math.Pow(2, m_tuning / 1200.0f);
             m_osc.Level = amp;

@@ -75,7 +75,7 @@ namespace GameSynth.Data.Patches.Modular
             Module.InputPlugState state;
 			// With the trigger plug unconnected, the module fires a single time on its first tick.
 			if (!GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state) && 
-				!m_bTriggered && state == Module.InputPlugState.Missing)
+				!m_bTriggered && state == Module.InputPlugState.NotConnected)
             {
                 m_trigger = 1.0f;
                 m_bTriggered = true;

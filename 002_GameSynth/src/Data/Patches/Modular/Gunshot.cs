@@ -141,7 +141,7 @@ namespace GameSynth.Data.Patches.Modular
 			Module.InputPlugState state;
 			// With the trigger plug unlinked, one shot fires automatically on the first Process
 			// call. m_bTriggered keeps this from repeating.
-			if (!GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state) && !m_bTriggered && state == InputPlugState.NotLinked)
+			if (!GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state) && !m_bTriggered && state == InputPlugState.NotConnected)
 			{
 				m_trigger = 1.0f;
 				m_bTriggered = true;

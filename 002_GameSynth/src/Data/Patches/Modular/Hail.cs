@@ -22,7 +22,7 @@ namespace GameSynth.Data.Patches.Modular
 		float m_amplitude;
 		float m_denstiyRate = 1f;
 		float m_duration;
-		MaterialResonator.Material m_material = MaterialResonator.Material.Default;
+		MaterialResonator.Material m_material = MaterialResonator.Material.Concrete;
 
 		public const float MIN_RATE = 0.1f;
 		public const float MAX_RATE = 150f;
@@ -133,7 +133,7 @@ namespace GameSynth.Data.Patches.Modular
 					m_trigger = 0f;
 				}
 			}
-			else if ((state == InputPlugState.NotLinked) && (m_bTriggered == false))
+			else if ((state == InputPlugState.NotConnected) && (m_bTriggered == false))
 			{
 				m_bTriggered = true;
 				m_index = 0;

@@ -85,7 +85,7 @@ namespace GameSynth.Data.Patches.Modular
 					m_trigger = 0f;
 				}
 			}
-			else if ((state == InputPlugState.NotLinked)
+			else if ((state == InputPlugState.NotConnected)
 				&& (m_bTriggered == false))
 			{
 				m_bTriggered = true;

@@ -64,7 +64,7 @@ namespace GameSynth.Data.Patches.Modular
                 EnumParameter param = (EnumParameter) m_parameters["Shape"];
                 String [] valueNames = param.m_valueNames;
                 // Any name not listed keeps the sine bitmap.
-                switch (valueNames[param.Value])
+                switch (valueNames[(short)param.Value])
                 {
                     case "Pulse":
                         bitmap = Resources.GSMI_Oscillator_Square;
@@ -155,7 +155,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0;
                 }
             }
-            else if (plugState == InputPlugState.Unconnected)
+            else if (plugState == InputPlugState.NotConnected)
             {
                 // With no trigger connected, the LFO starts by itself once on the first Process
                 // call.

@@ -9,7 +9,7 @@ namespace GameSynth.Data.Patches.Modular
     /// Adaptive LMS filter module: the audio input is filtered with the help of a reference signal
     /// on plug 1.
     /// </summary>
-    [Module(Module.ModuleType.AudioProcessor)]
+    [Module(ModuleType.AudioProcessor)]
     public class LMSFilter : Module
     {
         #region members

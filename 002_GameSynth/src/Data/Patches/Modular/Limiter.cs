@@ -7,7 +7,7 @@ namespace GameSynth.Data.Patches.Modular
     /// Limiter module: wraps the DSP limiter. Its settings are randomised at start, and it has no
     /// control inputs.
     /// </summary>
-    [Module(Module.ModuleType.AudioProcessor)]
+    [Module(ModuleType.AudioProcessor)]
     public class Limiter : Module
     {
         #region members

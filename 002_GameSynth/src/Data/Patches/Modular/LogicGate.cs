@@ -65,7 +65,7 @@ namespace GameSynth.Data.Patches.Modular
 
                 // Icon follows the displayed parameter value, not the gate type chosen at
                 // Initialize.
-                switch (gt.m_valueNames[gt.Value])
+                switch (gt.m_valueNames[(short)gt.Value])
                 {
                     case "AND" :
                         b = Resources.GSMI_LogicGate_AND;

@@ -8,7 +8,7 @@ namespace GameSynth.Data.Patches.Modular
     /// Looper: records one loop of its input after a trigger, then replays it a set number of times
     /// with gain applied on each pass, then passes the input through again.
     /// </summary>
-    [Module(Module.ModuleType.AudioProcessor)]
+    [Module(ModuleType.AudioProcessor)]
     public class Looper : Module
     {
         #region members
@@ -155,7 +155,7 @@ namespace GameSynth.Data.Patches.Modular
                     GetLoopingParameters(ref patch, ref inputInstances);
                 }
             }
-            else if (state == InputPlugState.NOT_CONNECTED && !m_bTriggered)
+            else if (state == InputPlugState.NotConnected && !m_bTriggered)
             { //initial trigger
                 m_bTriggered = true;
                 m_isProcessing = true;

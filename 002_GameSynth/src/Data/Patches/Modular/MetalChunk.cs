@@ -96,7 +96,7 @@ namespace GameSynth.Data.Patches.Modular
             }
             else
             {
-                if (state == InputPlugState.NotConnectedUseDefaultValue)
+                if (state == InputPlugState.NotConnected)
                 {
                     if (!m_bTriggered)
                     {

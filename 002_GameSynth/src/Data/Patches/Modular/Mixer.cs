@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using tpact.patching;
-using cylerelAudioExporter;
 
 namespace GameSynth.Data.Patches.Modular
 {

@@ -7,7 +7,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 
 using GameSynth;
-using GameSynth.Modules;
 using GameSynth.Data.Patches.Modular;
 using GameSynth.DSP;
 
@@ -194,7 +193,7 @@ namespace GameSynth.Data.Patches.Modular
             Module.InputPlugState state;
             if (!GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state))
             {
-                if (state == InputPlugState.NotConnectedUseDefaultValue && !m_bTriggered)
+                if (state == InputPlugState.NotConnected && !m_bTriggered)
                 {
                     m_trigger = 1.0f;
                     m_bTriggered = true;

@@ -15,6 +15,21 @@ namespace GameSynth.Data.Patches.Modular
     {
         #region Constants
 
+        /// <summary>
+        /// Input plug indices shared by the triggered voice modules: trigger, amplitude, then
+        /// up to three modifiers.
+        /// </summary>
+        public enum Inputs
+        {
+            Trig = 0,
+            Amp = 1,
+            Modifier1 = 2,
+            LowPitch = 2,
+            Modifier2 = 3,
+            Duration = 3,
+            Modifier3 = 4
+        }
+
         public delegate void ModularPatchEventHandler(ModularPatch sender);
         public event ModularPatchEventHandler GetSignalForAnalyzer;
 

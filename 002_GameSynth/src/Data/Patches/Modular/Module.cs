@@ -1,4 +1,3 @@
-using GameSynth.Data.Patches.Modular.Parameters;
 using GameSynth.Export;
 using GameSynth.Properties;
 using System;

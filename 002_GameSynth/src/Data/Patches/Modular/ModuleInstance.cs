@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 
-using GameSynth.Serialization;
 
 namespace GameSynth.Data.Patches.Modular
 {

@@ -14,12 +14,12 @@ namespace GameSynth.Data.Patches.Modular
     /// Audio generator with three phases: starting, operating and stopping. Total duration is their
     /// sum in samples, so the "stopped" trigger fires once after all three.
     /// </summary>
-    [GameSynth.ModuleAttribute(ModuleType.AudioGenerator)]
+    [Module(ModuleType.AudioGenerator)]
     class Motor : Module
     {
         GameSynth.DSP.Noise m_noise;
         Biquad m_bandpass;
-        LFO m_osc;
+        DSP.LFO m_osc;
 
         const float kMinAmp = 0f;
         const float kMaxAmp = 1f;
@@ -113,16 +113,16 @@ namespace GameSynth.Data.Patches.Modular
             m_bandpass.Fc = 4000.0f / Globals.Settings.SampleRate;
             m_bandpass.Q = 1.0f;
 
-            m_osc = new LFO();
+            m_osc = new DSP.LFO();
             m_osc.Amplitude = 1.0f;
             m_osc.FadeIn = 0.0f;
             // RPM divided by 60 gives revolutions per second, so the saw LFO completes one cycle
             // per rotation. 10000 RPM gives about 166.7 Hz.
             m_osc.Pitch = m_speed / 60.0f;
-            m_osc.Pol = LFO.Polarity.Both;
+            m_osc.Pol = DSP.LFO.Polarity.Both;
             m_osc.Delay = 0.0f;
             m_osc.Phase = 0.0f;
-            m_osc.Waveform = LFO.Shape.SawDown;
+            m_osc.Waveform = DSP.LFO.Shape.SawDown;
             m_osc.Retrigger();
 
             m_index = 0;
@@ -155,7 +155,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if (status == InputPlugState.eUnplugged && !m_bTriggered && m_durationInSamples != 0)
+            else if (status == InputPlugState.NotConnected && !m_bTriggered && m_durationInSamples != 0)
             {
                 m_bTriggered = true;
                 m_index = 0;

@@ -14,7 +14,7 @@ namespace GameSynth.Data.Patches.Modular
     /// White noise shaped by a lowpass then a highpass. A duration of zero means it plays until
     /// retriggered, with no stop signal.
     /// </summary>
-    [GameSynth.ModuleAttribute(ModuleType.AudioGenerator)]
+    [Module(ModuleType.AudioGenerator)]
     class Noise : Module
     {
         GameSynth.DSP.Noise m_noise;
@@ -122,7 +122,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if (status == InputPlugState.eUnplugged && !m_bTriggered )
+            else if (status == InputPlugState.NotConnected && !m_bTriggered )
             {
                 m_bTriggered = true;
                 m_index = 0;

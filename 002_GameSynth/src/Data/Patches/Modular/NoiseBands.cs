@@ -15,7 +15,7 @@ namespace GameSynth.Data.Patches.Modular
     /// Sum of user-defined noise bands. Each band is bandpassed white noise whose amplitude, centre
     /// pitch and bandwidth drift randomly. The sum is clamped to [-1, 1].
     /// </summary>
-    [GameSynth.ModuleAttribute(ModuleType.AudioGenerator)]
+    [Module(ModuleType.AudioGenerator)]
     class NoiseBands : Module
     {
         /// <summary>
@@ -29,7 +29,7 @@ namespace GameSynth.Data.Patches.Modular
             DrunkenWalk m_ampFluctuation;
             DrunkenWalk m_pitchFluctuation;
             DrunkenWalk m_bwFluctuation;
-            Saturator m_saturator;
+            DSP.Saturator m_saturator;
 
             public float Amplitude;
             public float Pitch;
@@ -47,8 +47,8 @@ namespace GameSynth.Data.Patches.Modular
             public void Initialize()
             {
                 m_noise = new GameSynth.DSP.Noise();
-                m_saturator = new Saturator();
-                m_saturator.Init(Saturator.Type.Pow, Saturation);
+                m_saturator = new DSP.Saturator();
+                m_saturator.Init(DSP.Saturator.Type.Pow, Saturation);
                 // Walk period in ms is 1000 divided by the rate in Hz. 1 Hz gives 1000 ms, 100 Hz
                 // gives 10 ms. Rates come from a parameter with a minimum of 0.1, so the divisor
                 // is never zero there.
@@ -246,7 +246,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if (status == InputPlugState.eUnplugged && !m_bTriggered)
+            else if (status == InputPlugState.NotConnected && !m_bTriggered)
             {
                 m_bTriggered = true;
                 m_index = 0;

@@ -1,6 +1,4 @@
 using System.Drawing;
-using tpact.patching;
-using cylerelAudioExporter;
 
 namespace GameSynth.Data.Patches.Modular
 {

@@ -92,7 +92,7 @@ namespace GameSynth.Data.Patches.Modular
                 string[] sarr = (string []) shape.m_valueNames;
                 // Looks the bitmap up by display name rather than index; a name not listed keeps
                 // the sine image.
-                switch(sarr[shape.Value])
+                switch(sarr[(short)shape.Value])
                 {
                     case "Pulse": bmp = Properties.Resources.GSMI_Oscillator_Square; break;
                     case "Saw": bmp = Properties.Resources.GSMI_Oscillator_Sawtooth; break;
@@ -179,7 +179,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0;
                 }
             }
-            else if (state == InputPlugState.default_value && !m_bTriggered)
+            else if (state == InputPlugState.NotConnected && !m_bTriggered)
             {
                 m_bTriggered = true;
                 m_index = 0;

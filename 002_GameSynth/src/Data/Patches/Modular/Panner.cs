@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using tpact.patching;
 
 namespace GameSynth.Data.Patches.Modular
 {
@@ -107,9 +106,8 @@ namespace GameSynth.Data.Patches.Modular
 
             m_panner.Position = position;
 
-            // The return value is unused. Each channel's output is read back through the panner's
-            // indexer.
-            var output = m_panner.Tick(input);
+            // Each channel's output is read back through the panner's indexer.
+            m_panner.Tick(input);
 
             // Write values to output
             for (int i = 0; i < 2 /* NumChannels */; i++)

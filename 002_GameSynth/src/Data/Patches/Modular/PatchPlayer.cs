@@ -196,7 +196,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_patch.Initialize(false);
                 }
             }
-            else if (state == InputPlugState.default_value && !m_bTriggered)
+            else if (state == InputPlugState.NotConnected && !m_bTriggered)
             {
                 m_bTriggered = true;
             }

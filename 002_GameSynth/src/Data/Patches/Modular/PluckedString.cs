@@ -135,7 +135,7 @@ namespace GameSynth.Data.Patches.Modular
             Module.InputPlugState state;
 
             /// check if our value has changed to use a variable or a parameter
-            if (!GetInputPlugValue(ref patch, 0,ref inputInstances, ref m_trigger, out state) && !m_bTriggered && state == InputPlugState.default_value)
+            if (!GetInputPlugValue(ref patch, 0,ref inputInstances, ref m_trigger, out state) && !m_bTriggered && state == InputPlugState.NotConnected)
             {
                 m_trigger = 1;
                 m_bTriggered = true;

@@ -1,4 +1,3 @@
-using GameSynth.Data.Patches.Modular.Parameters;
 using System;
 using System.Collections.Generic;
 
@@ -35,7 +34,7 @@ namespace GameSynth.Data.Patches.Modular
         /// At the voice limit, priority 0 ("Oldest") refuses the new voice and returns null.
         /// Otherwise the oldest voice, at index 0, is dropped to make room.
         /// </summary>
-        public Voice StartVoice<T>() where T : Voice, new()
+        public T StartVoice<T>() where T : Voice, new()
         {
             if (m_voices.Count == (uint)(float)m_parameters["Polyphony"].Value)
             {

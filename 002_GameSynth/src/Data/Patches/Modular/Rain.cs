@@ -205,7 +205,7 @@ namespace GameSynth.Data.Patches.Modular {
                     // again on the next sample.
                     m_trigger = 0.0f;
                 }
-            } else if (state == InputPlugState.Unconnected && m_bTriggered == false) {
+            } else if (state == InputPlugState.NotConnected && m_bTriggered == false) {
                 m_bTriggered = true;
                 m_index = 0;
                 m_bFinished = false;

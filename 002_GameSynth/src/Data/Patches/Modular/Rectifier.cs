@@ -47,7 +47,7 @@ namespace GameSynth.Data.Patches.Modular
                  EnumParameter p = ((EnumParameter)m_parameters["Type"]);
                 String[] values = p.m_valueNames;
                 // Picks by display name, so these strings must match the Type parameter names.
-                switch (values[p.Value])
+                switch (values[(short)p.Value])
                 {
                     case "Half-wave":
                         bitmap = Resources.GSMI_Rectifier_HalfWave;

@@ -92,7 +92,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_bTriggered = true;
                 }
             }
-            else if (inputPlugState == InputPlugState.NotConnectedUseLastValue)
+            else if (inputPlugState == InputPlugState.NotConnected)
             {
                 // With nothing connected, the module starts itself once on the first Process call
                 // and never again until Initialize.

@@ -1,4 +1,3 @@
-using tpact.patching;
 using System.Drawing;
 using System;
 using GameSynth.DSP;

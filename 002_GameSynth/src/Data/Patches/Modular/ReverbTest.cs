@@ -101,7 +101,7 @@ namespace GameSynth.Data.Patches.Modular
             TailProcessing(ref patch, ref inputInstances);
 
             float inputSample;
-            GetInputPlugValue(ref patch, 0, ref inputInstances, out inputSample);
+            GetInputPlugValue(ref patch, 0, ref inputInstances, ref inputSample);
 
             float outputSample = 0;
             outputSample = m_reverb.Tick(inputSample);

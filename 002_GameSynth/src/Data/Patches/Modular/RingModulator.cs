@@ -15,7 +15,7 @@ namespace GameSynth.Data.Patches.Modular
     [Module(ModuleType.AudioProcessor)]
     public class RingModulator : Module
     {
-        private LFO m_lfo;
+        private DSP.LFO m_lfo;
 
         private const float kMinDepth = 0.0f;
         private const float kMaxDepth = 1.0f;
@@ -23,8 +23,8 @@ namespace GameSynth.Data.Patches.Modular
         // populated through parameters - values in bracket are ranges
         private float m_depth = 1.0f;          // [0 to 1]
         private float m_rate = 1.0f;           // [0.01 to 5000]
-        private LFO.Shape m_shape = LFO.Shape.Sine;
-        private LFO.Polarity m_polarity = LFO.Polarity.Positive;
+        private DSP.LFO.Shape m_shape = DSP.LFO.Shape.Sine;
+        private DSP.LFO.Polarity m_polarity = DSP.LFO.Polarity.Positive;
 
         public RingModulator()
         {
@@ -73,13 +73,13 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             // construct LFO
-            m_lfo = new LFO();
+            m_lfo = new DSP.LFO();
 
             m_depth = (float)(m_parameters["Depth"] as NumberParameter).GetRandomValue();
             m_rate = (float)(m_parameters["Rate"] as NumberParameter).GetRandomValue();
             // The chosen index is cast straight to LFO.Shape, so reordering either list changes
             // the waveform.
-            m_shape = (LFO.Shape)(m_parameters["Shape"] as EnumParameter).GetRandomValueIndex();
+            m_shape = (DSP.LFO.Shape)(m_parameters["Shape"] as EnumParameter).GetRandomValueIndex();
 
             m_lfo.Amplitude = m_depth;
             m_lfo.Pitch = m_rate;
@@ -103,17 +103,17 @@ namespace GameSynth.Data.Patches.Modular
             float inputSample = 0f;
             float inputSample2 = 0f;
 
-            GetInputPlugValue(ref patch, 0, ref inputInstances, out inputSample);
+            GetInputPlugValue(ref patch, 0, ref inputInstances, ref inputSample);
             // The LFO only advances when input 2 is missing, so a patched input leaves its phase
             // frozen.
-            if (!GetInputPlugValue(ref patch, 1, ref inputInstances, out inputSample2))
+            if (!GetInputPlugValue(ref patch, 1, ref inputInstances, ref inputSample2))
             {
                 inputSample2 = m_lfo.Tick();
             }
 
             // A connected depth input overwrites m_depth every sample, mapped onto 0..1; when it
             // is disconnected, the randomised value from Initialize is kept.
-            if (GetInputPlugValue(ref patch, 2, ref inputInstances, out m_depth))
+            if (GetInputPlugValue(ref patch, 2, ref inputInstances, ref m_depth))
             {
                 m_depth = MapInputValue(m_depth, 0, 1);
             }

@@ -201,7 +201,7 @@ namespace GameSynth.Data.Patches.Modular {
                     m_trigger = 0.0f;
                     m_index = 0;
                  }
-            } else if (state == InputPlugState.Unconnected && m_bTriggered == false) {
+            } else if (state == InputPlugState.NotConnected && m_bTriggered == false) {
                 m_bTriggered = true;
                 m_index = 0;
                 m_bFinished = false;

@@ -140,7 +140,7 @@ namespace GameSynth.Data.Patches.Modular {
                     m_isProcessing = true;
                     m_bFinished = false;
                 }
-            } else if (state == InputPlugState.Unconnected && m_bTriggered == false) {
+            } else if (state == InputPlugState.NotConnected && m_bTriggered == false) {
                 m_bTriggered = true;
                 m_index = 0;
                 m_bFinished = false;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using GameSynth.DSP;
-using GameSynth.GUI;
 
 namespace GameSynth.Data.Patches.Modular
 {
@@ -117,7 +116,7 @@ namespace GameSynth.Data.Patches.Modular
             patched = GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state);
 
             // trigger
-            if ((!patched) && (m_bTriggered == false) && (state == InputPlugState.Disconnected))
+            if ((!patched) && (m_bTriggered == false) && (state == InputPlugState.NotConnected))
             {
                 m_trigger = 1.0f;
                 m_bTriggered = true;

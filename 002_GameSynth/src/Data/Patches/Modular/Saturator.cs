@@ -106,11 +106,11 @@ namespace GameSynth.Data.Patches.Modular
             m_isProcessing = patch.IsParentProcessing(0, ref inputInstances);
 
             float inputSample;
-            GetInputPlugValue(ref patch, 0, ref inputInstances, out inputSample);
+            GetInputPlugValue(ref patch, 0, ref inputInstances, ref inputSample);
 
             // The control input, when present, replaces the saturation amount every sample; when
             // absent, the randomised value is used.
-            if (GetInputPlugValue(ref patch, 1, ref inputInstances, out m_saturation))
+            if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_saturation))
             {
                 m_saturation = MapInputValue(m_saturation, m_minSaturation, m_maxSaturation);
             }

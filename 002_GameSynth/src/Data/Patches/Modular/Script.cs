@@ -160,7 +160,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if ((state == InputPlugState.Disconnected) && (m_bTriggered == false))
+            else if ((state == InputPlugState.NotConnected) && (m_bTriggered == false))
             {
                 m_bTriggered = true;
                 m_index = 0;

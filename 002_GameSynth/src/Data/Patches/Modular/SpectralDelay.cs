@@ -206,11 +206,11 @@ namespace GameSynth.Data.Patches.Modular
             TailProcessing(ref patch, ref inputInstances);
 
             float inputSample = 0;
-            GetInputPlugValue(ref patch, 0, ref inputInstances, out inputSample);
+            GetInputPlugValue(ref patch, 0, ref inputInstances, ref inputSample);
 
             // A connected delay control overwrites m_maxDelayTime with a 0..1000 ms value every
             // sample, and the tail length is recomputed.
-            if (GetInputPlugValue(ref patch, 1, ref inputInstances, out m_maxDelayTime))
+            if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_maxDelayTime))
             {
                 m_maxDelayTime = AudioUtils.InnerValueToDisplayValue(m_maxDelayTime, NumberParameter.Scale.Linear, 0, 1000); // get knob parameter
                 GetTailSize();
@@ -218,7 +218,7 @@ namespace GameSynth.Data.Patches.Modular
                 // but never shrink while the control moves.
                 m_initTailSize = m_tailSize;
             }
-            if (GetInputPlugValue(ref patch, 2, ref inputInstances, out m_maxFeedback))
+            if (GetInputPlugValue(ref patch, 2, ref inputInstances, ref m_maxFeedback))
             {
                 m_maxFeedback = AudioUtils.InnerValueToDisplayValue(m_maxFeedback, NumberParameter.Scale.Linear, 0, 0.99f); // get knob parameter
                 GetTailSize();

@@ -87,7 +87,7 @@ namespace GameSynth.Data.Patches.Modular
             m_isProcessing = patch.IsParentProcessing(0, ref inputInstances);
 
             float inputSample = 0;
-            GetInputPlugValue(ref patch, 0, ref inputInstances, out inputSample);
+            GetInputPlugValue(ref patch, 0, ref inputInstances, ref inputSample);
 
             for (int i = 0; i < NUM_BAND; ++i)
             {

@@ -79,7 +79,7 @@ namespace GameSynth.Data.Patches.Modular
             patched = GetInputPlugValue(ref patch, 0, ref inputInstances, ref m_trigger, out state);
 
             // trigger
-            if ((!patched) && (m_bTriggered == false) && (state == InputPlugState.Disconnected))
+            if ((!patched) && (m_bTriggered == false) && (state == InputPlugState.NotConnected))
             {
                 m_trigger = 1.0f;
                 m_bTriggered = true;

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using GameSynth.DSP;
-using GameSynth.GUI;
 
 namespace GameSynth.Data.Patches.Modular
 {
@@ -156,7 +155,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if ((state == InputPlugState.Disconnected) && (m_bTriggered == false))
+            else if ((state == InputPlugState.NotConnected) && (m_bTriggered == false))
             {
                 m_bTriggered = true;
                 m_index = 0;

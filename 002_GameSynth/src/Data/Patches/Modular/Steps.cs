@@ -121,7 +121,7 @@ namespace GameSynth.Data.Patches.Modular
             {
                 // No input plug -> Start the steps an let it do infinitely it's thing
                 // until it's finished.
-                if (state == InputPlugState.Free)
+                if (state == InputPlugState.NotConnected)
                 {
                     if (m_bTriggered == false)
                     {

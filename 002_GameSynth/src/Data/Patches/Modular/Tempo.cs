@@ -1,6 +1,6 @@
 namespace GameSynth.Data.Patches.Modular
 {
-	[Module(Module.ModuleType.ControlGenerator)]
+	[Module(ModuleType.ControlGenerator)]
 	public class Tempo : Module
 	{
 		public Tempo()

@@ -7,7 +7,7 @@ namespace GameSynth.Data.Patches.Modular
 	/// Emits a one-sample trigger of 1 when the enveloped input meets the threshold condition, then
 	/// ignores the input for the non-retriggering time.
 	/// </summary>
-	[Module(Module.ModuleType.AudioProcessor)]
+	[Module(ModuleType.AudioProcessor)]
 	public class Threshold : Module
 	{
         private const float ENV_WINDOW_SIZE = 0.01f; // 10 ms

@@ -131,7 +131,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Process(ref ModularPatch patch, int calculationIndex, ref InputInstance[] inputInstances)
         {
-			InputPlugState trigger_state = InputPlugState.Unplugged;
+			InputPlugState trigger_state = InputPlugState.NotConnected;
 			if ( GetInputPlugValue(ref patch, (int)eInput.Trigger, ref inputInstances, ref m_trigger, out trigger_state) )
 			{
 				// Only an exact 1.0 restarts the sound. Clearing m_trigger prevents repeated
@@ -146,7 +146,7 @@ namespace GameSynth.Data.Patches.Modular
 					m_trigger = 0.0f;
 				}
 			}
-            else if (trigger_state == InputPlugState.Unplugged && m_bTriggered == false)
+            else if (trigger_state == InputPlugState.NotConnected && m_bTriggered == false)
             {
                 m_bTriggered = true;
                 m_index = 0;

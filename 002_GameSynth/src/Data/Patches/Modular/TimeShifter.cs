@@ -8,7 +8,7 @@ namespace GameSynth.Data.Patches.Modular
 	/// Delays audio by Length seconds and keeps running for that many samples after its input
 	/// stops, so the delayed signal is not cut off.
 	/// </summary>
-	[Module(Module.ModuleType.AudioProcessor)]
+	[Module(ModuleType.AudioProcessor)]
 	public class TimeShifter : Module, IProcessorAddingTail
 	{
 		public TimeShifter()

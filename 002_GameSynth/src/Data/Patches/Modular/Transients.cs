@@ -1,10 +1,8 @@
-using GameSynth.Drawing;
-using GameSynth.UI.Controls;
 using GameSynth.DSP;
 
 namespace GameSynth.Data.Patches.Modular
 {
-	[Module(Module.ModuleType.AudioProcessor)]
+	[Module(ModuleType.AudioProcessor)]
 	public class Transients : Module
 	{
 		public Transients()

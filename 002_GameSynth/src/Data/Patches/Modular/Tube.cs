@@ -1,6 +1,5 @@
 using System;
 using GameSynth.DSP;
-using GameSynth.DSP.Modulation;
 
 namespace GameSynth.Data.Patches.Modular
 {
@@ -8,7 +7,7 @@ namespace GameSynth.Data.Patches.Modular
 	/// Resonant waveguide tube that keeps sounding after its input stops, for as long as the
 	/// waveguide reports as its tail.
 	/// </summary>
-	[Module(Module.ModuleType.AudioProcessor)]
+	[Module(ModuleType.AudioProcessor)]
 	public class Tube : Module, IProcessorAddingTail
 	{
         private static readonly System.Drawing.Bitmap ICON = GameSynth.Properties.Resources.GSMI_Tube;

@@ -8,7 +8,7 @@ namespace GameSynth.Data.Patches.Modular
 	/// Channel vocoder: the modulator's band envelopes shape a carrier made from the external
 	/// input, built-in noise and a built-in oscillator.
 	/// </summary>
-	[Module(Module.ModuleType.AudioProcessor)]
+	[Module(ModuleType.AudioProcessor)]
 	public class Vocoder : Module
 	{
         public const uint kMinBands = 8u;

@@ -104,10 +104,10 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if (triggerState == InputPlugState.Connected && m_bTriggered == false)
+            else if (triggerState == InputPlugState.NotConnected && m_bTriggered == false)
             {
-                // A connected trigger plug with no new value starts playback once, without
-                // re-randomizing parameters.
+                // With no trigger plugged in, playback starts once, without re-randomizing
+                // parameters.
                 m_bTriggered = true;
                 m_index = 0;
                 m_bFinished = false;
@@ -303,7 +303,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_trigger = 0.0f;
                 }
             }
-            else if (triggerState == InputPlugState.Connected && m_bTriggered == false)
+            else if (triggerState == InputPlugState.NotConnected && m_bTriggered == false)
             {
                 m_bTriggered = true;
                 m_index = 0;

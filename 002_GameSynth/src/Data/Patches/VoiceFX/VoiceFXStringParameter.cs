@@ -102,9 +102,9 @@ namespace GameSynth.Data.Patches.VoiceFX
                         {
                            Name, 
                            Description, 
-                           DefValue,
+                           DefaultValue,
                            StringType,
-                           Flags,                         
+                           ParamFlags,                        
                         }).ToArray();
         }
 

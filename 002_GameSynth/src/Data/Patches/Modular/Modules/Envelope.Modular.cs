@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using GameSynth.Data.Patches.Modular.Parameters;
 
-namespace GameSynth.Data.Patches.Modular.Modules
+namespace GameSynth.Data.Patches.Modular
 {
     [Module(ModuleType.ControlGenerator)]
     public class Envelope : Module

@@ -1,7 +1,6 @@
 using System.Drawing;
-using GameSynth.Data.Patches.Modular.Parameters;
 
-namespace GameSynth.Data.Patches.Modular.Modules
+namespace GameSynth.Data.Patches.Modular
 {
     /// <summary>
     /// Horrible name! This module allows the input signal to be scaled and have a value added or subtracted.  So effectively

@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
-using GameSynth.Data.Patches.Modular.Parameters;
 
-namespace GameSynth.Data.Patches.Modular.Modules
+namespace GameSynth.Data.Patches.Modular
 {
     [Module(ModuleType.EventGenerator)]
     public class Sequencer : Module

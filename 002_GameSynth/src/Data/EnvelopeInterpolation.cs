@@ -1,0 +1,9 @@
+namespace GameSynth.Data
+{
+    public enum EnvelopeInterpolation
+    {
+        Linear,
+        Polynomial,
+        CubicSpline
+    }
+}
