@@ -222,7 +222,7 @@ namespace DSP_SciFi
         {
             // Folder of the executable: everything before the last backslash of the assembly
             // location. Manual() looks for the PDF files here.
-            m_exeFolder = Globals.Assembly.Location.Substring(0, Globals.Assembly.Location.LastIndexOf("\\"));
+            m_exeFolder = Globals.Assembly.Location.Substring(0, Globals.Assembly.Location.LastIndexOf(Path.DirectorySeparatorChar));
 
             // UserPaint with AllPaintingInWmPaint keeps Windows Forms from painting the window
             // itself; all visible content comes from SetBits.
@@ -247,7 +247,7 @@ namespace DSP_SciFi
         {
             // Without a license the form closes before any UI is used. m_bLicenseError makes
             // ConfirmClose skip its question on the way out.
-            if (Program.Licensing.ObtainLicense() != cylerelLicensing.LicensingResult.Success)
+            if (Program.Licensing.ObtainLicense() != tsugiLicensing.LicensingResult.Success)
             {
                 m_bLicenseError = true;
                 Close();
@@ -935,7 +935,7 @@ namespace DSP_SciFi
                 // For enumerations, zone i is the i-th value button and zone Strings.Count is the
                 // random toggle after them. MouseDown uses that last index to switch the range
                 // between 0 and 1.
-                if (parameter.Type == DSPParameter.DSPParameterType.Enumeration)
+                if (parameter.Type == DSPParameter.DSPParameterType.Enum)
                 {
                     int xEnum = posX + 20;
                     int index = 0;
@@ -1232,7 +1232,7 @@ namespace DSP_SciFi
                         }
                         else
                         {
-                            if (param1.Type == DSPParameter.DSPParameterType.Enumeration)
+                            if (param1.Type == DSPParameter.DSPParameterType.Enum)
                             {
                                 // For enumerations the maximum is the last option index,
                                 // Strings.Count - 1.
@@ -1260,7 +1260,7 @@ namespace DSP_SciFi
                         float oldValue;
                         if (m_bPressCtrl)
                         {
-                            if (param2.Type == DSPParameter.DSPParameterType.Enumeration)
+                            if (param2.Type == DSPParameter.DSPParameterType.Enum)
                             {
                                 // Ctrl+PageUp does nothing for enumerations, because their range
                                 // is only ever 0 or 1.
@@ -1284,7 +1284,7 @@ namespace DSP_SciFi
                         {
                             oldValue = param2.Value;
 
-                            if (param2.Type == DSPParameter.DSPParameterType.Enumeration)
+                            if (param2.Type == DSPParameter.DSPParameterType.Enum)
                             {
                                 param2.Value++;
                                 if (param2.Value > param2.Strings.Count - 1)
@@ -1323,7 +1323,7 @@ namespace DSP_SciFi
                         float oldValue;
                         if (m_bPressCtrl)
                         {
-                            if (param3.Type == DSPParameter.DSPParameterType.Enumeration)
+                            if (param3.Type == DSPParameter.DSPParameterType.Enum)
                             {
                                 break;
                             }
@@ -1344,7 +1344,7 @@ namespace DSP_SciFi
                         {
                             oldValue = param3.Value;
 
-                            if (param3.Type == DSPParameter.DSPParameterType.Enumeration)
+                            if (param3.Type == DSPParameter.DSPParameterType.Enum)
                             {
                                 param3.Value--;
                                 if (param3.Value < 0)
@@ -1756,7 +1756,7 @@ namespace DSP_SciFi
             {
                 // Only a slider knob (zone 1) shows the hover look. Enumerations and the slider
                 // track do not.
-                if (param3.Type != DSPParameter.DSPParameterType.Enumeration && index3 == 1)
+                if (param3.Type != DSPParameter.DSPParameterType.Enum && index3 == 1)
                 {
                     m_lastParamHover = param3;
                     param3.ThumbState = DSPParameter.SliderThumbState.Hover;
@@ -1978,7 +1978,7 @@ namespace DSP_SciFi
             DSPParameter param = null;
             if (IsOverParameter(pt, out param, out index))
             {
-                if (param.Type == DSPParameter.DSPParameterType.Enumeration)
+                if (param.Type == DSPParameter.DSPParameterType.Enum)
                 {
                     // Indices below Strings.Count select an option. The index equal to
                     // Strings.Count is the random toggle, which switches the range between 0 and
@@ -2273,7 +2273,7 @@ namespace DSP_SciFi
 
             foreach (DSPParameter param in sound.Patch.Sections[sound.SelectedSection].DSPParameters)
             {
-                if (param.Type == DSPParameter.DSPParameterType.Enumeration)
+                if (param.Type == DSPParameter.DSPParameterType.Enum)
                 {
                     int index = 0;
                     foreach (GraphicsPath path in param.ClickZones)
@@ -2513,11 +2513,11 @@ namespace DSP_SciFi
             // English PDF.
             if (System.Globalization.CultureInfo.CurrentCulture.Name == "ja-JP")
             {
-                pdfFilename = m_exeFolder + @"\DSP SciFi Manual (JP).pdf";
+                pdfFilename = m_exeFolder + Path.DirectorySeparatorChar + "DSP SciFi Manual (JP).pdf";
             }
             else
             {
-                pdfFilename = m_exeFolder + @"\DSP SciFi Manual (EN).pdf";
+                pdfFilename = m_exeFolder + Path.DirectorySeparatorChar + "DSP SciFi Manual (EN).pdf";
             }
 
             try
@@ -2595,7 +2595,7 @@ namespace DSP_SciFi
 
             // Reads the stored category and sound names first to find which built-in patch the
             // file belongs to. The file may target a different sound than the one selected.
-            if (!DSPPatch.GetSoundInPatch(Application.ProductName, fileName, ref catName, ref soundName, ref userMessage))
+            if (!DSPPatch.GetSoundInPatch(Application.ProductName, fileName, out catName, out soundName, out userMessage))
             {
                 SFMessageBox msgBox = new SFMessageBox(userMessage, SFMessageBox.ConfirmWindowButtons.OK);
                 msgBox.Size = new Size(300, 100);
@@ -2613,7 +2613,7 @@ namespace DSP_SciFi
             DSPPatch newDspPatch = GetPatchAndIndices(catName, soundName, out newCategoryIndex, out newSoundIndex);
             
             // Load file
-            if (!newDspPatch.Load(Application.ProductName, fileName, ref userMessage))
+            if (!newDspPatch.Load(Application.ProductName, fileName, out userMessage))
             {
                 SFMessageBox msgBox = new SFMessageBox(userMessage, SFMessageBox.ConfirmWindowButtons.OK);
                 msgBox.Size = new Size(300, 100);
@@ -2659,7 +2659,7 @@ namespace DSP_SciFi
                 string error = "";
                 // The internal category and sound names are stored with the patch; LoadPatch uses
                 // them to find the target sound.
-                if (!Globals.Categories[m_category].Sounds[m_lastSelectedSound].Patch.Save(Application.ProductName, fd.FileName, Globals.Categories[m_category].Name, Globals.Categories[m_category].Sounds[m_lastSelectedSound].Name, ref error))
+                if (!Globals.Categories[m_category].Sounds[m_lastSelectedSound].Patch.Save(Application.ProductName, fd.FileName, Globals.Categories[m_category].Name, Globals.Categories[m_category].Sounds[m_lastSelectedSound].Name, out error))
                 {
                     SFMessageBox msgBox = new SFMessageBox(error, SFMessageBox.ConfirmWindowButtons.OK);
                     msgBox.Size = new Size(300, 100);
@@ -2796,7 +2796,7 @@ namespace DSP_SciFi
             // GenerateOffline calls this delegate when it needs a length, so the user is prompted
             // only for patch types that ask.
             GameSynth.Data.Patch.RenderingDurationRequested = GetRenderingDuration;
-            af.Data = GameSynth.Data.Patch.GenerateOffline(ref GameSynth.Globals.Patch, af.Channels);
+            af.Data = GameSynth.Data.Patch.GenerateOffline(ref GameSynth.Globals.Patch, af.Channels, 0f, 0f);
 
             // Frames are interleaved samples divided by channels. For example, 88200 stereo
             // samples give 44100 frames.
@@ -2810,7 +2810,7 @@ namespace DSP_SciFi
             }
 
             // Rendered file
-            GameSynth.DSP.WaveFile wav = new GameSynth.DSP.WaveFile(af.Data, af.SampleRate, (UInt16)af.Channels);
+            GameSynth.WaveFile wav = new GameSynth.WaveFile(af.Data, af.SampleRate, (UInt16)af.Channels);
             wav.Write(path, Globals.Settings.BitDepth);
 
             // Restore cursor
@@ -3028,7 +3028,7 @@ namespace DSP_SciFi
 
                 // Any post-playback visualizer animation is ended before a new sound starts.
                 StopEndOfVisualization();
-                GameSynth.Globals.Patch.Initialize();
+                GameSynth.Globals.Patch.Initialize(false);
 
                 Globals.Playback.PlaySynth(GameSynth.Globals.Patch);
             }
@@ -3205,7 +3205,7 @@ namespace DSP_SciFi
                 GameSynth.ExporterUtils.DSPParametersToGSParameters(dspPatch, null);
 
                 StopEndOfVisualization();
-                GameSynth.Globals.Patch.Initialize();
+                GameSynth.Globals.Patch.Initialize(false);
                 Globals.Playback.PlaySynth(GameSynth.Globals.Patch);
             }
         }
@@ -3308,7 +3308,7 @@ namespace DSP_SciFi
                             }
                         }
                     }
-                    else if (param.Type == DSPParameter.DSPParameterType.Enumeration)
+                    else if (param.Type == DSPParameter.DSPParameterType.Enum)
                     {
                         if (param.Range == 1.0f)
                         {

@@ -152,7 +152,7 @@ namespace DSP_SciFi
                 string sErr = "";
                 if (!m_patch.Read(Globals.Assembly.GetManifestResourceStream(resName),
                                   resName,
-                                  ref sErr))
+                                  out sErr))
                 {
                     MessageBox.Show(sErr,
                                                         "Unable to read DSP Sci-Fi patch",

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameSynth.Export;
+using DSPSeriesExporter = GameSynth.Export.DSPSeriesExporter;
 
 namespace DSP_SciFi
 {
@@ -130,7 +130,7 @@ namespace DSP_SciFi
         /// parameter takes two entries, value then range, which is the layout Reset/Load replay
         /// expects.
         /// </summary>
-        public float[] GetPatchParameterData(DSPSeriesExporter.DSPPatch patch, bool bValues, bool bRanges)
+        public float[] GetPatchParameterData(DSPSeriesExporter.DSPPatch patch, bool bValues = true, bool bRanges = true)
         {
             List<float> data = new List<float>();
 

@@ -118,13 +118,13 @@ namespace DSP_SciFi
                 m_cbSampleRateSetting.SelectedIndex = (int)m_options.SRateSettings;
                 // These enabled states repeat the change handlers, because setting SelectedIndex
                 // from stored options may not match the previous state.
-                bool compFormatIsVorbis = (m_options.Format == UnityOptions.AudioFormat.VORBIS);
+                bool compFormatIsVorbis = (m_options.Format == UnityOptions.AudioFormat.Vorbis);
                 m_lblQuality.Enabled = compFormatIsVorbis;
                 m_nudQuality.Enabled = compFormatIsVorbis;
                 // The quality box has a minimum of 1, so a stored value outside its range will not
                 // be accepted here.
                 m_nudQuality.Value = (Decimal)m_options.Quality;
-                bool RateSettingOverride = (m_options.SRateSettings == UnityOptions.SampleRateSettings.OVERRIDE_SAMPLE_RATE);
+                bool RateSettingOverride = (m_options.SRateSettings == UnityOptions.SampleRateSettings.OverrideSampleRate);
                 m_lblNewSampleRate.Enabled = RateSettingOverride;
                 m_cbNewSampleRate.Enabled = RateSettingOverride;
                 // The selection only takes effect if the text exactly matches an item, such as
@@ -218,8 +218,8 @@ namespace DSP_SciFi
                 string exportPath = m_txtResourcesFolder.Text;
                 // A separator is appended first so that a folder ending in Assets also matches.
                 // For example, "C:\Proj\Assets" becomes "c:\proj\assets\", which contains
-                // "\assets\". The check is case-insensitive and looks for backslashes.
-                if (!(exportPath + Path.DirectorySeparatorChar).ToLower().Contains("\\assets\\")) {
+                // "\assets\". The check is case-insensitive and uses the platform's separator.
+                if (!(exportPath + Path.DirectorySeparatorChar).ToLower().Contains(Path.DirectorySeparatorChar + "assets" + Path.DirectorySeparatorChar)) {
                     Globals.MainForm.DisplaySimpleError(SFText.UNITY_ERROR_NOASSETSINPATH);
                     return;
                 }
@@ -246,7 +246,7 @@ namespace DSP_SciFi
 
                 // Script
                 m_options.WriteScript = m_chkGenerateScript.Checked;
-                m_options.TypeOfScript = UnityOptions.ScriptType.UNITY;
+                m_options.TypeOfScript = UnityOptions.ScriptType.CSharp;
                 m_options.ScriptPath = m_txtFilePath.Text;
 
                 if (!String.IsNullOrWhiteSpace(m_options.ScriptPath)) {

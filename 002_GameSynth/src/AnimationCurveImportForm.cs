@@ -7,7 +7,7 @@ using GameSynth.Controls;
 using System.Xml;
 using System.IO;
 using System.Drawing;
-using cylerel.Animation;
+using tsugi.Animation;
 
 namespace GameSynth
 {

@@ -10,7 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using cylerel.Animation;
+using tsugi.Animation;
 
 namespace GameSynth
 {

@@ -119,7 +119,7 @@ namespace GameSynth
                         // bypass on Globals.Patch, which must then be a WhooshPatch.
                         exporterUtils.GetParameterInfo( Globals.Patch, target.Name, out gsParam, refPatch );
                         
-                        if ( ( param.Type == DSPParameter.DSPParameterType.Continuous || param.Type == DSPParameter.DSPParameterType.Integer ) )
+                        if ( ( param.Type == DSPParameter.DSPParameterType.Float || param.Type == DSPParameter.DSPParameterType.Integer ) )
                         {
                             // Normalize the value 
                             float normValue = ( param.Value - param.Min ) / ( param.Max - param.Min );

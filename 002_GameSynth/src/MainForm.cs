@@ -3004,7 +3004,7 @@ namespace GameSynth
 
             switch (licenseChecker.ObtainLicense("GameSynth", ref keyCode))
             {
-                case tsugiLicensing.LicensingResult.OK:
+                case tsugiLicensing.LicensingResult.Success:
                     {
                         // A key obtained or confirmed by the checker is written back to settings
                         // for the next start.
@@ -3043,7 +3043,7 @@ namespace GameSynth
 
             switch (licenseChecker.ObtainLicense("Engines plug-in", ref keyCode))
             {
-                case tsugiLicensing.LicensingResult.OK:
+                case tsugiLicensing.LicensingResult.Success:
                     {
                         Globals.Settings.EnginesPugInLicenseKey = keyCode;
 

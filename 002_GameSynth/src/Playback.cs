@@ -541,7 +541,7 @@ namespace GameSynth {
                 UpdateVuMeter(this);
         }
 
-        private void UpdateVuMeters(float left, float right)
+        protected virtual void UpdateVuMeters(float left, float right)
         {
 
             if (m_vuMeters.Tick(left, right, ref m_vuMeterValues))

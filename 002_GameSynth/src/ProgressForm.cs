@@ -84,7 +84,7 @@ namespace GameSynth
         /// <summary>
         /// 進行度合を表示するプログレスバー.
         /// </summary>
-        private tsugiProgressBar m_progressBar;
+        private cylerelProgressBar m_progressBar;
         /// <summary>
         /// 中止ボタン
         /// </summary>
@@ -450,7 +450,7 @@ namespace GameSynth
 
             offsetY += 10;
 
-            m_progressBar = new tsugiProgressBar();
+            m_progressBar = new cylerelProgressBar();
             m_progressBar.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
             m_progressBar.Location = new System.Drawing.Point(12, offsetY);
             m_progressBar.Name = "m_progressBar";

@@ -233,7 +233,7 @@ namespace GameSynth
 			// Two pixels are taken off the height so the curve stays off the bottom border.
 			rect.Height = m_pnlLfo.ClientRectangle.Height - 2;
 
-			Controls.Editor.HelperControl.VoiceFXHelper.VoiceFXModulationLfoPanel.DrawCurve(e.Graphics, m_lfoData, rect, m_curveColor);
+			GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.VoiceFXModulationLfoPanel.DrawCurve(e.Graphics, m_lfoData, rect, m_curveColor);
 		}
 
 		private void m_cmbShape_SelectedIndexChanged(GameSynthComboBoxPanel sender, int selectedIdex)

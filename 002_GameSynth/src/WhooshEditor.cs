@@ -189,7 +189,7 @@ namespace GameSynth
 					}
 					else if (param is BooleanParameter)
 					{
-						GameSynthCheckBox gscb = GUIUtils.GetParameterCheckBox(param as BooleanParameter, shortenStrForLabelAndToolTipText.ContainsKey(param.Name) ? shortenStrForLabelAndToolTipText[param.Name] : null);
+						GameSynthCheckBoxPanel gscb = GUIUtils.GetParameterCheckBox(param as BooleanParameter, shortenStrForLabelAndToolTipText.ContainsKey(param.Name) ? shortenStrForLabelAndToolTipText[param.Name] : null);
 						gscb.AutoSize = true;
 					}
 

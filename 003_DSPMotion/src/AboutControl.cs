@@ -123,15 +123,15 @@ namespace DSP_Motion
             // language the English one.
             if (string.Equals(ci.TwoLetterISOLanguageName, "ja", StringComparison.Ordinal))
             {
-                Process.Start("http://www.vendor.example/web/jp/index.html");
+                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "http://www.vendor.example/web/jp/index.html"); else Process.Start("http://www.vendor.example/web/jp/index.html");
             }
             else if (string.Equals(ci.TwoLetterISOLanguageName, "fr", StringComparison.Ordinal))
             {
-                Process.Start("http://www.vendor.example/web/fr/index.html");
+                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "http://www.vendor.example/web/fr/index.html"); else Process.Start("http://www.vendor.example/web/fr/index.html");
             }
             else
             {
-                Process.Start("http://www.vendor.example/web/en/index.html");
+                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "http://www.vendor.example/web/en/index.html"); else Process.Start("http://www.vendor.example/web/en/index.html");
             }
         }
 

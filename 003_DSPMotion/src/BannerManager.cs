@@ -61,8 +61,8 @@ namespace DSP_Motion
             // populate paths
             string appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             Test.Display("AppData folder: " + appDataFolder);
-            string cylerelFolder = appDataFolder + "\\Cylerel";
-            string cylerelPrivateFolder = cylerelFolder + "\\DSP Motion";
+            string cylerelFolder = appDataFolder + Path.DirectorySeparatorChar + "Cylerel";
+            string cylerelPrivateFolder = cylerelFolder + Path.DirectorySeparatorChar + "DSP Motion";
 
             // Creation failures only show a message. Later reads then find nothing, and writes
             // fail.

@@ -4,10 +4,11 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Timers;
 using PortAudioSharp;
+using GameSynth;
 using GameSynth.Data;
 using GameSynth.DSP;
 using GameSynth.Export;
-using static GameSynth.Export.DSPSeriesExporter;
+using GameSynth.Export.DSPSeriesExporter;
 
 namespace DSP_Motion
 {
@@ -128,7 +129,7 @@ namespace DSP_Motion
         #endregion
 
         #region Vu Meters
-        private Meters m_vuMeters = new Meters(GameSynth.DSP.Meters.Type.Peak);
+        private Meters m_vuMeters = new Meters(GameSynth.DSP.Meters.Type.RMS);
         private Meters.MeterValue m_vuMeterValues = new Meters.MeterValue();
 
         public GameSynth.DSP.Meters.Type VuMeterType
@@ -227,7 +228,7 @@ namespace DSP_Motion
 
                                 if (m_patch != null)
                                 {
-                                    m_patch.Tick(ref outputLeft, ref outputRight);
+                                    m_patch.Tick(out outputLeft, out outputRight);
                                 }
 
                                 for (int k = 0; k < m_deviceChannels; k++)
@@ -314,7 +315,7 @@ namespace DSP_Motion
                             {
                                 // Checked per frame, so once a release ends partway through a
                                 // buffer, the remaining frames are silent.
-                                m_patch.Tick(ref outputLeft, ref outputRight);
+                                m_patch.Tick(out outputLeft, out outputRight);
                             }
 
                             for (int k = 0; k < m_deviceChannels; k++)

@@ -65,19 +65,19 @@ namespace DSP_Motion
         }
 
         /// <summary>
-        /// Only Spirals lists any curves; the other backgrounds map to empty lists.
+        /// Only CircularMovement (the spirals) lists any curves; the other backgrounds map to empty lists.
         /// </summary>
         public readonly Dictionary<DSPDrawingPad.PadBackground, List<CurveType>>
             BackgroundCurves = new Dictionary<DSPDrawingPad.PadBackground, List<CurveType>>
         {
             {
-                DSPDrawingPad.PadBackground.Light,
+                DSPDrawingPad.PadBackground.HorizontalBell,
                 new List<CurveType>
                 {
                 }
             },
             {
-                DSPDrawingPad.PadBackground.Spirals,
+                DSPDrawingPad.PadBackground.CircularMovement,
                 new List<CurveType>
                 {
                     CurveType.LogarithmicSpiral,
@@ -86,19 +86,19 @@ namespace DSP_Motion
                 }
             },
             {
-                DSPDrawingPad.PadBackground.LissajousCurve,
+                DSPDrawingPad.PadBackground.VerticalPower,
                 new List<CurveType>
                 {
                 }
             },
             {
-                DSPDrawingPad.PadBackground.Logarithmic,
+                DSPDrawingPad.PadBackground.DiagonalPower,
                 new List<CurveType>
                 {
                 }
             },
             {
-                DSPDrawingPad.PadBackground.Geometric,
+                DSPDrawingPad.PadBackground.FourCorners,
                 new List<CurveType>
                 {
                 }

@@ -18,11 +18,11 @@ namespace DSP_Motion
         {
             static public Dictionary<DSPDrawingPad.PadBackground, Bitmap> PadBackground = new Dictionary<DSPDrawingPad.PadBackground, Bitmap>()
             {
-                { DSPDrawingPad.PadBackground.BK1, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_1 },
-                { DSPDrawingPad.PadBackground.BK2, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_2 },
-                { DSPDrawingPad.PadBackground.BK3, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_3 },
-                { DSPDrawingPad.PadBackground.BK4, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_4 },
-                { DSPDrawingPad.PadBackground.BK5, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_5 }
+                { DSPDrawingPad.PadBackground.HorizontalBell, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_1 },
+                { DSPDrawingPad.PadBackground.CircularMovement, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_2 },
+                { DSPDrawingPad.PadBackground.VerticalPower, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_3 },
+                { DSPDrawingPad.PadBackground.DiagonalPower, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_4 },
+                { DSPDrawingPad.PadBackground.FourCorners, DSP_Motion.Properties.Resources.MO_PRESETS_DRAWINGPAD_BKGND_5 }
             };
 
             public readonly Rectangle             Zone;
@@ -41,14 +41,14 @@ namespace DSP_Motion
                 this.SpeedType           = speedType;
                 DSPDrawingPad.PadBackground padBackground = DSP_Motion.Globals.MainForm.GetDSPPatch().DrawingPad.Background;
 
-                // The thumbnail is always sized from the BK3 background and drawn over it,
+                // The thumbnail is always sized from the third background and drawn over it,
                 // whatever background the pad currently uses.
-                this.PresetBitmap = new Bitmap(PadBackground[DSPDrawingPad.PadBackground.BK3].Width, PadBackground[DSPDrawingPad.PadBackground.BK3].Height);
+                this.PresetBitmap = new Bitmap(PadBackground[DSPDrawingPad.PadBackground.VerticalPower].Width, PadBackground[DSPDrawingPad.PadBackground.VerticalPower].Height);
                 Graphics g = Graphics.FromImage(PresetBitmap);
                 // The grey fill sits under the background image and shows wherever that image
                 // leaves pixels uncovered.
                 g.Clear(Color.FromArgb(130, 130, 140));
-                g.DrawImage(PadBackground[DSPDrawingPad.PadBackground.BK3], 0, 0);
+                g.DrawImage(PadBackground[DSPDrawingPad.PadBackground.VerticalPower], 0, 0);
 
                 // The curve image is looked up by name from the numeric curve type. If no such
                 // resource exists, the thumbnail shows only the background.

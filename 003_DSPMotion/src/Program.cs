@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using Microsoft.VisualBasic.ApplicationServices;
 using DSP_Motion;
 using System.Globalization;
+using tsugiLicensing;
 
 namespace DSP_Motion
 {

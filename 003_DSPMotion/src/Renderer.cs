@@ -1,7 +1,7 @@
 using GameSynth.Data;
 using GameSynth.Export;
 using System;
-using static GameSynth.Export.DSPSeriesExporter;
+using GameSynth.Export.DSPSeriesExporter;
 
 namespace DSP_Motion
 {
@@ -68,7 +68,7 @@ namespace DSP_Motion
                 float
                     left = 0.0f,
                     right = 0.0f;
-                patch.Tick(ref left, ref right);
+                patch.Tick(out left, out right);
                 if (channels == 1)
                 {
                     tmpData[numFrames * channels] = 0.5f * (left + right);

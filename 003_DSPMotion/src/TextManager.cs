@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.IO;
-using GameSynth.Export;
+using DSPSeriesExporter = GameSynth.Export.DSPSeriesExporter;
 
 namespace DSP_Motion
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.Globalization;
-using GameSynth.Export;
+using DSPSeriesExporter = GameSynth.Export.DSPSeriesExporter;
 
 namespace DSP_Motion
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using DSP_Motion;
 using DSP_Motion.Properties;
-using GameSynth.DSPNodeUtils;
 using GameSynth.Export.DSPSeriesExporter;
 
 

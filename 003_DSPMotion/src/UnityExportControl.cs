@@ -184,8 +184,8 @@ namespace DSP_Motion
       string assetsFolder = m_txtResourcesFolder.Text;
       // A separator is appended first so a folder that is itself named Assets matches, e.g.
       // C:\Game\Assets becomes C:\Game\Assets\ and contains \assets\. The test is case-insensitive
-      // and checks for the backslash separator only.
-      if ((assetsFolder + Path.DirectorySeparatorChar).ToLower().Contains("\\assets\\") == false)
+      // and uses the platform's separator.
+      if ((assetsFolder + Path.DirectorySeparatorChar).ToLower().Contains(Path.DirectorySeparatorChar + "assets" + Path.DirectorySeparatorChar) == false)
       {
         Globals.MainForm.DisplaySimpleError(MOText.UNITY_ERROR_NOASSETSINPATH);
         return;

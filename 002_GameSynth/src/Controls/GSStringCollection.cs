@@ -74,6 +74,17 @@ namespace GameSynth.Controls
                 ItemCountChanged(this);
         }
 
+        /// <summary>
+        /// The designers' form: each item is added as its string.
+        /// </summary>
+        public void AddRange(object[] value)
+        {
+            if (value == null)
+                throw new ArgumentNullException("value");
+
+            AddRange(Array.ConvertAll(value, item => Convert.ToString(item)));
+        }
+
         public void Clear()
         {
             m_data.Clear();

@@ -74,11 +74,12 @@ namespace GameSynth.Controls
         {
             if (this.Selected)
             {
-                e.Graphics.Clear(m_hotColor);
+                // Filled, not cleared: Mono paints the items on the strip's unclipped Graphics.
+                using (SolidBrush clearBrush = new SolidBrush(m_hotColor)) e.Graphics.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);
             }
             else
             {
-                e.Graphics.Clear(m_normalColor);
+                using (SolidBrush clearBrush = new SolidBrush(m_normalColor)) e.Graphics.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);
             }
 
             ToolStripSystemRenderer tssr = new ToolStripSystemRenderer();
@@ -136,11 +137,11 @@ namespace GameSynth.Controls
         {
             if (this.Selected)
             {
-                e.Graphics.Clear(m_hotColor);
+                using (SolidBrush clearBrush = new SolidBrush(m_hotColor)) e.Graphics.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);
             }
             else
             {
-                e.Graphics.Clear(m_normalColor);
+                using (SolidBrush clearBrush = new SolidBrush(m_normalColor)) e.Graphics.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);
             }
 
             ToolStripSystemRenderer tssr = new ToolStripSystemRenderer();
@@ -307,12 +308,12 @@ namespace GameSynth.Controls
             {
                 if (this.Selected)
                 {
-                    g.Clear(m_hotColor);
+                    using (SolidBrush clearBrush = new SolidBrush(m_hotColor)) g.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);
                     return;
                 }
             }
 
-            g.Clear(m_normalColor);
+            using (SolidBrush clearBrush = new SolidBrush(m_normalColor)) g.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);
         }
     }
 
@@ -328,7 +329,7 @@ namespace GameSynth.Controls
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.Clear(this.BackColor);
+            using (SolidBrush clearBrush = new SolidBrush(this.BackColor)) e.Graphics.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);
             e.Graphics.DrawLine(
                 Pens.White,
                 0.0f,

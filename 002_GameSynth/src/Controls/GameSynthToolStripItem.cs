@@ -38,11 +38,12 @@ namespace GameSynth.Controls
         {
             if (Selected)
             {
-                e.Graphics.Clear(m_hotColor);   // ホットのとき
+                // Filled, not cleared: Mono paints the items on the strip's unclipped Graphics.
+                using (SolidBrush clearBrush = new SolidBrush(m_hotColor)) e.Graphics.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);   // ホットのとき
             }
             else
             {
-                e.Graphics.Clear(m_normalColor);  // 通常のとき
+                using (SolidBrush clearBrush = new SolidBrush(m_normalColor)) e.Graphics.FillRectangle(clearBrush, 0, 0, this.Width, this.Height);  // 通常のとき
             }
 
 

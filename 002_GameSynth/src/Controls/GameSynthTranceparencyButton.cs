@@ -202,6 +202,14 @@ namespace GameSynth.Controls
         {
             base.OnPaint(e);
 
+            DrawFocusedRectangle(e.Graphics);
+        }
+
+        /// <summary>
+        /// Draws the dotted focus outline when the button has the focus.
+        /// </summary>
+        protected void DrawFocusedRectangle(Graphics g)
+        {
             if (Focused == true)
             {
                 using (Pen pen = new Pen(this.m_focusedRectangleColor, 1))
@@ -216,7 +224,7 @@ namespace GameSynth.Controls
                     dr.Width = dr.Width - FocusedRectanglePadding.Right;
                     dr.Height = dr.Height - FocusedRectanglePadding.Bottom;
 
-                    e.Graphics.DrawRectangle(pen, dr);
+                    g.DrawRectangle(pen, dr);
                 }
             }
         }

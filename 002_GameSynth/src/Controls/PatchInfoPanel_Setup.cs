@@ -1175,7 +1175,7 @@ namespace GameSynth.Controls
                     AddAutomationCurveHelper();
                     m_pnlAutomationCurveList.ChangeSelectedCellValue(curveName);
 
-                    Curve c = new Curve();
+                    GameSynth.Data.Curve c = new GameSynth.Data.Curve();
                     c.Data = pair.Value;
 
                     Globals.Patch.AutomationCurve_Set(curveName, c, frm.Durations[pair.Key]);

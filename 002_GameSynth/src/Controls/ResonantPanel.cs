@@ -401,7 +401,7 @@ namespace GameSynth.Controls
 
         public enum MaximumPeakExclusionMode { LastOne, LowestOne }
 		public enum MaximumPeakExclusionDrawMode { Unvisible, Gray }
-		public enum MultiSelectionMode { None, Rectangle, AddRectangle, Selected, Move }
+		public enum MultiSelectionMode { None, Single, Rectangle, AddRectangle, Selected, Move }
 
         #endregion
 

@@ -10,14 +10,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using GameSynth.Data;
-using GameSynth.Data.Patches.Envelopes;
 using GameSynth.Input;
 using Microsoft.Ink;
 using System.Runtime.InteropServices;
 using GameSynth.Properties;
 using Microsoft.StylusInput;
 using Microsoft.StylusInput.PluginData;
-using GameSynth.Tutorial;
 using Sensel;
 
 namespace GameSynth.Controls
@@ -740,7 +738,7 @@ namespace GameSynth.Controls
                     }
 
                     // Stop playing when redraw the freehand drawing. 
-                    if (Globals.Playback.EngineMode != Playback.EngineModeType.NONE)
+                    if (Globals.Playback.EngineMode != Playback.Mode.Idle)
                     {
                         Globals.Playback.StopSynth(Playback.StoppingMode.Immediate);
                         Globals.Patch.IsPlaying = false;

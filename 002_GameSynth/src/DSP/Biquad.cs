@@ -131,7 +131,7 @@ namespace GameSynth.DSP
         /// <param name="Fc">Center frequency of the filter. Typically must be between 0 and .5. Value of .5 produces a one sample delay.</param>
         /// <param name="Q">Quality factor.</param>
         /// <param name="peakGain">The peak gain.</param>
-        public Biquad(Type type, double Fc, double Q, double peakGain)
+        public Biquad(Type type, double Fc, double Q, double peakGain = 0)
         {
             m_type = type;
             m_Q = Q;

@@ -1,4 +1,3 @@
-using GameSynth.AudioAPI;
 
 namespace GameSynth.DSP
 {

@@ -23,7 +23,7 @@ namespace GameSynth.DSP
                 m_winSize = (int)MathUtils.NextPowerOf2(winSize);
             }
 
-            TsugiFFT2 fft = new TsugiFFT2(m_winSize);
+            CylerelFFT2 fft = new CylerelFFT2(m_winSize);
 
             float[] mag = CepstrumToSpectralEnvelope(cepstrum, fft, m_winSize, maxDB, minDB);
 
@@ -36,7 +36,7 @@ namespace GameSynth.DSP
         }
 
         //ケプストラム法で周波数応答を求める
-        float[] CepstrumToSpectralEnvelope(float[] cepstrum, TsugiFFT2 fft, int winSize, float maxDB = 6, float minDB = -24)
+        float[] CepstrumToSpectralEnvelope(float[] cepstrum, CylerelFFT2 fft, int winSize, float maxDB = 6, float minDB = -24)
         {
             //ケプストラムをFFTしてスペクトル包絡線に戻す
             float[] work = new float[winSize * 2];
@@ -102,7 +102,7 @@ namespace GameSynth.DSP
             int m_timeStamp;
             float[] m_hamming;
             float[] m_mag;
-            TsugiFFT2 m_fft;
+            CylerelFFT2 m_fft;
             List<float[]> m_outputBuffer;
             List<int> m_outputBufferIndex;
 
@@ -114,7 +114,7 @@ namespace GameSynth.DSP
                 // until it reaches 0.
                 m_timeStamp = -initDly;
                 m_hamming = Window.Hamming((uint)winSize);
-                m_fft = new TsugiFFT2(winSize * 2);
+                m_fft = new CylerelFFT2(winSize * 2);
                 m_outputBuffer = new List<float[]>();
                 m_outputBufferIndex = new List<int>();
             }

@@ -50,12 +50,12 @@ namespace GameSynth.DSP
             if (count == 0)
             {
                 // Replaces the preallocated workspaces with the arrays the FFT returns.
-                m_fftWorkspaceA = TsugiFFT.FFT(m_realTimeBufferA.GetFrame(m_hamming));
-                m_fftWorkspaceB = TsugiFFT.FFT(m_realTimeBufferB.GetFrame(m_hamming));
+                m_fftWorkspaceA = CylerelFFT.FFT(m_realTimeBufferA.GetFrame(m_hamming));
+                m_fftWorkspaceB = CylerelFFT.FFT(m_realTimeBufferB.GetFrame(m_hamming));
                 int k = 0;
                 int l = 1;
                 // The DC bin has no mirror, so it is multiplied alone.
-                TsugiFFT.ComplexMul(out m_fftWorkspaceA[k], out m_fftWorkspaceA[l], m_fftWorkspaceA[k], m_fftWorkspaceA[l], m_fftWorkspaceB[k], m_fftWorkspaceB[l]);
+                CylerelFFT.ComplexMul(out m_fftWorkspaceA[k], out m_fftWorkspaceA[l], m_fftWorkspaceA[k], m_fftWorkspaceA[l], m_fftWorkspaceB[k], m_fftWorkspaceB[l]);
                 k = 2;
                 int n = m_fftWorkspaceA.Length - 2;
                 // Each positive bin's product is written to its mirror as the conjugate, keeping
@@ -64,7 +64,7 @@ namespace GameSynth.DSP
                 {
                     l = k + 1;
                     int m = n + 1;
-                    var kl = TsugiFFT.ComplexMul(m_fftWorkspaceA[k], m_fftWorkspaceA[l], m_fftWorkspaceB[k], m_fftWorkspaceB[l]);
+                    var kl = CylerelFFT.ComplexMul(m_fftWorkspaceA[k], m_fftWorkspaceA[l], m_fftWorkspaceB[k], m_fftWorkspaceB[l]);
                     m_fftWorkspaceA[k] = kl.Item1;
                     m_fftWorkspaceA[l] = kl.Item2;
                     m_fftWorkspaceA[n] = kl.Item1;
@@ -72,9 +72,9 @@ namespace GameSynth.DSP
                     k += 2;
                     n -= 2;
                 }
-                TsugiFFT.ComplexMul(out m_fftWorkspaceA[k], out m_fftWorkspaceA[l], m_fftWorkspaceA[k], m_fftWorkspaceA[l], m_fftWorkspaceB[k], m_fftWorkspaceB[l]);
+                CylerelFFT.ComplexMul(out m_fftWorkspaceA[k], out m_fftWorkspaceA[l], m_fftWorkspaceA[k], m_fftWorkspaceA[l], m_fftWorkspaceB[k], m_fftWorkspaceB[l]);
                 // RingFrame keeps only the real parts of the IFFT.
-                m_outputBuffer.Write(TsugiFFT.IFFT(m_fftWorkspaceA));
+                m_outputBuffer.Write(CylerelFFT.IFFT(m_fftWorkspaceA));
             }
 
             // count cycles through 0..hop-1, so a frame is computed on the first sample of every

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 using GameSynth.Data;
 using GameSynth.DSP;
 using GameSynth.Export;
@@ -64,6 +68,97 @@ namespace GameSynth.DSP
         {
             // Returns a default cost because the patch does no processing.
             return new PatchCost();
+        }
+
+        public override void Process(float[] data, int channel, out int processedLength)
+        {
+            processedLength = 0;
+        }
+
+        public override bool IsProcessing()
+        {
+            return false;
+        }
+
+        public override bool IsInfinite()
+        {
+            return false;
+        }
+
+        public override bool HasBlockProcess { get { return false; } set { } }
+        public override bool DefaultBlockProcess { get { return false; } }
+
+        public override Image ModelPicture { get { return null; } }
+        public override Image ModelIcon { get { return null; } }
+
+        /// <summary>
+        /// Only the common objects: the placeholder has no model data of its own.
+        /// </summary>
+        public override byte[] GetBinaryObject(ref BinaryContext context)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                EndianBitConverter conv = null;
+                if (context.Endianness == Endianness.BigEndian)
+                    conv = new BigEndianBitConverter();
+                else
+                    conv = new LittleEndianBitConverter();
+                EndianBinaryWriter writer = new EndianBinaryWriter(conv, stream);
+
+                WriteBinaryPatchHeader(ref writer, ref context);
+                WriteBinaryCommonObjects(ref writer, ref context);
+                WriteBinaryAssets(ref writer, ref context);
+
+                writer.Close();
+
+                return stream.ToArray();
+            }
+        }
+
+        public override bool Write(string path)
+        {
+            XmlTextWriter writer = null;
+
+            if (!XmlUtils.CreatePatchXmlWriter(path, GetType().Name, new Version(1, 0, 0, 0), out writer))
+            {
+                return false;
+            }
+
+            WriteGeneralPatchData(ref writer);
+
+            XmlUtils.WriteEndPatchXmlFile(ref writer);
+
+            return true;
+        }
+
+        public override bool Read(System.IO.Stream stream, string path, LoadingSource source = LoadingSource.GUI)
+        {
+            try
+            {
+                XmlDocument doc = new XmlDocument();
+
+                if (stream != null)
+                {
+                    doc.Load(stream);
+                }
+                else
+                {
+                    doc.Load(path);
+                }
+
+                ReadGeneralPatchData(doc, path);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            return true;
+        }
+
+        public override List<string> GetExternalAssetsPaths()
+        {
+            return new List<string>();
         }
         #endregion
     }

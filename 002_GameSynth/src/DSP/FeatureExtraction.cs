@@ -752,7 +752,7 @@ namespace GameSynth.DSP
                 (uint)(minIntervalInSecond * sampleRate),
                 noiseThreshold);
             string errorMessage;
-            Event[] dataOut;
+            tsugiFeatureExtractionCSharp.Event[] dataOut;
 
             switch (OfflineAnalyzer.GetEvents(
                 data,
@@ -763,7 +763,7 @@ namespace GameSynth.DSP
             {
                 case 0:
                     List<SequencerEvent> detectedEvents = new List<SequencerEvent>();
-                    foreach (Event e in dataOut)
+                    foreach (tsugiFeatureExtractionCSharp.Event e in dataOut)
                     {
                         detectedEvents.Add(new SequencerEvent()
                         {

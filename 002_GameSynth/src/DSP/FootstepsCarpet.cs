@@ -1,5 +1,4 @@
 using System;
-using GameSynth.Component;
 
 namespace GameSynth.DSP
 {

@@ -1,4 +1,3 @@
-using Buffer = GameSynth.AudioAPI.Buffer;
 namespace GameSynth.DSP
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Buffer = GameSynth.AudioAPI.Buffer;
 
 namespace GameSynth.DSP
 {

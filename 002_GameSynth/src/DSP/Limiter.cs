@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using GameSynth.Generator;
 using GameSynth.DSP;
 
 namespace GameSynth.DSP

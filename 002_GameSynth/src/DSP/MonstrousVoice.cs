@@ -157,7 +157,7 @@ namespace GameSynth.DSP
         /// </summary>
         public void Bear()
         {
-            int tableSize = Globals.Settings.SampleRate;
+            int tableSize = (int)Globals.Settings.SampleRate;
             m_osc.Table = m_table.GetBear();
             m_minFrequency = 46.4f;
             m_maxFrequency = 150f;
@@ -182,7 +182,7 @@ namespace GameSynth.DSP
 
         public void Wolf()
         {
-            int tableSize = Globals.Settings.SampleRate;
+            int tableSize = (int)Globals.Settings.SampleRate;
             m_osc.Table = m_table.GetWolf();
             m_minFrequency = 100f;
             m_maxFrequency = 895f;
@@ -204,7 +204,7 @@ namespace GameSynth.DSP
 
         public void Bat()
         {
-            int tableSize = Globals.Settings.SampleRate;
+            int tableSize = (int)Globals.Settings.SampleRate;
             m_osc.Table = m_table.GetBat();
             m_minFrequency = 550f;
             m_maxFrequency = 1000f;
@@ -226,7 +226,7 @@ namespace GameSynth.DSP
 
         public void Bird()
         {
-            int tableSize = Globals.Settings.SampleRate;
+            int tableSize = (int)Globals.Settings.SampleRate;
             m_osc.Table = m_table.GetBird();
             m_minFrequency = 1361f;
             m_maxFrequency = 2792f;
@@ -248,7 +248,7 @@ namespace GameSynth.DSP
 
         public void Troll()
         {
-            int tableSize = Globals.Settings.SampleRate;
+            int tableSize = (int)Globals.Settings.SampleRate;
             m_osc.Table = m_table.GetTroll();
             m_minFrequency = 23f;
             m_maxFrequency = 181f;
@@ -270,7 +270,7 @@ namespace GameSynth.DSP
 
         public void Tiger()
         {
-            int tableSize = Globals.Settings.SampleRate;
+            int tableSize = (int)Globals.Settings.SampleRate;
             m_osc.Table = m_table.GetTiger();
             m_minFrequency = 94.37f;
             m_maxFrequency = 255f;
@@ -292,7 +292,7 @@ namespace GameSynth.DSP
 
         public void Lion()
         {
-            int tableSize = Globals.Settings.SampleRate;
+            int tableSize = (int)Globals.Settings.SampleRate;
             // The Lion preset uses the tiger table.
             m_osc.Table = m_table.GetTiger();
             m_minFrequency = 15.37f;

@@ -59,7 +59,7 @@ namespace GameSynth.DSP
             List<float[]> envs = new List<float[]>();
             // The last bin of each envelope spectrum is left out of the inverse transform.
             int size = m_envMagSpectra[0].Length - 1;
-            var fft = new TsugiFFT2(size);
+            var fft = new CylerelFFT2(size);
 
             // Generate envelopes.
             for (int i = 0; i < m_envMagSpectra.Count; i++)
@@ -102,7 +102,7 @@ namespace GameSynth.DSP
             }
 
             // Prepare for convolution.
-            fft = new TsugiFFT2(WinSize);
+            fft = new CylerelFFT2(WinSize);
 
             var meanSpec = new float[WinSize];
             for (int i = 0; i < m_meanMagSpectrum.Length; i++)
@@ -203,7 +203,7 @@ namespace GameSynth.DSP
             float[] data = waveFile.Data;
             int hopSize = WinSize / 2;
 
-            var fft = new TsugiFFT2(WinSize);
+            var fft = new CylerelFFT2(WinSize);
             List<float[]> spectra = new List<float[]>();
 
             for (int i = 0; i < data.Length; i += hopSize)
@@ -285,7 +285,7 @@ namespace GameSynth.DSP
             // Calculate the magnitude responses.
             List<float[]> magResps = new List<float[]>();
 
-            fft = new TsugiFFT2(size);
+            fft = new CylerelFFT2(size);
 
             foreach (var magDev in magDeviations)
             {

@@ -6,6 +6,8 @@ namespace GameSynth.DSP
     {
         #region fields
 
+        public const float TWO_PI = (float)(Math.PI * 2.0);
+
         /// <summary>
         /// Odd polynomial times x(x^2 - pi^2), which is zero at 0 and plus or minus pi. It is only
         /// accurate for inputs in [-pi, pi].

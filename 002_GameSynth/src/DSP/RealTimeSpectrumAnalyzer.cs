@@ -124,7 +124,7 @@ namespace GameSynth.DSP
             if (fftFlag)
             {
                 GetFrame();
-                logPowerSpectrum = AudioUtils.RawPowerSpectrumToInnerValue(TsugiFFT.LogPowerSpectrum(m_fftBuffer, FFTSIZE, SpectrumSize, Window.WindowType.Hamming), WINSIZE, -108f, 0f);
+                logPowerSpectrum = AudioUtils.RawPowerSpectrumToInnerValue(CylerelFFT.LogPowerSpectrum(m_fftBuffer, FFTSIZE, SpectrumSize, Window.WindowType.Hamming), WINSIZE, -108f, 0f);
                 //pre process
                 for (int i = 0; i < logPowerSpectrum.Length; i++)
                 {

@@ -450,6 +450,24 @@ namespace GameSynth.DSP
         #endregion
 
         /// <summary>
+        /// The first echo of each left comb filter: delay in samples to gain (the comb feedback),
+        /// leaving out echoes below rollOffDB.
+        /// </summary>
+        public Dictionary<float, float> GetEarlyReflections(float rollOffDB = -60)
+        {
+            Dictionary<float, float> resp = new Dictionary<float, float>();
+            float linThr = Converter.DBToLinear(rollOffDB);
+            int[] tunings = { combtuningL1, combtuningL2, combtuningL3, combtuningL4, combtuningL5, combtuningL6, combtuningL7, combtuningL8 };
+            for (int i = 0; i < numcombs; ++i)
+            {
+                float gain = combL[i].Feedback;
+                if (gain >= linThr)
+                    resp.Add(tunings[i], gain);
+            }
+            return resp;
+        }
+
+        /// <summary>
         /// Returns a single unit impulse of one sample, whatever dur and sampleRate are.
         /// </summary>
         public List<float> GetIR(float dur,float sampleRate)

@@ -1,5 +1,4 @@
 using System;
-using GameSynth.Globals;
 
 namespace GameSynth.DSP
 {

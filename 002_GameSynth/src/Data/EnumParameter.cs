@@ -48,7 +48,7 @@ namespace GameSynth.Data
         /// <param name="writer">The BinaryWriter to write the parameter to.</param>
         public override void WriteBinary(ref EndianBinaryWriter writer, ref BinaryContext context)
         {
-            writer.Write((UInt16)m_value);
+            writer.Write((UInt16)(Int16)m_value);
                         
             if (this.RandomNameIndices != null)
             {

@@ -1035,6 +1035,15 @@ namespace GameSynth.Data
             return 0;
         }
 
+        /// <summary>
+        /// Never called: the model renders sample by sample through Tick (HasBlockProcess is
+        /// false).
+        /// </summary>
+        public override void Process(float[] data, int channel, out int processedLength)
+        {
+            processedLength = 0;
+        }
+
         public override void Tick(out float left, out float right)
         {
             if (m_isInitialized)

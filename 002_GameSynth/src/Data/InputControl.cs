@@ -81,6 +81,32 @@ namespace GameSynth.Data
             m_bReversed = false;
         }
 
+        /// <summary>
+        /// Maps an input value in 0..1 to a meta-parameter value: reversed if asked, shaped by
+        /// the curve, then scaled and offset.
+        /// </summary>
+        public float Map(float inputValue)
+        {
+            float x = Math.Max(0f, Math.Min(inputValue, 1f));
+            if (m_bReversed)
+            {
+                x = 1f - x;
+            }
+            switch (m_curve)
+            {
+                case MappingCurve.Exponential:
+                    x = x * x;
+                    break;
+                case MappingCurve.Logarithmic:
+                    x = (float)Math.Sqrt(x);
+                    break;
+                case MappingCurve.HalfSine:
+                    x = 0.5f - 0.5f * (float)Math.Cos(Math.PI * x);
+                    break;
+            }
+            return x * m_scale + m_offset;
+        }
+
         public void Write(ref System.Xml.XmlTextWriter writer)
         {
             writer.WriteStartElement("InputControl");

@@ -1403,6 +1403,23 @@ namespace GameSynth.Data
 			return false;
 		}
 
+		/// <summary>
+		/// A value (0..1) from an input of a device: every meta-parameter mapped to that input
+		/// takes the value through its mapping. Returns false when nothing is mapped to it.
+		/// </summary>
+		public bool InputControl_Process(string deviceName, string inputName, float value)
+		{
+			bool bMapped = false;
+			foreach (InputControl inputControl in this.m_inputControls)
+			{
+				if (inputControl.DeviceName == deviceName && inputControl.InputName == inputName)
+				{
+					bMapped |= this.MetaParameter_SetValue(inputControl.MetaParameterName, inputControl.Map(value));
+				}
+			}
+			return bMapped;
+		}
+
 		public int InputControl_GetNumber()
 		{
 			return this.m_inputControls.Count;

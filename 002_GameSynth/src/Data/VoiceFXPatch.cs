@@ -105,6 +105,11 @@ namespace GameSynth.Data
             get { return Resources.GS_BE_ModelIcon_VoiceFXPatch; }
         }
 
+        public override Image ModelPicture
+        {
+            get { return Resources.GSSMS_Model_VoiceFX_Normal; }
+        }
+
         public Dictionary<string, VoiceFXModulator> Modulators
         {
             get { return m_modulators; }
@@ -612,12 +617,12 @@ namespace GameSynth.Data
             if (parameterInfo.ParameterIndex == -1)
                 return;
 
-            NumberParameter parameter = m_parameters[(int)parameterInfo.ParameterIndex] as NumberParameter;
+            VoiceFXNumberParameter parameter = m_parameters[(int)parameterInfo.ParameterIndex] as VoiceFXNumberParameter;
 
             if (parameter == null)
                 return;
 
-            VoiceFXNumberParameter paramOut = m_parameters[(int)parameterInfo.ParameterIndex] as VoiceFXNumberParameter;
+            VoiceFXNumberParameter paramOut = parameter;
 
             if (paramOut == null || paramOut.ModulationSource == VoiceFXParameter.Modulations.None)
                 return;

@@ -905,6 +905,7 @@ namespace GameSynth.Data
 
         #region UI
         public override System.Drawing.Image ModelIcon { get { return GameSynth.Properties.Resources.GS_BE_ModelIcon_WeatherPatch; } }
+        public override System.Drawing.Image ModelPicture { get { return GameSynth.Properties.Resources.GSSMS_Model_Weather_Normal; } }
         #endregion
 
         #endregion

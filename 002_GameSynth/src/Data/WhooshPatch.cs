@@ -1129,6 +1129,15 @@ namespace GameSynth.Data
             right = returnSample * scaleRight;
         }
 
+        /// <summary>
+        /// Never called: the model renders sample by sample through Tick (HasBlockProcess is
+        /// false).
+        /// </summary>
+        public override void Process(float[] data, int channel, out int processedLength)
+        {
+            processedLength = 0;
+        }
+
         // Calcule l'échantillon courant actuel
         public override void Tick(out float left, out float right)
         {

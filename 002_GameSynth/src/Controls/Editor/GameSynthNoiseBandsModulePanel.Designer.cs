@@ -69,7 +69,7 @@ namespace GameSynth.Controls.Editor
             this.m_pnlView.MultiSelectionRectangleVisual = multiSelectionRectangleVisualSettings1;
             this.m_pnlView.Name = "m_pnlView";
             this.m_pnlView.NoPeakText = "";
-            this.m_pnlView.Peaks = new GameSynth.Controls.PeakData[0];
+            this.m_pnlView.Peaks = new GameSynth.PeakData[0];
             peakVisualSettings1.EdgeWidth = 1F;
             peakVisualSettings1.HotEdgeColor = System.Drawing.Color.Gray;
             peakVisualSettings1.NormalEdgeColor = System.Drawing.Color.Black;

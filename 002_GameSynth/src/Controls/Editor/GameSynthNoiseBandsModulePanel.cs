@@ -90,7 +90,7 @@ namespace GameSynth.Controls.Editor
             PeakData[] editBand = new PeakData[m_noiseBandsData.Length];
             CloneNoiseBandsData(m_noiseBandsData, ref editBand);
 
-            ModularNoiseBandsEditForm dialog = new ModularNoiseBandsEditForm(editBand);
+            FilterBankModuleDataEditForm dialog = new FilterBankModuleDataEditForm() { Peaks = editBand };
             dialog.Text = "Edit envelope";
 
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)

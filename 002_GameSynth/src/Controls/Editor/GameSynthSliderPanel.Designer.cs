@@ -20,7 +20,7 @@ namespace GameSynth.Controls.Editor
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GameSynthSliderPanel));
 			this.m_lblParameterName = new System.Windows.Forms.Label();
 			this.m_lblValue = new System.Windows.Forms.Label();
-			this.m_slider = new GameSynth.Controls.Editor.GameSynthRandomRangeSlider();
+			this.m_slider = new GameSynth.GameSynthRandomRangeSlider();
 			this.SuspendLayout();
 			// 
 			// m_lblParameterName

@@ -638,7 +638,7 @@ namespace GameSynth.Controls.Editor
 		{
 			// Assignment is refused unless the engine is Unconnected, meaning while playback is
 			// running.
-			if (Globals.Playback.EngineMode != PlaybackManager.EngineModeType.Unconnected)
+			if (Globals.Playback.EngineMode != Playback.Mode.Idle)
 			{
 				GameSynthMessageBox.Show(this, "You cannot add an automation curve while playing.", "Unable to do it", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Message);
 				return;
@@ -831,7 +831,7 @@ namespace GameSynth.Controls.Editor
 		// for meta parameters
 		private void AssignToMetaParameter(string metaParameterName)
 		{
-			if (Globals.Playback.EngineMode != PlaybackManager.EngineModeType.Unconnected)
+			if (Globals.Playback.EngineMode != Playback.Mode.Idle)
 			{
 				GameSynthMessageBox.Show(this, "You cannot add a meta-parameter while playing.", "Unable to do it", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Message);
 				return;
@@ -945,7 +945,7 @@ namespace GameSynth.Controls.Editor
 		}
 
 		private void m_slider_ValueChanged(
-			GameSynth.Controls.Editor.GameSynthRandomRangeSlider sender, float value, float randomMin, float randomMax)
+			GameSynth.GameSynthRandomRangeSlider sender, float value, float randomMin, float randomMax)
 		{
 			if (m_slider.DisplayValueScale == Data.NumberParameter.Scale.LogDB &&
 				value <= -96)
@@ -978,7 +978,7 @@ namespace GameSynth.Controls.Editor
 		}
 
 		private void m_slider_RandomRangeChanged(
-			GameSynth.Controls.Editor.GameSynthRandomRangeSlider sender, float value, float randomMin, float randomMax)
+			GameSynth.GameSynthRandomRangeSlider sender, float value, float randomMin, float randomMax)
 		{
 			if (ValueChanged != null)
 			{

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Microsoft.WindowsAPICodePack.Dialogs;
 
-using GameSynth.Effectors;
 using GameSynth.Data;
 
 namespace GameSynth.Controls.Editor

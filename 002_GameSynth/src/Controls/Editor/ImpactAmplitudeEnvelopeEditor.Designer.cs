@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using GameSynth.Controls.Envelope;
 using GameSynth.Data;
 
 namespace GameSynth.Controls.Editor

@@ -1,4 +1,3 @@
-using GameSynth.Controls.Envelope;
 using GameSynth.Data;
 using System;
 using System.Collections.Generic;

@@ -1316,7 +1316,7 @@ namespace GameSynth.Controls.Editor
         {
             ParameterCurve selectedCurve = GetSelectedCurve();
 
-            if (Globals.Playback.EngineMode == GameSynth.Data.DSP.DSPEngine.Mode.Edit)
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle)
             {
                 if (selectedCurve != null)
                 {

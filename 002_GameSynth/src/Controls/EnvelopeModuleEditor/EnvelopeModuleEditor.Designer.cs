@@ -16,27 +16,27 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
         private void InitializeComponent()
         {
             this.m_pnlGridView = new GameSynth.Controls.EnvelopeModuleEditor.EnvelopeModuleGridView();
-            this.m_pnlUtilities = new GameSynth.GameSynthDoubleBufferedPanel();
-            this.m_btnSave = new GameSynth.GameSynthButton();
-            this.m_btnLoad = new GameSynth.GameSynthButton();
-            this.m_btnFlipY = new GameSynth.GameSynthButton();
-            this.m_btnFlipX = new GameSynth.GameSynthButton();
-            this.m_btnAlign = new GameSynth.GameSynthButton();
-            this.m_btnBand = new GameSynth.GameSynthButton();
-            this.m_btnMoveDown = new GameSynth.GameSynthButton();
-            this.m_btnMoveUp = new GameSynth.GameSynthButton();
-            this.m_btnMoveRight = new GameSynth.GameSynthButton();
-            this.m_btnMoveLeft = new GameSynth.GameSynthButton();
-            this.m_btnClear = new GameSynth.GameSynthButton();
-            this.m_btnRandomize = new GameSynth.GameSynthButton();
-            this.gameSynthButton1 = new GameSynth.GameSynthButton();
-            this.gameSynthButton2 = new GameSynth.GameSynthButton();
-            this.gameSynthButton3 = new GameSynth.GameSynthButton();
-            this.gameSynthButton4 = new GameSynth.GameSynthButton();
-            this.gameSynthButton5 = new GameSynth.GameSynthButton();
-            this.gameSynthButton6 = new GameSynth.GameSynthButton();
-            this.gameSynthButton7 = new GameSynth.GameSynthButton();
-            this.m_btmBand = new GameSynth.GameSynthButton();
+            this.m_pnlUtilities = new GameSynth.Controls.GameSynthDoubleBufferedPanel();
+            this.m_btnSave = new GameSynth.Controls.GameSynthButton();
+            this.m_btnLoad = new GameSynth.Controls.GameSynthButton();
+            this.m_btnFlipY = new GameSynth.Controls.GameSynthButton();
+            this.m_btnFlipX = new GameSynth.Controls.GameSynthButton();
+            this.m_btnAlign = new GameSynth.Controls.GameSynthButton();
+            this.m_btnBand = new GameSynth.Controls.GameSynthButton();
+            this.m_btnMoveDown = new GameSynth.Controls.GameSynthButton();
+            this.m_btnMoveUp = new GameSynth.Controls.GameSynthButton();
+            this.m_btnMoveRight = new GameSynth.Controls.GameSynthButton();
+            this.m_btnMoveLeft = new GameSynth.Controls.GameSynthButton();
+            this.m_btnClear = new GameSynth.Controls.GameSynthButton();
+            this.m_btnRandomize = new GameSynth.Controls.GameSynthButton();
+            this.gameSynthButton1 = new GameSynth.Controls.GameSynthButton();
+            this.gameSynthButton2 = new GameSynth.Controls.GameSynthButton();
+            this.gameSynthButton3 = new GameSynth.Controls.GameSynthButton();
+            this.gameSynthButton4 = new GameSynth.Controls.GameSynthButton();
+            this.gameSynthButton5 = new GameSynth.Controls.GameSynthButton();
+            this.gameSynthButton6 = new GameSynth.Controls.GameSynthButton();
+            this.gameSynthButton7 = new GameSynth.Controls.GameSynthButton();
+            this.m_btmBand = new GameSynth.Controls.GameSynthButton();
             this.m_pnlUtilities.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -87,7 +87,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnSave.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Save_Normal;
             this.m_btnSave.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Save_Pressed;
             this.m_btnSave.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Save_Normal;
-            this.m_btnSave.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnSave.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnSave.Location = new System.Drawing.Point(201, 1);
             this.m_btnSave.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnSave.Name = "m_btnSave";
@@ -106,7 +106,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnLoad.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Load_Normal;
             this.m_btnLoad.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Load_Pressed;
             this.m_btnLoad.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Load_Normal;
-            this.m_btnLoad.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnLoad.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnLoad.Location = new System.Drawing.Point(183, 1);
             this.m_btnLoad.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnLoad.Name = "m_btnLoad";
@@ -125,7 +125,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnFlipY.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_FlipY_Normal;
             this.m_btnFlipY.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_FlipY_Pressed;
             this.m_btnFlipY.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_FlipY_Normal;
-            this.m_btnFlipY.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnFlipY.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnFlipY.Location = new System.Drawing.Point(165, 1);
             this.m_btnFlipY.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnFlipY.Name = "m_btnFlipY";
@@ -144,7 +144,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnFlipX.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_FlipX_Normal;
             this.m_btnFlipX.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_FlipX_Pressed;
             this.m_btnFlipX.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_FlipX_Normal;
-            this.m_btnFlipX.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnFlipX.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnFlipX.Location = new System.Drawing.Point(147, 1);
             this.m_btnFlipX.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnFlipX.Name = "m_btnFlipX";
@@ -163,7 +163,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnAlign.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Align_Normal;
             this.m_btnAlign.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Align_Pressed;
             this.m_btnAlign.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Align_Normal;
-            this.m_btnAlign.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnAlign.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnAlign.Location = new System.Drawing.Point(129, 1);
             this.m_btnAlign.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnAlign.Name = "m_btnAlign";
@@ -182,7 +182,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnBand.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Band_Normal;
             this.m_btnBand.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Band_Pressed;
             this.m_btnBand.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Band_Normal;
-            this.m_btnBand.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnBand.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnBand.Location = new System.Drawing.Point(111, 1);
             this.m_btnBand.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnBand.Name = "m_btnBand";
@@ -201,7 +201,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnMoveDown.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Down_Normal;
             this.m_btnMoveDown.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Down_Pressed;
             this.m_btnMoveDown.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Down_Normal;
-            this.m_btnMoveDown.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnMoveDown.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnMoveDown.Location = new System.Drawing.Point(93, 1);
             this.m_btnMoveDown.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnMoveDown.Name = "m_btnMoveDown";
@@ -220,7 +220,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnMoveUp.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Up_Normal;
             this.m_btnMoveUp.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Up_Pressed;
             this.m_btnMoveUp.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Up_Normal;
-            this.m_btnMoveUp.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnMoveUp.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnMoveUp.Location = new System.Drawing.Point(75, 1);
             this.m_btnMoveUp.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnMoveUp.Name = "m_btnMoveUp";
@@ -239,7 +239,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnMoveRight.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Right_Normal;
             this.m_btnMoveRight.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Right_Pressed;
             this.m_btnMoveRight.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Right_Normal;
-            this.m_btnMoveRight.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnMoveRight.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnMoveRight.Location = new System.Drawing.Point(57, 1);
             this.m_btnMoveRight.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnMoveRight.Name = "m_btnMoveRight";
@@ -258,7 +258,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnMoveLeft.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Left_Normal;
             this.m_btnMoveLeft.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Left_Pressed;
             this.m_btnMoveLeft.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Left_Normal;
-            this.m_btnMoveLeft.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnMoveLeft.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnMoveLeft.Location = new System.Drawing.Point(39, 1);
             this.m_btnMoveLeft.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnMoveLeft.Name = "m_btnMoveLeft";
@@ -277,7 +277,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnClear.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_SampleListClear_Normal;
             this.m_btnClear.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_SampleListClear_Pressed;
             this.m_btnClear.Image = global::GameSynth.Properties.Resources.GSBTN_SampleListClear_Normal;
-            this.m_btnClear.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnClear.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnClear.Location = new System.Drawing.Point(21, 1);
             this.m_btnClear.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnClear.Name = "m_btnClear";
@@ -296,7 +296,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btnRandomize.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Random_Normal;
             this.m_btnRandomize.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Random_Pressed;
             this.m_btnRandomize.Image = global::GameSynth.Properties.Resources.GSBTN_EnvelopeModule_Random_Normal;
-            this.m_btnRandomize.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnRandomize.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnRandomize.Location = new System.Drawing.Point(3, 1);
             this.m_btnRandomize.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnRandomize.Name = "m_btnRandomize";
@@ -315,7 +315,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.gameSynthButton1.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.gameSynthButton1.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.gameSynthButton1.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.gameSynthButton1.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.gameSynthButton1.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.gameSynthButton1.Location = new System.Drawing.Point(21, 1);
             this.gameSynthButton1.Margin = new System.Windows.Forms.Padding(0);
             this.gameSynthButton1.Name = "gameSynthButton1";
@@ -334,7 +334,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.gameSynthButton2.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.gameSynthButton2.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.gameSynthButton2.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.gameSynthButton2.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.gameSynthButton2.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.gameSynthButton2.Location = new System.Drawing.Point(39, 1);
             this.gameSynthButton2.Margin = new System.Windows.Forms.Padding(0);
             this.gameSynthButton2.Name = "gameSynthButton2";
@@ -353,7 +353,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.gameSynthButton3.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.gameSynthButton3.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.gameSynthButton3.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.gameSynthButton3.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.gameSynthButton3.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.gameSynthButton3.Location = new System.Drawing.Point(57, 1);
             this.gameSynthButton3.Margin = new System.Windows.Forms.Padding(0);
             this.gameSynthButton3.Name = "gameSynthButton3";
@@ -372,7 +372,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.gameSynthButton4.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.gameSynthButton4.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.gameSynthButton4.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.gameSynthButton4.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.gameSynthButton4.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.gameSynthButton4.Location = new System.Drawing.Point(75, 1);
             this.gameSynthButton4.Margin = new System.Windows.Forms.Padding(0);
             this.gameSynthButton4.Name = "gameSynthButton4";
@@ -391,7 +391,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.gameSynthButton5.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.gameSynthButton5.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.gameSynthButton5.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.gameSynthButton5.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.gameSynthButton5.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.gameSynthButton5.Location = new System.Drawing.Point(93, 1);
             this.gameSynthButton5.Margin = new System.Windows.Forms.Padding(0);
             this.gameSynthButton5.Name = "gameSynthButton5";
@@ -410,7 +410,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.gameSynthButton6.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.gameSynthButton6.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.gameSynthButton6.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.gameSynthButton6.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.gameSynthButton6.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.gameSynthButton6.Location = new System.Drawing.Point(111, 1);
             this.gameSynthButton6.Margin = new System.Windows.Forms.Padding(0);
             this.gameSynthButton6.Name = "gameSynthButton6";
@@ -429,7 +429,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.gameSynthButton7.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.gameSynthButton7.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.gameSynthButton7.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.gameSynthButton7.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.gameSynthButton7.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.gameSynthButton7.Location = new System.Drawing.Point(129, 1);
             this.gameSynthButton7.Margin = new System.Windows.Forms.Padding(0);
             this.gameSynthButton7.Name = "gameSynthButton7";
@@ -448,7 +448,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
             this.m_btmBand.ForeNomalImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
             this.m_btmBand.ForePressedImage = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Pressed;
             this.m_btmBand.Image = global::GameSynth.Properties.Resources.GSPIP_LPUB_Add_Normal;
-            this.m_btmBand.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btmBand.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btmBand.Location = new System.Drawing.Point(111, 1);
             this.m_btmBand.Margin = new System.Windows.Forms.Padding(0);
             this.m_btmBand.Name = "m_btmBand";

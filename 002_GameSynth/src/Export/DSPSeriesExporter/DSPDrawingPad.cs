@@ -1,7 +1,5 @@
 using System;
-using GameSynth.IO;
 using GameSynth.Properties;
-using GameSynth.Export.DSP;
 using GameSynth.Data;
 using System.Drawing;
 using System.Drawing.Text;
@@ -13,7 +11,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 
-using GameSynth.Generator;
 using GameSynth.Export.DSPSeriesExporter;
 
 namespace GameSynth.Export.DSPSeriesExporter

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Globalization;
 using System.Linq;
-using GameSynth.Targets.GSTarget;
 
 namespace GameSynth.Export.DSPSeriesExporter
 {

@@ -114,7 +114,7 @@ namespace GameSynth.Export.DSPSeriesExporter
                     page.Controls.Add(lblName);
 
                     // add label that shows the values and also shows the units
-                    if (dspParam.Type == DSPParameter.DSPParameterType.Number ||
+                    if (dspParam.Type == DSPParameter.DSPParameterType.Float ||
                         dspParam.Type == DSPParameter.DSPParameterType.Integer)
                     {
                         Label lblValue = new Label();
@@ -190,7 +190,7 @@ namespace GameSynth.Export.DSPSeriesExporter
             m_tabCtrl.Size = new Size(m_tabCtrl.Size.Width, tabHeight );
 
             int formHeight = tabHeight + 100;
-            if (m_patch.DrawingPad.Mode != DSPDrawingPad.DrawingPadMode.None)
+            if (m_patch.DrawingPad.Mode != DSPDrawingPad.PadMode.None)
                 formHeight += DRAWINGPAD_HEIGHT;
 
             this.Size = new Size(600, formHeight);
@@ -225,7 +225,7 @@ namespace GameSynth.Export.DSPSeriesExporter
                 if (nameWidth < lblName.PreferredWidth)
                     nameWidth = lblName.PreferredWidth;
 
-                if (dspParam.Type == DSPParameter.DSPParameterType.Number ||
+                if (dspParam.Type == DSPParameter.DSPParameterType.Float ||
                     dspParam.Type == DSPParameter.DSPParameterType.Integer)
                 {
                     if (dspParam.Unit != "")
@@ -291,7 +291,7 @@ namespace GameSynth.Export.DSPSeriesExporter
         {
             // The readout shows the step-snapped value, not the raw slider position.
             value = ExporterUtils.GetNearestStepValue( value, dspParam );
-            if (dspParam.Type == DSPParameter.DSPParameterType.Number)
+            if (dspParam.Type == DSPParameter.DSPParameterType.Float)
             {
                 lblValue.Text = value.ToString("N3");
             }

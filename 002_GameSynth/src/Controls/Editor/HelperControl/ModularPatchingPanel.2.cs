@@ -1,11 +1,7 @@
 using GameSynth.Controls;
-using GameSynth.DesignPattern;
 using GameSynth.Data;
 using GameSynth.Data.Patches;
 using GameSynth.Data.Patches.Modular;
-using GameSynth.DSPController;
-using GameSynth.DSPController.DSPTest;
-using GameSynth.IO;
 using GameSynth.Properties;
 using Microsoft.Ink;
 using Microsoft.VisualBasic;

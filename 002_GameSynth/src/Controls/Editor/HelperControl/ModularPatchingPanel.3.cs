@@ -5,9 +5,8 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using GameSynth.Controls.Editor.Delegate;
-using GameSynth.Controls.List.Button;
 using GameSynth.Data.Patches.Modular;
+using Module = GameSynth.Data.Patches.Modular.Module;
 
 namespace GameSynth.Controls.Editor.HelperControl
 {

@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using GameSynth.Core.DataStructures;
 using GameSynth.Data;
 using GameSynth.Data.Patches.Modular;
-using GameSynth.Utility;
 
 namespace GameSynth.Controls.Editor.HelperControl
 {
@@ -415,7 +413,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 		{
 			// Playback is stopped, or the engine is switched back, before the patch is replaced.
 			// The play button is pressed again at the end to restart.
-			if (Globals.Patch.IsPlaying || Globals.Playback.EngineMode != Playback.EngineModes.SinglePatch)
+			if (Globals.Patch.IsPlaying || Globals.Playback.EngineMode != Playback.Mode.Idle)
 			{
 				Globals.MainForm.PerformPlayButtonClick();
 			}

@@ -513,12 +513,12 @@ namespace GameSynth.Controls.Editor.HelperControl
                     if (moduleIdPlugSet.InputPlugName != string.Empty)
                     {
                         // A module input plug is being clicked upon
-                        Plug plug = target.Module.Inputs[moduleIdPlugSet.InputPlugName];
+                        ModulePlug plug = target.Module.Inputs[moduleIdPlugSet.InputPlugName];
                     }
                     else if (moduleIdPlugSet.OutputPlugName != string.Empty)
                     {
                         // A module output plug is being clicked upon
-                        Plug plug = target.Module.Outputs[moduleIdPlugSet.OutputPlugName];
+                        ModulePlug plug = target.Module.Outputs[moduleIdPlugSet.OutputPlugName];
                     }
                 }
             }

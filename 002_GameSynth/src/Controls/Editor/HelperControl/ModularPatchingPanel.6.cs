@@ -8,6 +8,7 @@ using System.Drawing.Drawing2D;
 
 using GameSynth.Data;
 using GameSynth.Data.Patches.Modular;
+using Module = GameSynth.Data.Patches.Modular.Module;
 
 
 using System.Linq;

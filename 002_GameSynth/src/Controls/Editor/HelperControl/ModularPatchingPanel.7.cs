@@ -8,11 +8,9 @@ using GameSynth.Data;
 using GameSynth.Data.Patches;
 using GameSynth.Data.Patches.Modular;
 using System.Diagnostics;
-using GameSynth.Data.Parameters;
 using GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel;
 using System.Windows.Forms.VisualStyles;
 using System.Globalization;
-using GameSynth.WwiseIntegration;
 
 namespace GameSynth.Controls.Editor.HelperControl
 {

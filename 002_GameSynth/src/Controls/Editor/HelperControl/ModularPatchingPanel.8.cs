@@ -6,15 +6,13 @@ using System.Windows.Forms;
 using GameSynth.Data;
 using GameSynth.Data.Patches;
 using GameSynth.Data.Patches.Modular;
+using Module = GameSynth.Data.Patches.Modular.Module;
 using GameSynth.Controls.Editor.HelperControl;
 using GameSynth.Controls;
-using GameSynth.Controls.Helper;
 using System.Media;
 using System.Drawing.Drawing2D;
 using System.Reflection;
-using GameSynth.Controls.Editor.Actions;
 using GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel;
-using GameSynth.Controls.Properties;
 
 namespace GameSynth.Controls.Editor.HelperControl
 {

@@ -501,7 +501,7 @@ namespace GameSynth.Controls.Editor.HelperControl
             this.Refresh();
         }
 
-        private void RaiseIsModifiedFlag(bool fromCreateRandomPatch)
+        private void RaiseIsModifiedFlag(bool fromCreateRandomPatch = false)
         {
             // The flag is overwritten on every call, so any later call with false clears it.
             m_bSkipConfirmMessageInCreateRandomPatch = fromCreateRandomPatch;

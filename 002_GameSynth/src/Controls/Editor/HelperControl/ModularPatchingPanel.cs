@@ -4,13 +4,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using GameSynth.Controls.Controllers;
 using GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel;
 using GameSynth.Data.Patches;
 using GameSynth.Data.Patches.Modular;
 using GameSynth.Export;
-using GameSynth.Forms;
-using GameSynth.GameSynthControls.Editor;
 using System.Drawing.Text;
 
 namespace GameSynth.Controls.Editor.HelperControl
@@ -782,7 +779,7 @@ namespace GameSynth.Controls.Editor.HelperControl
             m_bCanAddedByDragDrop = false;
             object obj;
             DropSources sourceType = GetDropData(e.Data, out obj);
-            if (sourceType != DropSources.None)
+            if (sourceType != DropSources.CannotDrop)
             {
                 e.Effect = DragDropEffects.Copy;
                 m_bCanAddedByDragDrop = true;

@@ -1201,6 +1201,15 @@ namespace GameSynth.Data.Patches.Modular
             return false;
         }
 
+        /// <summary>
+        /// Never called: the model renders sample by sample through Tick (HasBlockProcess is
+        /// false).
+        /// </summary>
+        public override void Process(float[] data, int channel, out int processedLength)
+        {
+            processedLength = 0;
+        }
+
         public override void Tick(out float left, out float right)
         {
             // The first tick after Initialize, when m_index is 0, starts playback. After the sound

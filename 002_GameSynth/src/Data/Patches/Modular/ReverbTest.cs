@@ -100,7 +100,7 @@ namespace GameSynth.Data.Patches.Modular
             // sample.
             TailProcessing(ref patch, ref inputInstances);
 
-            float inputSample;
+            float inputSample = 0;
             GetInputPlugValue(ref patch, 0, ref inputInstances, ref inputSample);
 
             float outputSample = 0;

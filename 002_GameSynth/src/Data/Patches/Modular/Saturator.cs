@@ -105,7 +105,7 @@ namespace GameSynth.Data.Patches.Modular
         {
             m_isProcessing = patch.IsParentProcessing(0, ref inputInstances);
 
-            float inputSample;
+            float inputSample = 0;
             GetInputPlugValue(ref patch, 0, ref inputInstances, ref inputSample);
 
             // The control input, when present, replaces the saturation amount every sample; when

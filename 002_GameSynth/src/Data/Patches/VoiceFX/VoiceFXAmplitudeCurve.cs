@@ -71,7 +71,7 @@ namespace GameSynth.Data.Patches.VoiceFX
             return true;
         }
 
-        public void UpdateSettings(AmplitudeAnalysisSetting analysisSetting, float[] inputAudio)
+        public void UpdateSettings(DSP.AmplitudeAnalysisSetting analysisSetting, float[] inputAudio)
         {
             m_inputAudio = inputAudio;
             m_winSize = analysisSetting.FrameSize;

@@ -69,7 +69,7 @@ namespace GameSynth.Data.Patches.VoiceFX
             this.m_lfo.ProcessInKRate(modulationBuffer, a2kRate);
 
             // apply the amp
-            modulationBuffer.ArrayExpr(x => (x - 0.5f) * this.m_amp + 0.5f);
+            MathUtils.ArrayExpr(modulationBuffer, x => (x - 0.5f) * this.m_amp + 0.5f);
         }
 
         public override bool Terminate()

@@ -5,7 +5,7 @@ using GameSynth;
 using GameSynth.Data.Patches;
 using GameSynth.DSP;
 
-using cylerelFeatureExtractionCSharp;
+using tsugiFeatureExtractionCSharp;
 
 namespace GameSynth.Data.Patches.VoiceFX
 {
@@ -88,7 +88,7 @@ namespace GameSynth.Data.Patches.VoiceFX
             return true;
         }
 
-        public void UpdateSettings(NoisinessAnalysisSetting noisinessAnalysisSetting, float[] inputAudio)
+        public void UpdateSettings(DSP.NoisinessAnalysisSetting noisinessAnalysisSetting, float[] inputAudio)
         {
             m_inputAudio = inputAudio;
 

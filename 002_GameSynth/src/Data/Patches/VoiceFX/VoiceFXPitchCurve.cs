@@ -5,7 +5,7 @@ using GameSynth;
 using GameSynth.Data.Patches;
 using GameSynth.DSP;
 
-using cylerelFeatureExtractionCSharp;
+using tsugiFeatureExtractionCSharp;
 
 namespace GameSynth.Data.Patches.VoiceFX
 {
@@ -86,7 +86,7 @@ namespace GameSynth.Data.Patches.VoiceFX
             return true;
         }
 
-        public void UpdateSettings(PitchAnalysisSetting pitchAnalysisSetting, float[] inputAudio)
+        public void UpdateSettings(DSP.PitchAnalysisSetting pitchAnalysisSetting, float[] inputAudio)
         {
             m_inputAudio = inputAudio;
 

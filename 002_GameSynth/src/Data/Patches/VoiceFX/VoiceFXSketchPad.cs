@@ -3,7 +3,7 @@ using GameSynth;
 using GameSynth.Data.Patches;
 using GameSynth.DSP;
 
-using cylerelFeatureExtractionCSharp;
+using tsugiFeatureExtractionCSharp;
 
 namespace GameSynth.Data.Patches.VoiceFX
 {

@@ -29,11 +29,11 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
         private void InitializeComponent()
         {
             this.m_pnlButtonContainer = new System.Windows.Forms.Panel();
-            this.m_btnMetaParameter = new GameSynth.GameSynthButton();
-            this.m_btnAutomationCurve = new GameSynth.GameSynthButton();
+            this.m_btnMetaParameter = new GameSynth.Controls.GameSynthButton();
+            this.m_btnAutomationCurve = new GameSynth.Controls.GameSynthButton();
             this.m_picGearNumber = new System.Windows.Forms.PictureBox();
-            this.m_btnShiftDown = new GameSynth.GameSynthButton();
-            this.m_btnShiftUp = new GameSynth.GameSynthButton();
+            this.m_btnShiftDown = new GameSynth.Controls.GameSynthButton();
+            this.m_btnShiftUp = new GameSynth.Controls.GameSynthButton();
             this.m_pnlButtonContainer.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.m_picGearNumber)).BeginInit();
             this.SuspendLayout();
@@ -59,7 +59,7 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
             this.m_btnMetaParameter.ForeHotImage = null;
             this.m_btnMetaParameter.ForeNomalImage = null;
             this.m_btnMetaParameter.ForePressedImage = null;
-            this.m_btnMetaParameter.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnMetaParameter.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnMetaParameter.Location = new System.Drawing.Point(26, 0);
             this.m_btnMetaParameter.Margin = new System.Windows.Forms.Padding(3, 0, 0, 0);
             this.m_btnMetaParameter.Name = "m_btnMetaParameter";
@@ -77,7 +77,7 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
             this.m_btnAutomationCurve.ForeHotImage = null;
             this.m_btnAutomationCurve.ForeNomalImage = null;
             this.m_btnAutomationCurve.ForePressedImage = null;
-            this.m_btnAutomationCurve.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnAutomationCurve.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnAutomationCurve.Location = new System.Drawing.Point(0, 0);
             this.m_btnAutomationCurve.Margin = new System.Windows.Forms.Padding(0);
             this.m_btnAutomationCurve.Name = "m_btnAutomationCurve";
@@ -105,7 +105,7 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
             this.m_btnShiftDown.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_ShiftPaddle_Down_Normal;
             this.m_btnShiftDown.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_ShiftPaddle_Down_Pressed;
             this.m_btnShiftDown.Image = global::GameSynth.Properties.Resources.GSBTN_ShiftPaddle_Down_Normal;
-            this.m_btnShiftDown.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnShiftDown.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnShiftDown.Location = new System.Drawing.Point(121, 51);
             this.m_btnShiftDown.Margin = new System.Windows.Forms.Padding(0, 3, 0, 0);
             this.m_btnShiftDown.Name = "m_btnShiftDown";
@@ -123,7 +123,7 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
             this.m_btnShiftUp.ForeNomalImage = global::GameSynth.Properties.Resources.GSBTN_ShifPaddle_Up_Normal;
             this.m_btnShiftUp.ForePressedImage = global::GameSynth.Properties.Resources.GSBTN_ShifPaddle_Up_Pressed;
             this.m_btnShiftUp.Image = global::GameSynth.Properties.Resources.GSBTN_ShifPaddle_Up_Normal;
-            this.m_btnShiftUp.Kind = GameSynth.GameSynthButton.ButtonKind.UserSetting;
+            this.m_btnShiftUp.Kind = GameSynth.Controls.GameSynthButton.ButtonKind.UserSetting;
             this.m_btnShiftUp.Location = new System.Drawing.Point(121, 0);
             this.m_btnShiftUp.Margin = new System.Windows.Forms.Padding(0, 0, 0, 3);
             this.m_btnShiftUp.Name = "m_btnShiftUp";

@@ -29,8 +29,8 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
         private void InitializeComponent()
         {
             this.m_lblTitle = new System.Windows.Forms.Label();
-            this.m_nudValue = new GameSynth.GameSynthNumericUpDownV2();
-            this.m_pnlSlider = new GameSynth.GameSynthDoubleBufferedPanel();
+            this.m_nudValue = new GameSynth.Controls.GameSynthNumericUpDownV2();
+            this.m_pnlSlider = new GameSynth.Controls.GameSynthDoubleBufferedPanel();
             ((System.ComponentModel.ISupportInitialize)(this.m_nudValue)).BeginInit();
             this.SuspendLayout();
             // 

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using GameSynth.Data;
 using GameSynth.DSP;
 using GameSynth.Controls.SignalDisplay;
+using Signal = GameSynth.Controls.SignalDisplay.Signal;
 
 namespace GameSynth.Controls.Editor.HelperControl.ImpactHelper
 {

@@ -28,17 +28,17 @@ namespace GameSynth.Controls.Editor.HelperControl.ImpactHelper
         /// </summary>
         private void InitializeComponent()
         {
-            GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel.MultiSelectionRectangleVisualSettings multiSelectionRectangleVisualSettings1 = new GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel.MultiSelectionRectangleVisualSettings();
-            GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel.PeakVisualSettings peakVisualSettings1 = new GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel.PeakVisualSettings();
+            GameSynth.Controls.ResonantPanel.MultiSelectionRectangleVisualSettings multiSelectionRectangleVisualSettings1 = new GameSynth.Controls.ResonantPanel.MultiSelectionRectangleVisualSettings();
+            GameSynth.Controls.ResonantPanel.PeakVisualSettings peakVisualSettings1 = new GameSynth.Controls.ResonantPanel.PeakVisualSettings();
             this.m_btnWood = new GameSynth.Controls.GameSynthButton();
             this.m_btnGrains = new GameSynth.Controls.GameSynthButton();
             this.m_tabResonant = new GameSynth.Controls.GameSynthTabControl();
             this.m_btnMetal = new GameSynth.Controls.GameSynthButton();
             this.m_btnGlass = new GameSynth.Controls.GameSynthButton();
             this.m_btnPlastic = new GameSynth.Controls.GameSynthButton();
-            this.m_pnlUtilityButtons = new GameSynth.Controls.Editor.HelperControl.ImpactHelper.GraphUtilityPanel();
-            this.m_pnlResonant = new GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel();
-            this.m_picSection = new GameSynth.Controls.Editor.HelperControl.ImpactHelper.SectionTitlePictureBox();
+            this.m_pnlUtilityButtons = new GameSynth.Controls.Editor.GraphUtilityPanel();
+            this.m_pnlResonant = new GameSynth.Controls.ResonantPanel();
+            this.m_picSection = new GameSynth.Controls.SectionTitlePictureBox();
             ((System.ComponentModel.ISupportInitialize)(this.m_picSection)).BeginInit();
             this.SuspendLayout();
             // 
@@ -180,8 +180,8 @@ namespace GameSynth.Controls.Editor.HelperControl.ImpactHelper
             this.m_pnlResonant.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left)));
             this.m_pnlResonant.BackgroundImage = global::GameSynth.Properties.Resources.GS_WhoochPanel_Background_Tile;
-            this.m_pnlResonant.CurrentExclusionDrawMode = GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel.MaximumPeakExclusionDrawMode.Gray;
-            this.m_pnlResonant.CurrentExclusionMode = GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel.MaximumPeakExclusionMode.LowestOne;
+            this.m_pnlResonant.CurrentExclusionDrawMode = GameSynth.Controls.ResonantPanel.MaximumPeakExclusionDrawMode.Gray;
+            this.m_pnlResonant.CurrentExclusionMode = GameSynth.Controls.ResonantPanel.MaximumPeakExclusionMode.LowestOne;
             this.m_pnlResonant.Editable = true;
             this.m_pnlResonant.GridHorizontalLineCount = ((uint)(1u));
             this.m_pnlResonant.GridVerticalLineCount = ((uint)(1u));
@@ -196,7 +196,7 @@ namespace GameSynth.Controls.Editor.HelperControl.ImpactHelper
             multiSelectionRectangleVisualSettings1.FillColor = System.Drawing.Color.White;
             this.m_pnlResonant.MultiSelectionRectangleVisual = multiSelectionRectangleVisualSettings1;
             this.m_pnlResonant.Name = "m_pnlResonant";
-            this.m_pnlResonant.Peaks = new GameSynth.Controls.Editor.HelperControl.ImpactHelper.ResonantPanel.PeakData[0];
+            this.m_pnlResonant.Peaks = new GameSynth.Controls.ResonantPanel.PeakData[0];
             peakVisualSettings1.EdgeWidth = 1F;
             peakVisualSettings1.HotEdgeColor = System.Drawing.Color.Gray;
             peakVisualSettings1.NormalEdgeColor = System.Drawing.Color.Black;

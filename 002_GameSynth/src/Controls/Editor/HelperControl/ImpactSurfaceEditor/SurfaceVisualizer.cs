@@ -5,8 +5,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Linq;
-using GameSynth.Data.SurfaceGenerator;
-using GameSynth.Data.Editor.SurfaceVisualizerData;
+using static GameSynth.Data.SurfaceGenerator;
+using GameSynth.Data;
 
 namespace GameSynth.Controls.Editor.HelperControl.ImpactSurfaceEditor
 {

@@ -1,12 +1,9 @@
-using GameSynth.Classes;
-using GameSynth.Controls.Editor.CustomControl;
 using GameSynth.Data.Patches.Modular;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Windows.Forms;
-using GameSynth.Classes.Settings;
 
 namespace GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel
 {

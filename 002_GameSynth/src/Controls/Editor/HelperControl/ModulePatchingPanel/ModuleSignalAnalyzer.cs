@@ -6,12 +6,9 @@ using System.Linq;
 using System.Windows.Forms;
 using GameSynth.Controls;
 using GameSynth.Controls.Editor.HelperControl;
-using GameSynth.Data.Config;
 using GameSynth.Data.Patches.Modular;
 using GameSynth.DSP;
-using GameSynth.Environment;
 using GameSynth.Properties;
-using GameSynth.Sounds.Tombola;
 
 namespace GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel
 {
@@ -1218,7 +1215,7 @@ namespace GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel
         /// </summary>
         void modularPatch_GetSignalForAnalyzer(ModularPatch sender)
         {
-            if (Globals.Playback.EngineMode == EngineMode.NotPlaying)
+            if (Globals.Playback.EngineMode == Playback.Mode.Idle)
                 return;
 
             bool bUpdateAnalyzer = false;

@@ -789,7 +789,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 		public void AssignAutomationCurve(string automationCurveName) {
 			// Assigning is refused unless the engine is offline, so the patch is never changed
 			// during playback.
-			if(Globals.Playback.EngineMode != DspEngineMode.OffLine) {
+			if(Globals.Playback.EngineMode != Playback.Mode.Idle) {
 				GameSynthMessageBox.Show(this,"You cannot add an automation curve while playing."
 					,"Unable to do it",GameSynthMessageBox.Buttons.Ok,GameSynthMessageBox.Types.Message);
 				return;
@@ -813,7 +813,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 		/// </summary>
 		/// <param name="metaParameterName">A string of a Meta Parameter name</param>
 		public void AssignMetaParameter(string metaParameterName) {
-			if(Globals.Playback.EngineMode != DspEngineMode.OffLine) {
+			if(Globals.Playback.EngineMode != Playback.Mode.Idle) {
 				GameSynthMessageBox.Show(this,"You cannot add a meta-parameter while playing."
 					,"Unable to do it",GameSynthMessageBox.Buttons.Ok,GameSynthMessageBox.Types.Message);
 				return;
@@ -1208,7 +1208,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 			if(e.Data.GetDataPresent(typeof(VoiceFXParameter.Modulations))
 				&& e.Effect == e.AllowedEffect) {
 
-				if(Globals.Playback.EngineMode != DspEngineMode.OffLine) {
+				if(Globals.Playback.EngineMode != Playback.Mode.Idle) {
 					GameSynthMessageBox.Show(m_pnlModulationCircle,MESSAGE_UNABLE_TO_ASSIGN_MODULATION,
 						"Unable to do it",GameSynthMessageBox.Buttons.Ok,GameSynthMessageBox.Types.Message);
 					return;
@@ -1439,7 +1439,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 		void tsddbAssignModulation_Click(object sender,EventArgs e) {
 			var btn = sender as GameSynthToolStripDropDownButton;
 			if(btn != null) {
-				if(Globals.Playback.EngineMode != DspEngineMode.OffLine) {
+				if(Globals.Playback.EngineMode != Playback.Mode.Idle) {
 					GameSynthMessageBox.Show(m_pnlModulationCircle,MESSAGE_UNABLE_TO_ASSIGN_MODULATION,
 						"Unable to do it",GameSynthMessageBox.Buttons.Ok,GameSynthMessageBox.Types.Message);
 					return;
@@ -1465,7 +1465,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 		}
 
 		void unassignModulation_Click(object sender,EventArgs e) {
-			if(Globals.Playback.EngineMode != DspEngineMode.OffLine) {
+			if(Globals.Playback.EngineMode != Playback.Mode.Idle) {
 				GameSynthMessageBox.Show(m_pnlModulationCircle,MESSAGE_UNABLE_TO_UNASSIGN_MODULATION,
 					"Unable to do it",GameSynthMessageBox.Buttons.Ok,GameSynthMessageBox.Types.Message);
 				return;

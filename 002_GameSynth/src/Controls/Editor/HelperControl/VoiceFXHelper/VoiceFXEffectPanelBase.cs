@@ -240,7 +240,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper
 				{
 					// Removal is refused unless the engine is stopped. The Remove method skips
 					// this check.
-					if (Globals.Playback.EngineMode != Playback.Mode.Stop)
+					if (Globals.Playback.EngineMode != Playback.Mode.Idle)
 					{
 						GameSynthMessageBox.Show(this, MESSAGE_UNABLE_TO_REMOVE, "Unable to do it", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Message);
 						base.OnMouseClick(e);

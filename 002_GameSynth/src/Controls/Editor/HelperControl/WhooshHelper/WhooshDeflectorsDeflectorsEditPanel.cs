@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using GameSynth.Data;
 
-using WhooshEditor;
+using static GameSynth.WhooshEditor;
 using GameSynth.Properties;
 
 namespace GameSynth.Controls.Editor.HelperControl.WhooshHelper

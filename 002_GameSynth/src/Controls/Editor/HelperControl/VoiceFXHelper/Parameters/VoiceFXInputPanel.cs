@@ -6,7 +6,7 @@ using GameSynth.Data.Patches.VoiceFX;
 using GameSynth.Data;
 using System.Drawing;
 using System.IO;
-using GameSynth.AudioUtils;
+using static GameSynth.AudioUtils;
 using GameSynth.Controls.Editor.HelperControl.VoiceFXHelper;
 
 namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters

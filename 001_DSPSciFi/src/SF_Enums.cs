@@ -1,0 +1,86 @@
+namespace DSP_SciFi
+{
+    //== TRANSLATION TABLE
+
+    /// <summary>
+    /// Keys of the texts held by TextManager, one entry per language table.
+    /// </summary>
+    public enum SFText
+    {
+        //-- Main app texts
+        ERROR = 0,
+        ERROR_NOAUDIO = 1,
+        CONFIRM_CLOSE = 2,
+        CONFIRM_CLOSE_TITLE = 3,
+        ERROR_PDF = 4,
+        ERROR_PDF_TITLE = 5,
+        LOAD_PARAM_TITLE = 6,
+        LOAD_PARAM_FILTER = 7,
+        LOAD_PARAM_ERROR = 8,
+        SAVE_PARAM_TITLE = 9,
+        SAVE_PARAM_FILTER = 10,
+        SAVE_PARAM_ERROR = 11,
+        SAVE_WAVE_TITLE = 12,
+        SAVE_WAVE_FILTER = 13,
+        EDITOR_MISSING = 14,
+        EDITOR_NOTFOUND = 15,
+        EDITOR_ERROR = 16,
+
+        //-- Settings texts
+        SETTINGS_PARAM_FOLDER_TITLE = 17,
+        SETTINGS_RENDER_FOLDER_TITLE = 18,
+        SETTINGS_SNAP_FOLDER_TITLE = 19,
+        SETTINGS_EDITOR_PATH_TITLE = 20,
+        SETTINGS_EDITOR_PATH_FILTER = 21,
+        SETTINGS_LABEL_SOUNDFOLDER = 22,
+        SETTINGS_LABEL_RENDERINGFOLDER = 23,
+        SETTINGS_LABEL_SNAPPINGFOLDER = 24,
+        SETTINGS_LABEL_EDITORPATH = 25,
+        SETTINGS_LABEL_UNITYFOLDER = 26,
+        SETTINGS_LABEL_LANGUAGE = 27,
+        SETTINGS_LABEL_SAMPLERATE = 28,
+        SETTINGS_LABEL_BITDEPTH = 29,
+        SETTINGS_LABEL_DEFAULTCATEGORY = 30,
+        SETTINGS_COMBO_BIT = 31,
+        SETTINGS_COMBO_ENGLISH = 32,
+        SETTINGS_COMBO_JAPANESE = 33,
+
+        //-- Snapping texts
+        SNAP_FOLDER_NOTFOUND = 34,
+        SNAP_SUBFOLDER_CANTCREATE = 35,
+
+        //-- Rendering texts
+        RENDER_DURATION_MESSAGE = 36,
+        RENDER_DURATION_TEXT = 37,
+        RENDER_DURATION_UNIT = 38,
+        RENDER_DURATION_INVALID = 39,
+        RENDER_DURATION_RANGE = 40,
+
+        //-- Messages box
+        RANDOM_NORENDER = 41,
+        QUOTES_ALLREAD = 42,
+
+        //-- Integration texts
+        UNITY_LABEL_ASSETSFOLDER = 43,
+        UNITY_LABEL_BASENAME = 44,
+        UNITY_LABEL_STARTINGINDEX = 45,
+        UNITY_LABEL_NUMSOUNDS = 46,
+        UNITY_LABEL_FORCETOMONO = 47,
+        UNITY_LABEL_NORMALIZE = 48,
+        UNITY_LABEL_LOADBKGND = 49,
+        UNITY_LABEL_LOADTYPE = 50,
+        UNITY_LABEL_PRELOAD = 51,
+        UNITY_LABEL_FORMAT = 52,
+        UNITY_LABEL_QUALITY = 53,
+        UNITY_LABEL_SRATESETTING = 54,
+        UNITY_LABEL_NEWSRATE = 55,
+        UNITY_LABEL_GENERATESCRIPT = 56,
+        UNITY_LABEL_SCRIPTPATH = 57,
+        UNITY_ERROR_CANTFINDASSETSFOLDER = 58,
+        UNITY_ERROR_NOASSETSINPATH = 59,
+        UNITY_ERROR_NOSCRIPTPATH = 60,
+        UNITY_ASSETSFOLDER_TITLE = 61,
+        UNITY_SCRIPTPATH_TITLE = 62,
+        UNITY_SCRIPTPATH_FILTER = 63,
+    }
+}

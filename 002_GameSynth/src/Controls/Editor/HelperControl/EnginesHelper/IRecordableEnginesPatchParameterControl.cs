@@ -1,0 +1,9 @@
+namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
+{
+    /// <summary>
+    /// Marks an engines parameter control whose value can be recorded.
+    /// </summary>
+    public interface IRecordableEnginesPatchParameterControl
+    {
+    }
+}

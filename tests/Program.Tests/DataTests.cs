@@ -1,0 +1,235 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using GameSynth;
+using GameSynth.Data;
+using GameSynth.Data.Patches.Modular;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The patch models of the model selector: each saves a .gspatch, reads it back with the same
+	/// parameters, and renders sound offline; banks save, load and export their binary file.
+	/// </summary>
+	public class DataTests
+	{
+		private static readonly string Folder = Path.Combine(Path.GetTempPath(), "data-tests-" + Guid.NewGuid().ToString("N"));
+
+		public DataTests()
+		{
+			Directory.CreateDirectory(Folder);
+			if (Globals.Settings == null)
+			{
+				Globals.Settings = new Settings();
+			}
+			if (Globals.Random == null)
+			{
+				Globals.Random = new Random(1);
+			}
+			if (Globals.PlatformsManager == null)
+			{
+				Globals.PlatformsManager = new PlatformsManager();
+			}
+			// The desktop DPI that GUIUtils reads from the registry on first use, as on Windows.
+			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Control Panel\Desktop\WindowMetrics"))
+			{
+				if (key.GetValue("AppliedDPI") == null)
+				{
+					key.SetValue("AppliedDPI", "96");
+				}
+			}
+		}
+
+		/// <summary>
+		/// A mono 16-bit sine of half a second, for the models that play samples.
+		/// </summary>
+		private static string WriteSineWave(string name)
+		{
+			string path = Path.Combine(Folder, name);
+			int sampleRate = 44100, frames = sampleRate / 2;
+			using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+			{
+				writer.Write("RIFF".ToCharArray());
+				writer.Write(36 + frames * 2);
+				writer.Write("WAVEfmt ".ToCharArray());
+				writer.Write(16);
+				writer.Write((short)1);
+				writer.Write((short)1);
+				writer.Write(sampleRate);
+				writer.Write(sampleRate * 2);
+				writer.Write((short)2);
+				writer.Write((short)16);
+				writer.Write("data".ToCharArray());
+				writer.Write(frames * 2);
+				for (int i = 0; i < frames; i++)
+				{
+					writer.Write((short)(16000 * Math.Sin(2 * Math.PI * 440 * i / sampleRate)));
+				}
+			}
+			return path;
+		}
+
+		private static string Describe(object value)
+		{
+			if (value is string || !(value is IEnumerable))
+			{
+				return Convert.ToString(value, CultureInfo.InvariantCulture);
+			}
+			return string.Join(";", ((IEnumerable)value).Cast<object>().Select(Describe));
+		}
+
+		/// <summary>
+		/// Saves the patch, reads it back through the type named in the file, and checks that
+		/// every parameter came back with the same value. Returns the patch read.
+		/// </summary>
+		private static Patch SaveAndLoad(Patch patch)
+		{
+			string path = Path.Combine(Folder, patch.GetType().Name + ".gspatch");
+			Assert.True(patch.Write(path));
+			Type type = XmlUtils.GetPatchType(path);
+			Assert.Equal(patch.GetType(), type);
+			Patch loaded = (Patch)Activator.CreateInstance(type);
+			Assert.True(loaded.Read(null, path, Patch.LoadingSource.CommandLine));
+			Assert.Equal(patch.Parameter_GetNumber(), loaded.Parameter_GetNumber());
+			for (short i = 0; i < patch.Parameter_GetNumber(); i++)
+			{
+				Assert.Equal(patch.Parameter_GetInfo(i).Name, loaded.Parameter_GetInfo(i).Name);
+				Assert.Equal(Describe(patch.Parameter_GetValue(i)), Describe(loaded.Parameter_GetValue(i)));
+			}
+			return loaded;
+		}
+
+		/// <summary>
+		/// Renders the patch as the editor plays it: a sketch-pad model first gets the curve of a
+		/// stroke drawn across the pad, then Patch.GenerateOffline renders it.
+		/// </summary>
+		private static void AssertRendersSound(Patch patch)
+		{
+			Globals.Patch = patch;
+			ISketchPadData sketchPad = patch as ISketchPadData;
+			if (sketchPad != null)
+			{
+				ParameterCurve stroke = new ParameterCurve();
+				for (uint i = 0; i <= 10; i++)
+				{
+					stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.1f + 0.08f * i, 0.5f - 0.03f * i, 0.8f, i * 2205));
+				}
+				sketchPad.SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
+			}
+			float[] samples = Patch.GenerateOffline(ref patch, 2, 0f, 1f);
+			Assert.NotNull(samples);
+			Assert.True(samples.Length > 0);
+			Assert.Contains(samples, s => Math.Abs(s) > 1e-4f);
+		}
+
+		private static void SetValue(Patch patch, string name, object value)
+		{
+			Assert.True(patch.Parameter_SetValue(patch.Parameter_GetIndex(name), value));
+		}
+
+		[Fact]
+		public void RetroPatchSavesLoadsAndRenders()
+		{
+			RetroPatch patch = new RetroPatch();
+			SetValue(patch, "Arp Mode", "loop");
+			SetValue(patch, "Filter 1 Type", "lowpass");
+			SetValue(patch, "Duration", 0.3f);
+			((NumberListParameter)patch.Parameter_GetInfo(patch.Parameter_GetIndex("Arp Note Values"))).List[1] = 5f;
+			AssertRendersSound(SaveAndLoad(patch));
+		}
+			[Fact]
+		public void WhooshPatchSavesLoadsAndRenders()
+		{
+			AssertRendersSound(SaveAndLoad(new WhooshPatch()));
+		}
+
+		[Fact]
+		public void ImpactPatchSavesLoadsAndRenders()
+		{
+			AssertRendersSound(SaveAndLoad(new ImpactPatch()));
+		}
+
+		[Fact]
+		public void ModularPatchSavesLoadsAndRenders()
+		{
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance oscillator = patch.AddModuleInstance<GameSynth.Data.Patches.Modular.Oscillator>();
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(oscillator.ID, "output", output.ID, "input"));
+			AssertRendersSound(SaveAndLoad(patch));
+		}
+
+		[Fact]
+		public void ParticlesPatchSavesLoadsAndRenders()
+		{
+			ParticlesPatch patch = new ParticlesPatch();
+			((SampleListParameter)patch.Parameter_GetInfo(patch.Parameter_GetIndex("Samples"))).Samples[WriteSineWave("particle.wav")] = 1f;
+			AssertRendersSound(SaveAndLoad(patch));
+		}
+
+		[Fact]
+		public void VoiceFXPatchSavesLoadsAndRenders()
+		{
+			VoiceFXPatch patch = new VoiceFXPatch();
+			patch.Effects.First(instance => instance.Effect is GameSynth.Data.Patches.VoiceFX.VoiceFXInput).Effect.Parameters["Sample"].Value = WriteSineWave("voice.wav");
+			AssertRendersSound(SaveAndLoad(patch));
+		}
+
+		[Fact]
+		public void FootstepsPatchSavesLoadsAndRenders()
+		{
+			AssertRendersSound(SaveAndLoad(new FootstepsPatch()));
+		}
+
+		[Fact]
+		public void WeatherPatchSavesLoadsAndRenders()
+		{
+			WeatherPatch patch = new WeatherPatch();
+			patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0].IsActive = true;
+			AssertRendersSound(SaveAndLoad(patch));
+		}
+			[Fact]
+		public void BankSavesLoadsAndExportsItsBinaryFile()
+		{
+			RetroPatch retro = new RetroPatch();
+			ParticlesPatch particles = new ParticlesPatch();
+			((SampleListParameter)particles.Parameter_GetInfo(particles.Parameter_GetIndex("Samples"))).Samples[WriteSineWave("bank.wav")] = 1f;
+			string retroPath = Path.Combine(Folder, "bank retro.gspatch");
+			string particlesPath = Path.Combine(Folder, "bank particles.gspatch");
+			Assert.True(retro.Write(retroPath));
+			Assert.True(particles.Write(particlesPath));
+
+			Bank bank = new Bank();
+			bank.Name = "Sounds";
+			bank.PatchFilePaths.Add(retroPath);
+			bank.PatchFilePaths.Add(particlesPath);
+			string bankPath = Path.Combine(Folder, "Sounds.gsbank");
+			Assert.True(bank.Write(bankPath));
+
+			Bank loaded = new Bank();
+			Assert.True(loaded.Read(bankPath));
+			Assert.Equal("Sounds", loaded.Name);
+			Assert.Equal(bank.PatchFilePaths, loaded.PatchFilePaths);
+			// The bank editor reads each listed patch for the export.
+			foreach (string path in loaded.PatchFilePaths)
+			{
+				Patch patch = (Patch)Activator.CreateInstance(XmlUtils.GetPatchType(path));
+				Assert.True(patch.Read(null, path, Patch.LoadingSource.BinaryExport));
+				loaded.Patches.Add(patch);
+			}
+
+			string binaryPath = Path.Combine(Folder, "Sounds.gsb");
+			string errorText;
+			Assert.True(loaded.Export(binaryPath, "PC", out errorText), errorText);
+			byte[] binary = File.ReadAllBytes(binaryPath);
+			Assert.Equal("GSBK", new string(binary.Take(4).Select(b => (char)b).ToArray()));
+			Assert.Equal((uint)GameSynth.Data.PlatformID.PC, BitConverter.ToUInt32(binary, 4));
+			// Two patches and the wave of the particles follow the header.
+			Assert.True(binary.Length > 44100);
+		}
+	}
+}

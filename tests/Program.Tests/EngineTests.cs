@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using GameSynth;
+using GameSynth.Data;
+using GameSynth.DSP;
+using GameSynth.Workers;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The engine's jobs: rendering a patch to WAV files, reading them back, resampling, the
+	/// bank's binary export, and DSP processors at work.
+	/// </summary>
+	public class EngineTests
+	{
+		private static readonly string Folder = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
+
+		public EngineTests()
+		{
+			Directory.CreateDirectory(Folder);
+			if (Globals.Settings == null)
+			{
+				Globals.Settings = new Settings();
+			}
+			if (Globals.PlatformsManager == null)
+			{
+				Globals.PlatformsManager = new PlatformsManager();
+			}
+		}
+
+		private static Patch MakePatch()
+		{
+			RetroPatch patch = new RetroPatch();
+			Assert.True(patch.Parameter_SetValue(patch.Parameter_GetIndex("Duration"), 0.3f));
+			return patch;
+		}
+
+		/// <summary>
+		/// Renders the patch as the render dialog does: a RenderWavFilesWorker behind a
+		/// ProgressForm. Returns the samples of the same render done straight to a buffer.
+		/// </summary>
+		private static float[] RenderWithWorker(string fileName, uint bitDepth)
+		{
+			Globals.Patch = MakePatch();
+			Globals.Random = new Random(7);
+			RenderWavFilesParameters parameters = new RenderWavFilesParameters(Folder, fileName, 0f, 2, bitDepth, 1f, false);
+			using (ProgressForm form = new ProgressForm())
+			{
+				form.Caption = "Rendering...";
+				form.Reports = new List<string>() { "File name" };
+				form.WorkerObject = new RenderWavFilesWorker(parameters);
+				form.ShowDialog();
+			}
+			Assert.Equal(new[] { Path.Combine(Folder, fileName) }, parameters.RenderedFileNames);
+
+			Globals.Patch = MakePatch();
+			Globals.Random = new Random(7);
+			return Patch.GenerateOffline(ref Globals.Patch, 2, 0f, 1f);
+		}
+
+		private static WaveFile ReadBack(string fileName, float[] expected, ushort bitDepth, float tolerance)
+		{
+			WaveFile wave = new WaveFile(Path.Combine(Folder, fileName));
+			Assert.Equal(WaveFile.Result.Success, wave.ReadAll());
+			Assert.Equal((uint)Globals.Settings.SampleRate, wave.SampleRate);
+			Assert.Equal((ushort)2, wave.Channels);
+			Assert.Equal(bitDepth, wave.BitDepth);
+			Assert.Equal((uint)(expected.Length / 2), wave.Frames);
+			Assert.Contains(expected, s => Math.Abs(s) > 1e-3f);
+			for (int i = 0; i < expected.Length; i++)
+			{
+				Assert.True(Math.Abs(Math.Max(-1f, Math.Min(1f, expected[i])) - wave.Data[i]) <= tolerance, "sample " + i);
+			}
+			return wave;
+		}
+
+		[Fact]
+		public void RenderedPatchIsReadBackFrom16BitWav()
+		{
+			float[] expected = RenderWithWorker("render16.wav", 16);
+			ReadBack("render16.wav", expected, 16, 1f / 32768f);
+		}
+
+		[Fact]
+		public void RenderedPatchIsReadBackFromFloatWav()
+		{
+			float[] expected = RenderWithWorker("render32.wav", 32);
+			WaveFile wave = ReadBack("render32.wav", expected, 32, 0f);
+			Assert.True(wave.IsFloatingPoint);
+		}
+
+		[Fact]
+		public void WaveFileIsResampledThroughAudioUtils()
+		{
+			// One second of a 1 kHz sine at 44.1 kHz, written and read back, resampled to 48 kHz.
+			float[] sine = new float[44100];
+			for (int i = 0; i < sine.Length; i++)
+			{
+				sine[i] = 0.5f * (float)Math.Sin(2.0 * Math.PI * 1000.0 * i / 44100.0);
+			}
+			string path = Path.Combine(Folder, "sine.wav");
+			Assert.Equal(WaveFile.Result.Success, new WaveFile(sine, 44100, 1, 0).Write(path, 24));
+			WaveFile wave = new WaveFile(path);
+			Assert.Equal(WaveFile.Result.Success, wave.ReadAll());
+
+			AudioFile audio = AudioUtils.ResampleToAudioFile(wave, 48000f);
+			Assert.Equal(48000u, audio.SampleRate);
+			Assert.InRange((int)audio.Frames, 47990, 48010);
+			Assert.Equal(BitDepthType.Signed24, audio.BitDepth);
+			for (int i = 1000; i < 47000; i += 97)
+			{
+				float expected = 0.5f * (float)Math.Sin(2.0 * Math.PI * 1000.0 * i / 48000.0);
+				Assert.InRange(audio.Data[i], expected - 0.01f, expected + 0.01f);
+			}
+		}
+
+		[Fact]
+		public void BankIsExportedAsLittleEndianBinary()
+		{
+			string patchPath = Path.Combine(Folder, "bank_patch.gspatch");
+			Patch patch = MakePatch();
+			Assert.True(patch.Write(patchPath));
+			Bank bank = new Bank();
+			bank.Patches.Add(patch);
+			bank.PatchFilePaths.Add(patchPath);
+			string bankPath = Path.Combine(Folder, "bank.gsb");
+			string errorText;
+			Assert.True(bank.Export(bankPath, "PC", out errorText), errorText);
+
+			byte[] bytes = File.ReadAllBytes(bankPath);
+			Assert.Equal("GSBK", Encoding.ASCII.GetString(bytes, 0, 4));
+			Assert.Equal((uint)GameSynth.Data.PlatformID.PC, BitConverter.ToUInt32(bytes, 4));
+			Assert.Equal((ushort)1, BitConverter.ToUInt16(bytes, 8));
+			Assert.Equal((ushort)0, BitConverter.ToUInt16(bytes, 10));
+			Assert.Equal((uint)IDUtils.StringToUInt16(bankPath) << 16, BitConverter.ToUInt32(bytes, 12));
+			Assert.Equal(1u, BitConverter.ToUInt32(bytes, 16));
+			// The patch's data starts where the table of contents says, past its type and size.
+			uint offset = BitConverter.ToUInt32(bytes, 20);
+			Assert.InRange(offset + 16 + 8, 28u, (uint)bytes.Length);
+		}
+
+		[Fact]
+		public void EndianBinaryWriterWritesInTheConvertersByteOrder()
+		{
+			MemoryStream little = new MemoryStream();
+			GameSynth.Export.EndianBinaryWriter writer = new GameSynth.Export.EndianBinaryWriter(new GameSynth.Export.LittleEndianBitConverter(), little);
+			writer.Write((ushort)0x0102);
+			writer.AlignToWord(4);
+			writer.Write(1.0f);
+			writer.Close();
+			Assert.Equal(new byte[] { 0x02, 0x01, 0, 0, 0x00, 0x00, 0x80, 0x3F }, little.ToArray());
+
+			MemoryStream big = new MemoryStream();
+			writer = new GameSynth.Export.EndianBinaryWriter(new GameSynth.Export.BigEndianBitConverter(), big);
+			writer.Write(0x01020304u);
+			writer.Write(1.0f);
+			writer.Close();
+			Assert.Equal(new byte[] { 0x01, 0x02, 0x03, 0x04, 0x3F, 0x80, 0x00, 0x00 }, big.ToArray());
+		}
+
+		[Fact]
+		public void ReverbImpulseResponseShowsReflectionsAndTail()
+		{
+			Reverb reverb = new Reverb();
+			ReverbImpulseResponse response = new ReverbImpulseResponse(reverb, Globals.Settings.SampleRate);
+			Assert.True(response.EarlyReflections.Count > 1);
+			Assert.Contains(response.ReverbTail, p => p.Y > 0f);
+		}
+
+		[Fact]
+		public void RingBufferReadsBehindTheWriteCursor()
+		{
+			// A read before the start wraps to the end: with length 8, -1.5 reads between slots 6 and 7.
+			RingBuffer buffer = new RingBuffer(8);
+			for (int i = 0; i < 8; i++)
+			{
+				buffer.Write(i);
+			}
+			Assert.Equal(6.5f, buffer.FractionalRead(-1.5f), 4);
+		}
+	}
+}

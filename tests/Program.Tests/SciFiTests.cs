@@ -1,0 +1,390 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using System.Threading;
+using System.Windows.Forms;
+using DSP_SciFi;
+using GameSynth.Export.DSPSeriesExporter;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// DSP Sci-Fi's main window with its own input handlers reachable: keys and clicks go through
+	/// MainForm's handlers as the user's would.
+	/// </summary>
+	public class SciFiHost : MainForm
+	{
+		public SciFiHost() : base(new string[0]) { }
+		public void RunLoad() { OnLoad(EventArgs.Empty); }
+		public void Key(Keys keys) { OnKeyDown(new KeyEventArgs(keys)); OnKeyUp(new KeyEventArgs(keys)); }
+		public void ClickAt(PointF p)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, (int)p.X, (int)p.Y, 0);
+			OnMouseDown(e);
+			OnMouseUp(e);
+		}
+	}
+
+	/// <summary>
+	/// Sets DSP Sci-Fi up as its Main does up to the licence check, then runs the jobs behind
+	/// that check on a main window whose Load has run, on a UI thread of their own. (Main itself
+	/// can't run here: its Program type reads the entry assembly, which a test domain lacks; the
+	/// start test runs the program as a process.)
+	/// </summary>
+	public class SciFiFixture : IDisposable
+	{
+		public Exception StartupError;
+		public SciFiHost Host;
+		public string Folder = Path.Combine(Path.GetTempPath(), "scifi-tests-" + Guid.NewGuid().ToString("N"));
+		public List<string> Messages = new List<string>();
+		private Thread m_uiThread;
+
+		public SciFiFixture()
+		{
+			Directory.CreateDirectory(Folder);
+			ManualResetEvent ready = new ManualResetEvent(false);
+			m_uiThread = new Thread(() =>
+			{
+				try
+				{
+					GameSynth.Globals.Random = new Random();
+					GameSynth.Globals.Settings = new GameSynth.Settings();
+					GameSynth.Globals.PlatformsManager = new GameSynth.Data.PlatformsManager();
+					GameSynth.Globals.AssetStreamRequested = DSP_SciFi.Program.AssetStreamRequested;
+					DSP_SciFi.Globals.Assembly = typeof(MainForm).Assembly;
+					DSP_SciFi.Globals.DSPSciFi_Version = DSP_SciFi.Globals.Assembly.GetName().Version;
+					DSP_SciFi.Globals.Logger = new Logger();
+					DSP_SciFi.Globals.Settings = new Settings();
+					DSP_SciFi.Globals.Settings.LanguageUsed = Settings.Language.English;
+					DSP_SciFi.Globals.Settings.RenderedAudioFolder = Folder;
+					DSP_SciFi.Globals.Settings.SnappedAudioFolder = Folder;
+					GameSynth.Globals.Settings.SampleRate = DSP_SciFi.Globals.Settings.SampleRate;
+					DSP_SciFi.Globals.Categories.Add(new Category("Ambiences", new string[] { "Bridge", "Crew Quarters", "Engine Room", "Hangar Bay", "Chip Market", "Futuristic City", "Galactic Temple", "Alien Hive", "Ion Storm", "Meteor Shower", "Planet Biome", "Space Drones" }, new string[] { "指令室", "居住区", "エンジンルーム", "格納庫", "繁華街", "未来都市", "銀河神殿", "エイリアンの巣", "イオンストーム", "隕石のシャワー", "惑星バイオーム", "宇宙空間" }));
+					DSP_SciFi.Globals.Categories.Add(new Category("Interfaces", new string[] { "Confirm Cancel", "Select Click", "Zoom Swipe", "Transition", "Panel", "Interferences", "Morse Signal", "Radar", "Sonar", "Telemetry", "Alarm", "Charging Up" }, new string[] { "確定/キャンセル", "選択/クリック", "ズーム/スワイプ", "変化", "操作パネル", "電波妨害", "モールス信号", "レーダー", "ソナー", "計測", "警報", "チャージ" }));
+					DSP_SciFi.Globals.Categories.Add(new Category("Lifeforms", new string[] { "Alien Language", "Ethereal Being", "Insectoid", "Monster Growl", "Predator", "Parasite", "Mutant", "Swamp Creature", "Furry Creature", "Space Critter", "Cybernetic Life", "Nanobots" }, new string[] { "エイリアン", "エーテル体", "虫系", "大型モンスター", "捕食者", "寄生体", "ミュータント", "液体系", "毛皮の動物", "小型モンスター", "サイバー系", "ナノロボット" }));
+					DSP_SciFi.Globals.Visualizer = new Visualizer();
+					DSP_SciFi.Globals.UndoManager = new UndoManager();
+					FontManager.Initialize();
+					TextManager.Initialize();
+					DSP_SciFi.Globals.Playback = new DSP_SciFi.Playback();
+					Host = new SciFiHost();
+					DSP_SciFi.Globals.MainForm = Host;
+					Host.RunLoad();
+				}
+				catch (Exception e)
+				{
+					StartupError = e;
+				}
+				ready.Set();
+				Application.Run();
+			});
+			m_uiThread.SetApartmentState(ApartmentState.STA);
+			m_uiThread.IsBackground = true;
+			m_uiThread.Start();
+			ready.WaitOne(TimeSpan.FromSeconds(60));
+		}
+
+		public void Ui(Action action)
+		{
+			Host.Invoke(action);
+		}
+
+		public T Ui<T>(Func<T> func)
+		{
+			T result = default(T);
+			Host.Invoke((Action)(() => result = func()));
+			return result;
+		}
+
+		/// <summary>
+		/// Answers the dialogs the next job opens, on the UI thread: a file dialog gets the given
+		/// path, the dialog control gets its fields set by 'fill' and its OK clicked, and a message
+		/// is recorded and closed.
+		/// </summary>
+		public System.Windows.Forms.Timer AnswerDialogs(string filePath, Action<Control> fill = null)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			HashSet<Form> answered = new HashSet<Form>();
+			timer.Interval = 200;
+			timer.Tick += (s, e) =>
+			{
+				// Only the dialog on top: the ones below wait in their handlers
+				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
+				if (form == null || !answered.Add(form))
+					return;
+				List<Control> all = AllControls(form).ToList();
+				Control message = all.FirstOrDefault(c => c is SFMessageBox);
+				if (message != null)
+				{
+					Messages.Add(AllControls(message).OfType<Label>().First().Text);
+					AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
+				}
+				else if (form is DropShadowForm)
+				{
+					if (fill != null)
+						fill(form);
+					all.OfType<Button>().First(b => b.Name == "m_btnOk").PerformClick();
+				}
+				else
+				{
+					all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
+					all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		public static IEnumerable<Control> AllControls(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in AllControls(child))
+					yield return grandChild;
+			}
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(Folder, true); } catch (Exception) { }
+		}
+	}
+
+	public class SciFiTests : IClassFixture<SciFiFixture>
+	{
+		private readonly SciFiFixture m_fx;
+
+		public SciFiTests(SciFiFixture fixture)
+		{
+			m_fx = fixture;
+		}
+
+		/// <summary>
+		/// Goes to the first sound that has its patches, with the category and sound keys.
+		/// </summary>
+		private Sound SelectSoundWithData()
+		{
+			for (int c = 0; c < DSP_SciFi.Globals.Categories.Count; c++)
+			{
+				for (int s = 0; s < DSP_SciFi.Globals.Categories[c].Sounds.Count; s++)
+				{
+					Sound sound = DSP_SciFi.Globals.Categories[c].Sounds[s];
+					if (sound.GameSynthPatch != null && sound.Patch != null && sound.Patch.Sections.Count > 0)
+					{
+						m_fx.Ui(() => { m_fx.Host.Key(Keys.NumPad1 + c); m_fx.Host.Key(Keys.F1 + s); m_fx.Host.DrawForm(); });
+						return sound;
+					}
+				}
+			}
+			throw new Exception("No sound of DSP Sci-Fi has its .dsppatch and .gspatch data embedded");
+		}
+
+		private static DSPParameter FirstSlider(Sound sound)
+		{
+			return sound.Patch.Sections[sound.SelectedSection].DSPParameters.First(p => p.Type != DSPParameter.DSPParameterType.Enum);
+		}
+
+		private static float[] Values(Sound sound)
+		{
+			return sound.Patch.Sections.SelectMany(s => s.DSPParameters).Select(p => p.Value).ToArray();
+		}
+
+		private static void AssertWave(string path)
+		{
+			Assert.True(File.Exists(path), path);
+			byte[] header = File.ReadAllBytes(path).Take(4).ToArray();
+			Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(header));
+		}
+
+		[Fact]
+		public void StartShowsSplashAndMainWindowThenTheLicenceCheckRefusesAndEndsIt()
+		{
+			string exe = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "DSPSciFi.exe");
+			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"");
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			start.RedirectStandardError = true;
+			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			using (Process program = Process.Start(start))
+			{
+				Task<string> output = program.StandardOutput.ReadToEndAsync();
+				Task<string> errors = program.StandardError.ReadToEndAsync();
+				Assert.True(program.WaitForExit(90000), "DSP Sci-Fi did not end after its licence check");
+				Assert.DoesNotContain("Exception", errors.Result + output.Result);
+				Assert.Equal(0, program.ExitCode);
+			}
+		}
+
+		[Fact]
+		public void SelectCategoryAndSoundWithTheKeys()
+		{
+			string name = m_fx.Ui(() =>
+			{
+				m_fx.Host.Key(Keys.NumPad3);
+				m_fx.Host.Key(Keys.F2);
+				return m_fx.Host.GetCurrentSoundName();
+			});
+			Assert.Equal(Category.CategoryState.Selected, DSP_SciFi.Globals.Categories[2].State);
+			Assert.Equal(1, DSP_SciFi.Globals.Categories[2].SelectedSound);
+			Assert.Equal("Ethereal Being", name);
+		}
+
+		[Fact]
+		public void EditAValueOnItsSliderThenUndoAndRedo()
+		{
+			Sound sound = SelectSoundWithData();
+			DSPParameter param = FirstSlider(sound);
+			float before = param.Value;
+			m_fx.Ui(() =>
+			{
+				// Click the track at the quarter farther from the knob
+				RectangleF track = param.ClickZones[0].GetBounds();
+				float ratio = (param.Value - param.Min) / (param.Max - param.Min) > 0.5f ? 0.1f : 0.9f;
+				m_fx.Host.ClickAt(new PointF(track.Left + track.Width * ratio, track.Top + track.Height / 2));
+			});
+			float edited = param.Value;
+			Assert.NotEqual(before, edited);
+
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.Z));
+			Assert.Equal(before, param.Value);
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.Y));
+			Assert.Equal(edited, param.Value);
+		}
+
+		[Fact]
+		public void PlayAndRandomPlayThroughTheAudioStandIn()
+		{
+			Sound sound = SelectSoundWithData();
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
+			Assert.Same(sound.GameSynthPatch, GameSynth.Globals.Patch);
+			Assert.Equal(GameSynth.Playback.Mode.Synth, DSP_SciFi.Globals.Playback.EngineMode);
+			Thread.Sleep(300);
+			m_fx.Ui(() => { if (DSP_SciFi.Globals.Playback.EngineMode == GameSynth.Playback.Mode.Synth) m_fx.Host.Key(Keys.Space); });
+			Thread.Sleep(300);
+			Assert.NotEqual(GameSynth.Playback.Mode.Synth, DSP_SciFi.Globals.Playback.EngineMode);
+
+			float[] values = Values(sound);
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.Space));
+			Assert.Equal(GameSynth.Playback.Mode.Synth, DSP_SciFi.Globals.Playback.EngineMode);
+			Thread.Sleep(300);
+			m_fx.Ui(() => { if (DSP_SciFi.Globals.Playback.EngineMode == GameSynth.Playback.Mode.Synth) m_fx.Host.Key(Keys.Control | Keys.Space); });
+			Thread.Sleep(300);
+			// Random stop, or the end of the sound, gives the values back
+			Assert.Equal(values, Values(sound));
+		}
+
+		[Fact]
+		public void RenderOneThenThreeVariationsToWave()
+		{
+			Sound sound = SelectSoundWithData();
+			string one = Path.Combine(m_fx.Folder, "one.wav");
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(one);
+				m_fx.Host.NumFilesToRender = 1;
+				m_fx.Host.Key(Keys.Control | Keys.R);
+				answer.Stop();
+			});
+			AssertWave(one);
+
+			float[] values = Values(sound);
+			string three = Path.Combine(m_fx.Folder, "three.wav");
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(three);
+				m_fx.Host.FullRange();
+				m_fx.Host.NumFilesToRender = 3;
+				m_fx.Host.Key(Keys.Control | Keys.R);
+				m_fx.Host.NumFilesToRender = 1;
+				answer.Stop();
+			});
+			for (int i = 1; i <= 3; i++)
+				AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
+			Assert.Equal(values, Values(sound));
+		}
+
+		[Fact]
+		public void SnapRendersIntoTheDayFolder()
+		{
+			SelectSoundWithData();
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.P));
+			string day = Path.Combine(m_fx.Folder, DateTime.Now.ToString("yyyyMMdd"));
+			string name = m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()).Replace('/', '-');
+			AssertWave(Path.Combine(day, name + "_1.wav"));
+		}
+
+		[Fact]
+		public void SaveAndLoadSoundParameters()
+		{
+			Sound sound = SelectSoundWithData();
+			DSPParameter param = FirstSlider(sound);
+			string file = Path.Combine(m_fx.Folder, "saved.scifi");
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(file);
+				m_fx.Host.Key(Keys.Control | Keys.S);
+				answer.Stop();
+			});
+			Assert.True(File.Exists(file));
+
+			float saved = param.Value;
+			param.Value = saved == param.Min ? param.Max : param.Min;
+			m_fx.Ui(() => m_fx.Host.LoadPatch(file));
+			Assert.Equal(saved, param.Value);
+		}
+
+		[Fact]
+		public void ExportToUnityIntoAnAssetsFolder()
+		{
+			SelectSoundWithData();
+			string assets = Path.Combine(m_fx.Folder, "Project", "Assets");
+			Directory.CreateDirectory(assets);
+			m_fx.Messages.Clear();
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
+					SciFiFixture.AllControls(form).OfType<TextBox>().First(t => t.Name == "m_txtResourcesFolder").Text = assets);
+				m_fx.Host.Key(Keys.Control | Keys.X);
+				answer.Stop();
+			});
+			Assert.Empty(m_fx.Messages);
+			Assert.NotEmpty(Directory.GetFiles(assets, "*.wav"));
+		}
+
+		[Fact]
+		public void SettingsDialogStoresTheNewSampleRate()
+		{
+			float rate = DSP_SciFi.Globals.Settings.SampleRate == 48000f ? 44100f : 48000f;
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
+				{
+					ComboBox rates = SciFiFixture.AllControls(form).OfType<ComboBox>().First(c => c.Items.Contains("48000 Hz"));
+					rates.SelectedItem = rate + " Hz";
+				});
+				m_fx.Host.EditSettings();
+				answer.Stop();
+			});
+			Assert.Equal(rate, DSP_SciFi.Globals.Settings.SampleRate);
+			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
+		}
+
+		[Fact]
+		public void LanguageSwitchesWithTheJAndEKeys()
+		{
+			m_fx.Ui(() => { m_fx.Host.Key(Keys.NumPad1); m_fx.Host.Key(Keys.F1); m_fx.Host.Key(Keys.J); });
+			Assert.Equal(Settings.Language.Japanese, DSP_SciFi.Globals.Settings.LanguageUsed);
+			Assert.Equal("指令室", m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()));
+
+			m_fx.Ui(() => m_fx.Host.Key(Keys.E));
+			Assert.Equal(Settings.Language.English, DSP_SciFi.Globals.Settings.LanguageUsed);
+			Assert.Equal("Bridge", m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()));
+		}
+	}
+}
