@@ -157,9 +157,10 @@ namespace Program.Tests
 		public void ModularPatchSavesLoadsAndRenders()
 		{
 			ModularPatch patch = new ModularPatch();
-			ModuleInstance oscillator = patch.AddModuleInstance<GameSynth.Data.Patches.Modular.Oscillator>();
+			ModuleInstance wavetable = patch.AddModuleInstance<Wavetable>();
+			wavetable.Module.Parameters["Sample"].Value = WriteSineWave("wavetable.wav");
 			ModuleInstance output = patch.AddModuleInstance<Output>();
-			Assert.True(patch.Connect(oscillator.ID, "output", output.ID, "input"));
+			Assert.True(patch.Connect(wavetable.ID, "output", output.ID, "input"));
 			AssertRendersSound(SaveAndLoad(patch));
 		}
 

@@ -13,8 +13,10 @@ namespace Program.Tests
 {
 	/// <summary>
 	/// The engine's jobs: rendering a patch to WAV files, reading them back, resampling, the
-	/// bank's binary export, and DSP processors at work.
+	/// bank's binary export, and DSP processors at work. They set GameSynth.Globals, so they
+	/// don't run alongside other tests that do.
 	/// </summary>
+	[Collection("GameSynth.Globals")]
 	public class EngineTests
 	{
 		private static readonly string Folder = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
@@ -122,7 +124,7 @@ namespace Program.Tests
 		public void BankIsExportedAsLittleEndianBinary()
 		{
 			string patchPath = Path.Combine(Folder, "bank_patch.gspatch");
-			Patch patch = MakePatch();
+			Patch patch = new ImpactPatch();
 			Assert.True(patch.Write(patchPath));
 			Bank bank = new Bank();
 			bank.Patches.Add(patch);

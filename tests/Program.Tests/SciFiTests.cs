@@ -205,7 +205,7 @@ namespace Program.Tests
 		[Fact]
 		public void StartShowsSplashAndMainWindowThenTheLicenceCheckRefusesAndEndsIt()
 		{
-			string exe = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "DSPSciFi.exe");
+			string exe = typeof(MainForm).Assembly.Location;
 			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"");
 			start.UseShellExecute = false;
 			start.RedirectStandardOutput = true;
