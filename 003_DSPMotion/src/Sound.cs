@@ -54,10 +54,18 @@ namespace DSP_Motion
                 return;
             }
 
-            // The GameSynth patch comes through the engine's asset callback, which maps a
-            // .gspatch name to the embedded reference patch.
-            Stream stream;
-            Program.AssetStreamRequested(m_patch.GameSynthPatchPath, out stream);
+            // The curve's duration, in percent of the curve as drawn, is the parameter "Duration"
+            // of the last section, where UndoManager records and replays its changes.
+            DSPSection lastSection = m_patch.Sections[m_patch.Sections.Count - 1];
+            if (lastSection.GetParameter("Duration") == null)
+            {
+                DSPParameter duration = new DSPParameter("Duration") { NameJP = "長さ", Type = DSPParameter.DSPParameterType.Integer, Min = 10, Max = 400, Steps = 390, Default = 100 };
+                duration.Value = duration.Default;
+                lastSection.DSPParameters.Add(duration);
+            }
+
+            // The GameSynth patch that the DSP patch names is an embedded reference patch
+            Stream stream = Globals.Assembly.GetManifestResourceStream("DSP_Motion.Patches.References." + m_patch.GameSynthPatchPath);
             Type patchType = XmlUtils.GetPatchType(stream);
             if (patchType == null)
             {

@@ -152,6 +152,7 @@ namespace Program.Tests
 
 		public void Dispose()
 		{
+			GameSynth.Globals.AssetStreamRequested = null;
 			try { Directory.Delete(Folder, true); } catch (Exception) { }
 		}
 	}

@@ -1,0 +1,412 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DSP_Motion;
+using GameSynth.Export.DSPSeriesExporter;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// DSP Motion's main window with its mouse and key handlers reachable, as the user's input
+	/// reaches them.
+	/// </summary>
+	public class MotionHost : MainForm
+	{
+		public MotionHost() : base(new string[0]) { }
+		public void RunLoad() { OnLoad(EventArgs.Empty); }
+		public void Key(Keys keys) { OnKeyDown(new KeyEventArgs(keys)); }
+		public void Down(int x, int y, MouseButtons button = MouseButtons.Left) { OnMouseDown(new MouseEventArgs(button, 1, x, y, 0)); }
+		public void Move(int x, int y, MouseButtons button = MouseButtons.Left) { OnMouseMove(new MouseEventArgs(button, 0, x, y, 0)); }
+		public void Up(int x, int y, MouseButtons button = MouseButtons.Left) { OnMouseUp(new MouseEventArgs(button, 1, x, y, 0)); }
+		public void ClickAt(int x, int y) { Down(x, y); Up(x, y); }
+	}
+
+	/// <summary>
+	/// Sets DSP Motion up as its Main does up to the licence check, then runs the jobs behind
+	/// that check on a main window whose Load has run, on a UI thread of its own. (Main itself
+	/// can't run here: its Program type reads the entry assembly; the start test runs the
+	/// program as a process.)
+	/// </summary>
+	public class MotionFixture : IDisposable
+	{
+		public Exception StartupError;
+		public MotionHost Host;
+		public string Folder = Path.Combine(Path.GetTempPath(), "motion-tests-" + Guid.NewGuid().ToString("N"));
+		public List<string> Messages = new List<string>();
+
+		public MotionFixture()
+		{
+			Directory.CreateDirectory(Folder);
+			ManualResetEvent ready = new ManualResetEvent(false);
+			Thread uiThread = new Thread(() =>
+			{
+				try
+				{
+					GameSynth.Globals.Random = new Random();
+					GameSynth.Globals.Settings = new GameSynth.Settings();
+					GameSynth.Globals.PlatformsManager = new GameSynth.Data.PlatformsManager();
+					GameSynth.Globals.AssetStreamRequested = DSP_Motion.Program.AssetStreamRequested;
+					DSP_Motion.Globals.Assembly = typeof(MainForm).Assembly;
+					DSP_Motion.Globals.Logger = new Logger();
+					DSP_Motion.Globals.Settings = new Settings();
+					DSP_Motion.Globals.Settings.LanguageUsed = Settings.Language.English;
+					DSP_Motion.Globals.Settings.RenderedAudioFolder = Folder;
+					DSP_Motion.Globals.Settings.SnappedAudioFolder = Folder;
+					GameSynth.Globals.Settings.SampleRate = DSP_Motion.Globals.Settings.SampleRate;
+					DSP_Motion.Globals.Categories.Add(new Category("Move", "移動"));
+					DSP_Motion.Globals.Categories.Add(new Category("Rotate", "回転"));
+					DSP_Motion.Globals.Categories.Add(new Category("Scale", "拡大縮小"));
+					DSP_Motion.Globals.Categories.Add(new Category("Appear", "出現"));
+					DSP_Motion.Globals.Categories.Add(new Category("Merge", "結合"));
+					DSP_Motion.Globals.Categories.Add(new Category("Transform", "変形"));
+					DSP_Motion.Globals.Visualizer = new Visualizer();
+					DSP_Motion.Globals.UndoManager = new UndoManager();
+					DSP_Motion.Globals.PresetManager = new PresetManager();
+					FontManager.Initialize();
+					TextManager.Initialize();
+					DSP_Motion.Globals.Playback = new DSP_Motion.Playback();
+					Host = new MotionHost();
+					DSP_Motion.Globals.MainForm = Host;
+					Host.RunLoad();
+				}
+				catch (Exception e)
+				{
+					StartupError = e;
+				}
+				ready.Set();
+				Application.Run();
+			});
+			uiThread.SetApartmentState(ApartmentState.STA);
+			uiThread.IsBackground = true;
+			uiThread.Start();
+			ready.WaitOne(TimeSpan.FromSeconds(120));
+		}
+
+		public void Ui(Action action)
+		{
+			if (StartupError != null)
+				throw new Exception("DSP Motion's main window did not start", StartupError);
+			Host.Invoke(action);
+		}
+
+		public T Ui<T>(Func<T> func)
+		{
+			T result = default(T);
+			Ui(() => { result = func(); });
+			return result;
+		}
+
+		/// <summary>
+		/// Answers the dialogs that the next job opens, on the UI thread: a file dialog gets the
+		/// path, a message is recorded and closed, a progress panel is left to its work, and any
+		/// other dialog gets its fields set by 'fill' and is closed with its OK button, or closed
+		/// when it has none.
+		/// </summary>
+		public System.Windows.Forms.Timer AnswerDialogs(string filePath, Action<Control> fill = null)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			HashSet<Form> answered = new HashSet<Form>();
+			timer.Interval = 200;
+			timer.Tick += (s, e) =>
+			{
+				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
+				if (form == null || !answered.Add(form))
+					return;
+				List<Control> all = AllControls(form).ToList();
+				Control message = all.FirstOrDefault(c => c is MOMessageBox);
+				if (message != null)
+				{
+					Messages.Add(AllControls(message).OfType<Label>().First().Text);
+					AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
+				}
+				else if (all.Any(c => c is ProgressControl))
+				{
+				}
+				else if (form is DropShadowForm)
+				{
+					if (fill != null)
+						fill(form);
+					Button ok = all.OfType<Button>().FirstOrDefault(b => b.Name == "m_btnOk");
+					if (ok != null)
+						ok.PerformClick();
+					else
+						form.Close();
+				}
+				else
+				{
+					all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
+					all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		public static IEnumerable<Control> AllControls(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in AllControls(child))
+					yield return grandChild;
+			}
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(Folder, true); } catch (Exception) { }
+		}
+	}
+
+	public class MotionTests : IClassFixture<MotionFixture>
+	{
+		private readonly MotionFixture m_fx;
+
+		public MotionTests(MotionFixture fixture)
+		{
+			m_fx = fixture;
+		}
+
+		/// <summary>
+		/// Clicks motion i and sound s as the user does: the motions along the top of the pad,
+		/// the sounds in two columns on its left.
+		/// </summary>
+		private void Select(int motion, int sound)
+		{
+			m_fx.Ui(() =>
+			{
+				m_fx.Host.ClickAt(MainForm.PadX + motion * (MainForm.PadWidth / 6) + 20, 70);
+				m_fx.Host.ClickAt(30 + (sound % 2) * 128, MainForm.PadY + (sound / 2) * 58 + 20);
+			});
+		}
+
+		private DSPPatch Patch()
+		{
+			return m_fx.Ui(() => m_fx.Host.GetDSPPatch());
+		}
+
+		private static float[] Values(DSPPatch patch)
+		{
+			return patch.Sections.SelectMany(s => s.DSPParameters).Select(p => p.Value).ToArray();
+		}
+
+		private static long[] Times(DSPPatch patch)
+		{
+			return patch.DrawingPad.Curve.Select(p => p.Samples).ToArray();
+		}
+
+		private static void AssertWave(string path)
+		{
+			Assert.True(File.Exists(path), path);
+			Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(path).Take(4).ToArray()));
+		}
+
+		/// <summary>
+		/// Draws a diagonal stroke over the pad, the mouse moving every 20 ms.
+		/// </summary>
+		private void DrawStroke()
+		{
+			int x = MainForm.PadX + 50, y = MainForm.PadY + 50;
+			m_fx.Ui(() => m_fx.Host.Down(x, y));
+			for (int i = 1; i <= 20; i++)
+			{
+				Thread.Sleep(20);
+				m_fx.Ui(() => m_fx.Host.Move(x + i * 20, y + i * 15));
+			}
+		}
+
+		[Fact]
+		public void StartShowsSplashAndMainWindowThenTheLicenceCheckRefusesAndEndsIt()
+		{
+			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(MainForm).Assembly.Location + "\"");
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			start.RedirectStandardError = true;
+			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			using (Process program = Process.Start(start))
+			{
+				Task<string> output = program.StandardOutput.ReadToEndAsync();
+				Task<string> errors = program.StandardError.ReadToEndAsync();
+				Assert.True(program.WaitForExit(90000), "DSP Motion did not end after its licence check");
+				Assert.DoesNotContain("Exception", errors.Result + output.Result);
+				Assert.Equal(0, program.ExitCode);
+			}
+		}
+
+		[Fact]
+		public void ChooseAMotionAndAMaterial()
+		{
+			Select(1, 1);
+			Assert.Equal("Rotate_Fire", m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()));
+			Assert.Same(DSP_Motion.Globals.Categories[1].Sounds[1].Patch, Patch());
+		}
+
+		[Fact]
+		public void DrawACurveWithTheMouseAndHearIt()
+		{
+			Select(0, 0);
+			DrawStroke();
+			// The stroke plays live through the audio stand-in, which runs the engine
+			Assert.Equal(DSP_Motion.Playback.Mode.Synth, DSP_Motion.Globals.Playback.EngineMode);
+			Assert.True(DSP_Motion.Globals.Visualizer.IsStopping, "no audio was rendered while drawing");
+			m_fx.Ui(() => m_fx.Host.Up(MainForm.PadX + 450, MainForm.PadY + 350));
+
+			DSPDrawingPad pad = Patch().DrawingPad;
+			Assert.True(pad.Curve.Count >= 20);
+			Assert.Equal(pad.Curve.Last().Samples, pad.ReleaseTime);
+			Assert.True(pad.Curve.Last().Point.X > pad.Curve.First().Point.X);
+		}
+
+		[Fact]
+		public void ReplayTheCurveThenStop()
+		{
+			Select(2, 3);
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
+			Assert.Same(DSP_Motion.Globals.Categories[2].Sounds[3].GameSynthPatch, GameSynth.Globals.Patch);
+			Assert.Equal(DSP_Motion.Playback.Mode.Synth, DSP_Motion.Globals.Playback.EngineMode);
+			Thread.Sleep(300);
+			Assert.True(DSP_Motion.Globals.Visualizer.IsStopping, "no audio was rendered while replaying");
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
+			Thread.Sleep(500);
+			Assert.NotEqual(DSP_Motion.Playback.Mode.Synth, DSP_Motion.Globals.Playback.EngineMode);
+		}
+
+		[Fact]
+		public void PickAPresetCurveThenUndoAndRedo()
+		{
+			Select(3, 2);
+			long[] before = Times(Patch());
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
+				m_fx.Host.Presets();
+				answer.Stop();
+			});
+			long[] preset = Times(Patch());
+			Assert.Equal(DSP_Motion.Globals.PresetManager.GetCurve(0).Count, preset.Length);
+			Assert.NotEqual(before, preset);
+
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.Z));
+			Assert.Equal(before, Times(Patch()));
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.Y));
+			Assert.Equal(preset, Times(Patch()));
+		}
+
+		[Fact]
+		public void ChangeTheDurationOnItsSliderThenUndo()
+		{
+			Select(4, 5);
+			long[] before = Times(Patch());
+			DSPParameter duration = Patch().Sections.Last().GetParameter("Duration");
+			// The slider starts at x 1010 and is 300 wide: 10 % to 400 %
+			int x200 = 1010 + (int)(300 * (200 - duration.Min) / (duration.Max - duration.Min));
+			m_fx.Ui(() => { m_fx.Host.Down(x200, 544); m_fx.Host.Up(x200, 544); });
+			Assert.InRange(duration.Value, 195, 205);
+			Assert.Equal((long)(before.Last() * (double)duration.Value / 100), Times(Patch()).Last());
+
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.Z));
+			Assert.Equal(100, duration.Value);
+			Assert.Equal(before, Times(Patch()));
+		}
+
+		[Fact]
+		public void SaveAndLoadAMotionFile()
+		{
+			Select(5, 6);
+			DSPParameter param = Patch().Sections[0].DSPParameters.First(p => p.Type == DSPParameter.DSPParameterType.Float);
+			string file = Path.Combine(m_fx.Folder, "saved.motion");
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(file);
+				m_fx.Host.SavePatch();
+				answer.Stop();
+			});
+			Assert.True(File.Exists(file));
+
+			float saved = param.Value;
+			long[] curve = Times(Patch());
+			param.Value = saved == param.Min ? param.Max : param.Min;
+			Select(0, 0);
+			m_fx.Ui(() => m_fx.Host.LoadPatch(file));
+			Assert.Equal("Transform_Wood", m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()));
+			Assert.Equal(saved, param.Value);
+			Assert.Equal(curve, Times(Patch()));
+		}
+
+		[Fact]
+		public void RenderOneThenThreeVariationsToWave()
+		{
+			Select(0, 2);
+			string one = Path.Combine(m_fx.Folder, "one.wav");
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(one);
+				m_fx.Host.NumFilesToRender = 1;
+				m_fx.Host.Render();
+				answer.Stop();
+			});
+			AssertWave(one);
+
+			float[] values = Values(Patch());
+			string three = Path.Combine(m_fx.Folder, "three.wav");
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(three);
+				m_fx.Host.FullRange();
+				m_fx.Host.NumFilesToRender = 3;
+				m_fx.Host.Render();
+				m_fx.Host.NumFilesToRender = 1;
+				m_fx.Host.ClearRange();
+				answer.Stop();
+			});
+			for (int i = 1; i <= 3; i++)
+				AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
+			Assert.Equal(values, Values(Patch()));
+		}
+
+		[Fact]
+		public void ExportToUnityIntoAnAssetsFolder()
+		{
+			Select(1, 3);
+			string assets = Path.Combine(m_fx.Folder, "Project", "Assets");
+			Directory.CreateDirectory(assets);
+			m_fx.Messages.Clear();
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
+					MotionFixture.AllControls(form).OfType<TextBox>().First(t => t.Name == "m_txtResourcesFolder").Text = assets);
+				m_fx.Host.Export();
+				answer.Stop();
+			});
+			Assert.Empty(m_fx.Messages);
+			Assert.NotEmpty(Directory.GetFiles(assets, "*.wav"));
+		}
+
+		[Fact]
+		public void SettingsDialogStoresTheSampleRateAndVisualizer()
+		{
+			float rate = DSP_Motion.Globals.Settings.SampleRate == 48000f ? 44100f : 48000f;
+			m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
+				{
+					List<ComboBox> combos = MotionFixture.AllControls(form).OfType<ComboBox>().ToList();
+					combos.First(c => c.Items.Contains("48000 Hz")).SelectedItem = rate + " Hz";
+					combos.Last().SelectedIndex = (int)Visualizer.VisualizationType.Circles;
+				});
+				m_fx.Host.EditSettings();
+				answer.Stop();
+			});
+			Assert.Equal(rate, DSP_Motion.Globals.Settings.SampleRate);
+			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
+			Assert.Equal(Visualizer.VisualizationType.Circles, DSP_Motion.Globals.Visualizer.Type);
+		}
+	}
+}
