@@ -538,6 +538,12 @@ namespace GameSynth
             this.m_cmbDevice.TextAlign = ContentAlignment.MiddleCenter;
 
             this.m_dicDeviceInputs = new Dictionary<string, List<string>>();
+            // The MIDI input devices, each with its 128 controllers as inputs.
+            foreach (string device in Globals.MidiManager.GetDeviceNames())
+            {
+                this.m_cmbDevice.Items.Add(device);
+                this.m_dicDeviceInputs[device] = Input.MidiManager.Controllers;
+            }
 
             this.m_cmbDevice.IndexChanged += 
                 new GameSynthComboBox.IndexChangeEventHandler(this.m_cmbDevice_IndexChanged);

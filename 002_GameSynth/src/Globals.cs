@@ -31,6 +31,7 @@ namespace GameSynth
         public static string        CurrentReadPatchPath= string.Empty;
         public static TutorialManager TutorialManager   = null;
         public static PlatformsManager PlatformsManager = null;
+        public static Input.MidiManager MidiManager     = null;
 
         /// <summary>
         /// The handler fills the stream for a path through the out parameter; a null field means no

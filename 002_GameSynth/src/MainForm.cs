@@ -74,6 +74,7 @@ namespace GameSynth
         private bool m_bOpenFileByCommandLine = false;
         private bool m_bWasLicenseError = false;
         private GameSynthNumericTextBox m_ntxtRandomRangeEfficiencyValue = null;
+        private GameSynth.Input.SenselMorph m_senselMorph = new GameSynth.Input.SenselMorph();
 
 		// ------------------------------------------------------
 		// 初期化
@@ -126,6 +127,12 @@ namespace GameSynth
             }
 
             GUIUtils.BuildPrivateFontCollection();
+
+            // Hardware inputs are opened here, on the UI thread, so MIDI events come back on it.
+            string midiErrorText;
+            Globals.MidiManager.Initialize(out midiErrorText);
+            m_senselMorph.NewSenselEvent += SenselMorph_NewSenselEvent;
+            m_senselMorph.Inititialize();
 
             m_pnlPatchInfo.PresetItemNameChanged += new PatchInfoPanel.ListingPanelPatchPresetItemNameChangedEventHandler(m_pnlPatchInfo_PresetItemNameChanged);
             m_pnlPatchInfo.PresetItemRemoved += new PatchInfoPanel.ListingPanelPatchPresetItemEventHandler(m_pnlPatchInfo_PresetItemRemoved);
@@ -320,6 +327,8 @@ namespace GameSynth
             Globals.Settings.Write();
 
             Globals.TutorialManager.Write();
+
+            m_senselMorph.Terminate();
 
             if (m_ntxtRandomRangeEfficiencyValue != null && m_ntxtRandomRangeEfficiencyValue.IsDisposed == false)
             {

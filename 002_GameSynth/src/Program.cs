@@ -29,6 +29,7 @@ namespace GameSynth
             Globals.ModelsInfo = new List<ModelInformation>();
             Globals.TutorialManager = new TutorialManager();
             Globals.Playback = new Playback();
+            Globals.MidiManager = new Input.MidiManager();
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
@@ -37,6 +38,7 @@ namespace GameSynth
             application.Run(Environment.GetCommandLineArgs());
 
             Globals.Playback.StopAndDispose();
+            Globals.MidiManager.Terminate();
             Globals.Logger.StopLogging();
         }
 

@@ -27,8 +27,41 @@ namespace Sanford.Multimedia.Midi
         public string name;
     }
 
+    public enum ChannelCommand
+    {
+        NoteOff = 0x80,
+        NoteOn = 0x90,
+        PolyPressure = 0xA0,
+        Controller = 0xB0,
+        ProgramChange = 0xC0,
+        ChannelPressure = 0xD0,
+        PitchWheel = 0xE0
+    }
+
     public sealed class ChannelMessage
     {
+        private readonly ChannelCommand m_command;
+        private readonly int m_midiChannel;
+        private readonly int m_data1;
+        private readonly int m_data2;
+
+        public ChannelMessage(ChannelCommand command, int midiChannel, int data1, int data2)
+        {
+            m_command = command;
+            m_midiChannel = midiChannel;
+            m_data1 = data1;
+            m_data2 = data2;
+        }
+
+        public ChannelCommand Command { get { return m_command; } }
+
+        public int MidiChannel { get { return m_midiChannel; } }
+
+        /// <summary>For a controller message, the controller number (0-127).</summary>
+        public int Data1 { get { return m_data1; } }
+
+        /// <summary>For a controller message, the controller value (0-127).</summary>
+        public int Data2 { get { return m_data2; } }
     }
 
     public sealed class SysExMessage : IEnumerable<byte>
@@ -66,6 +99,14 @@ namespace Sanford.Multimedia.Midi
 
     public class ChannelMessageEventArgs : EventArgs
     {
+        private readonly ChannelMessage m_message;
+
+        public ChannelMessageEventArgs(ChannelMessage message)
+        {
+            m_message = message;
+        }
+
+        public ChannelMessage Message { get { return m_message; } }
     }
 
     public class SysCommonMessageEventArgs : EventArgs

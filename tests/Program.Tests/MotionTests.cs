@@ -389,6 +389,71 @@ namespace Program.Tests
 			Assert.NotEmpty(Directory.GetFiles(assets, "*.wav"));
 		}
 
+		/// <summary>
+		/// Runs a job with the host stand-ins of stubs/hosts first on PATH and returns what they
+		/// were asked to open.
+		/// </summary>
+		private string WithHosts(Action job)
+		{
+			string hosts = Path.GetDirectoryName(typeof(MotionTests).Assembly.Location);
+			while (!Directory.Exists(Path.Combine(hosts, "stubs", "hosts")))
+				hosts = Path.GetDirectoryName(hosts);
+			hosts = Path.Combine(hosts, "stubs", "hosts");
+			string log = Path.Combine(m_fx.Folder, "hosts.log");
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", hosts + Path.PathSeparator + path);
+			Environment.SetEnvironmentVariable("GAMESYNTH_HOST_LOG", log);
+			DSP_Motion.Globals.Settings.AudioEditorPath = Path.Combine(hosts, "audio-editor");
+			m_fx.Messages.Clear();
+			try
+			{
+				m_fx.Ui(() =>
+				{
+					System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
+					job();
+					answer.Stop();
+				});
+				for (int i = 0; i < 50 && !File.Exists(log); i++)
+					Thread.Sleep(100);
+				Assert.Empty(m_fx.Messages);
+				return File.ReadAllText(log);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+				File.Delete(log);
+			}
+		}
+
+		[Fact]
+		public void OpenTheManualWithThePlatformsOpener()
+		{
+			Assert.Contains("xdg-open", WithHosts(() => m_fx.Host.Manual()));
+		}
+
+		[Fact]
+		public void OpenARenderInTheExternalAudioEditor()
+		{
+			Select(2, 0);
+			string opened = WithHosts(() => m_fx.Host.Edit());
+			Assert.Contains("audio-editor", opened);
+			AssertWave(opened.Split('\t')[2].Trim().Trim('"'));
+		}
+
+		[Fact]
+		public void RandomPlayGivesTheValuesBackWhenStopped()
+		{
+			Select(4, 1);
+			float[] values = Values(Patch());
+			m_fx.Ui(() => { m_fx.Host.FullRange(); m_fx.Host.RandomPlay(); });
+			Assert.Equal(DSP_Motion.Playback.Mode.Synth, DSP_Motion.Globals.Playback.EngineMode);
+			Thread.Sleep(300);
+			m_fx.Ui(() => m_fx.Host.RandomPlay());
+			Thread.Sleep(500);
+			m_fx.Ui(() => m_fx.Host.ClearRange());
+			Assert.Equal(values, Values(Patch()));
+		}
+
 		[Fact]
 		public void SettingsDialogStoresTheSampleRateAndVisualizer()
 		{

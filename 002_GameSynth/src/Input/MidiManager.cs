@@ -19,6 +19,10 @@ namespace GameSynth.Input
         private const int SysExBufferSize = 128;
 
 	    private InputDevice inDevice;
+        /// <summary>
+        /// Name of the opened device (index 0): the device name the input controls map.
+        /// </summary>
+        private string m_deviceName;
 
         private SynchronizationContext context;
         /// <summary>
@@ -79,6 +83,7 @@ namespace GameSynth.Input
                 // Always opens index 0, whatever GetDeviceNames lists; the first true asks the
                 // library to raise events on the creating thread.
                 inDevice = new InputDevice(0, invokeMainThread, true);
+                m_deviceName = InputDevice.GetDeviceCapabilities(0).name;
 
                 inDevice.ChannelMessageReceived += HandleChannelMessageReceived;
                 inDevice.SysCommonMessageReceived += HandleSysCommonMessageReceived;
@@ -183,7 +188,10 @@ namespace GameSynth.Input
 
         private void HandleChannelMessageReceived(object sender, ChannelMessageEventArgs e)
         {
-            
+            // A controller value (0..127) goes, as 0..1, to the meta-parameters the patch maps to
+            // that controller of this device.
+            if (e.Message.Command == ChannelCommand.Controller && Globals.Patch != null)
+                Globals.Patch.InputControl_Process(m_deviceName, Controllers[e.Message.Data1], e.Message.Data2 / 127f);
         }
 
         private void HandleSysExMessageReceived(object sender, SysExMessageEventArgs e)

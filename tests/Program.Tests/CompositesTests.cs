@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GameSynth;
+using GameSynth.Controls;
+using GameSynth.Controls.Exporter;
+using GameSynth.Controls.Launcher;
+using GameSynth.Data;
+using Xunit;
+
+namespace Program.Tests
+{
+	public class CompositesTests
+	{
+		private static IEnumerable<Control> AllControls(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in AllControls(child))
+					yield return grandChild;
+			}
+		}
+
+		[Fact]
+		public void LauncherRecentProjectsSurviveSaveAndLoad()
+		{
+			string older = Path.Combine(Path.GetTempPath(), "composites_older.gspatch");
+			string newer = Path.Combine(Path.GetTempPath(), "composites_newer.gspatch");
+			LauncherPanel.LoadLauncherSettings();
+			LauncherPanel.UpdateRecentProjectsList(older);
+			LauncherPanel.UpdateRecentProjectsList(newer);
+			LauncherPanel.SaveLauncherSettings();
+
+			// Forget them in memory; loading the settings must bring them back, most recent first.
+			LauncherPanel.RemoveProjectFromRecentProjectList(older);
+			LauncherPanel.RemoveProjectFromRecentProjectList(newer);
+			LauncherPanel.LoadLauncherSettings();
+			try
+			{
+				using (LauncherPanel panel = new LauncherPanel())
+				{
+					string[] shown = AllControls(panel).OfType<Label>().Select(l => l.Tag as string).Where(t => t != null).ToArray();
+					Assert.Equal(new[] { newer, older }, shown.Take(2).ToArray());
+				}
+			}
+			finally
+			{
+				LauncherPanel.RemoveProjectFromRecentProjectList(older);
+				LauncherPanel.RemoveProjectFromRecentProjectList(newer);
+				LauncherPanel.SaveLauncherSettings();
+			}
+		}
+
+		[Fact]
+		public void LauncherWithoutServerNewsShowsTheErrorPanel()
+		{
+			// The news server is not reachable from here, so the panel falls back to its error view.
+			LauncherPanel.GetVersionInfomationDataAndBanner();
+			using (LauncherPanel panel = new LauncherPanel())
+			{
+				Assert.Single(AllControls(panel).OfType<ErrorPanel>());
+			}
+		}
+
+		[Fact]
+		public void ExportPanelWritesTheRenderedFilesBesideItsProject()
+		{
+			if (Globals.Settings == null)
+				Globals.Settings = new Settings();
+			string projectFolder = Path.Combine(Path.GetTempPath(), "composites_fmod_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(projectFolder);
+			string project = Path.Combine(projectFolder, "Game.fspro");
+			File.WriteAllText(project, "");
+			string rendered = Path.Combine(Path.GetTempPath(), "composites_whoosh_" + Guid.NewGuid().ToString("N") + ".wav");
+			File.WriteAllBytes(rendered, new byte[] { 0x52, 0x49, 0x46, 0x46 });
+
+			// As MiddlewareExporter drives it: choose the project, check, export.
+			using (FmodExporter exporter = new FmodExporter())
+			{
+				IMiddlewareExportingPanel panel = exporter;
+				panel.ChangeProject(project);
+				string reason;
+				Assert.True(panel.CanExport(out reason), reason);
+				panel.Export(new List<string> { rendered }, false);
+			}
+
+			Assert.True(File.Exists(Path.Combine(projectFolder, "Assets", Path.GetFileName(rendered))));
+			Directory.Delete(projectFolder, true);
+			File.Delete(rendered);
+		}
+
+		private static float RenderEnergy(WeatherPatch patch)
+		{
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>());
+			patch.Initialize(false);
+			float energy = 0f;
+			for (int i = 0; i < (int)Globals.Settings.SampleRate && (i == 0 || patch.IsPlaying); i++)
+			{
+				float left, right;
+				patch.Tick(out left, out right);
+				energy += left * left + right * right;
+			}
+			return energy;
+		}
+
+		[Fact]
+		public void WeatherPatchEditedThroughWeatherEditorRenders()
+		{
+			if (Globals.Settings == null)
+				Globals.Settings = new Settings();
+			WeatherPatch patch = new WeatherPatch();
+			Globals.Patch = patch;
+
+			using (WeatherEditor editor = new WeatherEditor())
+			{
+				// As the main form does: parameters first, then the editor is created and loads.
+				editor.InitializeParameters(patch);
+				editor.CreateControl();
+				SketchPadControl sketchPad = AllControls(editor).OfType<SketchPadControl>().First();
+
+				// A click on the map with the object tool raises ObjectCreated at the clicked point;
+				// the editor places the chosen element (the first, rain) there.
+				var created = (SketchPadControl.ObjectCreatedEventHandler)typeof(SketchPadControl)
+					.GetField("ObjectCreated", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sketchPad);
+				Assert.True(created(sketchPad, new PointF(0.5f, 0.5f)));
+				Assert.True(patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0].IsActive);
+				Assert.True(RenderEnergy(patch) > 0f);
+
+				// Selecting it and pressing Delete takes it off the map again.
+				var selected = (SketchPadControl.ObjectSelectedEventHandler)typeof(SketchPadControl)
+					.GetField("ObjectSelected", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sketchPad);
+				selected(sketchPad, sketchPad.Objects[0]);
+				editor.DeleteSelectedSketchPadObject();
+				Assert.False(patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0].IsActive);
+				Assert.Empty(sketchPad.Objects);
+			}
+		}
+	}
+}

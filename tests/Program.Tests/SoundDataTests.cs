@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using GameSynth.Export.DSPSeriesExporter;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The sound data of DSP Sci-Fi and DSP Motion: every entry loads through the program's own
+	/// Category/Sound code and renders audible, distinct audio through the engine as the program
+	/// renders it.
+	/// </summary>
+	public class SoundDataTests
+	{
+		/// <summary>
+		/// Runs the program's loading on a thread of its own: a patch that fails to read opens a
+		/// message box, which would wait for ever here.
+		/// </summary>
+		private static void Load(Action load)
+		{
+			Exception error = null;
+			Thread thread = new Thread(() => { try { load(); } catch (Exception e) { error = e; } });
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.IsBackground = true;
+			thread.Start();
+			Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "Loading the sounds showed an error message");
+			if (error != null)
+				throw new Exception("Loading the sounds failed", error);
+		}
+
+		/// <summary>
+		/// Asserts that each render is audible (peak above -40 dBFS), finite, and unlike the others.
+		/// </summary>
+		private static void AssertAudibleAndDistinct(Dictionary<string, float[]> renders)
+		{
+			foreach (KeyValuePair<string, float[]> render in renders)
+			{
+				Assert.True(render.Value != null && render.Value.Length > 0, render.Key + " rendered nothing");
+				Assert.True(render.Value.All(s => !float.IsNaN(s) && !float.IsInfinity(s)), render.Key + " rendered NaN or infinity");
+				float peak = render.Value.Max(s => Math.Abs(s));
+				Assert.True(peak > 0.01f, render.Key + " is silent (peak " + peak + ")");
+			}
+			List<string> names = renders.Keys.ToList();
+			for (int i = 0; i < names.Count; i++)
+				for (int j = i + 1; j < names.Count; j++)
+					Assert.False(renders[names[i]].SequenceEqual(renders[names[j]]), names[i] + " and " + names[j] + " sound the same");
+		}
+
+		[Fact]
+		public void EverySciFiSoundLoadsAndRendersAudibly()
+		{
+			GameSynth.Settings gsSettings = GameSynth.Globals.Settings;
+			Random random = GameSynth.Globals.Random;
+			GameSynth.Data.PlatformsManager platforms = GameSynth.Globals.PlatformsManager;
+			GameSynth.Data.Patch gsPatch = GameSynth.Globals.Patch;
+			System.Reflection.Assembly assembly = DSP_SciFi.Globals.Assembly;
+			List<DSP_SciFi.Category> categories = DSP_SciFi.Globals.Categories.ToList();
+			try
+			{
+				GameSynth.Globals.Random = random ?? new Random();
+				GameSynth.Globals.Settings = new GameSynth.Settings();
+				GameSynth.Globals.Settings.SampleRate = 48000f;
+				GameSynth.Globals.PlatformsManager = platforms ?? new GameSynth.Data.PlatformsManager();
+				DSP_SciFi.Globals.Assembly = typeof(DSP_SciFi.MainForm).Assembly;
+				DSP_SciFi.Globals.Categories.Clear();
+
+				// The categories as DSP Sci-Fi's Main creates them
+				Load(() =>
+				{
+					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Ambiences", new string[] { "Bridge", "Crew Quarters", "Engine Room", "Hangar Bay", "Chip Market", "Futuristic City", "Galactic Temple", "Alien Hive", "Ion Storm", "Meteor Shower", "Planet Biome", "Space Drones" }, new string[] { "指令室", "居住区", "エンジンルーム", "格納庫", "繁華街", "未来都市", "銀河神殿", "エイリアンの巣", "イオンストーム", "隕石のシャワー", "惑星バイオーム", "宇宙空間" }));
+					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Interfaces", new string[] { "Confirm Cancel", "Select Click", "Zoom Swipe", "Transition", "Panel", "Interferences", "Morse Signal", "Radar", "Sonar", "Telemetry", "Alarm", "Charging Up" }, new string[] { "確定/キャンセル", "選択/クリック", "ズーム/スワイプ", "変化", "操作パネル", "電波妨害", "モールス信号", "レーダー", "ソナー", "計測", "警報", "チャージ" }));
+					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Lifeforms", new string[] { "Alien Language", "Ethereal Being", "Insectoid", "Monster Growl", "Predator", "Parasite", "Mutant", "Swamp Creature", "Furry Creature", "Space Critter", "Cybernetic Life", "Nanobots" }, new string[] { "エイリアン", "エーテル体", "虫系", "大型モンスター", "捕食者", "寄生体", "ミュータント", "液体系", "毛皮の動物", "小型モンスター", "サイバー系", "ナノロボット" }));
+					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Mechanisms", new string[] { "Droid", "Probe", "Robot", "Servo Motor", "Airlock", "Exhaust", "Ventilation", "Buzzing", "Plasma Beam", "Teleporter", "Healing Tank", "Broken Device" }, new string[] { "ドロイド", "探査ドローン", "メカ", "サーボモーター", "エアロック", "ガスの排気", "換気口", "機械の動作音", "プラズマビーム", "テレポーター", "回復ベッド", "故障" }));
+					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Vehicles", new string[] { "Battle Cruiser", "Space Fighter", "Speeder Bike", "Transport Ship", "Flying Car", "Patrol Car", "Hyperloop", "Rocket", "Rover", "Cockpit Interior", "Hyperspace Jump", "Landing" }, new string[] { "大型戦艦", "戦闘機", "スピードバイク", "輸送船", "空飛ぶ自動車", "パトロール", "ハイパーループ", "ロケット", "探査機", "コックピット", "時空ワープ", "着陸" }));
+					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Weapons", new string[] { "Blaster", "Lightblade", "Spaceship Laser", "Shield", "Handgun", "Rifle", "Shotgun", "Metal Impact", "Explosion", "Rocket Launcher", "Thermal Grenade", "Flamethrower" }, new string[] { "ブラスター", "ライトブレード", "レーザー砲", "シールド", "ハンドガン", "ライフル", "ショットガン", "弾着", "爆発", "ロケット", "熱手榴弾", "火炎放射器" }));
+				});
+
+				Dictionary<string, float[]> renders = new Dictionary<string, float[]>();
+				foreach (DSP_SciFi.Sound sound in DSP_SciFi.Globals.Categories.SelectMany(c => c.Sounds).Where(s => s.State != DSP_SciFi.Sound.SoundState.Unused))
+				{
+					Assert.True(sound.Patch.Sections.Count > 0, sound.Name + ": its .dsppatch did not load");
+					Assert.True(sound.GameSynthPatch != null, sound.Name + ": its .gspatch did not load");
+					// As MainForm.RenderFile renders, with the shortest length the sound's sliders give
+					DSPParameter length = sound.Patch.Sections.SelectMany(s => s.DSPParameters).First(p => p.Targets.Any(t => t.Name == "Duration"));
+					length.Value = length.Min;
+					GameSynth.Globals.Patch = sound.GameSynthPatch;
+					GameSynth.ExporterUtils.DSPParametersToGSParameters(sound.Patch, null);
+					uint channels = (uint)GameSynth.Globals.Patch.GetChannelsNumber();
+					renders[sound.Name] = GameSynth.Data.Patch.GenerateOffline(ref GameSynth.Globals.Patch, channels, 0f, 0f);
+					length.Value = length.Default;
+				}
+				Assert.Equal(72, renders.Count);
+				AssertAudibleAndDistinct(renders);
+			}
+			finally
+			{
+				GameSynth.Globals.Settings = gsSettings;
+				GameSynth.Globals.Random = random;
+				GameSynth.Globals.PlatformsManager = platforms;
+				GameSynth.Globals.Patch = gsPatch;
+				DSP_SciFi.Globals.Assembly = assembly;
+				DSP_SciFi.Globals.Categories.Clear();
+				DSP_SciFi.Globals.Categories.AddRange(categories);
+			}
+		}
+
+		[Fact]
+		public void EveryMotionSoundLoadsAndRendersAudiblyAlongItsCurve()
+		{
+			GameSynth.Settings gsSettings = GameSynth.Globals.Settings;
+			Random random = GameSynth.Globals.Random;
+			GameSynth.Data.PlatformsManager platforms = GameSynth.Globals.PlatformsManager;
+			GameSynth.Data.Patch gsPatch = GameSynth.Globals.Patch;
+			DSPDrawingPad.StopSoundHandler stopSound = DSPDrawingPad.StopSoundRequested;
+			System.Reflection.Assembly assembly = DSP_Motion.Globals.Assembly;
+			List<DSP_Motion.Category> categories = DSP_Motion.Globals.Categories.ToList();
+			try
+			{
+				GameSynth.Globals.Random = random ?? new Random();
+				GameSynth.Globals.Settings = new GameSynth.Settings();
+				GameSynth.Globals.Settings.SampleRate = 48000f;
+				GameSynth.Globals.PlatformsManager = platforms ?? new GameSynth.Data.PlatformsManager();
+				// The pad's end of sound stops the playback; here the render stops by itself
+				DSPDrawingPad.StopSoundRequested = () => { };
+				DSP_Motion.Globals.Assembly = typeof(DSP_Motion.MainForm).Assembly;
+				DSP_Motion.Globals.Categories.Clear();
+
+				// The categories as DSP Motion's Program.CreateCategories creates them
+				Load(() =>
+				{
+					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Move", "移動"));
+					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Rotate", "回転"));
+					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Scale", "拡大縮小"));
+					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Appear", "出現"));
+					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Merge", "結合"));
+					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Transform", "変形"));
+				});
+
+				Dictionary<string, float[]> renders = new Dictionary<string, float[]>();
+				foreach (DSP_Motion.Category category in DSP_Motion.Globals.Categories)
+				{
+					foreach (DSP_Motion.Sound sound in category.Sounds)
+					{
+						string name = category.Name + " " + sound.Name;
+						Assert.True(sound.Patch.Sections.Count > 0, name + ": its .dsppatch did not load");
+						Assert.True(sound.GameSynthPatch != null, name + ": its reference .gspatch did not load");
+						DSPDrawingPad pad = sound.Patch.DrawingPad;
+						Assert.True(pad.HasCurve(), name + " has no curve");
+						// As MainForm places the pads and RenderFile renders the curve
+						pad.Position = new Point(DSP_Motion.MainForm.PadX, DSP_Motion.MainForm.PadY);
+						pad.Size = new Size(DSP_Motion.MainForm.PadWidth, DSP_Motion.MainForm.PadHeight);
+						GameSynth.Globals.Patch = sound.GameSynthPatch;
+						GameSynth.ExporterUtils.DSPParametersToGSParameters(sound.Patch, null);
+						List<DSPDrawingPad.CurvePoint> curve = pad.Curve;
+						long releaseTime = pad.ReleaseTime;
+						pad.Initialize(false);
+						pad.Curve = curve;
+						pad.ReleaseTime = releaseTime;
+						uint channels = (uint)GameSynth.Globals.Patch.GetChannelsNumber();
+						renders[name] = DSP_Motion.Renderer.GenerateOffline(ref GameSynth.Globals.Patch, channels, 0, pad);
+					}
+				}
+				Assert.Equal(96, renders.Count);
+				AssertAudibleAndDistinct(renders);
+			}
+			finally
+			{
+				GameSynth.Globals.Settings = gsSettings;
+				GameSynth.Globals.Random = random;
+				GameSynth.Globals.PlatformsManager = platforms;
+				GameSynth.Globals.Patch = gsPatch;
+				DSPDrawingPad.StopSoundRequested = stopSound;
+				DSP_Motion.Globals.Assembly = assembly;
+				DSP_Motion.Globals.Categories.Clear();
+				DSP_Motion.Globals.Categories.AddRange(categories);
+			}
+		}
+	}
+}
