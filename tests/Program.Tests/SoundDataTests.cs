@@ -32,7 +32,7 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// Asserts that each render is audible (peak above -40 dBFS), finite, and unlike the others.
+		/// Asserts that each render is audible (peak above -40 dBFS) and unclipped, and unlike the others.
 		/// </summary>
 		private static void AssertAudibleAndDistinct(Dictionary<string, float[]> renders)
 		{
@@ -42,6 +42,7 @@ namespace Program.Tests
 				Assert.True(render.Value.All(s => !float.IsNaN(s) && !float.IsInfinity(s)), render.Key + " rendered NaN or infinity");
 				float peak = render.Value.Max(s => Math.Abs(s));
 				Assert.True(peak > 0.01f, render.Key + " is silent (peak " + peak + ")");
+				Assert.True(peak <= 1f, render.Key + " clips (peak " + peak + ")");
 			}
 			List<string> names = renders.Keys.ToList();
 			for (int i = 0; i < names.Count; i++)
@@ -56,8 +57,9 @@ namespace Program.Tests
 			Random random = GameSynth.Globals.Random;
 			GameSynth.Data.PlatformsManager platforms = GameSynth.Globals.PlatformsManager;
 			GameSynth.Data.Patch gsPatch = GameSynth.Globals.Patch;
+			string readPath = GameSynth.Globals.CurrentReadPatchPath;
 			System.Reflection.Assembly assembly = DSP_SciFi.Globals.Assembly;
-			List<DSP_SciFi.Category> categories = DSP_SciFi.Globals.Categories.ToList();
+			List<DSP_SciFi.Category> categories = new List<DSP_SciFi.Category>();
 			try
 			{
 				GameSynth.Globals.Random = random ?? new Random();
@@ -65,21 +67,21 @@ namespace Program.Tests
 				GameSynth.Globals.Settings.SampleRate = 48000f;
 				GameSynth.Globals.PlatformsManager = platforms ?? new GameSynth.Data.PlatformsManager();
 				DSP_SciFi.Globals.Assembly = typeof(DSP_SciFi.MainForm).Assembly;
-				DSP_SciFi.Globals.Categories.Clear();
 
-				// The categories as DSP Sci-Fi's Main creates them
+				// The categories as DSP Sci-Fi's Main creates them (kept here, out of the
+				// program's Globals.Categories)
 				Load(() =>
 				{
-					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Ambiences", new string[] { "Bridge", "Crew Quarters", "Engine Room", "Hangar Bay", "Chip Market", "Futuristic City", "Galactic Temple", "Alien Hive", "Ion Storm", "Meteor Shower", "Planet Biome", "Space Drones" }, new string[] { "指令室", "居住区", "エンジンルーム", "格納庫", "繁華街", "未来都市", "銀河神殿", "エイリアンの巣", "イオンストーム", "隕石のシャワー", "惑星バイオーム", "宇宙空間" }));
-					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Interfaces", new string[] { "Confirm Cancel", "Select Click", "Zoom Swipe", "Transition", "Panel", "Interferences", "Morse Signal", "Radar", "Sonar", "Telemetry", "Alarm", "Charging Up" }, new string[] { "確定/キャンセル", "選択/クリック", "ズーム/スワイプ", "変化", "操作パネル", "電波妨害", "モールス信号", "レーダー", "ソナー", "計測", "警報", "チャージ" }));
-					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Lifeforms", new string[] { "Alien Language", "Ethereal Being", "Insectoid", "Monster Growl", "Predator", "Parasite", "Mutant", "Swamp Creature", "Furry Creature", "Space Critter", "Cybernetic Life", "Nanobots" }, new string[] { "エイリアン", "エーテル体", "虫系", "大型モンスター", "捕食者", "寄生体", "ミュータント", "液体系", "毛皮の動物", "小型モンスター", "サイバー系", "ナノロボット" }));
-					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Mechanisms", new string[] { "Droid", "Probe", "Robot", "Servo Motor", "Airlock", "Exhaust", "Ventilation", "Buzzing", "Plasma Beam", "Teleporter", "Healing Tank", "Broken Device" }, new string[] { "ドロイド", "探査ドローン", "メカ", "サーボモーター", "エアロック", "ガスの排気", "換気口", "機械の動作音", "プラズマビーム", "テレポーター", "回復ベッド", "故障" }));
-					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Vehicles", new string[] { "Battle Cruiser", "Space Fighter", "Speeder Bike", "Transport Ship", "Flying Car", "Patrol Car", "Hyperloop", "Rocket", "Rover", "Cockpit Interior", "Hyperspace Jump", "Landing" }, new string[] { "大型戦艦", "戦闘機", "スピードバイク", "輸送船", "空飛ぶ自動車", "パトロール", "ハイパーループ", "ロケット", "探査機", "コックピット", "時空ワープ", "着陸" }));
-					DSP_SciFi.Globals.Categories.Add(new DSP_SciFi.Category("Weapons", new string[] { "Blaster", "Lightblade", "Spaceship Laser", "Shield", "Handgun", "Rifle", "Shotgun", "Metal Impact", "Explosion", "Rocket Launcher", "Thermal Grenade", "Flamethrower" }, new string[] { "ブラスター", "ライトブレード", "レーザー砲", "シールド", "ハンドガン", "ライフル", "ショットガン", "弾着", "爆発", "ロケット", "熱手榴弾", "火炎放射器" }));
+					categories.Add(new DSP_SciFi.Category("Ambiences", new string[] { "Bridge", "Crew Quarters", "Engine Room", "Hangar Bay", "Chip Market", "Futuristic City", "Galactic Temple", "Alien Hive", "Ion Storm", "Meteor Shower", "Planet Biome", "Space Drones" }, new string[] { "指令室", "居住区", "エンジンルーム", "格納庫", "繁華街", "未来都市", "銀河神殿", "エイリアンの巣", "イオンストーム", "隕石のシャワー", "惑星バイオーム", "宇宙空間" }));
+					categories.Add(new DSP_SciFi.Category("Interfaces", new string[] { "Confirm Cancel", "Select Click", "Zoom Swipe", "Transition", "Panel", "Interferences", "Morse Signal", "Radar", "Sonar", "Telemetry", "Alarm", "Charging Up" }, new string[] { "確定/キャンセル", "選択/クリック", "ズーム/スワイプ", "変化", "操作パネル", "電波妨害", "モールス信号", "レーダー", "ソナー", "計測", "警報", "チャージ" }));
+					categories.Add(new DSP_SciFi.Category("Lifeforms", new string[] { "Alien Language", "Ethereal Being", "Insectoid", "Monster Growl", "Predator", "Parasite", "Mutant", "Swamp Creature", "Furry Creature", "Space Critter", "Cybernetic Life", "Nanobots" }, new string[] { "エイリアン", "エーテル体", "虫系", "大型モンスター", "捕食者", "寄生体", "ミュータント", "液体系", "毛皮の動物", "小型モンスター", "サイバー系", "ナノロボット" }));
+					categories.Add(new DSP_SciFi.Category("Mechanisms", new string[] { "Droid", "Probe", "Robot", "Servo Motor", "Airlock", "Exhaust", "Ventilation", "Buzzing", "Plasma Beam", "Teleporter", "Healing Tank", "Broken Device" }, new string[] { "ドロイド", "探査ドローン", "メカ", "サーボモーター", "エアロック", "ガスの排気", "換気口", "機械の動作音", "プラズマビーム", "テレポーター", "回復ベッド", "故障" }));
+					categories.Add(new DSP_SciFi.Category("Vehicles", new string[] { "Battle Cruiser", "Space Fighter", "Speeder Bike", "Transport Ship", "Flying Car", "Patrol Car", "Hyperloop", "Rocket", "Rover", "Cockpit Interior", "Hyperspace Jump", "Landing" }, new string[] { "大型戦艦", "戦闘機", "スピードバイク", "輸送船", "空飛ぶ自動車", "パトロール", "ハイパーループ", "ロケット", "探査機", "コックピット", "時空ワープ", "着陸" }));
+					categories.Add(new DSP_SciFi.Category("Weapons", new string[] { "Blaster", "Lightblade", "Spaceship Laser", "Shield", "Handgun", "Rifle", "Shotgun", "Metal Impact", "Explosion", "Rocket Launcher", "Thermal Grenade", "Flamethrower" }, new string[] { "ブラスター", "ライトブレード", "レーザー砲", "シールド", "ハンドガン", "ライフル", "ショットガン", "弾着", "爆発", "ロケット", "熱手榴弾", "火炎放射器" }));
 				});
 
 				Dictionary<string, float[]> renders = new Dictionary<string, float[]>();
-				foreach (DSP_SciFi.Sound sound in DSP_SciFi.Globals.Categories.SelectMany(c => c.Sounds).Where(s => s.State != DSP_SciFi.Sound.SoundState.Unused))
+				foreach (DSP_SciFi.Sound sound in categories.SelectMany(c => c.Sounds).Where(s => s.State != DSP_SciFi.Sound.SoundState.Unused))
 				{
 					Assert.True(sound.Patch.Sections.Count > 0, sound.Name + ": its .dsppatch did not load");
 					Assert.True(sound.GameSynthPatch != null, sound.Name + ": its .gspatch did not load");
@@ -101,9 +103,8 @@ namespace Program.Tests
 				GameSynth.Globals.Random = random;
 				GameSynth.Globals.PlatformsManager = platforms;
 				GameSynth.Globals.Patch = gsPatch;
+				GameSynth.Globals.CurrentReadPatchPath = readPath;
 				DSP_SciFi.Globals.Assembly = assembly;
-				DSP_SciFi.Globals.Categories.Clear();
-				DSP_SciFi.Globals.Categories.AddRange(categories);
 			}
 		}
 
@@ -114,33 +115,36 @@ namespace Program.Tests
 			Random random = GameSynth.Globals.Random;
 			GameSynth.Data.PlatformsManager platforms = GameSynth.Globals.PlatformsManager;
 			GameSynth.Data.Patch gsPatch = GameSynth.Globals.Patch;
+			string readPath = GameSynth.Globals.CurrentReadPatchPath;
 			DSPDrawingPad.StopSoundHandler stopSound = DSPDrawingPad.StopSoundRequested;
 			System.Reflection.Assembly assembly = DSP_Motion.Globals.Assembly;
-			List<DSP_Motion.Category> categories = DSP_Motion.Globals.Categories.ToList();
+			DSP_Motion.Settings settings = DSP_Motion.Globals.Settings;
+			List<DSP_Motion.Category> categories = new List<DSP_Motion.Category>();
 			try
 			{
 				GameSynth.Globals.Random = random ?? new Random();
 				GameSynth.Globals.Settings = new GameSynth.Settings();
-				GameSynth.Globals.Settings.SampleRate = 48000f;
 				GameSynth.Globals.PlatformsManager = platforms ?? new GameSynth.Data.PlatformsManager();
 				// The pad's end of sound stops the playback; here the render stops by itself
 				DSPDrawingPad.StopSoundRequested = () => { };
 				DSP_Motion.Globals.Assembly = typeof(DSP_Motion.MainForm).Assembly;
-				DSP_Motion.Globals.Categories.Clear();
+				DSP_Motion.Globals.Settings = new DSP_Motion.Settings();
+				GameSynth.Globals.Settings.SampleRate = DSP_Motion.Globals.Settings.SampleRate;
 
-				// The categories as DSP Motion's Program.CreateCategories creates them
+				// The categories as DSP Motion's Program.CreateCategories creates them (kept here,
+				// out of the program's Globals.Categories)
 				Load(() =>
 				{
-					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Move", "移動"));
-					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Rotate", "回転"));
-					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Scale", "拡大縮小"));
-					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Appear", "出現"));
-					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Merge", "結合"));
-					DSP_Motion.Globals.Categories.Add(new DSP_Motion.Category("Transform", "変形"));
+					categories.Add(new DSP_Motion.Category("Move", "移動"));
+					categories.Add(new DSP_Motion.Category("Rotate", "回転"));
+					categories.Add(new DSP_Motion.Category("Scale", "拡大縮小"));
+					categories.Add(new DSP_Motion.Category("Appear", "出現"));
+					categories.Add(new DSP_Motion.Category("Merge", "結合"));
+					categories.Add(new DSP_Motion.Category("Transform", "変形"));
 				});
 
 				Dictionary<string, float[]> renders = new Dictionary<string, float[]>();
-				foreach (DSP_Motion.Category category in DSP_Motion.Globals.Categories)
+				foreach (DSP_Motion.Category category in categories)
 				{
 					foreach (DSP_Motion.Sound sound in category.Sounds)
 					{
@@ -172,10 +176,10 @@ namespace Program.Tests
 				GameSynth.Globals.Random = random;
 				GameSynth.Globals.PlatformsManager = platforms;
 				GameSynth.Globals.Patch = gsPatch;
+				GameSynth.Globals.CurrentReadPatchPath = readPath;
 				DSPDrawingPad.StopSoundRequested = stopSound;
 				DSP_Motion.Globals.Assembly = assembly;
-				DSP_Motion.Globals.Categories.Clear();
-				DSP_Motion.Globals.Categories.AddRange(categories);
+				DSP_Motion.Globals.Settings = settings;
 			}
 		}
 	}

@@ -72,6 +72,10 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
             }
         }
 
+        public override Type FormattedValueType {
+            get { return typeof(string); }
+        }
+
         public VoiceFXEffectCell()
             : base() {
         }

@@ -574,7 +574,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper
 		{
 			m_lblTitle.Font = new Font(this.Font.FontFamily, 11);
 			
-			Attribute[] attributes = (Attribute[])this.GetType().GetCustomAttributes(true);
+			Attribute[] attributes = Attribute.GetCustomAttributes(this.GetType(), true);
 
 			foreach (var attribute in attributes)
 			{

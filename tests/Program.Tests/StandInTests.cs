@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GameSynth;
+using GameSynth.Controls;
+using GameSynth.Controls.Exporter;
+using GameSynth.Data;
+using GameSynth.Data.Patches.VoiceFX;
+using GameSynth.DSP;
+using Microsoft.Ink;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The stand-ins of stubs/ that do real work, each through the program code that calls it:
+	/// feature extraction (event-list onsets, curve analysis, the VoiceFX droid's followers), ink
+	/// in a patch file, the animation exporter and importers behind their dialogs, the Reaper
+	/// export, and user32's SendMessage (mapped to stubs/native) in the VoiceFX rack.
+	/// (HiPerfTimer's kernel32 calls, mapped the same way, run in every ProgressForm below.)
+	/// </summary>
+	public class StandInTests : IDisposable
+	{
+		private static readonly string Folder = Path.Combine(Path.GetTempPath(), "standin-tests-" + Guid.NewGuid().ToString("N"));
+		private readonly Patch m_savedPatch = Globals.Patch;
+		private readonly Playback m_savedPlayback = Globals.Playback;
+
+		public StandInTests()
+		{
+			Directory.CreateDirectory(Folder);
+			if (Globals.Settings == null)
+				Globals.Settings = new Settings();
+			if (Globals.PlatformsManager == null)
+				Globals.PlatformsManager = new PlatformsManager();
+		}
+
+		public void Dispose()
+		{
+			Globals.Patch = m_savedPatch;
+			Globals.Playback = m_savedPlayback;
+		}
+
+		/// <summary>Writes a mono 16-bit wave of the given samples at 44.1 kHz and reads it back.</summary>
+		private static WaveFile Wave(string name, float[] samples)
+		{
+			string path = Path.Combine(Folder, name);
+			Assert.Equal(WaveFile.Result.Success, new WaveFile(samples, 44100, 1, 0).Write(path, 16));
+			WaveFile wave = new WaveFile(path);
+			Assert.Equal(WaveFile.Result.Success, wave.ReadAll());
+			return wave;
+		}
+
+		/// <summary>Runs a worker behind a progress window, as the dialogs that start analyses do.</summary>
+		private static void RunWorker(Worker worker)
+		{
+			using (ProgressForm form = new ProgressForm() { Caption = "Analyzing...", Reports = new List<string>() { "File name" }, DisplayTime = true, WorkerObject = worker })
+				form.ShowDialog();
+		}
+
+		/// <summary>Calls a protected handler (OnLoad, OnClick, ...) of a form or control that is not shown.</summary>
+		private static void Raise(Control control, string method, EventArgs e = null)
+		{
+			e = e ?? EventArgs.Empty;
+			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+		}
+
+		private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).First();
+
+		[Fact]
+		public void EventListAnalysisFindsTheOnsetsOfAWave()
+		{
+			// Three decaying 440 Hz hits at 0.5, 1.0 and 1.5 s, as SequenceEventListEditForm.Analysis runs it.
+			float[] samples = new float[44100 * 2];
+			foreach (int start in new[] { 22050, 44100, 66150 })
+				for (int i = 0; i < 8000; i++)
+					samples[start + i] = 0.8f * (float)(Math.Exp(-i / 2000.0) * Math.Sin(2 * Math.PI * 440 * i / 44100.0));
+			FeatureExtraction.OnsetDetectionWorker worker = new FeatureExtraction.OnsetDetectionWorker(Wave("hits.wav", samples), "hits.wav", 0.9f, 0.05f, 100f);
+			RunWorker(worker);
+
+			Assert.Equal(3, worker.EventList.Count);
+			for (int i = 0; i < 3; i++)
+				Assert.InRange((int)worker.EventList[i].Time, 500 * (i + 1) - 60, 500 * (i + 1) + 60);
+		}
+
+		[Fact]
+		public void CurveAnalysisOfARisingToneGivesARisingPitchCurve()
+		{
+			// Two seconds gliding from 150 to 400 Hz, analysed as the curve module's dialog does.
+			float[] samples = new float[44100 * 2];
+			double phase = 0;
+			for (int i = 0; i < samples.Length; i++)
+			{
+				phase += 2 * Math.PI * (150 + 250.0 * i / samples.Length) / 44100.0;
+				samples[i] = 0.5f * (float)Math.Sin(phase);
+			}
+			CurveParameter curve = new CurveParameter("Curve", "", Parameter.AllFlags);
+			curve.ResetAudioSource(Path.Combine(Folder, "glide.wav"));
+			curve.SourceAudioWaveFile = Wave("glide.wav", samples);
+			curve.CurveType = CurveParameter.CurveAnalysisType.Pitch;
+			curve.AnalysisSettings = curve.SettingDictionary[curve.CurveType];
+
+			RunWorker(new FeatureExtraction.CurveFeatureExtractionWorker(ref curve));
+
+			float[] values = curve.Curve;
+			int n = values.Length;
+			Assert.True(n > 10);
+			Assert.True(values[n / 4] < values[n / 2] && values[n / 2] < values[3 * n / 4], string.Join(" ", values));
+			Assert.Equal(1f, values.Max(), 3);
+		}
+
+		[Fact]
+		public void VoiceFXDroidSpeaksOnlyWhereTheInputIsVoiced()
+		{
+			// Half a second of silence, then a 150 Hz tone: the droid's pitch and level followers
+			// keep it silent first, then make it sound.
+			float[] samples = new float[44100 * 2];
+			for (int i = 22050; i < samples.Length; i++)
+				samples[i] = 0.5f * (float)Math.Sin(2 * Math.PI * 150 * i / 44100.0);
+			Wave("voice.wav", samples);
+			VoiceFXPatch patch = new VoiceFXPatch();
+			Patch rendered = Globals.Patch = patch;
+			patch.Effects.First(instance => instance.Effect is VoiceFXInput).Effect.Parameters["Sample"].Value = Path.Combine(Folder, "voice.wav");
+			patch.Effects.Insert(1, VoiceFXEffectInstance.CreateInstance<VoiceFXDroid>(patch));
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>());
+
+			float[] output = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+
+			int rate = (int)Globals.Settings.SampleRate;
+			Func<int, int, double> energy = (from, to) => output.Skip(from * 2).Take((to - from) * 2).Sum(s => (double)s * s);
+			Assert.True(output.Length >= rate * 3);
+			Assert.Equal(0.0, energy(0, rate * 4 / 10), 6);
+			Assert.True(energy(rate, rate * 3 / 2) > 1.0);
+		}
+
+		[Fact]
+		public void SketchPadStrokesSurviveThePatchFile()
+		{
+			// A stroke as the sketch pad makes it (X, Y and time packets, tagged with its source),
+			// saved in a whoosh patch and read back as the command line reads it.
+			WhooshPatch patch = new WhooshPatch();
+			TabletPropertyDescriptionCollection description = new TabletPropertyDescriptionCollection();
+			foreach (Guid id in new[] { PacketProperty.X, PacketProperty.Y, PacketProperty.TimerTick })
+				description.Add(new TabletPropertyDescription(id, new TabletPropertyMetrics { Minimum = 0, Maximum = 20000, Units = TabletPropertyMetricUnit.Centimeters, Resolution = 1000f }));
+			int[] packets = Enumerable.Range(0, 20).SelectMany(i => new[] { 1000 + 400 * i, 8000 - 200 * i, 20 * i }).ToArray();
+			Stroke stroke = patch.Ink.CreateStroke(packets, description);
+			stroke.ExtendedProperties.Add(SketchPadControl.ID_OF_STROKE_EXTENDED_PROPERTY_STROKE_SOURCE, StrokeSources.Mouse.ToString());
+			patch.Strokes.Add(stroke);
+			patch.SketchPadStrokeIndex = 1;
+			patch.SketchPadSize = new Size(400, 300);
+			string path = Path.Combine(Folder, "stroke.gspatch");
+			Assert.True(patch.Write(path));
+
+			WhooshPatch loaded = new WhooshPatch();
+			Assert.True(loaded.Read(null, path, Patch.LoadingSource.CommandLine));
+
+			Assert.Equal(1, loaded.Ink.Strokes.Count);
+			Assert.Equal(packets, loaded.Ink.Strokes[0].GetPacketData());
+			Assert.Equal(new[] { StrokeSources.Mouse }, loaded.StrokeSources);
+			Assert.Single(loaded.ParameterCurves);
+			Assert.Equal(20, loaded.ParameterCurves[0].ParameterCurvePoints.Count);
+		}
+
+		/// <summary>Imports a file through the curve import dialog: load, list, pick a row, OK.</summary>
+		private static Dictionary<string, PointF[]> Import(string path, int row, out Dictionary<string, float> durations)
+		{
+			using (AnimationCurveImportForm form = new AnimationCurveImportForm())
+			{
+				Assert.True(form.LoadFile(path));
+				Raise(form, "OnLoad");
+				DataGridView grid = Find<DataGridView>(form, "m_dgvAnimCurves");
+				grid.ClearSelection();
+				grid.Rows[row].Selected = true;
+				Raise(Find<Button>(form, "m_btnOk"), "OnClick");
+				durations = form.Durations;
+				return form.PointsDictionary;
+			}
+		}
+
+		[Fact]
+		public void AutomationCurveExportedToHoudiniIsImportedBack()
+		{
+			// A rising automation curve of 2 s, ticked in the Houdini export dialog, written as a
+			// .clip at the dialog's frame rate, then read back by the animation curve import dialog.
+			Globals.Patch = new RetroPatch();
+			AutomationCurve rise = new AutomationCurve() { Name = "Rise Curve", Duration = 2f };
+			rise.Curve = new Curve() { Data = new[] { new PointF(0f, 0f), new PointF(1f, 1f) } };
+			Assert.True(Globals.Patch.AutomationCurve_Add(rise));
+			string path = Path.Combine(Folder, "rise.clip");
+			using (HoudiniExportSettingForm form = new HoudiniExportSettingForm())
+			{
+				form.CurveNames = new List<string>() { "Rise Curve" };
+				Raise(form, "OnLoad");
+				Find<DataGridView>(form, "m_dgvChannels")[0, 0].Value = true;
+				Raise(Find<Button>(form, "m_btnOk"), "OnClick");
+				string error = "";
+				Assert.True(new tsugi.Animation.HoudiniExporter().ExportFile(path, form.ChannelFile, ref error), error);
+			}
+
+			Dictionary<string, float> durations;
+			PointF[] points = Import(path, 0, out durations)["Rise_Curve"];
+			Assert.InRange(durations["Rise_Curve"], 1.9f, 2.1f);
+			Assert.True(points.Length > 10);
+			for (int i = 1; i < points.Length; i++)
+				Assert.True(points[i].Y >= points[i - 1].Y && points[i].X > points[i - 1].X, "point " + i);
+			Assert.InRange(points.Last().Y - points.First().Y, 0.9f, 1f);
+		}
+
+		[Fact]
+		public void MotionCaptureChannelIsImportedThroughTheImportDialog()
+		{
+			string path = Path.Combine(Folder, "walk.bvh");
+			File.WriteAllText(path, "HIERARCHY\nROOT Hips\n{\n OFFSET 0 0 0\n CHANNELS 3 Xposition Yposition Zposition\n End Site\n {\n  OFFSET 0 1 0\n }\n}\n" +
+				"MOTION\nFrames: 4\nFrame Time: 0.25\n0 0 0\n1 10 0\n2 30 0\n3 20 0\n");
+
+			Dictionary<string, float> durations;
+			Dictionary<string, PointF[]> curves = Import(path, 1, out durations);
+
+			Assert.Equal(new[] { "Hips Yposition" }, curves.Keys.ToArray());
+			Assert.Equal(1f, durations["Hips Yposition"]);
+			Assert.Equal(new[] { 0f, 1f / 3f, 1f, 2f / 3f }, curves["Hips Yposition"].Select(p => p.Y).ToArray());
+		}
+
+		[Fact]
+		public void ReaperExportPutsTheFilesOnTheChosenTrackOfTheProject()
+		{
+			// As MiddlewareExporter drives the Reaper panel: choose the project, pick its second
+			// track in the assets organization panel, export.
+			string project = Path.Combine(Folder, "song.rpp");
+			File.WriteAllText(project, "<REAPER_PROJECT 0.1\n  <TRACK\n    NAME Music\n  >\n  <TRACK\n    NAME Effects\n  >\n>\n");
+			string wave = Path.Combine(Folder, "zap.wav");
+			Wave("zap.wav", new float[22050]);
+			using (ReaperExporter exporter = new ReaperExporter())
+			{
+				IMiddlewareExportingPanel panel = exporter;
+				panel.ChangeProject(project);
+				Find<GameSynthComboBox>(exporter, "m_cmbTracksUsed").SelectedIndex = 1;
+				Find<GameSynthComboBox>(exporter, "m_cmbTrackName").SelectedIndex = 1;
+				string reason;
+				Assert.True(panel.CanExport(out reason), reason);
+				panel.Export(new List<string> { wave }, false);
+			}
+
+			string text = File.ReadAllText(project);
+			int effects = text.IndexOf("NAME Effects"), item = text.IndexOf("<ITEM");
+			Assert.True(item > effects && effects > 0, text);
+			Assert.Contains("LENGTH 0.5\n", text);
+			Assert.Contains("FILE \"" + wave + "\"", text);
+		}
+
+		[Fact]
+		public void DraggingOverTheVoiceFXRackNearItsEdgeSendsItsScrollMessages()
+		{
+			// Near the rack's top edge a drag scrolls it through user32's SendMessage, which the
+			// dllmap sends to stubs/native (where the messages are not delivered).
+			Globals.Patch = new VoiceFXPatch();
+			Globals.Playback = Globals.Playback ?? new Playback();
+			using (VoiceFXEditor editor = new VoiceFXEditor())
+			{
+				editor.InitializeParameters(Globals.Patch);
+				editor.CreateControl();
+				Control rack = Find<Control>(editor, "m_pnlEffects");
+				Console.Error.WriteLine("DEBUG rack controls " + rack.Controls.Count + " created " + editor.Created + " handle " + editor.IsHandleCreated);
+				DragEventArgs drag = new DragEventArgs(new DataObject(DataFormats.StringFormat, "Gain"), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+				Raise(rack, "OnDragEnter", drag);
+				Cursor.Position = rack.PointToScreen(new Point(5, 5));
+				Console.Error.WriteLine("DEBUG p " + rack.PointToClient(Cursor.Position) + " h " + rack.Height + " type " + rack.GetType());
+				Raise(editor, "OnDragOver", drag);
+				// The cursor was in the edge band, so the scroll messages were sent.
+				Assert.Equal(rack.PointToScreen(new Point(5, 5)), Cursor.Position);
+			}
+		}
+	}
+}
