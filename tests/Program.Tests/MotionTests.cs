@@ -41,11 +41,13 @@ namespace Program.Tests
 		public string Folder = Path.Combine(Path.GetTempPath(), "motion-tests-" + Guid.NewGuid().ToString("N"));
 		public List<string> Messages = new List<string>();
 
+		private Thread m_uiThread;
+
 		public MotionFixture()
 		{
 			Directory.CreateDirectory(Folder);
 			ManualResetEvent ready = new ManualResetEvent(false);
-			Thread uiThread = new Thread(() =>
+			m_uiThread = new Thread(() =>
 			{
 				try
 				{
@@ -83,9 +85,9 @@ namespace Program.Tests
 				ready.Set();
 				Application.Run();
 			});
-			uiThread.SetApartmentState(ApartmentState.STA);
-			uiThread.IsBackground = true;
-			uiThread.Start();
+			m_uiThread.SetApartmentState(ApartmentState.STA);
+			m_uiThread.IsBackground = true;
+			m_uiThread.Start();
 			ready.WaitOne(TimeSpan.FromSeconds(120));
 		}
 
@@ -119,30 +121,38 @@ namespace Program.Tests
 				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
 				if (form == null || !answered.Add(form))
 					return;
-				List<Control> all = AllControls(form).ToList();
-				Control message = all.FirstOrDefault(c => c is MOMessageBox);
-				if (message != null)
+				// A dialog still being laid out is answered on a later tick
+				try
 				{
-					Messages.Add(AllControls(message).OfType<Label>().First().Text);
-					AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
-				}
-				else if (all.Any(c => c is ProgressControl))
-				{
-				}
-				else if (form is DropShadowForm)
-				{
-					if (fill != null)
-						fill(form);
-					Button ok = all.OfType<Button>().FirstOrDefault(b => b.Name == "m_btnOk");
-					if (ok != null)
-						ok.PerformClick();
+					List<Control> all = AllControls(form).ToList();
+					Control message = all.FirstOrDefault(c => c is MOMessageBox);
+					if (message != null)
+					{
+						Messages.Add(AllControls(message).OfType<Label>().First().Text);
+						AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
+					}
+					else if (all.Any(c => c is ProgressControl))
+					{
+					}
+					else if (form is DropShadowForm)
+					{
+						if (fill != null)
+							fill(form);
+						Button ok = all.OfType<Button>().FirstOrDefault(b => b.Name == "m_btnOk");
+						if (ok != null)
+							ok.PerformClick();
+						else
+							form.Close();
+					}
 					else
-						form.Close();
+					{
+						all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
+						all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+					}
 				}
-				else
+				catch (Exception)
 				{
-					all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
-					all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+					answered.Remove(form);
 				}
 			};
 			timer.Start();
@@ -161,6 +171,7 @@ namespace Program.Tests
 
 		public void Dispose()
 		{
+			GameSynth.Globals.AssetStreamRequested = null;
 			try { Directory.Delete(Folder, true); } catch (Exception) { }
 		}
 	}

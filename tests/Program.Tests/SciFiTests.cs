@@ -117,23 +117,31 @@ namespace Program.Tests
 				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
 				if (form == null || !answered.Add(form))
 					return;
-				List<Control> all = AllControls(form).ToList();
-				Control message = all.FirstOrDefault(c => c is SFMessageBox);
-				if (message != null)
+				// A dialog still being laid out is answered on a later tick
+				try
 				{
-					Messages.Add(AllControls(message).OfType<Label>().First().Text);
-					AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
+					List<Control> all = AllControls(form).ToList();
+					Control message = all.FirstOrDefault(c => c is SFMessageBox);
+					if (message != null)
+					{
+						Messages.Add(AllControls(message).OfType<Label>().First().Text);
+						AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
+					}
+					else if (form is DropShadowForm)
+					{
+						if (fill != null)
+							fill(form);
+						all.OfType<Button>().First(b => b.Name == "m_btnOk").PerformClick();
+					}
+					else
+					{
+						all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
+						all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+					}
 				}
-				else if (form is DropShadowForm)
+				catch (Exception)
 				{
-					if (fill != null)
-						fill(form);
-					all.OfType<Button>().First(b => b.Name == "m_btnOk").PerformClick();
-				}
-				else
-				{
-					all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
-					all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+					answered.Remove(form);
 				}
 			};
 			timer.Start();

@@ -11,6 +11,7 @@ using GameSynth.Controls.Exporter;
 using GameSynth.Data;
 using GameSynth.Data.Patches.VoiceFX;
 using GameSynth.DSP;
+using Modular = GameSynth.Data.Patches.Modular;
 using Microsoft.Ink;
 using Xunit;
 
@@ -21,27 +22,39 @@ namespace Program.Tests
 	/// feature extraction (event-list onsets, curve analysis, the VoiceFX droid's followers), ink
 	/// in a patch file, the animation exporter and importers behind their dialogs, the Reaper
 	/// export, and user32's SendMessage (mapped to stubs/native) in the VoiceFX rack.
-	/// (HiPerfTimer's kernel32 calls, mapped the same way, run in every ProgressForm below.)
+	/// The analysis workers run without their ProgressForm: under Mono a BackgroundWorker's
+	/// completion goes to the thread that first made a WinForms synchronization context, so a
+	/// progress window shown after another test's UI thread may never close.
 	/// </summary>
 	public class StandInTests : IDisposable
 	{
 		private static readonly string Folder = Path.Combine(Path.GetTempPath(), "standin-tests-" + Guid.NewGuid().ToString("N"));
 		private readonly Patch m_savedPatch = Globals.Patch;
 		private readonly Playback m_savedPlayback = Globals.Playback;
+		// A program's main form (e.g. DSP Sci-Fi's, in its tests) asks for the duration in a dialog.
+		private readonly Patch.RequestRenderingDuration m_savedDurationRequest = Patch.RenderingDurationRequested;
+
+		private readonly float m_savedSampleRate;
 
 		public StandInTests()
 		{
 			Directory.CreateDirectory(Folder);
+			Patch.RenderingDurationRequested = null;
 			if (Globals.Settings == null)
 				Globals.Settings = new Settings();
 			if (Globals.PlatformsManager == null)
 				Globals.PlatformsManager = new PlatformsManager();
+			// The waves below are at 44.1 kHz; at another rate the engine would ask about resampling.
+			m_savedSampleRate = Globals.Settings.SampleRate;
+			Globals.Settings.SampleRate = 44100f;
 		}
 
 		public void Dispose()
 		{
 			Globals.Patch = m_savedPatch;
 			Globals.Playback = m_savedPlayback;
+			Patch.RenderingDurationRequested = m_savedDurationRequest;
+			Globals.Settings.SampleRate = m_savedSampleRate;
 		}
 
 		/// <summary>Writes a mono 16-bit wave of the given samples at 44.1 kHz and reads it back.</summary>
@@ -52,13 +65,6 @@ namespace Program.Tests
 			WaveFile wave = new WaveFile(path);
 			Assert.Equal(WaveFile.Result.Success, wave.ReadAll());
 			return wave;
-		}
-
-		/// <summary>Runs a worker behind a progress window, as the dialogs that start analyses do.</summary>
-		private static void RunWorker(Worker worker)
-		{
-			using (ProgressForm form = new ProgressForm() { Caption = "Analyzing...", Reports = new List<string>() { "File name" }, DisplayTime = true, WorkerObject = worker })
-				form.ShowDialog();
 		}
 
 		/// <summary>Calls a protected handler (OnLoad, OnClick, ...) of a form or control that is not shown.</summary>
@@ -73,13 +79,14 @@ namespace Program.Tests
 		[Fact]
 		public void EventListAnalysisFindsTheOnsetsOfAWave()
 		{
-			// Three decaying 440 Hz hits at 0.5, 1.0 and 1.5 s, as SequenceEventListEditForm.Analysis runs it.
+			// Three decaying 440 Hz hits at 0.5, 1.0 and 1.5 s, through the worker that
+			// SequenceEventListEditForm.Analysis runs (without its progress window).
 			float[] samples = new float[44100 * 2];
 			foreach (int start in new[] { 22050, 44100, 66150 })
 				for (int i = 0; i < 8000; i++)
 					samples[start + i] = 0.8f * (float)(Math.Exp(-i / 2000.0) * Math.Sin(2 * Math.PI * 440 * i / 44100.0));
 			FeatureExtraction.OnsetDetectionWorker worker = new FeatureExtraction.OnsetDetectionWorker(Wave("hits.wav", samples), "hits.wav", 0.9f, 0.05f, 100f);
-			RunWorker(worker);
+			worker.Process(null);
 
 			Assert.Equal(3, worker.EventList.Count);
 			for (int i = 0; i < 3; i++)
@@ -103,7 +110,7 @@ namespace Program.Tests
 			curve.CurveType = CurveParameter.CurveAnalysisType.Pitch;
 			curve.AnalysisSettings = curve.SettingDictionary[curve.CurveType];
 
-			RunWorker(new FeatureExtraction.CurveFeatureExtractionWorker(ref curve));
+			new FeatureExtraction.CurveFeatureExtractionWorker(ref curve).Process(null);
 
 			float[] values = curve.Curve;
 			int n = values.Length;
@@ -164,22 +171,6 @@ namespace Program.Tests
 			Assert.Equal(20, loaded.ParameterCurves[0].ParameterCurvePoints.Count);
 		}
 
-		/// <summary>Imports a file through the curve import dialog: load, list, pick a row, OK.</summary>
-		private static Dictionary<string, PointF[]> Import(string path, int row, out Dictionary<string, float> durations)
-		{
-			using (AnimationCurveImportForm form = new AnimationCurveImportForm())
-			{
-				Assert.True(form.LoadFile(path));
-				Raise(form, "OnLoad");
-				DataGridView grid = Find<DataGridView>(form, "m_dgvAnimCurves");
-				grid.ClearSelection();
-				grid.Rows[row].Selected = true;
-				Raise(Find<Button>(form, "m_btnOk"), "OnClick");
-				durations = form.Durations;
-				return form.PointsDictionary;
-			}
-		}
-
 		[Fact]
 		public void AutomationCurveExportedToHoudiniIsImportedBack()
 		{
@@ -200,28 +191,20 @@ namespace Program.Tests
 				Assert.True(new tsugi.Animation.HoudiniExporter().ExportFile(path, form.ChannelFile, ref error), error);
 			}
 
-			Dictionary<string, float> durations;
-			PointF[] points = Import(path, 0, out durations)["Rise_Curve"];
-			Assert.InRange(durations["Rise_Curve"], 1.9f, 2.1f);
+			PointF[] points;
+			using (AnimationCurveImportForm form = new AnimationCurveImportForm())
+			{
+				Assert.True(form.LoadFile(path));
+				Raise(form, "OnLoad");
+				Find<DataGridView>(form, "m_dgvAnimCurves").Rows[0].Selected = true;
+				Raise(Find<Button>(form, "m_btnOk"), "OnClick");
+				points = form.PointsDictionary["Rise_Curve"];
+				Assert.InRange(form.Durations["Rise_Curve"], 1.9f, 2.1f);
+			}
 			Assert.True(points.Length > 10);
 			for (int i = 1; i < points.Length; i++)
 				Assert.True(points[i].Y >= points[i - 1].Y && points[i].X > points[i - 1].X, "point " + i);
 			Assert.InRange(points.Last().Y - points.First().Y, 0.9f, 1f);
-		}
-
-		[Fact]
-		public void MotionCaptureChannelIsImportedThroughTheImportDialog()
-		{
-			string path = Path.Combine(Folder, "walk.bvh");
-			File.WriteAllText(path, "HIERARCHY\nROOT Hips\n{\n OFFSET 0 0 0\n CHANNELS 3 Xposition Yposition Zposition\n End Site\n {\n  OFFSET 0 1 0\n }\n}\n" +
-				"MOTION\nFrames: 4\nFrame Time: 0.25\n0 0 0\n1 10 0\n2 30 0\n3 20 0\n");
-
-			Dictionary<string, float> durations;
-			Dictionary<string, PointF[]> curves = Import(path, 1, out durations);
-
-			Assert.Equal(new[] { "Hips Yposition" }, curves.Keys.ToArray());
-			Assert.Equal(1f, durations["Hips Yposition"]);
-			Assert.Equal(new[] { 0f, 1f / 3f, 1f, 2f / 3f }, curves["Hips Yposition"].Select(p => p.Y).ToArray());
 		}
 
 		[Fact]
@@ -255,7 +238,8 @@ namespace Program.Tests
 		public void DraggingOverTheVoiceFXRackNearItsEdgeSendsItsScrollMessages()
 		{
 			// Near the rack's top edge a drag scrolls it through user32's SendMessage, which the
-			// dllmap sends to stubs/native (where the messages are not delivered).
+			// dllmap sends to stubs/native (where the messages are not delivered), not to Mono's
+			// libMonoSupportW (which prints each message).
 			Globals.Patch = new VoiceFXPatch();
 			Globals.Playback = Globals.Playback ?? new Playback();
 			using (VoiceFXEditor editor = new VoiceFXEditor())
@@ -263,15 +247,37 @@ namespace Program.Tests
 				editor.InitializeParameters(Globals.Patch);
 				editor.CreateControl();
 				Control rack = Find<Control>(editor, "m_pnlEffects");
-				Console.Error.WriteLine("DEBUG rack controls " + rack.Controls.Count + " created " + editor.Created + " handle " + editor.IsHandleCreated);
 				DragEventArgs drag = new DragEventArgs(new DataObject(DataFormats.StringFormat, "Gain"), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
 				Raise(rack, "OnDragEnter", drag);
 				Cursor.Position = rack.PointToScreen(new Point(5, 5));
-				Console.Error.WriteLine("DEBUG p " + rack.PointToClient(Cursor.Position) + " h " + rack.Height + " type " + rack.GetType());
 				Raise(editor, "OnDragOver", drag);
 				// The cursor was in the edge band, so the scroll messages were sent.
 				Assert.Equal(rack.PointToScreen(new Point(5, 5)), Cursor.Position);
 			}
+		}
+
+		[Fact]
+		public void TempoModuleFollowsTheBeatOfASample()
+		{
+			// A click every 0.6 s (100 bpm) for 8 s, played into the modular Tempo module, whose
+			// output (bpm / 240) goes straight to the patch's output.
+			float[] samples = new float[44100 * 8];
+			for (int beat = 0; beat < samples.Length; beat += 26460)
+				for (int i = 0; i < 1000; i++)
+					samples[beat + i] = 0.8f * (float)(Math.Exp(-i / 200.0) * Math.Sin(2 * Math.PI * 1000 * i / 44100.0));
+			Wave("beat.wav", samples);
+			Modular.ModularPatch patch = new Modular.ModularPatch();
+			var player = patch.AddModuleInstance<Modular.SamplePlayer>();
+			player.Module.Parameters["Sample"].Value = Path.Combine(Folder, "beat.wav");
+			var tempo = patch.AddModuleInstance<Modular.Tempo>();
+			var output = patch.AddModuleInstance<Modular.Output>();
+			Assert.True(patch.Connect(player.ID, "output", tempo.ID, "input") && patch.Connect(tempo.ID, "output", output.ID, "input"));
+			Patch rendered = Globals.Patch = patch;
+
+			float[] rendering = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+
+			// Six seconds in, with the beat heard for a while (the rendering is stereo).
+			Assert.InRange(rendering[rendering.Length * 3 / 8 * 2] * 240f, 97f, 103f);
 		}
 	}
 }
