@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Runtime.InteropServices;
 
 namespace GameSynth
@@ -13,6 +15,17 @@ namespace GameSynth
             // Only the returned flag is used. The description flags in desc are ignored, and the
             // reserved argument must be 0.
             return (InternetGetConnectedState(out desc, 0));
+        }
+
+        /// <summary>
+        /// Opens a URL or a document with the desktop's program for it. Mono's Process.Start hands
+        /// neither to the desktop's opener, so on Unix xdg-open is started with it.
+        /// </summary>
+        public static Process Open(string target)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                return Process.Start("xdg-open", "\"" + target.Trim('"') + "\"");
+            return Process.Start(target);
         }
     }
 

@@ -123,15 +123,15 @@ namespace DSP_Motion
             // language the English one.
             if (string.Equals(ci.TwoLetterISOLanguageName, "ja", StringComparison.Ordinal))
             {
-                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "http://www.vendor.example/web/jp/index.html"); else Process.Start("http://www.vendor.example/web/jp/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/jp/index.html");
             }
             else if (string.Equals(ci.TwoLetterISOLanguageName, "fr", StringComparison.Ordinal))
             {
-                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "http://www.vendor.example/web/fr/index.html"); else Process.Start("http://www.vendor.example/web/fr/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/fr/index.html");
             }
             else
             {
-                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "http://www.vendor.example/web/en/index.html"); else Process.Start("http://www.vendor.example/web/en/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/en/index.html");
             }
         }
 

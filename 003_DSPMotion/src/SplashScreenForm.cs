@@ -244,7 +244,7 @@ namespace DSP_Motion
 			{
 				// The link is handed to the shell, which opens it with the program registered for
 				// it.
-				if (Environment.OSVersion.Platform == PlatformID.Unix) System.Diagnostics.Process.Start("xdg-open", Globals.BannerManager.BannerLink); else System.Diagnostics.Process.Start(Globals.BannerManager.BannerLink);
+				GameSynth.WebUtils.Open(Globals.BannerManager.BannerLink);
 			}
 		}
 

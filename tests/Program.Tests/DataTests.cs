@@ -34,14 +34,6 @@ namespace Program.Tests
 			{
 				Globals.PlatformsManager = new PlatformsManager();
 			}
-			// The desktop DPI that GUIUtils reads from the registry on first use, as on Windows.
-			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Control Panel\Desktop\WindowMetrics"))
-			{
-				if (key.GetValue("AppliedDPI") == null)
-				{
-					key.SetValue("AppliedDPI", "96");
-				}
-			}
 		}
 
 		/// <summary>

@@ -6,12 +6,22 @@ using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
+// DSP Motion compiles this file too (DSP_MOTION), in its own namespace and with its own name
+// for the constants class.
+#if DSP_MOTION
+namespace DSP_Motion.Win32
+#else
 namespace DSP_SciFi.Win32
+#endif
 {
     /// <summary>
     /// Window style values used by the layered windows.
     /// </summary>
+#if DSP_MOTION
+    public static class Win32Const
+#else
     public static class Constants
+#endif
     {
         public const int WS_EX_LAYERED = 0x80000;
     }
