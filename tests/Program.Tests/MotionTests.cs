@@ -406,34 +406,16 @@ namespace Program.Tests
 		/// </summary>
 		private string WithHosts(Action job)
 		{
-			string hosts = Path.GetDirectoryName(typeof(MotionTests).Assembly.Location);
-			while (!Directory.Exists(Path.Combine(hosts, "stubs", "hosts")))
-				hosts = Path.GetDirectoryName(hosts);
-			hosts = Path.Combine(hosts, "stubs", "hosts");
-			string log = Path.Combine(m_fx.Folder, "hosts.log");
-			string path = Environment.GetEnvironmentVariable("PATH");
-			Environment.SetEnvironmentVariable("PATH", hosts + Path.PathSeparator + path);
-			Environment.SetEnvironmentVariable("GAMESYNTH_HOST_LOG", log);
-			DSP_Motion.Globals.Settings.AudioEditorPath = Path.Combine(hosts, "audio-editor");
+			DSP_Motion.Globals.Settings.AudioEditorPath = Path.Combine(Hosts.Folder, "audio-editor");
 			m_fx.Messages.Clear();
-			try
+			string opened = Hosts.Run(() => m_fx.Ui(() =>
 			{
-				m_fx.Ui(() =>
-				{
-					System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
-					job();
-					answer.Stop();
-				});
-				for (int i = 0; i < 50 && !File.Exists(log); i++)
-					Thread.Sleep(100);
-				Assert.Empty(m_fx.Messages);
-				return File.ReadAllText(log);
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("PATH", path);
-				File.Delete(log);
-			}
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
+				job();
+				answer.Stop();
+			}));
+			Assert.Empty(m_fx.Messages);
+			return opened;
 		}
 
 		[Fact]
