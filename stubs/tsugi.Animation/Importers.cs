@@ -364,10 +364,16 @@ namespace tsugi.Animation
                             if (keys == null)
                                 continue;
                             var samples = new SortedDictionary<string, List<KeyValuePair<double, double>>>();
+                            // Spine leaves out the values at their defaults (1 for a scale or a mix, else 0): a number
+                            // that a key of the timeline gives is sampled at each of its keys.
+                            var numbers = keys.OfType<Dictionary<string, object>>().SelectMany(k => k).Where(p => p.Key != "time" && p.Key != "curve" &&
+                                !(p.Key.StartsWith("c", StringComparison.Ordinal) && p.Key.Length == 2) && (p.Value is int || p.Value is decimal || p.Value is double || p.Value is long)).Select(p => p.Key).Distinct().ToList();
                             foreach (var key in keys.OfType<Dictionary<string, object>>())
                             {
                                 double time = key.ContainsKey("time") ? Convert.ToDouble(key["time"], CultureInfo.InvariantCulture) : 0;
                                 duration = Math.Max(duration, time);
+                                foreach (string name in numbers.Where(n => !key.ContainsKey(n)))
+                                    Sample(samples, name, time, timeline.Key.StartsWith("scale", StringComparison.Ordinal) || name.IndexOf("mix", StringComparison.OrdinalIgnoreCase) >= 0 ? 1 : 0);
                                 foreach (var property in key)
                                 {
                                     if (property.Key == "time" || property.Key == "curve" || property.Key.StartsWith("c", StringComparison.Ordinal) && property.Key.Length == 2)

@@ -207,6 +207,165 @@ namespace Program.Tests
 			Assert.InRange(points.Last().Y - points.First().Y, 0.9f, 1f);
 		}
 
+		/// <summary>
+		/// By extension, a file of each format the animation curve import dialog reads (trimmed as
+		/// the programs that make them write them) with a curve rising linearly over 2 s.
+		/// </summary>
+		private static readonly Dictionary<string, string> RisingAnimations = new Dictionary<string, string>
+		{
+			{ ".bvh", @"HIERARCHY
+ROOT Hips
+{
+	OFFSET 0.00 0.00 0.00
+	CHANNELS 3 Xposition Yposition Zposition
+	End Site
+	{
+		OFFSET 0.00 10.00 0.00
+	}
+}
+MOTION
+Frames: 4
+Frame Time: 0.5
+1.00 0.00 2.00
+1.00 10.00 2.00
+1.00 20.00 2.00
+1.00 30.00 2.00
+" },
+			{ ".json", @"{
+""skeleton"": { ""hash"": ""rise"", ""spine"": ""3.8.99"", ""width"": 100, ""height"": 100 },
+""bones"": [ { ""name"": ""root"" } ],
+""animations"": {
+	""rise"": {
+		""bones"": {
+			""root"": {
+				""translate"": [ { ""x"": 5 }, { ""time"": 1, ""x"": 5, ""y"": 50 }, { ""time"": 2, ""x"": 5, ""y"": 100 } ]
+			}
+		}
+	}
+}
+}" },
+			{ ".ssae", @"<?xml version=""1.0"" encoding=""utf-8"" standalone=""yes""?>
+<SpriteStudioAnimePack version=""1.01.00"">
+	<settings>
+		<fps>30</fps>
+	</settings>
+	<name>rise</name>
+	<animeList>
+		<anime>
+			<name>anime_1</name>
+			<settings>
+				<fps>30</fps>
+				<frameCount>60</frameCount>
+			</settings>
+			<partAnimes>
+				<partAnime>
+					<partName>root</partName>
+					<attributes>
+						<attribute tag=""POSX"">
+							<key time=""0"" ipType=""linear""><value>8</value></key>
+						</attribute>
+						<attribute tag=""POSY"">
+							<key time=""0"" ipType=""linear""><value>0</value></key>
+							<key time=""30"" ipType=""linear""><value>30</value></key>
+							<key time=""59"" ipType=""linear""><value>59</value></key>
+						</attribute>
+					</attributes>
+				</partAnime>
+			</partAnimes>
+		</anime>
+	</animeList>
+</SpriteStudioAnimePack>
+" },
+			{ ".anim", @"%YAML 1.1
+%TAG !u! tag:unity3d.com,2011:
+--- !u!74 &7400000
+AnimationClip:
+  m_Name: rise
+  serializedVersion: 6
+  m_RotationCurves: []
+  m_EulerCurves: []
+  m_PositionCurves:
+  - curve:
+      serializedVersion: 2
+      m_Curve:
+      - serializedVersion: 3
+        time: 0
+        value: {x: 0, y: 0, z: 0}
+        inSlope: {x: 0, y: 0.5, z: 0}
+        outSlope: {x: 0, y: 0.5, z: 0}
+        tangentMode: 0
+      - serializedVersion: 3
+        time: 2
+        value: {x: 0, y: 1, z: 0}
+        inSlope: {x: 0, y: 0.5, z: 0}
+        outSlope: {x: 0, y: 0.5, z: 0}
+        tangentMode: 0
+      m_PreInfinity: 2
+      m_PostInfinity: 2
+      m_RotationOrder: 4
+    path: Cube
+  m_ScaleCurves: []
+  m_FloatCurves: []
+  m_SampleRate: 60
+  m_AnimationClipSettings:
+    serializedVersion: 2
+    m_StartTime: 0
+    m_StopTime: 2
+" },
+			{ ".fbx", "Kaydara FBX Binary  \0" },
+		};
+
+		[Theory]
+		[InlineData(".bvh", "Yposition")]
+		[InlineData(".json", "y")]
+		[InlineData(".ssae", "POSY")]
+		[InlineData(".anim", "localPosition.y")]
+		[InlineData(".fbx", null)]
+		public void AnimationFileOfEachFormatIsImportedAsItsRisingCurve(string extension, string channel)
+		{
+			// The file is loaded by the animation curve import dialog, its rising channel's row
+			// picked and OK clicked; an FBX file is refused with the importer's reason. The Spine file
+			// leaves out the first key's time and y, at 0, as Spine does.
+			string path = Path.Combine(Folder, "rise" + extension);
+			File.WriteAllText(path, RisingAnimations[extension]);
+			PointF[] points;
+			using (AnimationCurveImportForm form = new AnimationCurveImportForm())
+			{
+				if (channel == null)
+				{
+					string shown = null;
+					using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 100 })
+					{
+						timer.Tick += (s, e) =>
+						{
+							Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Controls.OfType<Label>().Any());
+							shown = box?.Controls.OfType<Label>().First().Text ?? shown;
+							box?.Close();
+						};
+						timer.Start();
+						Assert.False(form.LoadFile(path));
+					}
+					Assert.Contains("FBX files cannot be read", shown);
+					return;
+				}
+				Assert.True(form.LoadFile(path));
+				Raise(form, "OnLoad");
+				Find<DataGridView>(form, "m_dgvAnimCurves").Rows.Cast<DataGridViewRow>().Single(r => r.Cells[r.Cells.Count - 1].Value.Equals(channel)).Selected = true;
+				Raise(Find<Button>(form, "m_btnOk"), "OnClick");
+				points = form.PointsDictionary.Single().Value;
+				Assert.Equal(2f, form.Durations.Single().Value, 3);
+			}
+			// Rising along a line from the start: each Y is its time's share of the last key's.
+			Assert.True(points.Length >= 3);
+			Assert.Equal(new PointF(0f, 0f), points[0]);
+			for (int i = 1; i < points.Length; i++)
+			{
+				Assert.True(points[i].X > points[i - 1].X, "point " + i);
+				Assert.Equal(points[i].X / points.Last().X, points[i].Y, 3);
+			}
+			Assert.Equal(1f, points.Last().Y, 3);
+		}
+
 		[Fact]
 		public void ReaperExportPutsTheFilesOnTheChosenTrackOfTheProject()
 		{
