@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using GameSynth;
@@ -95,6 +97,82 @@ namespace Program.Tests
 			Assert.Equal(image.Size, drawn.Size);
 			Assert.Equal(image.GetPixel(image.Width / 2, image.Height / 2).ToArgb(), drawn.GetPixel(drawn.Width / 2, drawn.Height / 2).ToArgb());
 			Assert.Equal(focusColor.ToArgb(), drawn.GetPixel(0, 0).ToArgb());
+		}
+
+		/// <summary>
+		/// Clicks a browse button of the settings dialog and, once the folder dialog it opens is
+		/// up, hands that dialog to the given action (which answers it).
+		/// </summary>
+		private static void BrowseAndAnswer(Button browse, Action<Form> act)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += (s, e) =>
+			{
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !(f is SettingsForm));
+				if (dialog != null)
+				{
+					timer.Stop();
+					act(dialog);
+				}
+			};
+			timer.Start();
+			browse.PerformClick();
+			timer.Dispose();
+		}
+
+		[Fact]
+		public void SettingsBrowseButtonPutsTheFolderChosenInTheDialogIntoItsTextBox()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "controls_browse_" + Guid.NewGuid().ToString("N"));
+			string patches = Directory.CreateDirectory(Path.Combine(folder, "Patches")).FullName;
+			string[] texts = new string[3];
+			Exception error = null;
+			Thread ui = new Thread(() =>
+			{
+				try
+				{
+					Globals.Settings = new Settings();
+					Globals.Settings.PatchPath = folder;
+					Globals.ModelsInfo = new System.Collections.Generic.List<GameSynth.Data.ModelInformation>();
+					using (SettingsForm settings = new SettingsForm())
+					{
+						settings.Show();
+						Control text = settings.Controls["m_txtPatchPath"];
+						Button browse = (Button)settings.Controls["m_btnBrowsePatchPath"];
+						// OK at once keeps the folder the dialog started in, the one in the box.
+						BrowseAndAnswer(browse, dialog => dialog.AcceptButton.PerformClick());
+						texts[0] = text.Text;
+						// Mono's tree does not open at the start folder, so the sub-folder is reached from the root.
+						BrowseAndAnswer(browse, dialog =>
+						{
+							TreeView tree = dialog.Controls.OfType<TreeView>().Single();
+							TreeNode node = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => (string)n.Tag == "MyComputer://");
+							node.Expand();
+							node = node.Nodes.Cast<TreeNode>().First(n => (string)n.Tag == "/");
+							foreach (string name in patches.Split(Path.DirectorySeparatorChar).Skip(1))
+							{
+								node.Expand();
+								node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
+							}
+							tree.SelectedNode = node;
+							dialog.AcceptButton.PerformClick();
+						});
+						texts[1] = text.Text;
+						BrowseAndAnswer(browse, dialog => dialog.CancelButton.PerformClick());
+						texts[2] = text.Text;
+					}
+				}
+				catch (Exception e) { error = e; }
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.Start();
+			Assert.True(ui.Join(TimeSpan.FromSeconds(60)), "the folder dialog did not close");
+			if (error != null)
+				throw error;
+			Directory.Delete(folder, true);
+
+			Assert.Equal(new[] { folder, patches, patches }, texts);
 		}
 	}
 }
