@@ -98,15 +98,15 @@ namespace DSP_SciFi
             CultureInfo ci = System.Globalization.CultureInfo.CurrentUICulture;
             if (string.Equals(ci.TwoLetterISOLanguageName, "ja", StringComparison.Ordinal))
             {
-                Process.Start("http://www.vendor.example/web/jp/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/jp/index.html");
             }
             else if (string.Equals(ci.TwoLetterISOLanguageName, "fr", StringComparison.Ordinal))
             {
-                Process.Start("http://www.vendor.example/web/fr/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/fr/index.html");
             }
             else
             {
-                Process.Start("http://www.vendor.example/web/en/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/en/index.html");
             }
         }
 

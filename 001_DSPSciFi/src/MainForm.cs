@@ -2462,15 +2462,15 @@ namespace DSP_SciFi
             System.Globalization.CultureInfo info = System.Globalization.CultureInfo.CurrentUICulture;
             if (info.TwoLetterISOLanguageName == "ja")
             {
-                System.Diagnostics.Process.Start("http://vendor.example/web/jp/products-dspscifi.html");
+                GameSynth.WebUtils.Open("http://vendor.example/web/jp/products-dspscifi.html");
             }
             else if (info.TwoLetterISOLanguageName == "fr")
             {
-                System.Diagnostics.Process.Start("http://vendor.example/web/fr/products-dspscifi.html");
+                GameSynth.WebUtils.Open("http://vendor.example/web/fr/products-dspscifi.html");
             }
             else
             {
-                System.Diagnostics.Process.Start("http://vendor.example/web/en/products-dspscifi.html");
+                GameSynth.WebUtils.Open("http://vendor.example/web/en/products-dspscifi.html");
             }
         }
 
@@ -2479,15 +2479,15 @@ namespace DSP_SciFi
             System.Globalization.CultureInfo info = System.Globalization.CultureInfo.CurrentUICulture;
             if (info.TwoLetterISOLanguageName == "ja")
             {
-                System.Diagnostics.Process.Start("http://www.vendor.example/web/jp/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/jp/index.html");
             }
             else if (info.TwoLetterISOLanguageName == "fr")
             {
-                System.Diagnostics.Process.Start("http://www.vendor.example/web/fr/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/fr/index.html");
             }
             else
             {
-                System.Diagnostics.Process.Start("http://www.vendor.example/web/en/index.html");
+                GameSynth.WebUtils.Open("http://www.vendor.example/web/en/index.html");
             }
         }
 
@@ -2525,7 +2525,7 @@ namespace DSP_SciFi
                 // The path is quoted because the file names contain spaces. Any launch failure
                 // shows an error message instead of throwing.
                 pdfFilename = "\"" + pdfFilename + "\"";
-                System.Diagnostics.Process.Start(pdfFilename);
+                GameSynth.WebUtils.Open(pdfFilename);
             }
             catch
             {
@@ -3576,8 +3576,8 @@ namespace DSP_SciFi
 
             // Run default application
             ProcessStartInfo startInfo = new ProcessStartInfo();
-            // Both the editor path and the file path are quoted because either may contain spaces.
-            startInfo.FileName = "\"" + Globals.Settings.AudioEditorPath + "\"";
+            // The file path is quoted because it may contain spaces; FileName needs no quotes.
+            startInfo.FileName = Globals.Settings.AudioEditorPath;
             startInfo.Arguments = "\"" + path + "\"";
 
             try

@@ -354,7 +354,7 @@ namespace DSP_SciFi
             {
                 // Starts the link with the shell's default handler; an empty link or an unknown
                 // scheme throws here.
-                System.Diagnostics.Process.Start(Globals.BannerManager.BannerLink);
+                GameSynth.WebUtils.Open(Globals.BannerManager.BannerLink);
             }
         }
 

@@ -31,6 +31,15 @@ namespace Program.Tests
 	}
 
 	/// <summary>
+	/// DSP Sci-Fi's splash with its mouse handler reachable, as a click reaches it.
+	/// </summary>
+	public class SciFiSplash : SplashScreenForm
+	{
+		public void RunLoad() { OnLoad(EventArgs.Empty); }
+		public void ClickAt(Point p) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0)); }
+	}
+
+	/// <summary>
 	/// Sets DSP Sci-Fi up as its Main does up to the licence check, then runs the jobs behind
 	/// that check on a main window whose Load has run, on a UI thread of their own. (Main itself
 	/// can't run here: its Program type reads the entry assembly, which a test domain lacks; the
@@ -71,6 +80,8 @@ namespace Program.Tests
 					DSP_SciFi.Globals.UndoManager = new UndoManager();
 					FontManager.Initialize();
 					TextManager.Initialize();
+					DSP_SciFi.Globals.BannerManager = new BannerManager();
+					DSP_SciFi.Globals.BannerManager.Init("http://www.synthmaker.example/banners/DSPSciFiBanner.png", "http://www.synthmaker.example/banners/DSPSciFiBanner.txt", "Bitmaps.Windows.SplashScreen.BANNER.png", "http://www.synthmaker.example/web/en/products-gamesynth.html");
 					DSP_SciFi.Globals.Playback = new DSP_SciFi.Playback();
 					Host = new SciFiHost();
 					DSP_SciFi.Globals.MainForm = Host;
@@ -382,6 +393,63 @@ namespace Program.Tests
 			});
 			Assert.Equal(rate, DSP_SciFi.Globals.Settings.SampleRate);
 			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
+		}
+
+		/// <summary>
+		/// Runs a job on the UI thread with the host stand-ins of stubs/hosts first on PATH and
+		/// returns what they were asked to open; the job shows no message.
+		/// </summary>
+		private string WithHosts(Action job)
+		{
+			DSP_SciFi.Globals.Settings.AudioEditorPath = Path.Combine(Hosts.Folder, "audio-editor");
+			m_fx.Messages.Clear();
+			string opened = Hosts.Run(() => m_fx.Ui(() =>
+			{
+				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
+				job();
+				answer.Stop();
+			}));
+			Assert.Empty(m_fx.Messages);
+			return opened;
+		}
+
+		[Fact]
+		public void OpenTheWebLinksWithThePlatformsOpener()
+		{
+			// The two logos of the main window, the About window's link and the splash's banner
+			List<string> opened = new List<string>();
+			opened.Add(WithHosts(() => m_fx.Host.ClickAt(new PointF(138, 548))));
+			opened.Add(WithHosts(() => m_fx.Host.ClickAt(new PointF(823, 547))));
+			opened.Add(WithHosts(() =>
+			{
+				LinkLabel link = SciFiFixture.AllControls(new AboutControl()).OfType<LinkLabel>().First();
+				typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+			}));
+			opened.Add(WithHosts(() =>
+			{
+				SciFiSplash splash = new SciFiSplash();
+				splash.RunLoad();
+				splash.ClickAt(new Point(splash.Width / 2, splash.Height - 12));
+				splash.Dispose();
+			}));
+			Assert.All(opened, o => Assert.Contains("xdg-open\thttp://", o));
+			Assert.Contains(DSP_SciFi.Globals.BannerManager.BannerLink, opened[3]);
+		}
+
+		[Fact]
+		public void OpenTheManualWithThePlatformsOpener()
+		{
+			string folder = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+			Assert.Contains("xdg-open\t" + Path.Combine(folder, "DSP SciFi Manual ("), WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.M)));
+		}
+
+		[Fact]
+		public void OpenARenderInTheExternalAudioEditor()
+		{
+			SelectSoundWithData();
+			string opened = WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.E));
+			Assert.Contains("audio-editor", opened);
+			AssertWave(opened.Split('\t')[2].Trim().Trim('"'));
 		}
 
 		[Fact]
