@@ -36,7 +36,7 @@ namespace GameSynth
         {
             try
             {
-                Process.Start("http://www.vendor.example");
+                WebUtils.Open("http://www.vendor.example");
             }
             catch (Exception)
             {

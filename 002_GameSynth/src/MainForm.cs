@@ -264,7 +264,7 @@ namespace GameSynth
                 if (GameSynthMessageBox.Show(message, "Presets not found", GameSynthMessageBox.Buttons.YesNo, GameSynthMessageBox.Types.Information) == DialogResult.Yes)
                 {
                     Version fullVSersion = Assembly.GetExecutingAssembly().GetName().Version;
-                    Process.Start("http://velmora.example/Software/GameSynth/GameSynth_Presets_" + fullVSersion.Major.ToString() + "." + fullVSersion.Minor.ToString() + ".zip");
+                    WebUtils.Open("http://velmora.example/Software/GameSynth/GameSynth_Presets_" + fullVSersion.Major.ToString() + "." + fullVSersion.Minor.ToString() + ".zip");
 
                     GameSynthMessageBox.Show("Once the download is complete, please unzip the package in the following folder:" + Environment.NewLine + GAMESYNTH_DATA_FOLDER, "Installing the presets", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Information);
                 }
@@ -1947,9 +1947,9 @@ namespace GameSynth
             try
             {
 				// The path is quoted so the spaces in the manual's file name survive
-				// Process.Start.
+				// the opener.
 				filePath = "\"" + filePath + "\"";
-                Process.Start(filePath);
+                WebUtils.Open(filePath);
             }
             catch
             {
@@ -2601,7 +2601,7 @@ namespace GameSynth
 
         private void m_picGameSynthLogo_MouseClick(object sender, MouseEventArgs e)
         {
-            Process.Start("http://velmora.example/web/en/products-gamesynth.html");
+            WebUtils.Open("http://velmora.example/web/en/products-gamesynth.html");
         }
 
         private void m_picGameSynthLogo_MouseLeave(object sender, EventArgs e)

@@ -26,6 +26,81 @@ namespace Program.Tests
 			}
 		}
 
+		private static void Raise(Control control, string method, EventArgs e)
+		{
+			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+		}
+
+		[Fact]
+		public void LauncherLinksOpenWithThePlatformsOpener()
+		{
+			using (VersionHighlightsPanel panel = new VersionHighlightsPanel())
+			using (BannerPanel banner = new BannerPanel())
+			{
+				panel.CreateControl();
+				LinkLabel documentation = (LinkLabel)panel.Controls.Find("m_lnkVersionOverview", true).First();
+				Assert.Contains("xdg-open\thttp://www.vendor.example/Support/GameSynth%20Documentation.pdf",
+					Hosts.Run(() => Raise(documentation, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(documentation.Links[0]))));
+				banner.SetBanner(new Bitmap(8, 8), "http://www.vendor.example/banner");
+				Assert.Contains("xdg-open\thttp://www.vendor.example/banner",
+					Hosts.Run(() => Raise(AllControls(banner).OfType<PictureBox>().First(), "OnClick", EventArgs.Empty)));
+			}
+		}
+
+		/// <summary>
+		/// Runs a job on a main form that is made but not loaded; returns the texts of the message
+		/// boxes it showed (each is closed, so the job never waits on one).
+		/// </summary>
+		private static List<string> OnMainForm(Action<MainForm> job)
+		{
+			if (Globals.Settings == null)
+				Globals.Settings = new Settings();
+			if (Globals.Playback == null)
+				Globals.Playback = new Playback();
+			if (Globals.ModelsInfo == null)
+				Globals.ModelsInfo = new List<ModelInformation>();
+			List<string> messages = new List<string>();
+			using (System.Windows.Forms.Timer close = new System.Windows.Forms.Timer { Interval = 200, Enabled = true })
+			using (MainForm form = new MainForm())
+			{
+				close.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f =>
+				{
+					messages.AddRange(AllControls(f).OfType<Label>().Select(l => l.Text));
+					f.Close();
+				});
+				job(form);
+			}
+			return messages;
+		}
+
+		[Fact]
+		public void MainFormOpensTheManualWithThePlatformsOpener()
+		{
+			string opened = Hosts.Run(() => OnMainForm(form => form.GetType().GetMethod("DisplayManual", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null)));
+			Assert.Contains("xdg-open\t" + Path.DirectorySeparatorChar + "GameSynth Documentation", opened);
+		}
+
+		[Fact]
+		public void MainFormShowsThePatchInItsFolder()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "composites shown.gspatch");
+			string opened = Hosts.Run(() => OnMainForm(form =>
+			{
+				Globals.Patch = new WhooshPatch();
+				Globals.Patch.Path = path;
+				Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.L));
+			}));
+			Assert.Contains("explorer.exe\t/select, " + path, opened);
+		}
+
+		[Fact]
+		public void MainFormWithoutInternetRefusesTheRepository()
+		{
+			// wininet's stand-in finds no connection here, so the repository is refused with a message.
+			List<string> messages = OnMainForm(form => form.GetType().GetMethod("OpenRepository", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null));
+			Assert.Contains(messages, m => m.Contains("connected to the internet"));
+		}
+
 		[Fact]
 		public void LauncherRecentProjectsSurviveSaveAndLoad()
 		{

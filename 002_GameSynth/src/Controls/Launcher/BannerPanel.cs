@@ -76,7 +76,7 @@ namespace GameSynth.Controls.Launcher
         {
             // Passes the link to the shell, so it opens with the default handler for a URL or
             // path.
-            System.Diagnostics.Process.Start(this.m_bannerLink);
+            WebUtils.Open(this.m_bannerLink);
         }
 
         #endregion

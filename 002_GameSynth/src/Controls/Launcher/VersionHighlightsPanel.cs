@@ -127,12 +127,12 @@ namespace GameSynth.Controls.Launcher
 
     private void m_lnkVersionOverview_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      Process.Start("http://www.vendor.example/Support/GameSynth%20Documentation.pdf");
+      WebUtils.Open("http://www.vendor.example/Support/GameSynth%20Documentation.pdf");
     }
 
     private void m_lnkReleaseNotes_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      Process.Start("http://www.vendor.example/Support/GameSynth%20Release%20Notes.pdf");
+      WebUtils.Open("http://www.vendor.example/Support/GameSynth%20Release%20Notes.pdf");
     }
 
     private void lbl_Move(object sender, EventArgs e)

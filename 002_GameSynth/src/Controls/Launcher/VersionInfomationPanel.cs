@@ -49,7 +49,7 @@ namespace GameSynth.Controls.Launcher
 
     private void m_lnkOurSite_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      Process.Start("http://www.vendor.example/web/en/update-GameSynth.html");
+      WebUtils.Open("http://www.vendor.example/web/en/update-GameSynth.html");
     }
   }
 }

@@ -656,7 +656,7 @@ namespace GameSynth.Controls.Editor.HelperControl
             {
                 //Avoid error occurs when the path includes space
                 filePath = "\"" + filePath + "\"";
-                Process.Start(filePath);
+                WebUtils.Open(filePath);
             }
             catch
             {
