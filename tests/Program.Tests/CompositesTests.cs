@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using GameSynth;
 using GameSynth.Controls;
@@ -29,6 +31,37 @@ namespace Program.Tests
 		private static void Raise(Control control, string method, EventArgs e)
 		{
 			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+		}
+
+		/// <summary>Runs an X tool (xdotool) on the tests' display and returns its output.</summary>
+		private static string X(string arguments)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+			using (Process tool = Process.Start(start))
+			{
+				string output = tool.StandardOutput.ReadToEnd();
+				tool.WaitForExit();
+				return output.Trim();
+			}
+		}
+
+		[Fact]
+		public void StartShowsTheMainWindowThenTheLicenceCheckRefusesAndEndsIt()
+		{
+			// The real exe: its main window's Load finds the exe folder and runs the licence check,
+			// whose refusal box is answered with the keyboard as a user would.
+			ProgramStart.Run(typeof(MainForm).Assembly.Location, program =>
+			{
+				string refusal = "";
+				for (int i = 0; i < 90 && refusal == "" && !program.HasExited; i++)
+				{
+					Thread.Sleep(1000);
+					refusal = X("search --name \"license server\"");
+				}
+				Assert.NotEqual("", X("search --name \"GameSynth Tool\""));
+				Assert.NotEqual("", refusal);
+				X("key --window " + refusal.Split('\n')[0] + " Return");
+			});
 		}
 
 		[Fact]
@@ -76,8 +109,14 @@ namespace Program.Tests
 		[Fact]
 		public void MainFormOpensTheManualWithThePlatformsOpener()
 		{
-			string opened = Hosts.Run(() => OnMainForm(form => form.GetType().GetMethod("DisplayManual", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null)));
-			Assert.Contains("xdg-open\t" + Path.DirectorySeparatorChar + "GameSynth Documentation", opened);
+			string opened = Hosts.Run(() => OnMainForm(form =>
+			{
+				// The exe folder, as the main form's Load finds it.
+				typeof(MainForm).GetField("m_exeFolder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, Path.GetDirectoryName(typeof(MainForm).Assembly.Location));
+				form.GetType().GetMethod("DisplayManual", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+			}));
+			Assert.Contains("xdg-open\t", opened);
+			Assert.True(File.Exists(opened.Split('\t')[2].Trim()), opened);
 		}
 
 		[Fact]

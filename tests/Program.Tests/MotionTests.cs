@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using DSP_Motion;
 using GameSynth.Export.DSPSeriesExporter;
@@ -236,19 +234,7 @@ namespace Program.Tests
 		[Fact]
 		public void StartShowsSplashAndMainWindowThenTheLicenceCheckRefusesAndEndsIt()
 		{
-			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(MainForm).Assembly.Location + "\"");
-			start.UseShellExecute = false;
-			start.RedirectStandardOutput = true;
-			start.RedirectStandardError = true;
-			start.EnvironmentVariables["MONO_IOMAP"] = "all";
-			using (Process program = Process.Start(start))
-			{
-				Task<string> output = program.StandardOutput.ReadToEndAsync();
-				Task<string> errors = program.StandardError.ReadToEndAsync();
-				Assert.True(program.WaitForExit(90000), "DSP Motion did not end after its licence check");
-				Assert.DoesNotContain("Exception", errors.Result + output.Result);
-				Assert.Equal(0, program.ExitCode);
-			}
+			ProgramStart.Run(typeof(MainForm).Assembly.Location);
 		}
 
 		[Fact]
@@ -421,7 +407,9 @@ namespace Program.Tests
 		[Fact]
 		public void OpenTheManualWithThePlatformsOpener()
 		{
-			Assert.Contains("xdg-open", WithHosts(() => m_fx.Host.Manual()));
+			string opened = WithHosts(() => m_fx.Host.Manual());
+			Assert.Contains("xdg-open", opened);
+			Assert.True(File.Exists(opened.Split('\t')[2].Trim()), opened);
 		}
 
 		[Fact]

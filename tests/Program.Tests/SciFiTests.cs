@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Diagnostics;
-using System.Threading.Tasks;
 using System.Threading;
 using System.Windows.Forms;
 using DSP_SciFi;
@@ -225,20 +223,7 @@ namespace Program.Tests
 		[Fact]
 		public void StartShowsSplashAndMainWindowThenTheLicenceCheckRefusesAndEndsIt()
 		{
-			string exe = typeof(MainForm).Assembly.Location;
-			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"");
-			start.UseShellExecute = false;
-			start.RedirectStandardOutput = true;
-			start.RedirectStandardError = true;
-			start.EnvironmentVariables["MONO_IOMAP"] = "all";
-			using (Process program = Process.Start(start))
-			{
-				Task<string> output = program.StandardOutput.ReadToEndAsync();
-				Task<string> errors = program.StandardError.ReadToEndAsync();
-				Assert.True(program.WaitForExit(90000), "DSP Sci-Fi did not end after its licence check");
-				Assert.DoesNotContain("Exception", errors.Result + output.Result);
-				Assert.Equal(0, program.ExitCode);
-			}
+			ProgramStart.Run(typeof(MainForm).Assembly.Location);
 		}
 
 		[Fact]
@@ -440,7 +425,9 @@ namespace Program.Tests
 		public void OpenTheManualWithThePlatformsOpener()
 		{
 			string folder = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-			Assert.Contains("xdg-open\t" + Path.Combine(folder, "DSP SciFi Manual ("), WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.M)));
+			string opened = WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.M));
+			Assert.Contains("xdg-open\t" + Path.Combine(folder, "DSP SciFi Manual ("), opened);
+			Assert.True(File.Exists(opened.Split('\t')[2].Trim()), opened);
 		}
 
 		[Fact]

@@ -645,11 +645,11 @@ namespace GameSynth.Controls.Editor.HelperControl
             // default one.
             if (CultureInfo.CurrentCulture.Name == "ja-JP")
             {
-                filePath = Globals.MainForm.ExecutableFolder + @"\Introduction to modular patching in GameSynth (JP).pdf";
+                filePath = Globals.MainForm.ExecutableFolder + System.IO.Path.DirectorySeparatorChar + "Introduction to modular patching in GameSynth (JP).pdf";
             }
             else
             {
-                filePath = Globals.MainForm.ExecutableFolder + @"\Introduction to modular patching in GameSynth.pdf";
+                filePath = Globals.MainForm.ExecutableFolder + System.IO.Path.DirectorySeparatorChar + "Introduction to modular patching in GameSynth.pdf";
             }
 
             try
