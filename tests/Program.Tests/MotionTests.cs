@@ -27,151 +27,40 @@ namespace Program.Tests
 	}
 
 	/// <summary>
-	/// Sets DSP Motion up as its Main does up to the licence check, then runs the jobs behind
-	/// that check on a main window whose Load has run, on a UI thread of its own. (Main itself
-	/// can't run here: its Program type reads the entry assembly; the start test runs the
-	/// program as a process.)
+	/// DSP Motion set up as its Main does, with its main window, message box and dialog form.
 	/// </summary>
-	public class MotionFixture : IDisposable
+	public class MotionFixture : ProgramFixture<MotionHost, MOMessageBox, DropShadowForm>
 	{
-		public Exception StartupError;
-		public MotionHost Host;
-		public string Folder = Path.Combine(Path.GetTempPath(), "motion-tests-" + Guid.NewGuid().ToString("N"));
-		public List<string> Messages = new List<string>();
+		public MotionFixture() : base("motion", typeof(ProgressControl)) { }
 
-		private Thread m_uiThread;
-
-		public MotionFixture()
+		protected override void Start()
 		{
-			Directory.CreateDirectory(Folder);
-			ManualResetEvent ready = new ManualResetEvent(false);
-			m_uiThread = new Thread(() =>
-			{
-				try
-				{
-					GameSynth.Globals.Random = new Random();
-					GameSynth.Globals.Settings = new GameSynth.Settings();
-					GameSynth.Globals.PlatformsManager = new GameSynth.Data.PlatformsManager();
-					GameSynth.Globals.AssetStreamRequested = DSP_Motion.Program.AssetStreamRequested;
-					DSP_Motion.Globals.Assembly = typeof(MainForm).Assembly;
-					DSP_Motion.Globals.Logger = new Logger();
-					DSP_Motion.Globals.Settings = new Settings();
-					DSP_Motion.Globals.Settings.LanguageUsed = Settings.Language.English;
-					DSP_Motion.Globals.Settings.RenderedAudioFolder = Folder;
-					DSP_Motion.Globals.Settings.SnappedAudioFolder = Folder;
-					GameSynth.Globals.Settings.SampleRate = DSP_Motion.Globals.Settings.SampleRate;
-					DSP_Motion.Globals.Categories.Add(new Category("Move", "移動"));
-					DSP_Motion.Globals.Categories.Add(new Category("Rotate", "回転"));
-					DSP_Motion.Globals.Categories.Add(new Category("Scale", "拡大縮小"));
-					DSP_Motion.Globals.Categories.Add(new Category("Appear", "出現"));
-					DSP_Motion.Globals.Categories.Add(new Category("Merge", "結合"));
-					DSP_Motion.Globals.Categories.Add(new Category("Transform", "変形"));
-					DSP_Motion.Globals.Visualizer = new Visualizer();
-					DSP_Motion.Globals.UndoManager = new UndoManager();
-					DSP_Motion.Globals.PresetManager = new PresetManager();
-					FontManager.Initialize();
-					TextManager.Initialize();
-					DSP_Motion.Globals.Playback = new DSP_Motion.Playback();
-					Host = new MotionHost();
-					DSP_Motion.Globals.MainForm = Host;
-					Host.RunLoad();
-				}
-				catch (Exception e)
-				{
-					StartupError = e;
-				}
-				ready.Set();
-				Application.Run();
-			});
-			m_uiThread.SetApartmentState(ApartmentState.STA);
-			m_uiThread.IsBackground = true;
-			m_uiThread.Start();
-			ready.WaitOne(TimeSpan.FromSeconds(120));
+			GameSynth.Globals.AssetStreamRequested = DSP_Motion.Program.AssetStreamRequested;
+			DSP_Motion.Globals.Assembly = typeof(MainForm).Assembly;
+			DSP_Motion.Globals.Logger = new Logger();
+			DSP_Motion.Globals.Settings = new Settings();
+			DSP_Motion.Globals.Settings.LanguageUsed = Settings.Language.English;
+			DSP_Motion.Globals.Settings.RenderedAudioFolder = Folder;
+			DSP_Motion.Globals.Settings.SnappedAudioFolder = Folder;
+			GameSynth.Globals.Settings.SampleRate = DSP_Motion.Globals.Settings.SampleRate;
+			DSP_Motion.Globals.Categories.Add(new Category("Move", "移動"));
+			DSP_Motion.Globals.Categories.Add(new Category("Rotate", "回転"));
+			DSP_Motion.Globals.Categories.Add(new Category("Scale", "拡大縮小"));
+			DSP_Motion.Globals.Categories.Add(new Category("Appear", "出現"));
+			DSP_Motion.Globals.Categories.Add(new Category("Merge", "結合"));
+			DSP_Motion.Globals.Categories.Add(new Category("Transform", "変形"));
+			DSP_Motion.Globals.Visualizer = new Visualizer();
+			DSP_Motion.Globals.UndoManager = new UndoManager();
+			DSP_Motion.Globals.PresetManager = new PresetManager();
+			FontManager.Initialize();
+			TextManager.Initialize();
+			DSP_Motion.Globals.Playback = new DSP_Motion.Playback();
+			Host = new MotionHost();
+			DSP_Motion.Globals.MainForm = Host;
+			Host.RunLoad();
 		}
 
-		public void Ui(Action action)
-		{
-			if (StartupError != null)
-				throw new Exception("DSP Motion's main window did not start", StartupError);
-			Host.Invoke(action);
-		}
-
-		public T Ui<T>(Func<T> func)
-		{
-			T result = default(T);
-			Ui(() => { result = func(); });
-			return result;
-		}
-
-		/// <summary>
-		/// Answers the dialogs that the next job opens, on the UI thread: a file dialog gets the
-		/// path, a message is recorded and closed, a progress panel is left to its work, and any
-		/// other dialog gets its fields set by 'fill' and is closed with its OK button, or closed
-		/// when it has none.
-		/// </summary>
-		public System.Windows.Forms.Timer AnswerDialogs(string filePath, Action<Control> fill = null)
-		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			HashSet<Form> answered = new HashSet<Form>();
-			timer.Interval = 200;
-			timer.Tick += (s, e) =>
-			{
-				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
-				if (form == null || !answered.Add(form))
-					return;
-				// A dialog still being laid out is answered on a later tick
-				try
-				{
-					List<Control> all = AllControls(form).ToList();
-					Control message = all.FirstOrDefault(c => c is MOMessageBox);
-					if (message != null)
-					{
-						Messages.Add(AllControls(message).OfType<Label>().First().Text);
-						AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
-					}
-					else if (all.Any(c => c is ProgressControl))
-					{
-					}
-					else if (form is DropShadowForm)
-					{
-						if (fill != null)
-							fill(form);
-						Button ok = all.OfType<Button>().FirstOrDefault(b => b.Name == "m_btnOk");
-						if (ok != null)
-							ok.PerformClick();
-						else
-							form.Close();
-					}
-					else
-					{
-						all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
-						all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-					}
-				}
-				catch (Exception)
-				{
-					answered.Remove(form);
-				}
-			};
-			timer.Start();
-			return timer;
-		}
-
-		public static IEnumerable<Control> AllControls(Control control)
-		{
-			foreach (Control child in control.Controls)
-			{
-				yield return child;
-				foreach (Control grandChild in AllControls(child))
-					yield return grandChild;
-			}
-		}
-
-		public void Dispose()
-		{
-			GameSynth.Globals.AssetStreamRequested = null;
-			try { Directory.Delete(Folder, true); } catch (Exception) { }
-		}
+		protected override void UseAudioEditor(string path) { DSP_Motion.Globals.Settings.AudioEditorPath = path; }
 	}
 
 	public class MotionTests : IClassFixture<MotionFixture>
@@ -209,12 +98,6 @@ namespace Program.Tests
 		private static long[] Times(DSPPatch patch)
 		{
 			return patch.DrawingPad.Curve.Select(p => p.Samples).ToArray();
-		}
-
-		private static void AssertWave(string path)
-		{
-			Assert.True(File.Exists(path), path);
-			Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(path).Take(4).ToArray()));
 		}
 
 		/// <summary>
@@ -349,7 +232,7 @@ namespace Program.Tests
 				m_fx.Host.Render();
 				answer.Stop();
 			});
-			AssertWave(one);
+			MotionFixture.AssertWave(one);
 
 			float[] values = Values(Patch());
 			string three = Path.Combine(m_fx.Folder, "three.wav");
@@ -364,7 +247,7 @@ namespace Program.Tests
 				answer.Stop();
 			});
 			for (int i = 1; i <= 3; i++)
-				AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
+				MotionFixture.AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
 			Assert.Equal(values, Values(Patch()));
 		}
 
@@ -386,28 +269,10 @@ namespace Program.Tests
 			Assert.NotEmpty(Directory.GetFiles(assets, "*.wav"));
 		}
 
-		/// <summary>
-		/// Runs a job with the host stand-ins of stubs/hosts first on PATH and returns what they
-		/// were asked to open.
-		/// </summary>
-		private string WithHosts(Action job)
-		{
-			DSP_Motion.Globals.Settings.AudioEditorPath = Path.Combine(Hosts.Folder, "audio-editor");
-			m_fx.Messages.Clear();
-			string opened = Hosts.Run(() => m_fx.Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
-				job();
-				answer.Stop();
-			}));
-			Assert.Empty(m_fx.Messages);
-			return opened;
-		}
-
 		[Fact]
 		public void OpenTheManualWithThePlatformsOpener()
 		{
-			string opened = WithHosts(() => m_fx.Host.Manual());
+			string opened = m_fx.WithHosts(() => m_fx.Host.Manual());
 			Assert.Contains("xdg-open", opened);
 			Assert.True(File.Exists(opened.Split('\t')[2].Trim()), opened);
 		}
@@ -416,9 +281,9 @@ namespace Program.Tests
 		public void OpenARenderInTheExternalAudioEditor()
 		{
 			Select(2, 0);
-			string opened = WithHosts(() => m_fx.Host.Edit());
+			string opened = m_fx.WithHosts(() => m_fx.Host.Edit());
 			Assert.Contains("audio-editor", opened);
-			AssertWave(opened.Split('\t')[2].Trim().Trim('"'));
+			MotionFixture.AssertWave(opened.Split('\t')[2].Trim().Trim('"'));
 		}
 
 		[Fact]

@@ -38,140 +38,39 @@ namespace Program.Tests
 	}
 
 	/// <summary>
-	/// Sets DSP Sci-Fi up as its Main does up to the licence check, then runs the jobs behind
-	/// that check on a main window whose Load has run, on a UI thread of their own. (Main itself
-	/// can't run here: its Program type reads the entry assembly, which a test domain lacks; the
-	/// start test runs the program as a process.)
+	/// DSP Sci-Fi set up as its Main does, with its main window, message box and dialog form.
 	/// </summary>
-	public class SciFiFixture : IDisposable
+	public class SciFiFixture : ProgramFixture<SciFiHost, SFMessageBox, DropShadowForm>
 	{
-		public Exception StartupError;
-		public SciFiHost Host;
-		public string Folder = Path.Combine(Path.GetTempPath(), "scifi-tests-" + Guid.NewGuid().ToString("N"));
-		public List<string> Messages = new List<string>();
-		private Thread m_uiThread;
+		public SciFiFixture() : base("scifi") { }
 
-		public SciFiFixture()
+		protected override void Start()
 		{
-			Directory.CreateDirectory(Folder);
-			ManualResetEvent ready = new ManualResetEvent(false);
-			m_uiThread = new Thread(() =>
-			{
-				try
-				{
-					GameSynth.Globals.Random = new Random();
-					GameSynth.Globals.Settings = new GameSynth.Settings();
-					GameSynth.Globals.PlatformsManager = new GameSynth.Data.PlatformsManager();
-					GameSynth.Globals.AssetStreamRequested = DSP_SciFi.Program.AssetStreamRequested;
-					DSP_SciFi.Globals.Assembly = typeof(MainForm).Assembly;
-					DSP_SciFi.Globals.DSPSciFi_Version = DSP_SciFi.Globals.Assembly.GetName().Version;
-					DSP_SciFi.Globals.Logger = new Logger();
-					DSP_SciFi.Globals.Settings = new Settings();
-					DSP_SciFi.Globals.Settings.LanguageUsed = Settings.Language.English;
-					DSP_SciFi.Globals.Settings.RenderedAudioFolder = Folder;
-					DSP_SciFi.Globals.Settings.SnappedAudioFolder = Folder;
-					GameSynth.Globals.Settings.SampleRate = DSP_SciFi.Globals.Settings.SampleRate;
-					DSP_SciFi.Globals.Categories.Add(new Category("Ambiences", new string[] { "Bridge", "Crew Quarters", "Engine Room", "Hangar Bay", "Chip Market", "Futuristic City", "Galactic Temple", "Alien Hive", "Ion Storm", "Meteor Shower", "Planet Biome", "Space Drones" }, new string[] { "指令室", "居住区", "エンジンルーム", "格納庫", "繁華街", "未来都市", "銀河神殿", "エイリアンの巣", "イオンストーム", "隕石のシャワー", "惑星バイオーム", "宇宙空間" }));
-					DSP_SciFi.Globals.Categories.Add(new Category("Interfaces", new string[] { "Confirm Cancel", "Select Click", "Zoom Swipe", "Transition", "Panel", "Interferences", "Morse Signal", "Radar", "Sonar", "Telemetry", "Alarm", "Charging Up" }, new string[] { "確定/キャンセル", "選択/クリック", "ズーム/スワイプ", "変化", "操作パネル", "電波妨害", "モールス信号", "レーダー", "ソナー", "計測", "警報", "チャージ" }));
-					DSP_SciFi.Globals.Categories.Add(new Category("Lifeforms", new string[] { "Alien Language", "Ethereal Being", "Insectoid", "Monster Growl", "Predator", "Parasite", "Mutant", "Swamp Creature", "Furry Creature", "Space Critter", "Cybernetic Life", "Nanobots" }, new string[] { "エイリアン", "エーテル体", "虫系", "大型モンスター", "捕食者", "寄生体", "ミュータント", "液体系", "毛皮の動物", "小型モンスター", "サイバー系", "ナノロボット" }));
-					DSP_SciFi.Globals.Visualizer = new Visualizer();
-					DSP_SciFi.Globals.UndoManager = new UndoManager();
-					FontManager.Initialize();
-					TextManager.Initialize();
-					DSP_SciFi.Globals.BannerManager = new BannerManager();
-					DSP_SciFi.Globals.BannerManager.Init("http://www.synthmaker.example/banners/DSPSciFiBanner.png", "http://www.synthmaker.example/banners/DSPSciFiBanner.txt", "Bitmaps.Windows.SplashScreen.BANNER.png", "http://www.synthmaker.example/web/en/products-gamesynth.html");
-					DSP_SciFi.Globals.Playback = new DSP_SciFi.Playback();
-					Host = new SciFiHost();
-					DSP_SciFi.Globals.MainForm = Host;
-					Host.RunLoad();
-				}
-				catch (Exception e)
-				{
-					StartupError = e;
-				}
-				ready.Set();
-				Application.Run();
-			});
-			m_uiThread.SetApartmentState(ApartmentState.STA);
-			m_uiThread.IsBackground = true;
-			m_uiThread.Start();
-			ready.WaitOne(TimeSpan.FromSeconds(60));
+			GameSynth.Globals.AssetStreamRequested = DSP_SciFi.Program.AssetStreamRequested;
+			DSP_SciFi.Globals.Assembly = typeof(MainForm).Assembly;
+			DSP_SciFi.Globals.DSPSciFi_Version = DSP_SciFi.Globals.Assembly.GetName().Version;
+			DSP_SciFi.Globals.Logger = new Logger();
+			DSP_SciFi.Globals.Settings = new Settings();
+			DSP_SciFi.Globals.Settings.LanguageUsed = Settings.Language.English;
+			DSP_SciFi.Globals.Settings.RenderedAudioFolder = Folder;
+			DSP_SciFi.Globals.Settings.SnappedAudioFolder = Folder;
+			GameSynth.Globals.Settings.SampleRate = DSP_SciFi.Globals.Settings.SampleRate;
+			DSP_SciFi.Globals.Categories.Add(new Category("Ambiences", new string[] { "Bridge", "Crew Quarters", "Engine Room", "Hangar Bay", "Chip Market", "Futuristic City", "Galactic Temple", "Alien Hive", "Ion Storm", "Meteor Shower", "Planet Biome", "Space Drones" }, new string[] { "指令室", "居住区", "エンジンルーム", "格納庫", "繁華街", "未来都市", "銀河神殿", "エイリアンの巣", "イオンストーム", "隕石のシャワー", "惑星バイオーム", "宇宙空間" }));
+			DSP_SciFi.Globals.Categories.Add(new Category("Interfaces", new string[] { "Confirm Cancel", "Select Click", "Zoom Swipe", "Transition", "Panel", "Interferences", "Morse Signal", "Radar", "Sonar", "Telemetry", "Alarm", "Charging Up" }, new string[] { "確定/キャンセル", "選択/クリック", "ズーム/スワイプ", "変化", "操作パネル", "電波妨害", "モールス信号", "レーダー", "ソナー", "計測", "警報", "チャージ" }));
+			DSP_SciFi.Globals.Categories.Add(new Category("Lifeforms", new string[] { "Alien Language", "Ethereal Being", "Insectoid", "Monster Growl", "Predator", "Parasite", "Mutant", "Swamp Creature", "Furry Creature", "Space Critter", "Cybernetic Life", "Nanobots" }, new string[] { "エイリアン", "エーテル体", "虫系", "大型モンスター", "捕食者", "寄生体", "ミュータント", "液体系", "毛皮の動物", "小型モンスター", "サイバー系", "ナノロボット" }));
+			DSP_SciFi.Globals.Visualizer = new Visualizer();
+			DSP_SciFi.Globals.UndoManager = new UndoManager();
+			FontManager.Initialize();
+			TextManager.Initialize();
+			DSP_SciFi.Globals.BannerManager = new BannerManager();
+			DSP_SciFi.Globals.BannerManager.Init("http://www.synthmaker.example/banners/DSPSciFiBanner.png", "http://www.synthmaker.example/banners/DSPSciFiBanner.txt", "Bitmaps.Windows.SplashScreen.BANNER.png", "http://www.synthmaker.example/web/en/products-gamesynth.html");
+			DSP_SciFi.Globals.Playback = new DSP_SciFi.Playback();
+			Host = new SciFiHost();
+			DSP_SciFi.Globals.MainForm = Host;
+			Host.RunLoad();
 		}
 
-		public void Ui(Action action)
-		{
-			Host.Invoke(action);
-		}
-
-		public T Ui<T>(Func<T> func)
-		{
-			T result = default(T);
-			Host.Invoke((Action)(() => result = func()));
-			return result;
-		}
-
-		/// <summary>
-		/// Answers the dialogs the next job opens, on the UI thread: a file dialog gets the given
-		/// path, the dialog control gets its fields set by 'fill' and its OK clicked, and a message
-		/// is recorded and closed.
-		/// </summary>
-		public System.Windows.Forms.Timer AnswerDialogs(string filePath, Action<Control> fill = null)
-		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			HashSet<Form> answered = new HashSet<Form>();
-			timer.Interval = 200;
-			timer.Tick += (s, e) =>
-			{
-				// Only the dialog on top: the ones below wait in their handlers
-				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
-				if (form == null || !answered.Add(form))
-					return;
-				// A dialog still being laid out is answered on a later tick
-				try
-				{
-					List<Control> all = AllControls(form).ToList();
-					Control message = all.FirstOrDefault(c => c is SFMessageBox);
-					if (message != null)
-					{
-						Messages.Add(AllControls(message).OfType<Label>().First().Text);
-						AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
-					}
-					else if (form is DropShadowForm)
-					{
-						if (fill != null)
-							fill(form);
-						all.OfType<Button>().First(b => b.Name == "m_btnOk").PerformClick();
-					}
-					else
-					{
-						all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
-						all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-					}
-				}
-				catch (Exception)
-				{
-					answered.Remove(form);
-				}
-			};
-			timer.Start();
-			return timer;
-		}
-
-		public static IEnumerable<Control> AllControls(Control control)
-		{
-			foreach (Control child in control.Controls)
-			{
-				yield return child;
-				foreach (Control grandChild in AllControls(child))
-					yield return grandChild;
-			}
-		}
-
-		public void Dispose()
-		{
-			GameSynth.Globals.AssetStreamRequested = null;
-			try { Directory.Delete(Folder, true); } catch (Exception) { }
-		}
+		protected override void UseAudioEditor(string path) { DSP_SciFi.Globals.Settings.AudioEditorPath = path; }
 	}
 
 	public class SciFiTests : IClassFixture<SciFiFixture>
@@ -211,13 +110,6 @@ namespace Program.Tests
 		private static float[] Values(Sound sound)
 		{
 			return sound.Patch.Sections.SelectMany(s => s.DSPParameters).Select(p => p.Value).ToArray();
-		}
-
-		private static void AssertWave(string path)
-		{
-			Assert.True(File.Exists(path), path);
-			byte[] header = File.ReadAllBytes(path).Take(4).ToArray();
-			Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(header));
 		}
 
 		[Fact]
@@ -296,7 +188,7 @@ namespace Program.Tests
 				m_fx.Host.Key(Keys.Control | Keys.R);
 				answer.Stop();
 			});
-			AssertWave(one);
+			SciFiFixture.AssertWave(one);
 
 			float[] values = Values(sound);
 			string three = Path.Combine(m_fx.Folder, "three.wav");
@@ -310,7 +202,7 @@ namespace Program.Tests
 				answer.Stop();
 			});
 			for (int i = 1; i <= 3; i++)
-				AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
+				SciFiFixture.AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
 			Assert.Equal(values, Values(sound));
 		}
 
@@ -321,7 +213,7 @@ namespace Program.Tests
 			m_fx.Ui(() => m_fx.Host.Key(Keys.Control | Keys.P));
 			string day = Path.Combine(m_fx.Folder, DateTime.Now.ToString("yyyyMMdd"));
 			string name = m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()).Replace('/', '-');
-			AssertWave(Path.Combine(day, name + "_1.wav"));
+			SciFiFixture.AssertWave(Path.Combine(day, name + "_1.wav"));
 		}
 
 		[Fact]
@@ -380,37 +272,19 @@ namespace Program.Tests
 			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
 		}
 
-		/// <summary>
-		/// Runs a job on the UI thread with the host stand-ins of stubs/hosts first on PATH and
-		/// returns what they were asked to open; the job shows no message.
-		/// </summary>
-		private string WithHosts(Action job)
-		{
-			DSP_SciFi.Globals.Settings.AudioEditorPath = Path.Combine(Hosts.Folder, "audio-editor");
-			m_fx.Messages.Clear();
-			string opened = Hosts.Run(() => m_fx.Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
-				job();
-				answer.Stop();
-			}));
-			Assert.Empty(m_fx.Messages);
-			return opened;
-		}
-
 		[Fact]
 		public void OpenTheWebLinksWithThePlatformsOpener()
 		{
 			// The two logos of the main window, the About window's link and the splash's banner
 			List<string> opened = new List<string>();
-			opened.Add(WithHosts(() => m_fx.Host.ClickAt(new PointF(138, 548))));
-			opened.Add(WithHosts(() => m_fx.Host.ClickAt(new PointF(823, 547))));
-			opened.Add(WithHosts(() =>
+			opened.Add(m_fx.WithHosts(() => m_fx.Host.ClickAt(new PointF(138, 548))));
+			opened.Add(m_fx.WithHosts(() => m_fx.Host.ClickAt(new PointF(823, 547))));
+			opened.Add(m_fx.WithHosts(() =>
 			{
 				LinkLabel link = SciFiFixture.AllControls(new AboutControl()).OfType<LinkLabel>().First();
 				typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
 			}));
-			opened.Add(WithHosts(() =>
+			opened.Add(m_fx.WithHosts(() =>
 			{
 				SciFiSplash splash = new SciFiSplash();
 				splash.RunLoad();
@@ -425,7 +299,7 @@ namespace Program.Tests
 		public void OpenTheManualWithThePlatformsOpener()
 		{
 			string folder = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-			string opened = WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.M));
+			string opened = m_fx.WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.M));
 			Assert.Contains("xdg-open\t" + Path.Combine(folder, "DSP SciFi Manual ("), opened);
 			Assert.True(File.Exists(opened.Split('\t')[2].Trim()), opened);
 		}
@@ -434,9 +308,9 @@ namespace Program.Tests
 		public void OpenARenderInTheExternalAudioEditor()
 		{
 			SelectSoundWithData();
-			string opened = WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.E));
+			string opened = m_fx.WithHosts(() => m_fx.Host.Key(Keys.Control | Keys.E));
 			Assert.Contains("audio-editor", opened);
-			AssertWave(opened.Split('\t')[2].Trim().Trim('"'));
+			SciFiFixture.AssertWave(opened.Split('\t')[2].Trim().Trim('"'));
 		}
 
 		[Fact]

@@ -50,22 +50,43 @@ namespace Program.Tests
 					Assert.False(renders[names[i]].SequenceEqual(renders[names[j]]), names[i] + " and " + names[j] + " sound the same");
 		}
 
-		[Fact]
-		public void EverySciFiSoundLoadsAndRendersAudibly()
+		/// <summary>
+		/// Runs a test with the engine's Globals set as a program's Main sets them, then gives them
+		/// back, and the program's (by 'restore'), as they were.
+		/// </summary>
+		private static void WithEngine(Action test, Action restore)
 		{
 			GameSynth.Settings gsSettings = GameSynth.Globals.Settings;
 			Random random = GameSynth.Globals.Random;
 			GameSynth.Data.PlatformsManager platforms = GameSynth.Globals.PlatformsManager;
 			GameSynth.Data.Patch gsPatch = GameSynth.Globals.Patch;
 			string readPath = GameSynth.Globals.CurrentReadPatchPath;
-			System.Reflection.Assembly assembly = DSP_SciFi.Globals.Assembly;
-			List<DSP_SciFi.Category> categories = new List<DSP_SciFi.Category>();
 			try
 			{
 				GameSynth.Globals.Random = random ?? new Random();
 				GameSynth.Globals.Settings = new GameSynth.Settings();
-				GameSynth.Globals.Settings.SampleRate = 48000f;
 				GameSynth.Globals.PlatformsManager = platforms ?? new GameSynth.Data.PlatformsManager();
+				test();
+			}
+			finally
+			{
+				GameSynth.Globals.Settings = gsSettings;
+				GameSynth.Globals.Random = random;
+				GameSynth.Globals.PlatformsManager = platforms;
+				GameSynth.Globals.Patch = gsPatch;
+				GameSynth.Globals.CurrentReadPatchPath = readPath;
+				restore();
+			}
+		}
+
+		[Fact]
+		public void EverySciFiSoundLoadsAndRendersAudibly()
+		{
+			System.Reflection.Assembly assembly = DSP_SciFi.Globals.Assembly;
+			List<DSP_SciFi.Category> categories = new List<DSP_SciFi.Category>();
+			WithEngine(() =>
+			{
+				GameSynth.Globals.Settings.SampleRate = 48000f;
 				DSP_SciFi.Globals.Assembly = typeof(DSP_SciFi.MainForm).Assembly;
 
 				// The categories as DSP Sci-Fi's Main creates them (kept here, out of the
@@ -96,35 +117,18 @@ namespace Program.Tests
 				}
 				Assert.Equal(72, renders.Count);
 				AssertAudibleAndDistinct(renders);
-			}
-			finally
-			{
-				GameSynth.Globals.Settings = gsSettings;
-				GameSynth.Globals.Random = random;
-				GameSynth.Globals.PlatformsManager = platforms;
-				GameSynth.Globals.Patch = gsPatch;
-				GameSynth.Globals.CurrentReadPatchPath = readPath;
-				DSP_SciFi.Globals.Assembly = assembly;
-			}
+			}, () => DSP_SciFi.Globals.Assembly = assembly);
 		}
 
 		[Fact]
 		public void EveryMotionSoundLoadsAndRendersAudiblyAlongItsCurve()
 		{
-			GameSynth.Settings gsSettings = GameSynth.Globals.Settings;
-			Random random = GameSynth.Globals.Random;
-			GameSynth.Data.PlatformsManager platforms = GameSynth.Globals.PlatformsManager;
-			GameSynth.Data.Patch gsPatch = GameSynth.Globals.Patch;
-			string readPath = GameSynth.Globals.CurrentReadPatchPath;
 			DSPDrawingPad.StopSoundHandler stopSound = DSPDrawingPad.StopSoundRequested;
 			System.Reflection.Assembly assembly = DSP_Motion.Globals.Assembly;
 			DSP_Motion.Settings settings = DSP_Motion.Globals.Settings;
 			List<DSP_Motion.Category> categories = new List<DSP_Motion.Category>();
-			try
+			WithEngine(() =>
 			{
-				GameSynth.Globals.Random = random ?? new Random();
-				GameSynth.Globals.Settings = new GameSynth.Settings();
-				GameSynth.Globals.PlatformsManager = platforms ?? new GameSynth.Data.PlatformsManager();
 				// The pad's end of sound stops the playback; here the render stops by itself
 				DSPDrawingPad.StopSoundRequested = () => { };
 				DSP_Motion.Globals.Assembly = typeof(DSP_Motion.MainForm).Assembly;
@@ -169,18 +173,12 @@ namespace Program.Tests
 				}
 				Assert.Equal(96, renders.Count);
 				AssertAudibleAndDistinct(renders);
-			}
-			finally
+			}, () =>
 			{
-				GameSynth.Globals.Settings = gsSettings;
-				GameSynth.Globals.Random = random;
-				GameSynth.Globals.PlatformsManager = platforms;
-				GameSynth.Globals.Patch = gsPatch;
-				GameSynth.Globals.CurrentReadPatchPath = readPath;
 				DSPDrawingPad.StopSoundRequested = stopSound;
 				DSP_Motion.Globals.Assembly = assembly;
 				DSP_Motion.Globals.Settings = settings;
-			}
+			});
 		}
 	}
 }
