@@ -27,6 +27,15 @@ namespace Program.Tests
 	}
 
 	/// <summary>
+	/// DSP Motion's splash with its Load and mouse handler reachable, as a click reaches them.
+	/// </summary>
+	public class MotionSplash : SplashScreenForm
+	{
+		public void RunLoad() { OnLoad(EventArgs.Empty); }
+		public void ClickAt(Point p) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0)); }
+	}
+
+	/// <summary>
 	/// DSP Motion set up as its Main does, with its main window, message box and dialog form.
 	/// </summary>
 	public class MotionFixture : ProgramFixture<MotionHost, MOMessageBox, DropShadowForm>
@@ -54,6 +63,8 @@ namespace Program.Tests
 			DSP_Motion.Globals.PresetManager = new PresetManager();
 			FontManager.Initialize();
 			TextManager.Initialize();
+			DSP_Motion.Globals.BannerManager = new BannerManager();
+			DSP_Motion.Globals.BannerManager.Init("http://www.vendor.example/banners/DSPMotionBanner.png", "http://www.vendor.example/banners/DSPMotionBanner.txt", "Bitmaps.Windows.SplashScreen.BANNER.png", "http://vendor.example/web/en/products-gamesynth.html");
 			DSP_Motion.Globals.Playback = new DSP_Motion.Playback();
 			Host = new MotionHost();
 			DSP_Motion.Globals.MainForm = Host;
@@ -267,6 +278,27 @@ namespace Program.Tests
 			});
 			Assert.Empty(m_fx.Messages);
 			Assert.NotEmpty(Directory.GetFiles(assets, "*.wav"));
+		}
+
+		[Fact]
+		public void OpenTheWebLinksWithThePlatformsOpener()
+		{
+			// The About window's link and the splash's banner
+			string about = m_fx.WithHosts(() =>
+			{
+				LinkLabel link = MotionFixture.AllControls(new AboutControl()).OfType<LinkLabel>().First();
+				typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+			});
+			string banner = m_fx.WithHosts(() =>
+			{
+				MotionSplash splash = new MotionSplash();
+				splash.RunLoad();
+				Rectangle spot = (Rectangle)typeof(SplashScreenForm).GetField("m_bannerRect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(splash);
+				splash.ClickAt(new Point(spot.X + spot.Width / 2, spot.Y + spot.Height / 2));
+				splash.Dispose();
+			});
+			Assert.Contains("xdg-open\thttp://www.vendor.example/web/", about);
+			Assert.Contains("xdg-open\t" + DSP_Motion.Globals.BannerManager.BannerLink, banner);
 		}
 
 		[Fact]
