@@ -68,12 +68,17 @@ namespace Program.Tests
 		public void LauncherLinksOpenWithThePlatformsOpener()
 		{
 			using (VersionHighlightsPanel panel = new VersionHighlightsPanel())
+			using (VersionInfomationPanel version = new VersionInfomationPanel())
 			using (BannerPanel banner = new BannerPanel())
 			{
 				panel.CreateControl();
 				LinkLabel documentation = (LinkLabel)panel.Controls.Find("m_lnkVersionOverview", true).First();
 				Assert.Contains("xdg-open\thttp://www.vendor.example/Support/GameSynth%20Documentation.pdf",
 					Hosts.Run(() => Raise(documentation, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(documentation.Links[0]))));
+				version.CreateControl();
+				LinkLabel update = (LinkLabel)version.Controls.Find("m_lnkOurSite", true).First();
+				Assert.Contains("xdg-open\thttp://www.vendor.example/web/en/update-GameSynth.html",
+					Hosts.Run(() => Raise(update, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(update.Links[0]))));
 				banner.SetBanner(new Bitmap(8, 8), "http://www.vendor.example/banner");
 				Assert.Contains("xdg-open\thttp://www.vendor.example/banner",
 					Hosts.Run(() => Raise(AllControls(banner).OfType<PictureBox>().First(), "OnClick", EventArgs.Empty)));
@@ -115,8 +120,33 @@ namespace Program.Tests
 				typeof(MainForm).GetField("m_exeFolder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, Path.GetDirectoryName(typeof(MainForm).Assembly.Location));
 				form.GetType().GetMethod("DisplayManual", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
 			}));
-			Assert.Contains("xdg-open\t", opened);
+			Assert.Contains("xdg-open\t" + Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "GameSynth Documentation"), opened);
 			Assert.True(File.Exists(opened.Split('\t')[2].Trim()), opened);
+		}
+
+		[Fact]
+		public void MainFormLinksAndModularManualOpenWithThePlatformsOpener()
+		{
+			// The logo, the About window's link and the modular patching panel's manual
+			List<string> opened = new List<string>();
+			OnMainForm(form =>
+			{
+				Globals.MainForm = form;
+				typeof(MainForm).GetField("m_exeFolder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, Path.GetDirectoryName(typeof(MainForm).Assembly.Location));
+				opened.Add(Hosts.Run(() => Raise(AllControls(form).First(c => c.Name == "m_picGameSynthLogo"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))));
+				using (AboutForm about = new AboutForm())
+				{
+					LinkLabel link = AllControls(about).OfType<LinkLabel>().First();
+					opened.Add(Hosts.Run(() => Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]))));
+				}
+				using (GameSynth.Controls.Editor.HelperControl.ModularPatchingPanel modular = new GameSynth.Controls.Editor.HelperControl.ModularPatchingPanel())
+					opened.Add(Hosts.Run(() => typeof(GameSynth.Controls.Editor.HelperControl.ModularPatchingPanel).GetMethod("m_tsmiOpenModularDocumentation_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(modular, new object[] { null, EventArgs.Empty })));
+				Globals.MainForm = null;
+			});
+			Assert.Contains("xdg-open\thttp://velmora.example/web/en/products-gamesynth.html", opened[0]);
+			Assert.Contains("xdg-open\thttp://www.vendor.example", opened[1]);
+			Assert.Contains("xdg-open\t" + Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "Introduction to modular patching"), opened[2]);
+			Assert.True(File.Exists(opened[2].Split('\t')[2].Trim()), opened[2]);
 		}
 
 		[Fact]
