@@ -38,13 +38,7 @@ namespace GameSynth.Controls.SignalDisplay
             float position = value * (m_colors.Length - 1);
             int index = Math.Min((int)position, m_colors.Length - 2);
             float t = position - index;
-            Color c1 = m_colors[index];
-            Color c2 = m_colors[index + 1];
-
-            return Color.FromArgb(
-                (int)(c1.R + (c2.R - c1.R) * t),
-                (int)(c1.G + (c2.G - c1.G) * t),
-                (int)(c1.B + (c2.B - c1.B) * t));
+            return GUIUtils.ColorLerp(m_colors[index], m_colors[index + 1], t);
         }
     }
 }
