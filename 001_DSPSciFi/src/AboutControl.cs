@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
-using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -95,19 +93,7 @@ namespace DSP_SciFi
 
         private void m_linkCylerelWeb_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            CultureInfo ci = System.Globalization.CultureInfo.CurrentUICulture;
-            if (string.Equals(ci.TwoLetterISOLanguageName, "ja", StringComparison.Ordinal))
-            {
-                GameSynth.WebUtils.Open("http://www.vendor.example/web/jp/index.html");
-            }
-            else if (string.Equals(ci.TwoLetterISOLanguageName, "fr", StringComparison.Ordinal))
-            {
-                GameSynth.WebUtils.Open("http://www.vendor.example/web/fr/index.html");
-            }
-            else
-            {
-                GameSynth.WebUtils.Open("http://www.vendor.example/web/en/index.html");
-            }
+            Globals.MainForm.CylerelLogo();
         }
 
 #region Component Designer generated code

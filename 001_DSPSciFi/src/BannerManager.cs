@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Runtime.InteropServices;
 
 namespace DSP_SciFi
 {
@@ -15,18 +14,6 @@ namespace DSP_SciFi
     /// </summary>
     public class BannerManager
     {
-        private class InternetCS
-        {
-            [DllImport("wininet.dll")]
-            private extern static bool InternetGetConnectedState(out int Description, int ReservedValue);
-
-            public static bool IsConnectedToInternet()
-            {
-                int outInt;
-                return InternetGetConnectedState(out outInt, 0);            
-            }
-        }
-
         private string m_bannerURL = "";
         private string m_bannerLinkURL = "";
         private string m_defaultBannerResource = "";
@@ -147,7 +134,7 @@ namespace DSP_SciFi
         /// </summary>
         public void GetNextBanner()
         {
-            if (InternetCS.IsConnectedToInternet())
+            if (GameSynth.WebUtils.IsConnectedToInternet())
             {
                 //Get banner image
                 try
