@@ -367,8 +367,7 @@ namespace tsugiFeatureExtractionCSharp
             if (m_frame == null || !m_frame.Push(sample))
                 return m_tempo;
 
-            double rms = Analysis.Rms(m_frame.Current);
-            double energy = rms < NoiseFloor ? 0 : rms;
+            double energy = Analysis.Gate(Analysis.Rms(m_frame.Current), NoiseFloor);
             m_onsets.Add((float)Math.Max(0, energy - m_lastEnergy));
             m_lastEnergy = energy;
             if (m_onsets.Count > m_historyLength)
