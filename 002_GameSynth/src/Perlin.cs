@@ -66,15 +66,10 @@ namespace GameSynth
             int ba = s_perm[s_perm[xi + 1] + yi];
             int bb = s_perm[s_perm[xi + 1] + yi + 1];
 
-            float x1 = Lerp(Grad(aa, xf, yf), Grad(ba, xf - 1f, yf), u);
-            float x2 = Lerp(Grad(ab, xf, yf - 1f), Grad(bb, xf - 1f, yf - 1f), u);
+            float x1 = MathUtils.Lerp(Grad(aa, xf, yf), Grad(ba, xf - 1f, yf), u);
+            float x2 = MathUtils.Lerp(Grad(ab, xf, yf - 1f), Grad(bb, xf - 1f, yf - 1f), u);
             // Diagonal gradients reach at most 1 in magnitude over a cell's interior.
-            return Math.Max(-1f, Math.Min(1f, Lerp(x1, x2, v)));
-        }
-
-        private static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * t;
+            return MathUtils.Clamp(MathUtils.Lerp(x1, x2, v), -1f, 1f);
         }
     }
 }

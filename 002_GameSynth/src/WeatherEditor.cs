@@ -206,15 +206,6 @@ namespace GameSynth
 			ApplyMode();
 		}
 
-		protected override void ResetEnumParameterGUI(EnumParameter param)
-		{
-			var comboBoxPanel = m_allParameterDic[param.Name] as GameSynthComboBoxPanel;
-			if (comboBoxPanel != null)
-			{
-				comboBoxPanel.SelectedIndex = Convert.ToInt32(param.Value);
-			}
-		}
-
 		/// <summary>
 		/// Shows the patch's strokes and rebuilds one disc per active element of the patch.
 		/// </summary>
@@ -533,8 +524,7 @@ namespace GameSynth
 					}
 					else if (parameter as BooleanParameter != null)
 					{
-						GameSynthCheckBoxPanel checkBoxPanel = new GameSynthCheckBoxPanel(parameter.Name);
-						checkBoxPanel.Checked = (bool)parameter.Value;
+						GameSynthCheckBoxPanel checkBoxPanel = GUIUtils.GetParameterCheckBox((BooleanParameter)parameter);
 						checkBoxPanel.CheckedChanged += elementCheckBox_CheckedChanged;
 						control = checkBoxPanel;
 					}
