@@ -349,8 +349,8 @@ namespace GameSynth.Data
             float sampleRate = Globals.Settings.SampleRate;
             float t = (float)m_index / m_durationInSamples;
 
-            float[] env = new float[2];
-            float[] lfo = new float[2];
+            float[] env = m_env;
+            float[] lfo = m_lfo;
             for (int i = 0; i < 2; i++)
             {
                 env[i] = GetEnvelopeValue(m_envelopes[i], t);
@@ -868,6 +868,9 @@ namespace GameSynth.Data
         private float m_arpRatio = 1f;
 
         private LFO[] m_lfos = new LFO[2];
+        // Envelope and LFO values of the current sample, kept so that Tick does not allocate them.
+        private float[] m_env = new float[2];
+        private float[] m_lfo = new float[2];
         private float[] m_lfoRates = new float[2];
         private MultiModeFilter[] m_filters = new MultiModeFilter[2];
         private float[] m_filterCutoffs = new float[2];
