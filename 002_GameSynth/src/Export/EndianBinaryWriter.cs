@@ -29,16 +29,6 @@ namespace GameSynth.Export
             m_encoding = encoding;
         }
 
-        public EndianBitConverter BitConverter
-        {
-            get { return m_bitConverter; }
-        }
-
-        public Encoding Encoding
-        {
-            get { return m_encoding; }
-        }
-
         public Stream BaseStream
         {
             get { return m_stream; }
@@ -53,12 +43,6 @@ namespace GameSynth.Export
         {
             CheckDisposed();
             m_stream.Flush();
-        }
-
-        public void Seek(int offset, SeekOrigin origin)
-        {
-            CheckDisposed();
-            m_stream.Seek(offset, origin);
         }
 
         /// <summary>
