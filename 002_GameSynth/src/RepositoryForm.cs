@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using System.Net;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using GameSynth.Controls;
@@ -44,7 +43,7 @@ namespace GameSynth
             m_lvPatches.Items.Clear();
             try
             {
-                XDocument doc = XDocument.Parse(ReadText(DownloadData(REPOSITORY_URL)));
+                XDocument doc = XDocument.Parse(WebUtils.DownloadString(REPOSITORY_URL, SERVER_TIMEOUT_MS));
                 foreach (XElement patch in doc.Root.Elements("Patch"))
                 {
                     ListViewItem item = new ListViewItem(AttributeValue(patch, "name"));
@@ -68,25 +67,6 @@ namespace GameSynth
             return (attribute != null) ? attribute.Value : string.Empty;
         }
 
-        private static string ReadText(byte[] data)
-        {
-            return new StreamReader(new MemoryStream(data)).ReadToEnd();
-        }
-
-        private static byte[] DownloadData(string url)
-        {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Timeout = SERVER_TIMEOUT_MS;
-            request.ReadWriteTimeout = SERVER_TIMEOUT_MS;
-            using (WebResponse response = request.GetResponse())
-            using (Stream stream = response.GetResponseStream())
-            using (MemoryStream ms = new MemoryStream())
-            {
-                stream.CopyTo(ms);
-                return ms.ToArray();
-            }
-        }
-
         private void LoadSelectedPatch()
         {
             if (m_lvPatches.SelectedItems.Count == 0)
@@ -96,7 +76,7 @@ namespace GameSynth
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".gspatch");
             try
             {
-                File.WriteAllBytes(path, DownloadData(url));
+                File.WriteAllBytes(path, WebUtils.DownloadData(url, SERVER_TIMEOUT_MS));
             }
             catch (Exception)
             {

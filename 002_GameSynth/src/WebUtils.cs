@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Net;
 using System.Runtime.InteropServices;
 
 namespace GameSynth
@@ -26,6 +28,31 @@ namespace GameSynth
             if (Environment.OSVersion.Platform == PlatformID.Unix)
                 return Process.Start("xdg-open", "\"" + target.Trim('"') + "\"");
             return Process.Start(target);
+        }
+
+        /// <summary>
+        /// Downloads the bytes at a URL, with the timeout given for the request and each read.
+        /// </summary>
+        public static byte[] DownloadData(string url, int timeoutMs)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Timeout = timeoutMs;
+            request.ReadWriteTimeout = timeoutMs;
+            using (WebResponse response = request.GetResponse())
+            using (Stream stream = response.GetResponseStream())
+            using (MemoryStream ms = new MemoryStream())
+            {
+                stream.CopyTo(ms);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Downloads the text at a URL, with the timeout given for the request and each read.
+        /// </summary>
+        public static string DownloadString(string url, int timeoutMs)
+        {
+            return new StreamReader(new MemoryStream(DownloadData(url, timeoutMs))).ReadToEnd();
         }
     }
 

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Microsoft.Win32;
@@ -190,7 +189,7 @@ namespace GameSynth.Controls.Launcher
                 if (!WebUtils.IsConnectedToInternet())
                     return;
 
-                XDocument doc = XDocument.Parse(DownloadString(VERSION_INFORMATION_URL));
+                XDocument doc = XDocument.Parse(WebUtils.DownloadString(VERSION_INFORMATION_URL, SERVER_TIMEOUT_MS));
                 XElement root = doc.Root;
 
                 Version latestVersion = new Version(root.Element("Version").Value.Trim());
@@ -207,7 +206,7 @@ namespace GameSynth.Controls.Launcher
                 XElement bannerElement = root.Element("Banner");
                 if (bannerElement != null && bannerElement.Attribute("url") != null)
                 {
-                    using (Stream stream = new MemoryStream(DownloadData(bannerElement.Attribute("url").Value)))
+                    using (Stream stream = new MemoryStream(WebUtils.DownloadData(bannerElement.Attribute("url").Value, SERVER_TIMEOUT_MS)))
                     {
                         s_banner = new Bitmap(Image.FromStream(stream));
                     }
@@ -221,34 +220,6 @@ namespace GameSynth.Controls.Launcher
             {
                 s_latestVersion = null;
                 s_highlights = new List<string>();
-            }
-        }
-
-        private static WebResponse GetResponse(string url)
-        {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Timeout = SERVER_TIMEOUT_MS;
-            request.ReadWriteTimeout = SERVER_TIMEOUT_MS;
-            return request.GetResponse();
-        }
-
-        private static string DownloadString(string url)
-        {
-            using (WebResponse response = GetResponse(url))
-            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private static byte[] DownloadData(string url)
-        {
-            using (WebResponse response = GetResponse(url))
-            using (Stream stream = response.GetResponseStream())
-            using (MemoryStream ms = new MemoryStream())
-            {
-                stream.CopyTo(ms);
-                return ms.ToArray();
             }
         }
 
