@@ -13,26 +13,12 @@ using GameSynth.Controls.Exporter;
 using GameSynth.Controls.Launcher;
 using GameSynth.Data;
 using Xunit;
+using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
 	public class CompositesTests
 	{
-		private static IEnumerable<Control> AllControls(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				yield return child;
-				foreach (Control grandChild in AllControls(child))
-					yield return grandChild;
-			}
-		}
-
-		private static void Raise(Control control, string method, EventArgs e)
-		{
-			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
-		}
-
 		/// <summary>Runs an X tool (xdotool) on the tests' display and returns its output.</summary>
 		private static string X(string arguments)
 		{

@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using GameSynth;
 using GameSynth.Controls;
 using Xunit;
+using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
@@ -24,36 +24,26 @@ namespace Program.Tests
 		private static DialogResult ShowAndAct(GameSynthMessageBox.Buttons buttons, Action<Form> act)
 		{
 			DialogResult result = DialogResult.None;
-			Exception error = null;
-			Thread ui = new Thread(() =>
+			OnUiThread(() =>
 			{
-				try
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 100;
+				timer.Tick += (s, e) =>
 				{
-					System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-					timer.Interval = 100;
-					timer.Tick += (s, e) =>
+					foreach (Form form in Application.OpenForms)
 					{
-						foreach (Form form in Application.OpenForms)
+						if (form.Visible && form.Controls.Count > 0)
 						{
-							if (form.Visible && form.Controls.Count > 0)
-							{
-								timer.Stop();
-								act(form);
-								return;
-							}
+							timer.Stop();
+							act(form);
+							return;
 						}
-					};
-					timer.Start();
-					result = GameSynthMessageBox.Show("Replace the file?", "Question", buttons, GameSynthMessageBox.Types.Question);
-					timer.Dispose();
-				}
-				catch (Exception e) { error = e; }
-			});
-			ui.SetApartmentState(ApartmentState.STA);
-			ui.Start();
-			Assert.True(ui.Join(TimeSpan.FromSeconds(30)), "the message box did not close");
-			if (error != null)
-				throw error;
+					}
+				};
+				timer.Start();
+				result = GameSynthMessageBox.Show("Replace the file?", "Question", buttons, GameSynthMessageBox.Types.Question);
+				timer.Dispose();
+			}, 30, "the message box did not close");
 			return result;
 		}
 
@@ -127,49 +117,39 @@ namespace Program.Tests
 			string folder = Path.Combine(Path.GetTempPath(), "controls_browse_" + Guid.NewGuid().ToString("N"));
 			string patches = Directory.CreateDirectory(Path.Combine(folder, "Patches")).FullName;
 			string[] texts = new string[3];
-			Exception error = null;
-			Thread ui = new Thread(() =>
+			OnUiThread(() =>
 			{
-				try
+				Globals.Settings = new Settings();
+				Globals.Settings.PatchPath = folder;
+				Globals.ModelsInfo = new System.Collections.Generic.List<GameSynth.Data.ModelInformation>();
+				using (SettingsForm settings = new SettingsForm())
 				{
-					Globals.Settings = new Settings();
-					Globals.Settings.PatchPath = folder;
-					Globals.ModelsInfo = new System.Collections.Generic.List<GameSynth.Data.ModelInformation>();
-					using (SettingsForm settings = new SettingsForm())
+					settings.Show();
+					Control text = settings.Controls["m_txtPatchPath"];
+					Button browse = (Button)settings.Controls["m_btnBrowsePatchPath"];
+					// OK at once keeps the folder the dialog started in, the one in the box.
+					BrowseAndAnswer(browse, dialog => dialog.AcceptButton.PerformClick());
+					texts[0] = text.Text;
+					// Mono's tree does not open at the start folder, so the sub-folder is reached from the root.
+					BrowseAndAnswer(browse, dialog =>
 					{
-						settings.Show();
-						Control text = settings.Controls["m_txtPatchPath"];
-						Button browse = (Button)settings.Controls["m_btnBrowsePatchPath"];
-						// OK at once keeps the folder the dialog started in, the one in the box.
-						BrowseAndAnswer(browse, dialog => dialog.AcceptButton.PerformClick());
-						texts[0] = text.Text;
-						// Mono's tree does not open at the start folder, so the sub-folder is reached from the root.
-						BrowseAndAnswer(browse, dialog =>
+						TreeView tree = dialog.Controls.OfType<TreeView>().Single();
+						TreeNode node = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => (string)n.Tag == "MyComputer://");
+						node.Expand();
+						node = node.Nodes.Cast<TreeNode>().First(n => (string)n.Tag == "/");
+						foreach (string name in patches.Split(Path.DirectorySeparatorChar).Skip(1))
 						{
-							TreeView tree = dialog.Controls.OfType<TreeView>().Single();
-							TreeNode node = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => (string)n.Tag == "MyComputer://");
 							node.Expand();
-							node = node.Nodes.Cast<TreeNode>().First(n => (string)n.Tag == "/");
-							foreach (string name in patches.Split(Path.DirectorySeparatorChar).Skip(1))
-							{
-								node.Expand();
-								node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
-							}
-							tree.SelectedNode = node;
-							dialog.AcceptButton.PerformClick();
-						});
-						texts[1] = text.Text;
-						BrowseAndAnswer(browse, dialog => dialog.CancelButton.PerformClick());
-						texts[2] = text.Text;
-					}
+							node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
+						}
+						tree.SelectedNode = node;
+						dialog.AcceptButton.PerformClick();
+					});
+					texts[1] = text.Text;
+					BrowseAndAnswer(browse, dialog => dialog.CancelButton.PerformClick());
+					texts[2] = text.Text;
 				}
-				catch (Exception e) { error = e; }
-			});
-			ui.SetApartmentState(ApartmentState.STA);
-			ui.Start();
-			Assert.True(ui.Join(TimeSpan.FromSeconds(60)), "the folder dialog did not close");
-			if (error != null)
-				throw error;
+			}, 60, "the folder dialog did not close");
 			Directory.Delete(folder, true);
 
 			Assert.Equal(new[] { folder, patches, patches }, texts);

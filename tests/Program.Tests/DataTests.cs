@@ -133,7 +133,8 @@ namespace Program.Tests
 			((NumberListParameter)patch.Parameter_GetInfo(patch.Parameter_GetIndex("Arp Note Values"))).List[1] = 5f;
 			AssertRendersSound(SaveAndLoad(patch));
 		}
-			[Fact]
+
+		[Fact]
 		public void WhooshPatchSavesLoadsAndRenders()
 		{
 			AssertRendersSound(SaveAndLoad(new WhooshPatch()));
@@ -185,7 +186,8 @@ namespace Program.Tests
 			patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0].IsActive = true;
 			AssertRendersSound(SaveAndLoad(patch));
 		}
-			[Fact]
+
+		[Fact]
 		public void BankSavesLoadsAndExportsItsBinaryFile()
 		{
 			RetroPatch retro = new RetroPatch();

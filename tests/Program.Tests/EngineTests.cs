@@ -13,10 +13,8 @@ namespace Program.Tests
 {
 	/// <summary>
 	/// The engine's jobs: rendering a patch to WAV files, reading them back, resampling, the
-	/// bank's binary export, and DSP processors at work. They set GameSynth.Globals, so they
-	/// don't run alongside other tests that do.
+	/// bank's binary export, and DSP processors at work.
 	/// </summary>
-	[Collection("GameSynth.Globals")]
 	public class EngineTests
 	{
 		private static readonly string Folder = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using DSP_Motion;
 using GameSynth.Export.DSPSeriesExporter;
 using Xunit;
+using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
@@ -174,12 +175,7 @@ namespace Program.Tests
 		{
 			Select(3, 2);
 			long[] before = Times(Patch());
-			m_fx.Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null);
-				m_fx.Host.Presets();
-				answer.Stop();
-			});
+			m_fx.AnswerDialogs(null, () => m_fx.Host.Presets());
 			long[] preset = Times(Patch());
 			Assert.NotEmpty(preset);
 			Assert.NotEqual(before, preset);
@@ -213,12 +209,7 @@ namespace Program.Tests
 			Select(5, 6);
 			DSPParameter param = Patch().Sections[0].DSPParameters.First(p => p.Type == DSPParameter.DSPParameterType.Float);
 			string file = Path.Combine(m_fx.Folder, "saved.motion");
-			m_fx.Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(file);
-				m_fx.Host.SavePatch();
-				answer.Stop();
-			});
+			m_fx.AnswerDialogs(file, () => m_fx.Host.SavePatch());
 			Assert.True(File.Exists(file));
 
 			float saved = param.Value;
@@ -236,26 +227,22 @@ namespace Program.Tests
 		{
 			Select(0, 2);
 			string one = Path.Combine(m_fx.Folder, "one.wav");
-			m_fx.Ui(() =>
+			m_fx.AnswerDialogs(one, () =>
 			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(one);
 				m_fx.Host.NumFilesToRender = 1;
 				m_fx.Host.Render();
-				answer.Stop();
 			});
 			MotionFixture.AssertWave(one);
 
 			float[] values = Values(Patch());
 			string three = Path.Combine(m_fx.Folder, "three.wav");
-			m_fx.Ui(() =>
+			m_fx.AnswerDialogs(three, () =>
 			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(three);
 				m_fx.Host.FullRange();
 				m_fx.Host.NumFilesToRender = 3;
 				m_fx.Host.Render();
 				m_fx.Host.NumFilesToRender = 1;
 				m_fx.Host.ClearRange();
-				answer.Stop();
 			});
 			for (int i = 1; i <= 3; i++)
 				MotionFixture.AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
@@ -269,13 +256,8 @@ namespace Program.Tests
 			string assets = Path.Combine(m_fx.Folder, "Project", "Assets");
 			Directory.CreateDirectory(assets);
 			m_fx.Messages.Clear();
-			m_fx.Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
-					MotionFixture.AllControls(form).OfType<TextBox>().First(t => t.Name == "m_txtResourcesFolder").Text = assets);
-				m_fx.Host.Export();
-				answer.Stop();
-			});
+			m_fx.AnswerDialogs(null, () => m_fx.Host.Export(), form =>
+				AllControls(form).OfType<TextBox>().First(t => t.Name == "m_txtResourcesFolder").Text = assets);
 			Assert.Empty(m_fx.Messages);
 			Assert.NotEmpty(Directory.GetFiles(assets, "*.wav"));
 		}
@@ -286,8 +268,8 @@ namespace Program.Tests
 			// The About window's link and the splash's banner
 			string about = m_fx.WithHosts(() =>
 			{
-				LinkLabel link = MotionFixture.AllControls(new AboutControl()).OfType<LinkLabel>().First();
-				typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+				LinkLabel link = AllControls(new AboutControl()).OfType<LinkLabel>().First();
+				Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
 			});
 			string banner = m_fx.WithHosts(() =>
 			{
@@ -336,16 +318,11 @@ namespace Program.Tests
 		public void SettingsDialogStoresTheSampleRateAndVisualizer()
 		{
 			float rate = DSP_Motion.Globals.Settings.SampleRate == 48000f ? 44100f : 48000f;
-			m_fx.Ui(() =>
+			m_fx.AnswerDialogs(null, () => m_fx.Host.EditSettings(), form =>
 			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
-				{
-					List<ComboBox> combos = MotionFixture.AllControls(form).OfType<ComboBox>().ToList();
-					combos.First(c => c.Items.Contains("48000 Hz")).SelectedItem = rate + " Hz";
-					combos.Last().SelectedIndex = (int)Visualizer.VisualizationType.Circles;
-				});
-				m_fx.Host.EditSettings();
-				answer.Stop();
+				List<ComboBox> combos = AllControls(form).OfType<ComboBox>().ToList();
+				combos.First(c => c.Items.Contains("48000 Hz")).SelectedItem = rate + " Hz";
+				combos.Last().SelectedIndex = (int)Visualizer.VisualizationType.Circles;
 			});
 			Assert.Equal(rate, DSP_Motion.Globals.Settings.SampleRate);
 			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);

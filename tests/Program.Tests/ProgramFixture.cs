@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
@@ -79,58 +80,62 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// Answers the dialogs that the next job opens, on the UI thread: a file dialog gets the
+		/// Runs a job on the UI thread and answers the dialogs that it opens: a file dialog gets the
 		/// path, a message is recorded and closed, a progress panel is left to its work, and any
 		/// other dialog gets its fields set by 'fill' and is closed with its OK button, or closed
 		/// when it has none.
 		/// </summary>
-		public System.Windows.Forms.Timer AnswerDialogs(string filePath, Action<Control> fill = null)
+		public void AnswerDialogs(string filePath, Action job, Action<Control> fill = null)
 		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			HashSet<Form> answered = new HashSet<Form>();
-			timer.Interval = 200;
-			timer.Tick += (s, e) =>
+			Ui(() =>
 			{
-				// Only the dialog on top: the ones below wait in their handlers
-				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
-				if (form == null || !answered.Add(form))
-					return;
-				// A dialog still being laid out is answered on a later tick
-				try
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				HashSet<Form> answered = new HashSet<Form>();
+				timer.Interval = 200;
+				timer.Tick += (s, e) =>
 				{
-					List<Control> all = AllControls(form).ToList();
-					Control message = all.FirstOrDefault(c => c is TMessage);
-					if (message != null)
+					// Only the dialog on top: the ones below wait in their handlers
+					Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Host && f.Visible);
+					if (form == null || !answered.Add(form))
+						return;
+					// A dialog still being laid out is answered on a later tick
+					try
 					{
-						Messages.Add(AllControls(message).OfType<Label>().First().Text);
-						AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
-					}
-					else if (m_progress != null && all.Any(c => m_progress.IsInstanceOfType(c)))
-					{
-					}
-					else if (form is TDialog)
-					{
-						if (fill != null)
-							fill(form);
-						Button ok = all.OfType<Button>().FirstOrDefault(b => b.Name == "m_btnOk");
-						if (ok != null)
-							ok.PerformClick();
+						List<Control> all = AllControls(form).ToList();
+						Control message = all.FirstOrDefault(c => c is TMessage);
+						if (message != null)
+						{
+							Messages.Add(AllControls(message).OfType<Label>().First().Text);
+							AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
+						}
+						else if (m_progress != null && all.Any(c => m_progress.IsInstanceOfType(c)))
+						{
+						}
+						else if (form is TDialog)
+						{
+							if (fill != null)
+								fill(form);
+							Button ok = all.OfType<Button>().FirstOrDefault(b => b.Name == "m_btnOk");
+							if (ok != null)
+								ok.PerformClick();
+							else
+								form.Close();
+						}
 						else
-							form.Close();
+						{
+							all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
+							all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+						}
 					}
-					else
+					catch (Exception)
 					{
-						all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
-						all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+						answered.Remove(form);
 					}
-				}
-				catch (Exception)
-				{
-					answered.Remove(form);
-				}
-			};
-			timer.Start();
-			return timer;
+				};
+				timer.Start();
+				job();
+				timer.Stop();
+			});
 		}
 
 		/// <summary>
@@ -141,24 +146,9 @@ namespace Program.Tests
 		{
 			UseAudioEditor(Path.Combine(Hosts.Folder, "audio-editor"));
 			Messages.Clear();
-			string opened = Hosts.Run(() => Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = AnswerDialogs(null);
-				job();
-				answer.Stop();
-			}));
+			string opened = Hosts.Run(() => AnswerDialogs(null, job));
 			Assert.Empty(Messages);
 			return opened;
-		}
-
-		public static IEnumerable<Control> AllControls(Control control)
-		{
-			foreach (Control child in control.Controls)
-			{
-				yield return child;
-				foreach (Control grandChild in AllControls(child))
-					yield return grandChild;
-			}
 		}
 
 		public static void AssertWave(string path)

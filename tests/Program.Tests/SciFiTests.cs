@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using DSP_SciFi;
 using GameSynth.Export.DSPSeriesExporter;
 using Xunit;
+using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
@@ -181,25 +182,21 @@ namespace Program.Tests
 		{
 			Sound sound = SelectSoundWithData();
 			string one = Path.Combine(m_fx.Folder, "one.wav");
-			m_fx.Ui(() =>
+			m_fx.AnswerDialogs(one, () =>
 			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(one);
 				m_fx.Host.NumFilesToRender = 1;
 				m_fx.Host.Key(Keys.Control | Keys.R);
-				answer.Stop();
 			});
 			SciFiFixture.AssertWave(one);
 
 			float[] values = Values(sound);
 			string three = Path.Combine(m_fx.Folder, "three.wav");
-			m_fx.Ui(() =>
+			m_fx.AnswerDialogs(three, () =>
 			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(three);
 				m_fx.Host.FullRange();
 				m_fx.Host.NumFilesToRender = 3;
 				m_fx.Host.Key(Keys.Control | Keys.R);
 				m_fx.Host.NumFilesToRender = 1;
-				answer.Stop();
 			});
 			for (int i = 1; i <= 3; i++)
 				SciFiFixture.AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
@@ -222,12 +219,7 @@ namespace Program.Tests
 			Sound sound = SelectSoundWithData();
 			DSPParameter param = FirstSlider(sound);
 			string file = Path.Combine(m_fx.Folder, "saved.scifi");
-			m_fx.Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(file);
-				m_fx.Host.Key(Keys.Control | Keys.S);
-				answer.Stop();
-			});
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.S));
 			Assert.True(File.Exists(file));
 
 			float saved = param.Value;
@@ -243,13 +235,8 @@ namespace Program.Tests
 			string assets = Path.Combine(m_fx.Folder, "Project", "Assets");
 			Directory.CreateDirectory(assets);
 			m_fx.Messages.Clear();
-			m_fx.Ui(() =>
-			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
-					SciFiFixture.AllControls(form).OfType<TextBox>().First(t => t.Name == "m_txtResourcesFolder").Text = assets);
-				m_fx.Host.Key(Keys.Control | Keys.X);
-				answer.Stop();
-			});
+			m_fx.AnswerDialogs(null, () => m_fx.Host.Key(Keys.Control | Keys.X), form =>
+				AllControls(form).OfType<TextBox>().First(t => t.Name == "m_txtResourcesFolder").Text = assets);
 			Assert.Empty(m_fx.Messages);
 			Assert.NotEmpty(Directory.GetFiles(assets, "*.wav"));
 		}
@@ -258,15 +245,10 @@ namespace Program.Tests
 		public void SettingsDialogStoresTheNewSampleRate()
 		{
 			float rate = DSP_SciFi.Globals.Settings.SampleRate == 48000f ? 44100f : 48000f;
-			m_fx.Ui(() =>
+			m_fx.AnswerDialogs(null, () => m_fx.Host.EditSettings(), form =>
 			{
-				System.Windows.Forms.Timer answer = m_fx.AnswerDialogs(null, form =>
-				{
-					ComboBox rates = SciFiFixture.AllControls(form).OfType<ComboBox>().First(c => c.Items.Contains("48000 Hz"));
-					rates.SelectedItem = rate + " Hz";
-				});
-				m_fx.Host.EditSettings();
-				answer.Stop();
+				ComboBox rates = AllControls(form).OfType<ComboBox>().First(c => c.Items.Contains("48000 Hz"));
+				rates.SelectedItem = rate + " Hz";
 			});
 			Assert.Equal(rate, DSP_SciFi.Globals.Settings.SampleRate);
 			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
@@ -281,8 +263,8 @@ namespace Program.Tests
 			opened.Add(m_fx.WithHosts(() => m_fx.Host.ClickAt(new PointF(823, 547))));
 			opened.Add(m_fx.WithHosts(() =>
 			{
-				LinkLabel link = SciFiFixture.AllControls(new AboutControl()).OfType<LinkLabel>().First();
-				typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+				LinkLabel link = AllControls(new AboutControl()).OfType<LinkLabel>().First();
+				Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
 			}));
 			opened.Add(m_fx.WithHosts(() =>
 			{

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Threading;
 using GameSynth.Export.DSPSeriesExporter;
 using Xunit;
+using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
@@ -21,14 +21,7 @@ namespace Program.Tests
 		/// </summary>
 		private static void Load(Action load)
 		{
-			Exception error = null;
-			Thread thread = new Thread(() => { try { load(); } catch (Exception e) { error = e; } });
-			thread.SetApartmentState(ApartmentState.STA);
-			thread.IsBackground = true;
-			thread.Start();
-			Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "Loading the sounds showed an error message");
-			if (error != null)
-				throw new Exception("Loading the sounds failed", error);
+			OnUiThread(load, 60, "Loading the sounds showed an error message");
 		}
 
 		/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using GameSynth;
 using GameSynth.Controls;
@@ -14,6 +13,7 @@ using GameSynth.DSP;
 using Modular = GameSynth.Data.Patches.Modular;
 using Microsoft.Ink;
 using Xunit;
+using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
@@ -65,13 +65,6 @@ namespace Program.Tests
 			WaveFile wave = new WaveFile(path);
 			Assert.Equal(WaveFile.Result.Success, wave.ReadAll());
 			return wave;
-		}
-
-		/// <summary>Calls a protected handler (OnLoad, OnClick, ...) of a form or control that is not shown.</summary>
-		private static void Raise(Control control, string method, EventArgs e = null)
-		{
-			e = e ?? EventArgs.Empty;
-			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
 		}
 
 		private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).First();
