@@ -2159,6 +2159,34 @@ namespace GameSynth.Properties {
             }
         }
         
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Edit_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Edit_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Edit_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Edit_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Edit_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Edit_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Edit_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Edit_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static global::System.Drawing.Bitmap GSPIP_LPUB_Remove_Disabled {
             get {
                 object obj = ResourceManager.GetObject("GSPIP_LPUB_Remove_Disabled", resourceCulture);
@@ -2183,6 +2211,34 @@ namespace GameSynth.Properties {
         internal static global::System.Drawing.Bitmap GSPIP_LPUB_Remove_Pressed {
             get {
                 object obj = ResourceManager.GetObject("GSPIP_LPUB_Remove_Pressed", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Rename_Disabled {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Rename_Disabled", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Rename_Hot {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Rename_Hot", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Rename_Normal {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Rename_Normal", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap GSPIP_LPUB_Rename_Pressed {
+            get {
+                object obj = ResourceManager.GetObject("GSPIP_LPUB_Rename_Pressed", resourceCulture);
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
