@@ -65,6 +65,14 @@ namespace Program.Tests
 		/// </summary>
 		protected abstract void UseAudioEditor(string path);
 
+		/// <summary>
+		/// The control of a dialog that holds the program's message, or null when the dialog is no message.
+		/// </summary>
+		protected virtual Control MessageOf(Form form, List<Control> all)
+		{
+			return all.FirstOrDefault(c => c is TMessage);
+		}
+
 		public void Ui(Action action)
 		{
 			if (StartupError != null)
@@ -102,7 +110,7 @@ namespace Program.Tests
 					try
 					{
 						List<Control> all = AllControls(form).ToList();
-						Control message = all.FirstOrDefault(c => c is TMessage);
+						Control message = MessageOf(form, all);
 						if (message != null)
 						{
 							Messages.Add(AllControls(message).OfType<Label>().First().Text);
