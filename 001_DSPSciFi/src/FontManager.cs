@@ -189,55 +189,56 @@ namespace DSP_SciFi
         /// </summary>
         public static void UpdateFonts()
         {
+            FontFamily[] families = Array.ConvertAll(m_fonts.Families, GameSynth.GUIUtils.InstalledFamily);
             if (System.Globalization.CultureInfo.CurrentCulture.Name != "ja-JP")
             {
                 // English fonts
-                m_categoryNumber = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Stencil], 50.0F, FontStyle.Bold);
-                m_soundNumber = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Stencil], 24.0F, FontStyle.Bold);
-                m_smallSoundNameEN = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 11.0F);
-                m_smallSoundNameJP = new Font(m_fonts.Families[(int)FamilyEN.LogoTypeJP], 13);
-                m_bigSoundNameEN = new Font(m_fonts.Families[(int)FamilyEN.SF_Movie_Poster_Bold], 56.0F, FontStyle.Bold);
-                m_bigSoundNameJP = new Font(m_fonts.Families[(int)FamilyEN.LogoTypeJP], 43);
-                m_sectionNameEN = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 14.0F);
-                m_sectionNameJP = new Font(m_fonts.Families[(int)FamilyEN.LogoTypeJP], 13);
-                m_paramNameEN = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 10.0F);
-                m_paramNameJP = new Font(m_fonts.Families[(int)FamilyEN.LogoTypeJP], 11);
-                m_messageBoxEN = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 10.0F);
-                m_messageBoxJP = new Font(m_fonts.Families[(int)FamilyEN.LogoTypeJP], 11);
-                m_commandButtonEN = new Font(m_fonts.Families[(int)FamilyEN.LatoBold], 14.0F, FontStyle.Bold);
+                m_categoryNumber = new Font(families[(int)FamilyEN.Oswald_Stencil], 50.0F, FontStyle.Bold);
+                m_soundNumber = new Font(families[(int)FamilyEN.Oswald_Stencil], 24.0F, FontStyle.Bold);
+                m_smallSoundNameEN = new Font(families[(int)FamilyEN.Oswald_Regular], 11.0F);
+                m_smallSoundNameJP = new Font(families[(int)FamilyEN.LogoTypeJP], 13);
+                m_bigSoundNameEN = new Font(families[(int)FamilyEN.SF_Movie_Poster_Bold], 56.0F, FontStyle.Bold);
+                m_bigSoundNameJP = new Font(families[(int)FamilyEN.LogoTypeJP], 43);
+                m_sectionNameEN = new Font(families[(int)FamilyEN.Oswald_Regular], 14.0F);
+                m_sectionNameJP = new Font(families[(int)FamilyEN.LogoTypeJP], 13);
+                m_paramNameEN = new Font(families[(int)FamilyEN.Oswald_Regular], 10.0F);
+                m_paramNameJP = new Font(families[(int)FamilyEN.LogoTypeJP], 11);
+                m_messageBoxEN = new Font(families[(int)FamilyEN.Oswald_Regular], 10.0F);
+                m_messageBoxJP = new Font(families[(int)FamilyEN.LogoTypeJP], 11);
+                m_commandButtonEN = new Font(families[(int)FamilyEN.LatoBold], 14.0F, FontStyle.Bold);
                 // Command buttons use LatoBold in both languages, and quote and slider text use
                 // Oswald_Regular in both.
-                m_commandButtonJP = new Font(m_fonts.Families[(int)FamilyEN.LatoBold], 14.0F, FontStyle.Bold);
-                m_quotesNumberEN = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 8.0F);
-                m_quotesNumberJP = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 8.0F);
-                m_quotesTextEN = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 11.0F);
-                m_quotesTextJP = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 11.0F);
-                m_sliderValueEN = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 10.0F);
-                m_sliderValueJP = new Font(m_fonts.Families[(int)FamilyEN.Oswald_Regular], 10.0F);
+                m_commandButtonJP = new Font(families[(int)FamilyEN.LatoBold], 14.0F, FontStyle.Bold);
+                m_quotesNumberEN = new Font(families[(int)FamilyEN.Oswald_Regular], 8.0F);
+                m_quotesNumberJP = new Font(families[(int)FamilyEN.Oswald_Regular], 8.0F);
+                m_quotesTextEN = new Font(families[(int)FamilyEN.Oswald_Regular], 11.0F);
+                m_quotesTextJP = new Font(families[(int)FamilyEN.Oswald_Regular], 11.0F);
+                m_sliderValueEN = new Font(families[(int)FamilyEN.Oswald_Regular], 10.0F);
+                m_sliderValueJP = new Font(families[(int)FamilyEN.Oswald_Regular], 10.0F);
             }
             else
             {
                 // Japanese fonts (different sets because fonts are named differently in registry)
-                m_categoryNumber = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Stencil], 50.0F, FontStyle.Bold);
-                m_soundNumber = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Stencil], 24.0F, FontStyle.Bold);
-                m_smallSoundNameEN = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 11.0F);
-                m_smallSoundNameJP = new Font(m_fonts.Families[(int)FamilyJP.LogoTypeJP], 13);
-                m_bigSoundNameEN = new Font(m_fonts.Families[(int)FamilyJP.SF_Movie_Poster_Bold], 56.0F, FontStyle.Bold);
-                m_bigSoundNameJP = new Font(m_fonts.Families[(int)FamilyJP.LogoTypeJP], 43);
-                m_sectionNameEN = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 14.0F);
-                m_sectionNameJP = new Font(m_fonts.Families[(int)FamilyJP.LogoTypeJP], 13);
-                m_paramNameEN = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 10.0F);
-                m_paramNameJP = new Font(m_fonts.Families[(int)FamilyJP.LogoTypeJP], 11);
-                m_messageBoxEN = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 10.0F);
-                m_messageBoxJP = new Font(m_fonts.Families[(int)FamilyJP.LogoTypeJP], 11);
-                m_commandButtonEN = new Font(m_fonts.Families[(int)FamilyJP.LatoBold], 14.0F, FontStyle.Bold);
-                m_commandButtonJP = new Font(m_fonts.Families[(int)FamilyJP.LatoBold], 14.0F, FontStyle.Bold);
-                m_quotesNumberEN = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 8.0F);
-                m_quotesNumberJP = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 8.0F);
-                m_quotesTextEN = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 11.0F);
-                m_quotesTextJP = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 11.0F);
-                m_sliderValueEN = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 10.0F);
-                m_sliderValueJP = new Font(m_fonts.Families[(int)FamilyJP.Oswald_Regular], 10.0F);
+                m_categoryNumber = new Font(families[(int)FamilyJP.Oswald_Stencil], 50.0F, FontStyle.Bold);
+                m_soundNumber = new Font(families[(int)FamilyJP.Oswald_Stencil], 24.0F, FontStyle.Bold);
+                m_smallSoundNameEN = new Font(families[(int)FamilyJP.Oswald_Regular], 11.0F);
+                m_smallSoundNameJP = new Font(families[(int)FamilyJP.LogoTypeJP], 13);
+                m_bigSoundNameEN = new Font(families[(int)FamilyJP.SF_Movie_Poster_Bold], 56.0F, FontStyle.Bold);
+                m_bigSoundNameJP = new Font(families[(int)FamilyJP.LogoTypeJP], 43);
+                m_sectionNameEN = new Font(families[(int)FamilyJP.Oswald_Regular], 14.0F);
+                m_sectionNameJP = new Font(families[(int)FamilyJP.LogoTypeJP], 13);
+                m_paramNameEN = new Font(families[(int)FamilyJP.Oswald_Regular], 10.0F);
+                m_paramNameJP = new Font(families[(int)FamilyJP.LogoTypeJP], 11);
+                m_messageBoxEN = new Font(families[(int)FamilyJP.Oswald_Regular], 10.0F);
+                m_messageBoxJP = new Font(families[(int)FamilyJP.LogoTypeJP], 11);
+                m_commandButtonEN = new Font(families[(int)FamilyJP.LatoBold], 14.0F, FontStyle.Bold);
+                m_commandButtonJP = new Font(families[(int)FamilyJP.LatoBold], 14.0F, FontStyle.Bold);
+                m_quotesNumberEN = new Font(families[(int)FamilyJP.Oswald_Regular], 8.0F);
+                m_quotesNumberJP = new Font(families[(int)FamilyJP.Oswald_Regular], 8.0F);
+                m_quotesTextEN = new Font(families[(int)FamilyJP.Oswald_Regular], 11.0F);
+                m_quotesTextJP = new Font(families[(int)FamilyJP.Oswald_Regular], 11.0F);
+                m_sliderValueEN = new Font(families[(int)FamilyJP.Oswald_Regular], 10.0F);
+                m_sliderValueJP = new Font(families[(int)FamilyJP.Oswald_Regular], 10.0F);
             }
         }
 

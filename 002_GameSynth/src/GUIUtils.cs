@@ -829,9 +829,19 @@ namespace GameSynth
           {
             PFCollection.AddMemoryFont((System.IntPtr)fontPtr, pair.Value.Length);
           }
-          FONT_FAMILY_DICTIONARY.Add(pair.Key, PFCollection.Families[0]);
+          FONT_FAMILY_DICTIONARY.Add(pair.Key, InstalledFamily(PFCollection.Families[0]));
         }
       }
+    }
+
+    /// <summary>
+    /// On Unix, libgdiplus draws a family of a PrivateFontCollection as empty boxes, so the family of the
+    /// same name installed on the system is used there instead, where one is.
+    /// </summary>
+    public static FontFamily InstalledFamily(FontFamily family)
+    {
+      if (Environment.OSVersion.Platform != System.PlatformID.Unix) { return family; }
+      return Array.Exists(new System.Drawing.Text.InstalledFontCollection().Families, f => f.Name == family.Name) ? new FontFamily(family.Name) : family;
     }
 
     /// <summary>

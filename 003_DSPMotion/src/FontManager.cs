@@ -153,58 +153,62 @@ namespace DSP_Motion
         /// </summary>
         public static void UpdateFonts()
         {
+            FontFamily logoType = GameSynth.GUIUtils.InstalledFamily(m_logoType.Families[0]);
+            FontFamily lexend = GameSynth.GUIUtils.InstalledFamily(m_lexend.Families[0]);
+            FontFamily oswald = GameSynth.GUIUtils.InstalledFamily(m_oswald.Families[0]);
+            FontFamily soukouMincho = GameSynth.GUIUtils.InstalledFamily(m_soukouMincho.Families[0]);
             // This tests the current culture, not Settings.LanguageUsed. The language setting is
             // applied later, by the property getters.
             bool isJapan = System.Globalization.CultureInfo.CurrentCulture.Name == "ja-JP";
             if (isJapan) {
-                m_categoryNameEN = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
-                m_categoryNameJP = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
+                m_categoryNameEN = new Font(oswald, 10, FontStyle.Regular);
+                m_categoryNameJP = new Font(oswald, 10, FontStyle.Regular);
 
-                m_soundNameEN = new Font(m_lexend.Families[0], 30, FontStyle.Regular);
-                m_soundNameJP = new Font(m_soukouMincho.Families[0], 30, FontStyle.Regular);
+                m_soundNameEN = new Font(lexend, 30, FontStyle.Regular);
+                m_soundNameJP = new Font(soukouMincho, 30, FontStyle.Regular);
 
-                m_sectionNameEN = new Font(m_oswald.Families[0], 16, FontStyle.Regular);
+                m_sectionNameEN = new Font(oswald, 16, FontStyle.Regular);
                 // With no style given, the Font constructor uses FontStyle.Regular.
-                m_sectionNameJP = new Font(m_logoType.Families[0], 16);
+                m_sectionNameJP = new Font(logoType, 16);
 
-                m_paramNameEN = new Font(m_oswald.Families[0], 10, FontStyle.Bold);
-                m_paramNameJP = new Font(m_logoType.Families[0], 11);
+                m_paramNameEN = new Font(oswald, 10, FontStyle.Bold);
+                m_paramNameJP = new Font(logoType, 11);
 
-                m_messageBoxEN = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
-                m_messageBoxJP = new Font(m_logoType.Families[0], 11, FontStyle.Italic);
+                m_messageBoxEN = new Font(oswald, 10, FontStyle.Regular);
+                m_messageBoxJP = new Font(logoType, 11, FontStyle.Italic);
 
-                m_commandButtonEN = new Font(m_oswald.Families[0], 14, FontStyle.Regular);
-                m_commandButtonJP = new Font(m_logoType.Families[0], 14, FontStyle.Regular);
+                m_commandButtonEN = new Font(oswald, 14, FontStyle.Regular);
+                m_commandButtonJP = new Font(logoType, 14, FontStyle.Regular);
 
-                m_sliderValueEN = new Font(m_oswald.Families[0], 10, FontStyle.Bold);
-                m_sliderValueJP = new Font(m_logoType.Families[0], 10, FontStyle.Regular);
+                m_sliderValueEN = new Font(oswald, 10, FontStyle.Bold);
+                m_sliderValueJP = new Font(logoType, 10, FontStyle.Regular);
 
-                m_enumButtonEN = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
-                m_enumButtonJP = new Font(m_logoType.Families[0], 11);
+                m_enumButtonEN = new Font(oswald, 10, FontStyle.Regular);
+                m_enumButtonJP = new Font(logoType, 11);
             }else{
-                m_categoryNameEN = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
-                m_categoryNameJP = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
+                m_categoryNameEN = new Font(oswald, 10, FontStyle.Regular);
+                m_categoryNameJP = new Font(oswald, 10, FontStyle.Regular);
 
-                m_soundNameEN = new Font(m_lexend.Families[0], 30, FontStyle.Regular);
-                m_soundNameJP = new Font(m_soukouMincho.Families[0], 30, FontStyle.Regular);
+                m_soundNameEN = new Font(lexend, 30, FontStyle.Regular);
+                m_soundNameJP = new Font(soukouMincho, 30, FontStyle.Regular);
 
-                m_sectionNameEN = new Font(m_oswald.Families[0], 16, FontStyle.Regular);
-                m_sectionNameJP = new Font(m_logoType.Families[0], 16);
+                m_sectionNameEN = new Font(oswald, 16, FontStyle.Regular);
+                m_sectionNameJP = new Font(logoType, 16);
 
-                m_paramNameEN = new Font(m_oswald.Families[0], 10, FontStyle.Bold);
-                m_paramNameJP = new Font(m_logoType.Families[0], 11);
+                m_paramNameEN = new Font(oswald, 10, FontStyle.Bold);
+                m_paramNameJP = new Font(logoType, 11);
 
-                m_messageBoxEN = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
-                m_messageBoxJP = new Font(m_logoType.Families[0], 11, FontStyle.Italic);
+                m_messageBoxEN = new Font(oswald, 10, FontStyle.Regular);
+                m_messageBoxJP = new Font(logoType, 11, FontStyle.Italic);
 
-                m_commandButtonEN = new Font(m_oswald.Families[0], 14, FontStyle.Regular);
-                m_commandButtonJP = new Font(m_logoType.Families[0], 14, FontStyle.Regular);
+                m_commandButtonEN = new Font(oswald, 14, FontStyle.Regular);
+                m_commandButtonJP = new Font(logoType, 14, FontStyle.Regular);
 
-                m_sliderValueEN = new Font(m_oswald.Families[0], 10, FontStyle.Bold);
-                m_sliderValueJP = new Font(m_logoType.Families[0], 10, FontStyle.Regular);
+                m_sliderValueEN = new Font(oswald, 10, FontStyle.Bold);
+                m_sliderValueJP = new Font(logoType, 10, FontStyle.Regular);
 
-                m_enumButtonEN = new Font(m_oswald.Families[0], 10, FontStyle.Regular);
-                m_enumButtonJP = new Font(m_logoType.Families[0], 11);
+                m_enumButtonEN = new Font(oswald, 10, FontStyle.Regular);
+                m_enumButtonJP = new Font(logoType, 11);
             }
         }
         
