@@ -1895,10 +1895,10 @@ namespace DSP_SciFi
                     Globals.UndoManager.SetParameterValue(m_category, m_lastSelectedSound, sound.SelectedSection, m_sliderEdited.Name, m_sliderInitialValue, m_sliderEdited.Value);
                     AutoPlay();
                 }
-                m_sliderAction = SliderAction.Iddle;
-                m_sliderAnchorPoint = Point.Empty;
-                m_sliderEdited = null;
             }
+            m_sliderAction = SliderAction.Iddle;
+            m_sliderAnchorPoint = Point.Empty;
+            m_sliderEdited = null;
 
             // Release all new push buttons
             bool changed = false;
@@ -2569,6 +2569,7 @@ namespace DSP_SciFi
             OpenFileDialog fd = new OpenFileDialog();
             fd.Title = TextManager.Get(SFText.LOAD_PARAM_TITLE);
             fd.Filter = TextManager.Get(SFText.LOAD_PARAM_FILTER);
+            fd.InitialDirectory = Globals.Settings.SoundParametersFolder;
             fd.FilterIndex = 0;
             fd.RestoreDirectory = true;
             fd.Multiselect = false;
@@ -2644,6 +2645,7 @@ namespace DSP_SciFi
             SaveFileDialog fd = new SaveFileDialog();
             fd.Title = TextManager.Get(SFText.SAVE_PARAM_TITLE);
             fd.Filter = TextManager.Get(SFText.SAVE_PARAM_FILTER);
+            fd.InitialDirectory = Globals.Settings.SoundParametersFolder;
             fd.FilterIndex = 0;
             // The display name becomes the default file name, with '/' replaced by '-', which is
             // not allowed in file names.

@@ -1,13 +1,19 @@
+using EngineKind = GameSynth.Controls.GameSynthButton.ButtonKind;
+
 namespace DSP_SciFi
 {
     /// <summary>
     /// The engine's themed image button under this program's name, with this program's kinds.
-    /// The kind only tags the button: its images come from the designer.
+    /// Each kind is the engine's kind whose standard images it takes (Browse takes Open's).
     /// </summary>
     public class SFButton : GameSynth.Controls.GameSynthButton
     {
-        public new enum ButtonKind { OK, Cancel, Browse }
+        public new enum ButtonKind { OK = (int)EngineKind.Ok, Cancel = (int)EngineKind.Cancel, Browse = (int)EngineKind.Open }
 
-        public new ButtonKind Kind { get; set; }
+        public new ButtonKind Kind
+        {
+            get { return (ButtonKind)base.Kind; }
+            set { base.Kind = (EngineKind)value; }
+        }
     }
 }

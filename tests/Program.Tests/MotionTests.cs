@@ -127,6 +127,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void SettingsDialogButtonsShowTheirKindsImages()
+		{
+			List<Image> images = new List<Image>();
+			m_fx.AnswerDialogs(null, () => m_fx.Host.EditSettings(), form =>
+				images.AddRange(AllControls(form).OfType<MOButton>().Select(b => b.Image)));
+			Assert.NotEmpty(images);
+			Assert.All(images, Assert.NotNull);
+		}
+
+		[Fact]
 		public void StartShowsSplashAndMainWindowThenTheLicenceCheckRefusesAndEndsIt()
 		{
 			ProgramStart.Run(typeof(MainForm).Assembly.Location);

@@ -27,6 +27,12 @@ namespace Program.Tests
 			OnMouseDown(e);
 			OnMouseUp(e);
 		}
+		public void Drag(Point from, Point to)
+		{
+			OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+			OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+			OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+		}
 	}
 
 	/// <summary>
@@ -252,6 +258,47 @@ namespace Program.Tests
 			});
 			Assert.Equal(rate, DSP_SciFi.Globals.Settings.SampleRate);
 			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
+		}
+
+		[Fact]
+		public void SettingsDialogButtonsShowTheirKindsImages()
+		{
+			List<Image> images = new List<Image>();
+			m_fx.AnswerDialogs(null, () => m_fx.Host.EditSettings(), form =>
+				images.AddRange(AllControls(form).OfType<SFButton>().Select(b => b.Image)));
+			Assert.NotEmpty(images);
+			Assert.All(images, Assert.NotNull);
+		}
+
+		[Fact]
+		public void AKnobClickThenADragOnEmptySpaceLeavesTheKnobsRangeAlone()
+		{
+			Sound sound = SelectSoundWithData();
+			DSPParameter param = FirstSlider(sound);
+			float range = param.Range;
+			m_fx.Ui(() =>
+			{
+				RectangleF knob = param.ClickZones[1].GetBounds();
+				m_fx.Host.ClickAt(new PointF(knob.Left + knob.Width / 2, knob.Top + knob.Height / 2));
+				m_fx.Host.Drag(new Point(5, 5), new Point(5, 45));
+			});
+			Assert.Equal(range, param.Range);
+		}
+
+		[Fact]
+		public void SaveAndLoadDialogsOpenInTheSoundParametersFolder()
+		{
+			Sound sound = SelectSoundWithData();
+			DSPParameter param = FirstSlider(sound);
+			DSP_SciFi.Globals.Settings.SoundParametersFolder = Directory.CreateDirectory(Path.Combine(m_fx.Folder, "parameters")).FullName;
+			// A bare file name lands in the folder the dialog opened in
+			m_fx.AnswerDialogs("in folder.scifi", () => m_fx.Host.Key(Keys.Control | Keys.S));
+			Assert.True(File.Exists(Path.Combine(DSP_SciFi.Globals.Settings.SoundParametersFolder, "in folder.scifi")));
+
+			float saved = param.Value;
+			param.Value = saved == param.Min ? param.Max : param.Min;
+			m_fx.AnswerDialogs("in folder.scifi", () => m_fx.Host.Key(Keys.Control | Keys.O));
+			Assert.Equal(saved, param.Value);
 		}
 
 		[Fact]
