@@ -30,6 +30,8 @@ namespace Program.Tests
 		public void Drag(Point from, Point to)
 		{
 			OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+			// The first move past the threshold picks a slider's mode, the next one drags
+			OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, (from.X + to.X) / 2, (from.Y + to.Y) / 2, 0));
 			OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
 			OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
 		}
