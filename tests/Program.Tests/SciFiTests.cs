@@ -92,16 +92,18 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// Goes to the first sound that has its patches, with the category and sound keys.
+		/// Goes to the first sound that has its patches, with the category and sound keys; 'infinite'
+		/// asks for a sound that plays until stopped (an ambience), or for one that ends.
 		/// </summary>
-		private Sound SelectSoundWithData()
+		private Sound SelectSoundWithData(bool infinite = false)
 		{
 			for (int c = 0; c < DSP_SciFi.Globals.Categories.Count; c++)
 			{
 				for (int s = 0; s < DSP_SciFi.Globals.Categories[c].Sounds.Count; s++)
 				{
 					Sound sound = DSP_SciFi.Globals.Categories[c].Sounds[s];
-					if (sound.GameSynthPatch != null && sound.Patch != null && sound.Patch.Sections.Count > 0)
+					if (sound.GameSynthPatch != null && sound.Patch != null && sound.Patch.Sections.Count > 0
+						&& (sound.GameSynthPatch is GameSynth.Data.Patches.Modular.ModularPatch) == infinite)
 					{
 						m_fx.Ui(() => { m_fx.Host.Key(Keys.NumPad1 + c); m_fx.Host.Key(Keys.F1 + s); m_fx.Host.DrawForm(); });
 						return sound;
@@ -209,6 +211,32 @@ namespace Program.Tests
 			for (int i = 1; i <= 3; i++)
 				SciFiFixture.AssertWave(Path.Combine(m_fx.Folder, "three 0" + i + ".wav"));
 			Assert.Equal(values, Values(sound));
+		}
+
+		[Fact]
+		public void RenderingAnAmbienceAsksItsDurationOncePerBatch()
+		{
+			SelectSoundWithData(true);
+			int asked = 0;
+			string path = Path.Combine(m_fx.Folder, "ambience.wav");
+			m_fx.AnswerDialogs(path, () =>
+			{
+				m_fx.Host.FullRange();
+				m_fx.Host.NumFilesToRender = 2;
+				m_fx.Host.Key(Keys.Control | Keys.R);
+				m_fx.Host.NumFilesToRender = 1;
+			}, form =>
+			{
+				asked++;
+				AllControls(form).OfType<TextBox>().Single().Text = "0.5";
+			});
+			Assert.Equal(1, asked);
+			for (int i = 1; i <= 2; i++)
+			{
+				GameSynth.WaveFile wave = new GameSynth.WaveFile(Path.Combine(m_fx.Folder, "ambience 0" + i + ".wav"));
+				Assert.Equal(GameSynth.WaveFile.Result.Success, wave.ReadAll());
+				Assert.Equal((uint)(0.5f * DSP_SciFi.Globals.Settings.SampleRate), wave.Frames);
+			}
 		}
 
 		[Fact]
