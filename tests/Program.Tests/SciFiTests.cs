@@ -110,7 +110,7 @@ namespace Program.Tests
 					}
 				}
 			}
-			throw new Exception("No sound of DSP Sci-Fi has its .dsppatch and .gspatch data embedded");
+			throw new Exception("No " + (infinite ? "infinite" : "finite") + " sound of DSP Sci-Fi has its .dsppatch and .gspatch data embedded");
 		}
 
 		private static DSPParameter FirstSlider(Sound sound)

@@ -99,14 +99,17 @@ namespace Program.Tests
 				{
 					Assert.True(sound.Patch.Sections.Count > 0, sound.Name + ": its .dsppatch did not load");
 					Assert.True(sound.GameSynthPatch != null, sound.Name + ": its .gspatch did not load");
-					// As MainForm.RenderFile renders, with the shortest length the sound's sliders give
-					DSPParameter length = sound.Patch.Sections.SelectMany(s => s.DSPParameters).First(p => p.Targets.Any(t => t.Name == "Duration"));
-					length.Value = length.Min;
+					// As MainForm.RenderFile renders, with the shortest length the sound's sliders give;
+					// an ambience has none (it plays until stopped) and renders half a second
+					DSPParameter length = sound.Patch.Sections.SelectMany(s => s.DSPParameters).FirstOrDefault(p => p.Targets.Any(t => t.Name == "Duration"));
+					if (length != null)
+						length.Value = length.Min;
 					GameSynth.Globals.Patch = sound.GameSynthPatch;
 					GameSynth.ExporterUtils.DSPParametersToGSParameters(sound.Patch, null);
 					uint channels = (uint)GameSynth.Globals.Patch.GetChannelsNumber();
-					renders[sound.Name] = GameSynth.Data.Patch.GenerateOffline(ref GameSynth.Globals.Patch, channels, 0f, 0f);
-					length.Value = length.Default;
+					renders[sound.Name] = GameSynth.Data.Patch.GenerateOffline(ref GameSynth.Globals.Patch, channels, 0f, 0.5f);
+					if (length != null)
+						length.Value = length.Default;
 				}
 				Assert.Equal(72, renders.Count);
 				AssertAudibleAndDistinct(renders);
