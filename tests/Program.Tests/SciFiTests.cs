@@ -27,6 +27,14 @@ namespace Program.Tests
 			OnMouseDown(e);
 			OnMouseUp(e);
 		}
+		public void Drag(Point from, Point to)
+		{
+			OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+			// The first move past the threshold picks a slider's mode, the next one drags
+			OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, (from.X + to.X) / 2, (from.Y + to.Y) / 2, 0));
+			OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+			OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+		}
 	}
 
 	/// <summary>
@@ -84,23 +92,25 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// Goes to the first sound that has its patches, with the category and sound keys.
+		/// Goes to the first sound that has its patches, with the category and sound keys; 'infinite'
+		/// asks for a sound that plays until stopped (an ambience), or for one that ends.
 		/// </summary>
-		private Sound SelectSoundWithData()
+		private Sound SelectSoundWithData(bool infinite = false)
 		{
 			for (int c = 0; c < DSP_SciFi.Globals.Categories.Count; c++)
 			{
 				for (int s = 0; s < DSP_SciFi.Globals.Categories[c].Sounds.Count; s++)
 				{
 					Sound sound = DSP_SciFi.Globals.Categories[c].Sounds[s];
-					if (sound.GameSynthPatch != null && sound.Patch != null && sound.Patch.Sections.Count > 0)
+					if (sound.GameSynthPatch != null && sound.Patch != null && sound.Patch.Sections.Count > 0
+						&& (sound.GameSynthPatch is GameSynth.Data.Patches.Modular.ModularPatch) == infinite)
 					{
 						m_fx.Ui(() => { m_fx.Host.Key(Keys.NumPad1 + c); m_fx.Host.Key(Keys.F1 + s); m_fx.Host.DrawForm(); });
 						return sound;
 					}
 				}
 			}
-			throw new Exception("No sound of DSP Sci-Fi has its .dsppatch and .gspatch data embedded");
+			throw new Exception("No " + (infinite ? "infinite" : "finite") + " sound of DSP Sci-Fi has its .dsppatch and .gspatch data embedded");
 		}
 
 		private static DSPParameter FirstSlider(Sound sound)
@@ -204,6 +214,32 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void RenderingAnAmbienceAsksItsDurationOncePerBatch()
+		{
+			SelectSoundWithData(true);
+			int asked = 0;
+			string path = Path.Combine(m_fx.Folder, "ambience.wav");
+			m_fx.AnswerDialogs(path, () =>
+			{
+				m_fx.Host.FullRange();
+				m_fx.Host.NumFilesToRender = 2;
+				m_fx.Host.Key(Keys.Control | Keys.R);
+				m_fx.Host.NumFilesToRender = 1;
+			}, form =>
+			{
+				asked++;
+				AllControls(form).OfType<TextBox>().Single().Text = "0.5";
+			});
+			Assert.Equal(1, asked);
+			for (int i = 1; i <= 2; i++)
+			{
+				GameSynth.WaveFile wave = new GameSynth.WaveFile(Path.Combine(m_fx.Folder, "ambience 0" + i + ".wav"));
+				Assert.Equal(GameSynth.WaveFile.Result.Success, wave.ReadAll());
+				Assert.Equal((uint)(0.5f * DSP_SciFi.Globals.Settings.SampleRate), wave.Frames);
+			}
+		}
+
+		[Fact]
 		public void SnapRendersIntoTheDayFolder()
 		{
 			SelectSoundWithData();
@@ -252,6 +288,47 @@ namespace Program.Tests
 			});
 			Assert.Equal(rate, DSP_SciFi.Globals.Settings.SampleRate);
 			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
+		}
+
+		[Fact]
+		public void SettingsDialogButtonsShowTheirKindsImages()
+		{
+			List<Image> images = new List<Image>();
+			m_fx.AnswerDialogs(null, () => m_fx.Host.EditSettings(), form =>
+				images.AddRange(AllControls(form).OfType<SFButton>().Select(b => b.Image)));
+			Assert.NotEmpty(images);
+			Assert.All(images, Assert.NotNull);
+		}
+
+		[Fact]
+		public void AKnobClickThenADragOnEmptySpaceLeavesTheKnobsRangeAlone()
+		{
+			Sound sound = SelectSoundWithData();
+			DSPParameter param = FirstSlider(sound);
+			float range = param.Range;
+			m_fx.Ui(() =>
+			{
+				RectangleF knob = param.ClickZones[1].GetBounds();
+				m_fx.Host.ClickAt(new PointF(knob.Left + knob.Width / 2, knob.Top + knob.Height / 2));
+				m_fx.Host.Drag(new Point(5, 5), new Point(5, 45));
+			});
+			Assert.Equal(range, param.Range);
+		}
+
+		[Fact]
+		public void SaveAndLoadDialogsOpenInTheSoundParametersFolder()
+		{
+			Sound sound = SelectSoundWithData();
+			DSPParameter param = FirstSlider(sound);
+			DSP_SciFi.Globals.Settings.SoundParametersFolder = Directory.CreateDirectory(Path.Combine(m_fx.Folder, "parameters")).FullName;
+			// A bare file name lands in the folder the dialog opened in
+			m_fx.AnswerDialogs("in folder.scifi", () => m_fx.Host.Key(Keys.Control | Keys.S));
+			Assert.True(File.Exists(Path.Combine(DSP_SciFi.Globals.Settings.SoundParametersFolder, "in folder.scifi")));
+
+			float saved = param.Value;
+			param.Value = saved == param.Min ? param.Max : param.Min;
+			m_fx.AnswerDialogs("in folder.scifi", () => m_fx.Host.Key(Keys.Control | Keys.O));
+			Assert.Equal(saved, param.Value);
 		}
 
 		[Fact]
