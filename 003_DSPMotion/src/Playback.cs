@@ -86,7 +86,7 @@ namespace DSP_Motion
         /// <summary>
         /// Sample index at which each curve point is applied, filled by ConvertCurveTicksToSamples.
         /// </summary>
-        private long[] m_curvePointIndex = null;
+        private long[] m_curvePointIndex = new long[0];
 
         /// <summary>
         /// m_nextPoint is the next curve point to apply. m_index counts frames rendered since

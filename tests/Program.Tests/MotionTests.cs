@@ -113,15 +113,15 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// Draws a diagonal stroke over the pad, the mouse moving every 20 ms.
+		/// Draws a diagonal stroke over the pad, the mouse moving every 'pause' ms.
 		/// </summary>
-		private void DrawStroke()
+		private void DrawStroke(int pause = 20)
 		{
 			int x = MainForm.PadX + 50, y = MainForm.PadY + 50;
 			m_fx.Ui(() => m_fx.Host.Down(x, y));
 			for (int i = 1; i <= 20; i++)
 			{
-				Thread.Sleep(20);
+				Thread.Sleep(pause);
 				m_fx.Ui(() => m_fx.Host.Move(x + i * 20, y + i * 15));
 			}
 		}
@@ -327,6 +327,37 @@ namespace Program.Tests
 			Assert.Equal(rate, DSP_Motion.Globals.Settings.SampleRate);
 			Assert.Equal(rate, GameSynth.Globals.Settings.SampleRate);
 			Assert.Equal(Visualizer.VisualizationType.Circles, DSP_Motion.Globals.Visualizer.Type);
+		}
+
+		[Fact]
+		public void TwoStrokesRenderAsLongAsEachWasDrawn()
+		{
+			Select(0, 0);
+			foreach (int pause in new[] { 20, 80 })
+			{
+				DrawStroke(pause);
+				m_fx.Ui(() => m_fx.Host.Up(MainForm.PadX + 450, MainForm.PadY + 350));
+				string path = Path.Combine(m_fx.Folder, "stroke" + pause + ".wav");
+				m_fx.AnswerDialogs(path, () => m_fx.Host.Render());
+				GameSynth.WaveFile wave = new GameSynth.WaveFile(path);
+				wave.ReadHeader();
+				double drawn = DSP_Motion.Playback.GetCurveDurationInMs() / 1000.0;
+				Assert.InRange(wave.Frames / (double)wave.SampleRate, drawn - 0.01, drawn + 0.01);
+			}
+		}
+
+		[Fact]
+		public void StrokesLetGoEndTheirSound()
+		{
+			Select(1, 1);
+			// The audio thread may see the release before the drawing's end, so several strokes
+			for (int i = 0; i < 8; i++)
+			{
+				DrawStroke(5);
+				m_fx.Ui(() => m_fx.Host.Up(MainForm.PadX + 450, MainForm.PadY + 350));
+				Thread.Sleep(300);
+				Assert.Equal(DSP_Motion.Playback.Mode.Idle, DSP_Motion.Globals.Playback.EngineMode);
+			}
 		}
 	}
 }
