@@ -99,8 +99,11 @@ namespace DSP_Motion
             m_lblRendering.Top += 10;
             m_progressBar.Top += 10;
             m_lblPercentage.Top += 10;
-            // Started from Load, so Params must be assigned before the control is shown.
-            m_backgroundWorker.RunWorkerAsync();
+            // Started from Load, so Params must be assigned before the control is shown. Mono raises
+            // Load while it is still creating the handle, before the control knows its thread, and
+            // an Invoke from the worker would then run PercentMethod, and the window's redraw, on the
+            // worker. Posting the start lets the handle creation finish first.
+            BeginInvoke(new MethodInvoker(m_backgroundWorker.RunWorkerAsync));
         }
 
         private void m_backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
