@@ -531,35 +531,35 @@ namespace GameSynth.Controls.Editor.HelperControl {
       // 名前が同じ場合でもシェイプ等の違いでアイコンと保存場所を分けるように加工
       if (moduleInstance.Module is Oscillator) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Shape"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
       else if (moduleInstance.Module is LFO) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Shape"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
       else if (moduleInstance.Module is Comparator) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Comparison"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
       else if (moduleInstance.Module is Arithmetic) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Operation"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
       else if (moduleInstance.Module is EQFilter) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Filter"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
       else if (moduleInstance.Module is BiquadFilter) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Type"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
       else if (moduleInstance.Module is LogicGate) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Type"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
       else if (moduleInstance.Module is Rectifier) {
         EnumParameter enumParam = ((EnumParameter)moduleInstance.Module.Parameters["Type"]);
-        key += enumParam.m_valueNames[(int)enumParam.Value].ToString();
+        key += enumParam.m_valueNames[Convert.ToInt32(enumParam.Value)].ToString();
       }
 
       return key;
