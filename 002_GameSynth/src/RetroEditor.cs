@@ -1079,6 +1079,9 @@ namespace GameSynth
             {
                 string paramName = m_allParameterDic.Single(pair => pair.Value != null && pair.Value.Equals(sender)).Key;
                 var paramIndex = Globals.Patch.Parameter_GetIndex(paramName);
+                // Only a new "Duration" stretches the strokes: the slider set to the patch's own
+                // value, as loading a patch does, leaves them as they were drawn.
+                bool bDurationChanged = sender.DisplayingParameterName == "Duration" && Convert.ToSingle(Globals.Patch.Parameter_GetValue(paramIndex)) != value;
                 Globals.Patch.Parameter_SetValue(paramIndex, value);
                 //ランダムレンジも現状保持
                 var p = Globals.Patch.Parameter_GetInfo(paramIndex) as NumberParameter;
@@ -1091,7 +1094,7 @@ namespace GameSynth
                 //OscCurveValueのUpdateフラグをON
                 this.RefreshRtgpCenterControl(sender);
                 // Changing "Duration" also stretches the sketch pad strokes to the new length.
-                if (sender.DisplayingParameterName == "Duration")
+                if (bDurationChanged)
                 {
                     m_sketchPad.StretchStrokeDuration();
                 }

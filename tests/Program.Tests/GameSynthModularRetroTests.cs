@@ -97,6 +97,16 @@ namespace Program.Tests
 			return File.ReadAllBytes(path).Skip(44).ToArray();
 		}
 
+		private void AssertPlayingThenStop()
+		{
+			Assert.Equal(Playback.Mode.Synth, Globals.Playback.EngineMode);
+			m_fx.Host.PerformPlayButtonClick();
+		}
+
+		/// <summary>
+		/// Modules added, wired and removed with the patching panel's mouse paint, play and render;
+		/// random ranges vary the render, and the saved patch dropped on the model selector plays.
+		/// </summary>
 		[Fact]
 		public void ModularPatchWiredWithTheMousePlaysAndRendersAndItsRandomRangesVaryTheRender()
 		{
@@ -115,12 +125,7 @@ namespace Program.Tests
 				Assert.Equal(new[] { "Oscillator", "Mono" }, ((ModularPatch)Globals.Patch).ModuleInstances.Values.Select(m => m.Module.Name));
 				Assert.Single(((ModularPatch)Globals.Patch).Wires);
 				m_fx.Host.PerformPlayButtonClick();
-			});
-			Thread.Sleep(500);
-			m_fx.Ui(() =>
-			{
-				Assert.True(Globals.Patch.IsPlaying);
-				m_fx.Host.PerformPlayButtonClick();
+				AssertPlayingThenStop();
 			});
 			byte[] plain = Render("plain");
 			Assert.Contains(plain, b => b != 0);
@@ -132,6 +137,44 @@ namespace Program.Tests
 				RightClick(new PointF(300, 400), "m_cmsEdit", "Add random ranges");
 			});
 			Assert.NotEqual(plain, Render("varied"));
+
+			// Saved, then dropped on the model selector, which opens the patch and plays it
+			string file = Path.Combine(m_fx.Folder, "modular.gspatch");
+			m_fx.Ui(() => RightClick(new PointF(300, 400), "m_cmsEdit", "Deselect all"));
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.S));
+			m_fx.Ui(() =>
+			{
+				DataObject data = new DataObject(DataFormats.FileDrop, new[] { file });
+				Raise(AllControls(m_fx.Host).OfType<GameSynth.Controls.SoundModelSelectorV2>().First(), "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.Move));
+				AssertPlayingThenStop();
+			});
+		}
+
+		/// <summary>A stroke drawn with the mouse, at the mouse's own pace, is opened as it was saved and renders the same.</summary>
+		[Fact]
+		public void RetroStrokeSavedAndOpenedComesBackTheSameAndRendersTheSame()
+		{
+			string file = Path.Combine(m_fx.Folder, "retro.gspatch");
+			int[] drawn = null;
+			m_fx.Ui(() =>
+			{
+				m_fx.Host.SelectModel("Retro");
+				Control pad = AllControls(m_fx.Host).First(c => c.Name == "m_pnlStroke");
+				Raise(pad, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, 100, 0));
+				for (int i = 1; i <= 53; i++)
+				{
+					Thread.Sleep(7);
+					Raise(pad, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 20 + i * 6, 100 + (int)(60 * Math.Sin(i / 6.0)), 0));
+				}
+				Raise(pad, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20 + 53 * 6, 100, 0));
+				drawn = ((GameSynth.Data.RetroPatch)Globals.Patch).Ink.Strokes[0].GetPacketData();
+			});
+			byte[] before = Render("retro-before");
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.S));
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.O));
+			int[] opened = m_fx.Ui(() => ((GameSynth.Data.RetroPatch)Globals.Patch).Ink.Strokes[0].GetPacketData());
+			Assert.Equal(drawn, opened);
+			Assert.Equal(before, Render("retro-opened"));
 		}
 	}
 }
