@@ -97,6 +97,26 @@ namespace Program.Tests
 			return File.ReadAllBytes(path).Skip(44).ToArray();
 		}
 
+		/// <summary>A new Modular patch of an Oscillator wired to a Mono output with the patching panel's mouse.</summary>
+		private ModuleInstance NewOscillatorIntoOutput()
+		{
+			m_fx.AnswerDialogs(null, () =>
+			{
+				m_fx.Host.SelectModel("Modular");
+				m_fx.Host.Key(Keys.Control | Keys.N);
+			});
+			return m_fx.Ui(() =>
+			{
+				ModuleInstance osc = AddModule("Oscillator", new PointF(100, 100));
+				ModuleInstance mono = AddModule("Mono", new PointF(400, 100));
+				// A wire dragged from the oscillator's output to the output's input
+				Mouse("OnMouseDown", MouseButtons.Left, Plug(osc, osc.Module.Outputs["output"]));
+				Mouse("OnMouseMove", MouseButtons.Left, Plug(mono, mono.Module.Inputs["input"]));
+				Mouse("OnMouseUp", MouseButtons.Left, Plug(mono, mono.Module.Inputs["input"]));
+				return osc;
+			});
+		}
+
 		private void AssertPlayingThenStop()
 		{
 			Assert.Equal(Playback.Mode.Synth, Globals.Playback.EngineMode);
@@ -110,17 +130,10 @@ namespace Program.Tests
 		[Fact]
 		public void ModularPatchWiredWithTheMousePlaysAndRendersAndItsRandomRangesVaryTheRender()
 		{
-			ModuleInstance osc = null;
+			ModuleInstance osc = NewOscillatorIntoOutput();
 			m_fx.Ui(() =>
 			{
-				m_fx.Host.SelectModel("Modular");
-				osc = AddModule("Oscillator", new PointF(100, 100));
-				ModuleInstance mono = AddModule("Mono", new PointF(400, 100));
 				ModuleInstance noise = AddModule("Noise", new PointF(100, 300));
-				// A wire dragged from the oscillator's output to the output's input
-				Mouse("OnMouseDown", MouseButtons.Left, Plug(osc, osc.Module.Outputs["output"]));
-				Mouse("OnMouseMove", MouseButtons.Left, Plug(mono, mono.Module.Inputs["input"]));
-				Mouse("OnMouseUp", MouseButtons.Left, Plug(mono, mono.Module.Inputs["input"]));
 				RightClick(noise.Position + new SizeF(20, 30), "m_cmsModule", "Delete");
 				Assert.Equal(new[] { "Oscillator", "Mono" }, ((ModularPatch)Globals.Patch).ModuleInstances.Values.Select(m => m.Module.Name));
 				Assert.Single(((ModularPatch)Globals.Patch).Wires);
