@@ -163,6 +163,21 @@ namespace Program.Tests
 			});
 		}
 
+		/// <summary>A module selected with the patching panel's mouse shows its parameter controls, which change the sound.</summary>
+		[Fact]
+		public void ModularModuleSelectedWithTheMouseShowsParameterControlsThatChangeTheSound()
+		{
+			ModuleInstance osc = NewOscillatorIntoOutput();
+			byte[] before = Render("frequency-before");
+			m_fx.Ui(() =>
+			{
+				Mouse("OnMouseDown", MouseButtons.Left, osc.Position + new SizeF(20, 30));
+				Mouse("OnMouseUp", MouseButtons.Left, osc.Position + new SizeF(20, 30));
+				AllControls(m_fx.Host).OfType<GameSynth.Controls.Editor.GameSynthSliderPanel>().Single(p => p.ParameterName == "Frequency").SetRealValue(440);
+			});
+			Assert.NotEqual(before, Render("frequency-after"));
+		}
+
 		/// <summary>A stroke drawn with the mouse, at the mouse's own pace, is opened as it was saved and renders the same.</summary>
 		[Fact]
 		public void RetroStrokeSavedAndOpenedComesBackTheSameAndRendersTheSame()
