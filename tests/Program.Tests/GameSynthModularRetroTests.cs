@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GameSynth;
+using GameSynth.Controls.Editor.HelperControl;
+using GameSynth.Data.Patches.Modular;
+using Xunit;
+using static Program.Tests.FormTools;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The Modular and Retro models chosen through the selector and used with the mouse on their
+	/// patching panel and sketch pad, then played, rendered, saved and opened from the main window.
+	/// </summary>
+	public class GameSynthModularRetroTests : IClassFixture<GameSynthFixture>, IDisposable
+	{
+		private readonly GameSynthFixture m_fx;
+		private readonly List<Exception> m_uiErrors = new List<Exception>();
+
+		public GameSynthModularRetroTests(GameSynthFixture fixture)
+		{
+			m_fx = fixture;
+			// An exception that a paint throws on the UI thread is recorded, where with no
+			// handler Mono's window would close
+			m_fx.Ui(() => Application.ThreadException += RecordUiError);
+		}
+
+		private void RecordUiError(object sender, ThreadExceptionEventArgs e)
+		{
+			m_uiErrors.Add(e.Exception);
+		}
+
+		public void Dispose()
+		{
+			m_fx.Ui(() => Application.ThreadException -= RecordUiError);
+			Assert.Empty(m_uiErrors);
+		}
+
+		private ModularPatchingPanel Panel()
+		{
+			return AllControls(m_fx.Host).OfType<ModularPatchingPanel>().First();
+		}
+
+		/// <summary>A mouse event at a point of the patch, with the cursor there as the panel's handlers read it.</summary>
+		private void Mouse(string handler, MouseButtons button, PointF patchPoint)
+		{
+			ModularPatchingPanel panel = Panel();
+			Cursor.Position = panel.GetModuleScreenPoint(patchPoint);
+			Point client = panel.PointToClient(Cursor.Position);
+			Raise(panel, handler, new MouseEventArgs(button, 1, client.X, client.Y, 0));
+		}
+
+		/// <summary>Right-clicks at a point of the patch and clicks the item of the menu that opens (a sub-item when 'sub' is given).</summary>
+		private void RightClick(PointF patchPoint, string menu, string item, string sub = null)
+		{
+			Mouse("OnMouseDown", MouseButtons.Right, patchPoint);
+			ContextMenuStrip strip = (ContextMenuStrip)typeof(ModularPatchingPanel).GetField(menu, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Panel());
+			ToolStripMenuItem clicked = strip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == item);
+			if (sub != null)
+				clicked = clicked.DropDownItems.OfType<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.OfType<ToolStripMenuItem>()).First(i => i.Text == sub);
+			clicked.PerformClick();
+			strip.Close();
+		}
+
+		private ModuleInstance AddModule(string name, PointF at)
+		{
+			ModularPatch patch = (ModularPatch)Globals.Patch;
+			List<Guid> before = patch.ModuleInstances.Keys.ToList();
+			RightClick(at, "m_cmsEdit", "Add module", name);
+			return patch.ModuleInstances.Values.First(m => !before.Contains(m.ID));
+		}
+
+		private static PointF Plug(ModuleInstance module, ModulePlug plug)
+		{
+			RectangleF bounds = module.GetBounds();
+			return new PointF(bounds.Left + bounds.Width * plug.Position.X, bounds.Top + bounds.Height * plug.Position.Y);
+		}
+
+		/// <summary>Renders one file through the render command and returns its samples' bytes.</summary>
+		private byte[] Render(string name)
+		{
+			string path = Path.Combine(m_fx.Folder, name + ".wav");
+			// The render button's own dialogs are answered by a second AnswerDialogs, as the first
+			// one's timer does not tick again while it fills a dialog
+			m_fx.AnswerDialogs(path, () => m_fx.Host.Key(Keys.Control | Keys.R), form =>
+			{
+				if (form is RenderSettingsForm)
+					m_fx.AnswerDialogs(path, () => AllControls(form).OfType<Button>().First(b => b.Name == "m_btnRender").PerformClick());
+			});
+			GameSynthFixture.AssertWave(path);
+			return File.ReadAllBytes(path).Skip(44).ToArray();
+		}
+
+		/// <summary>A new Modular patch of an Oscillator wired to a Mono output with the patching panel's mouse.</summary>
+		private ModuleInstance NewOscillatorIntoOutput()
+		{
+			m_fx.AnswerDialogs(null, () =>
+			{
+				m_fx.Host.SelectModel("Modular");
+				m_fx.Host.Key(Keys.Control | Keys.N);
+			});
+			return m_fx.Ui(() =>
+			{
+				ModuleInstance osc = AddModule("Oscillator", new PointF(100, 100));
+				ModuleInstance mono = AddModule("Mono", new PointF(400, 100));
+				// A wire dragged from the oscillator's output to the output's input
+				Mouse("OnMouseDown", MouseButtons.Left, Plug(osc, osc.Module.Outputs["output"]));
+				Mouse("OnMouseMove", MouseButtons.Left, Plug(mono, mono.Module.Inputs["input"]));
+				Mouse("OnMouseUp", MouseButtons.Left, Plug(mono, mono.Module.Inputs["input"]));
+				return osc;
+			});
+		}
+
+		private void AssertPlayingThenStop()
+		{
+			Assert.Equal(Playback.Mode.Synth, Globals.Playback.EngineMode);
+			m_fx.Host.PerformPlayButtonClick();
+		}
+
+		/// <summary>
+		/// Modules added, wired and removed with the patching panel's mouse paint, play and render;
+		/// random ranges vary the render, and the saved patch dropped on the model selector plays.
+		/// </summary>
+		[Fact]
+		public void ModularPatchWiredWithTheMousePlaysAndRendersAndItsRandomRangesVaryTheRender()
+		{
+			ModuleInstance osc = NewOscillatorIntoOutput();
+			m_fx.Ui(() =>
+			{
+				ModuleInstance noise = AddModule("Noise", new PointF(100, 300));
+				RightClick(noise.Position + new SizeF(20, 30), "m_cmsModule", "Delete");
+				Assert.Equal(new[] { "Oscillator", "Mono" }, ((ModularPatch)Globals.Patch).ModuleInstances.Values.Select(m => m.Module.Name));
+				Assert.Single(((ModularPatch)Globals.Patch).Wires);
+				m_fx.Host.PerformPlayButtonClick();
+				AssertPlayingThenStop();
+			});
+			byte[] plain = Render("plain");
+			Assert.Contains(plain, b => b != 0);
+			Assert.Equal(plain, Render("again"));
+			// Random ranges added to the oscillator, which a right-click selects
+			m_fx.Ui(() =>
+			{
+				RightClick(osc.Position + new SizeF(20, 30), "m_cmsModule", "Copy");
+				RightClick(new PointF(300, 400), "m_cmsEdit", "Add random ranges");
+			});
+			Assert.NotEqual(plain, Render("varied"));
+
+			// Saved, then dropped on the model selector, which opens the patch and plays it
+			string file = Path.Combine(m_fx.Folder, "modular.gspatch");
+			m_fx.Ui(() => RightClick(new PointF(300, 400), "m_cmsEdit", "Deselect all"));
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.S));
+			m_fx.Ui(() =>
+			{
+				DataObject data = new DataObject(DataFormats.FileDrop, new[] { file });
+				Raise(AllControls(m_fx.Host).OfType<GameSynth.Controls.SoundModelSelectorV2>().First(), "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.Move));
+				AssertPlayingThenStop();
+			});
+		}
+
+		/// <summary>A module selected with the patching panel's mouse shows its parameter controls, which change the sound.</summary>
+		[Fact]
+		public void ModularModuleSelectedWithTheMouseShowsParameterControlsThatChangeTheSound()
+		{
+			ModuleInstance osc = NewOscillatorIntoOutput();
+			byte[] before = Render("frequency-before");
+			m_fx.Ui(() =>
+			{
+				Mouse("OnMouseDown", MouseButtons.Left, osc.Position + new SizeF(20, 30));
+				Mouse("OnMouseUp", MouseButtons.Left, osc.Position + new SizeF(20, 30));
+				AllControls(m_fx.Host).OfType<GameSynth.Controls.Editor.GameSynthSliderPanel>().Single(p => p.ParameterName == "Frequency").SetRealValue(440);
+			});
+			Assert.NotEqual(before, Render("frequency-after"));
+		}
+
+		/// <summary>A stroke drawn with the mouse, at the mouse's own pace, is opened as it was saved and renders the same.</summary>
+		[Fact]
+		public void RetroStrokeSavedAndOpenedComesBackTheSameAndRendersTheSame()
+		{
+			string file = Path.Combine(m_fx.Folder, "retro.gspatch");
+			int[] drawn = null;
+			m_fx.Ui(() =>
+			{
+				m_fx.Host.SelectModel("Retro");
+				Control pad = AllControls(m_fx.Host).First(c => c.Name == "m_pnlStroke");
+				Raise(pad, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, 100, 0));
+				for (int i = 1; i <= 53; i++)
+				{
+					Thread.Sleep(7);
+					Raise(pad, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 20 + i * 6, 100 + (int)(60 * Math.Sin(i / 6.0)), 0));
+				}
+				Raise(pad, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20 + 53 * 6, 100, 0));
+				drawn = ((GameSynth.Data.RetroPatch)Globals.Patch).Ink.Strokes[0].GetPacketData();
+			});
+			byte[] before = Render("retro-before");
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.S));
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.O));
+			int[] opened = m_fx.Ui(() => ((GameSynth.Data.RetroPatch)Globals.Patch).Ink.Strokes[0].GetPacketData());
+			Assert.Equal(drawn, opened);
+			Assert.Equal(before, Render("retro-opened"));
+		}
+	}
+}
