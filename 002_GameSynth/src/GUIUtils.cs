@@ -608,6 +608,20 @@ namespace GameSynth
     }
 
     /// <summary>
+    /// Adds a row holding the given values to a grid. Mono's Rows.Add(values) adds the row before
+    /// it sets the values, and raises SelectionChanged and CellValueChanged while they are null;
+    /// the row gets its values first.
+    /// </summary>
+    public static int AddRow(DataGridView dataGridView, params object[] values)
+    {
+      DataGridViewRow row = (DataGridViewRow)dataGridView.RowTemplate.Clone();
+      row.CreateCells(dataGridView);
+      // Values past the last column are left out, as .NET's SetValues leaves them
+      for (int i = 0; i < values.Length && i < row.Cells.Count; i++) { row.Cells[i].Value = values[i]; }
+      return dataGridView.Rows.Add(row);
+    }
+
+    /// <summary>
     /// Dictionary keys of the button images
     /// </summary>
     public enum ButtonImageDictionaryKeys { Disabled, Normal, Hot, Pressed };

@@ -348,7 +348,7 @@ namespace GameSynth.Controls
         ///////////////////////////////////////////////////////////
         private int AddItem(string itemValue)
         {
-            return m_dataGridView.Rows.Add(new object[] { itemValue });
+            return GUIUtils.AddRow(m_dataGridView, itemValue);
         }
 
         ///////////////////////////////////////////////////////////
@@ -360,7 +360,7 @@ namespace GameSynth.Controls
             {
                 // Every row is read-only when the patch forbids editing. Otherwise only protected
                 // events are read-only. Each row's on/off mark is taken from the patch.
-                EventNameTextCell eachCell = (EventNameTextCell)m_dataGridView.Rows[m_dataGridView.Rows.Add(new object[] { eachItemValue })].Cells[0];
+                EventNameTextCell eachCell = (EventNameTextCell)m_dataGridView.Rows[GUIUtils.AddRow(m_dataGridView, eachItemValue)].Cells[0];
                 eachCell.ReadOnly = !Globals.Patch.CanEditEvents;
                 if (Globals.Patch.UneditableEvents.Contains(eachItemValue))
                 {

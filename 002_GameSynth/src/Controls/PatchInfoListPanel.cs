@@ -380,7 +380,7 @@ namespace GameSynth.Controls {
 		}
 
 		private int AddItem(string itemValue) {
-			return m_dataGridView.Rows.Add(new object[] { itemValue });
+			return GUIUtils.AddRow(m_dataGridView, itemValue);
 		}
 
 		/// <summary>
@@ -391,7 +391,7 @@ namespace GameSynth.Controls {
 			m_dataGridView.BeginUpdate(false);
 
 			foreach (string itemValue in m_initialItems) {
-				int addedRowIndex = m_dataGridView.Rows.Add(new object[] { itemValue });
+				int addedRowIndex = GUIUtils.AddRow(m_dataGridView, itemValue);
 				DataGridViewRow addedRow = m_dataGridView.Rows[addedRowIndex];
 
 				if (m_contextMenuStripForRow != null) {

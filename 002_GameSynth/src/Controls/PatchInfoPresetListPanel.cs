@@ -240,7 +240,7 @@ namespace GameSynth.Controls
         }
         private int AddItem(string itemValue)
         {
-            return this.m_dataGridView.Rows.Add(itemValue, false);
+            return GUIUtils.AddRow(this.m_dataGridView, itemValue, false);
         }
         private void AddInitialItems()
         {

@@ -162,7 +162,7 @@ namespace GameSynth.Controls.Editor
                 bool looping = Globals.Patch.AutomationCurve_Get(name).Looping;
 
                 // A curve counts as assigned exactly when at least one parameter name was found.
-                int rowIndex = m_dataGridView.Rows.Add(new object[] { paramNames != string.Empty, name, paramNames, looping });
+                int rowIndex = GUIUtils.AddRow(m_dataGridView, paramNames != string.Empty, name, paramNames, looping);
 
                 FullImageCheckBoxCell chkAssigned = m_dataGridView.Rows[rowIndex].Cells[0] as FullImageCheckBoxCell;
                 // Assigned rows get the mark recoloured with the curve's own colour index.

@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GameSynth;
+using GameSynth.Controls;
+using GameSynth.Data;
+using Xunit;
+using static Program.Tests.FormTools;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The jobs of GameSynth's left column (the patch-info panel), from the main window with a
+	/// model chosen through the selector: presets, meta-parameters, automation curves, events and
+	/// controller assignment.
+	/// </summary>
+	public class GameSynthLeftColumnTests : IClassFixture<GameSynthFixture>
+	{
+		private readonly GameSynthFixture m_fixture;
+
+		public GameSynthLeftColumnTests(GameSynthFixture fixture)
+		{
+			m_fixture = fixture;
+		}
+
+		private PatchInfoPanel Column()
+		{
+			return AllControls(m_fixture.Host).OfType<PatchInfoPanel>().First();
+		}
+
+		/// <summary>Clicks a button (Add, Remove, Edit, Rename) of a list's utility panel (UtilPreset, ...).</summary>
+		private void Click(string list, string button)
+		{
+			Raise(AllControls(Column()).First(c => c.Name == list).Controls[button], "OnClick");
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+		}
+
+		/// <summary>A list of the left column (m_pnlPresetList, ...) and its grid.</summary>
+		private DataGridView Grid(string list)
+		{
+			return Field<DataGridView>(Field<Control>(Column(), list), "m_dataGridView");
+		}
+
+		private static void ClickCell(DataGridView grid, int row)
+		{
+			Raise(grid, "OnCellMouseClick", new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+		}
+
+		[Fact]
+		public void PresetsAreAddedLoadedRenamedAndRemoved()
+		{
+			string folder = MainForm.PRESET_PATCHES_USER_FOLDER + "Whoosh" + Path.DirectorySeparatorChar;
+			DataGridView grid = null;
+			string name = null;
+			float saved = 0;
+			m_fixture.Ui(() =>
+			{
+				m_fixture.Host.SelectModel("Whoosh");
+				grid = Grid("m_pnlPresetList");
+				// Adding selects the new preset, which saves the patch as it is
+				saved = Convert.ToSingle(Globals.Patch.Parameter_GetValue(0));
+				Click("UtilPreset", "Add");
+				name = grid.CurrentRow.Cells[0].Value.ToString();
+			});
+			Assert.True(File.Exists(folder + name + ".gspatch"), name);
+			Assert.Empty(m_fixture.Messages);
+
+			// Loading it (a click on its row) brings the saved value back, after the unsaved-change question
+			m_fixture.Ui(() => Globals.Patch.Parameter_SetValue(0, saved + 0.1f));
+			Assert.NotEqual(saved, m_fixture.Ui(() => Convert.ToSingle(Globals.Patch.Parameter_GetValue(0))));
+			m_fixture.AnswerDialogs(null, () => ClickCell(grid, grid.CurrentRow.Index));
+			Assert.Equal(saved, m_fixture.Ui(() => Convert.ToSingle(Globals.Patch.Parameter_GetValue(0))));
+
+			m_fixture.Ui(() =>
+			{
+				Click("UtilPreset", "Rename");
+				grid.EditingControl.Text = "Renamed " + name;
+				grid.EndEdit();
+			});
+			Assert.False(File.Exists(folder + name + ".gspatch"));
+			Assert.True(File.Exists(folder + "Renamed " + name + ".gspatch"));
+
+			m_fixture.Ui(() => Click("UtilPreset", "Remove"));
+			Assert.False(File.Exists(folder + "Renamed " + name + ".gspatch"));
+		}
+	}
+}
