@@ -248,6 +248,9 @@ namespace GameSynth
 
         public static void ClearSelectedNodes(IMultiSelections selections)
         {
+            // A panel makes its selections on its Load, which can come after its curves are set;
+            // nothing is selected then.
+            if (selections == null) return;
             selections.Mode = MultiSelectionsMode.None;
             selections.SelectedIndexList.Clear();
             selections.TempSelectedIndexList.Clear();

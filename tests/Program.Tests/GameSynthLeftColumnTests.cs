@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using GameSynth;
 using GameSynth.Controls;
+using GameSynth.Controls.Editor;
 using GameSynth.Data;
 using Xunit;
 using static Program.Tests.FormTools;
@@ -88,6 +89,50 @@ namespace Program.Tests
 
 			m_fixture.Ui(() => Click("UtilPreset", "Remove"));
 			Assert.False(File.Exists(folder + "Renamed " + name + ".gspatch"));
+		}
+
+		/// <summary>Renders one second of the patch, as the render does, with the same random numbers each time.</summary>
+		private static float[] Render()
+		{
+			Globals.Random = new Random(7);
+			return Patch.GenerateOffline(ref Globals.Patch, 2, 0f, 1f);
+		}
+
+		[Fact]
+		public void MetaParameterIsCreatedBoundEditedAndMoved()
+		{
+			string name = null;
+			string[] targets = null;
+			m_fixture.AnswerDialogs(null, () =>
+			{
+				m_fixture.Host.SelectModel("Retro");
+				Click("UtilMetaParameter", "Add");
+				name = Grid("m_pnlMetaParameterList").CurrentRow.Cells[0].Value.ToString();
+				// Dragged from the list onto the M buttons of two sliders
+				GameSynthSliderPanel[] sliders = AllControls(m_fixture.Host).OfType<GameSynthSliderPanel>().Take(2).ToArray();
+				foreach (GameSynthSliderPanel slider in sliders)
+					Raise(slider.MetaParameterButton, "OnDragDrop", new DragEventArgs(new DataObject("MetaParameter " + name), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+				targets = sliders.Select(slider => slider.MetaParameterAssinedName).ToArray();
+			});
+			Assert.Equal(targets, m_fixture.Ui(() => Globals.Patch.MetaParameter_GetTargets(name)));
+
+			// The editor turns the first parameter's curve upside down (its tester window, on top, is closed first)
+			m_fixture.AnswerDialogs(null, () => Click("UtilMetaParameter", "Edit"), form =>
+			{
+				if (form is MetaParameterEditForm)
+					Raise(Field<Control>(AllControls(form).OfType<GraphUtilityPanel>().First(), "m_btnFlipY"), "OnClick");
+			});
+			Assert.Equal(1f, m_fixture.Ui(() => Globals.Patch.MetaParameter_Get(name).Variations[0].Curve.GetYValue(0f)), 3);
+
+			float[] before = m_fixture.Ui(() => Render());
+			m_fixture.Ui(() =>
+			{
+				Control slider = AllControls(Column()).First(c => c.GetType().Name == "MetaParameterSlider");
+				Raise(slider, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, slider.Width * 3 / 4, 1, 0));
+			});
+			Assert.Equal(0.75f, m_fixture.Ui(() => Globals.Patch.MetaParameter_GetValue(name)), 2);
+			float[] after = m_fixture.Ui(() => Render());
+			Assert.NotEqual(before, after);
 		}
 	}
 }
