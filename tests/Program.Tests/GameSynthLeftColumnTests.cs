@@ -134,5 +134,78 @@ namespace Program.Tests
 			float[] after = m_fixture.Ui(() => Render());
 			Assert.NotEqual(before, after);
 		}
+
+		/// <summary>Clicks an item of a list's context menu (Import curve, ...).</summary>
+		private static void MenuItem(DataGridView grid, string text)
+		{
+			grid.ContextMenuStrip.Items.Cast<ToolStripItem>().First(item => item.Text == text).PerformClick();
+		}
+
+		[Fact]
+		public void AutomationCurveIsEditedExportedToHoudiniAndImported()
+		{
+			string chan = Path.Combine(m_fixture.Folder, "curves.chan");
+			DataGridView grid = null;
+			string name = null;
+			float[] before = null;
+			m_fixture.AnswerDialogs(null, () =>
+			{
+				m_fixture.Host.SelectModel("Retro");
+				grid = Grid("m_pnlAutomationCurveList");
+				Click("UtilAutomationCurve", "Add");
+				name = grid.CurrentRow.Cells[0].Value.ToString();
+				// Dragged from the list onto the A button of a slider
+				GameSynthSliderPanel slider = AllControls(m_fixture.Host).OfType<GameSynthSliderPanel>().First();
+				Raise(slider.AutomationCurveButton, "OnDragDrop", new DragEventArgs(new DataObject("AutomationCurve " + name), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+				before = Render();
+			});
+
+			// The editor draws the curve anew at random, and the render follows it
+			m_fixture.AnswerDialogs(null, () => Click("UtilAutomationCurve", "Edit"), form =>
+				Raise(Field<Control>(AllControls(form).OfType<GraphUtilityPanel>().First(), "m_btnRandom"), "OnClick"));
+			Assert.NotEqual(before, m_fixture.Ui(() => Render()));
+
+			// Mono's file dialog starts in the desktop folder, which a desktop session has
+			Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Desktop"));
+			m_fixture.AnswerDialogs(chan, () => MenuItem(grid, "Export curve"), form =>
+			{
+				// The curve is ticked in the list of channels
+				object cell = AllControls(form).OfType<DataGridView>().First()[0, 0];
+				cell.GetType().GetProperty("Checked").SetValue(cell, true);
+			});
+			Assert.True(File.Exists(chan));
+
+			// The file's curves are listed; the one selected is added as a new curve
+			m_fixture.AnswerDialogs(chan, () => MenuItem(grid, "Import curve"), form =>
+				AllControls(form).OfType<DataGridView>().First().Rows[0].Selected = true);
+			Assert.Empty(m_fixture.Messages);
+			AutomationCurve imported = m_fixture.Ui(() => Globals.Patch.AutomationCurve_Get(grid.CurrentRow.Cells[0].Value.ToString()));
+			Assert.NotEqual(name, imported.Name);
+			// Read back frame by frame (and scaled to its range), it keeps the edited curve's shape
+			foreach (float x in new[] { 0.1f, 0.3f, 0.5f, 0.7f, 0.9f })
+				Assert.InRange(imported.Curve.GetYValue(x) - m_fixture.Ui(() => Globals.Patch.AutomationCurve_Get(name).Curve.GetYValue(x)), -0.15f, 0.15f);
+		}
+
+		[Fact]
+		public void EventIsAddedAndRemovedAndControllersFormOpens()
+		{
+			string name = null;
+			m_fixture.AnswerDialogs(null, () =>
+			{
+				m_fixture.Host.SelectModel("Modular");
+				Click("UtilEvent", "Add");
+				name = Grid("m_pnlEventList").CurrentRow.Cells[0].Value.ToString();
+			});
+			Assert.NotEqual(-1, m_fixture.Ui(() => Globals.Patch.Event_GetIndex(name)));
+			m_fixture.Ui(() => Click("UtilEvent", "Remove"));
+			Assert.Equal(-1, m_fixture.Ui(() => Globals.Patch.Event_GetIndex(name)));
+
+			// "Assign controllers" of the meta-parameter list opens the controller configuration
+			Form shown = null;
+			m_fixture.Messages.Clear();
+			m_fixture.AnswerDialogs(null, () => MenuItem(Grid("m_pnlMetaParameterList"), "Assign controllers"), form => shown = (Form)form);
+			Assert.IsType<ControllerConfigurationForm>(shown);
+			Assert.Empty(m_fixture.Messages);
+		}
 	}
 }

@@ -131,7 +131,7 @@ namespace Program.Tests
 						}
 						else
 						{
-							all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.GetType() == typeof(ComboBox)).Text = filePath;
+							all.OfType<ComboBox>().First(c => !c.Text.Contains("(*.") && c.DropDownStyle != ComboBoxStyle.DropDownList && c.GetType() == typeof(ComboBox)).Text = filePath;
 							all.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
 						}
 					}
