@@ -60,6 +60,7 @@ namespace Program.Tests
 			DataGridView grid = null;
 			string name = null;
 			float saved = 0;
+			m_fixture.Messages.Clear();
 			m_fixture.Ui(() =>
 			{
 				m_fixture.Host.SelectModel("Whoosh");
@@ -109,7 +110,7 @@ namespace Program.Tests
 				Click("UtilMetaParameter", "Add");
 				name = Grid("m_pnlMetaParameterList").CurrentRow.Cells[0].Value.ToString();
 				// Dragged from the list onto the M buttons of two sliders
-				GameSynthSliderPanel[] sliders = AllControls(m_fixture.Host).OfType<GameSynthSliderPanel>().Take(2).ToArray();
+				GameSynthSliderPanel[] sliders = AllControls(m_fixture.Host).OfType<GameSynthSliderPanel>().Where(p => p.Visible).Take(2).ToArray();
 				foreach (GameSynthSliderPanel slider in sliders)
 					Raise(slider.MetaParameterButton, "OnDragDrop", new DragEventArgs(new DataObject("MetaParameter " + name), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 				targets = sliders.Select(slider => slider.MetaParameterAssinedName).ToArray();
@@ -133,6 +134,11 @@ namespace Program.Tests
 			Assert.Equal(0.75f, m_fixture.Ui(() => Globals.Patch.MetaParameter_GetValue(name)), 2);
 			float[] after = m_fixture.Ui(() => Render());
 			Assert.NotEqual(before, after);
+
+			// Removed, it lets the two parameters go
+			m_fixture.Ui(() => Click("UtilMetaParameter", "Remove"));
+			Assert.Null(m_fixture.Ui(() => Globals.Patch.MetaParameter_Get(name)));
+			Assert.Empty(m_fixture.Ui(() => Globals.Patch.MetaParameter_GetAllTargets()));
 		}
 
 		/// <summary>Clicks an item of a list's context menu (Import curve, ...).</summary>
@@ -155,7 +161,7 @@ namespace Program.Tests
 				Click("UtilAutomationCurve", "Add");
 				name = grid.CurrentRow.Cells[0].Value.ToString();
 				// Dragged from the list onto the A button of a slider
-				GameSynthSliderPanel slider = AllControls(m_fixture.Host).OfType<GameSynthSliderPanel>().First();
+				GameSynthSliderPanel slider = AllControls(m_fixture.Host).OfType<GameSynthSliderPanel>().First(p => p.Visible);
 				Raise(slider.AutomationCurveButton, "OnDragDrop", new DragEventArgs(new DataObject("AutomationCurve " + name), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 				before = Render();
 			});
@@ -176,6 +182,7 @@ namespace Program.Tests
 			Assert.True(File.Exists(chan));
 
 			// The file's curves are listed; the one selected is added as a new curve
+			m_fixture.Messages.Clear();
 			m_fixture.AnswerDialogs(chan, () => MenuItem(grid, "Import curve"), form =>
 				AllControls(form).OfType<DataGridView>().First().Rows[0].Selected = true);
 			Assert.Empty(m_fixture.Messages);
