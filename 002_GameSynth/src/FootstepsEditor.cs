@@ -1518,8 +1518,8 @@ namespace GameSynth
           foreach (Footstep footstep in m_listFootsteps)
             m_listFootprints.Add(new Footprint(footstep.ShoeType, footstep.ShoeSize, footstep.Foot, footstep.Position, footstep.Opacity, footstep.Angle));
 
-          // The worker draws into m_bmpRenderTarget and reads m_listFootprints without taking the
-          // lock. Both are replaced only here, while the worker is idle.
+          // The worker draws into m_bmpRenderTarget under the lock and reads m_listFootprints.
+          // Both are replaced only here, while the worker is idle.
           m_bwFootstepsRendering.RunWorkerAsync();
         }
 
@@ -1554,7 +1554,8 @@ namespace GameSynth
     private void m_bwFootstepsRendering_DoWork(object sender, DoWorkEventArgs e)
     {
       // Runs on a worker thread and reads the snapshot m_listFootprints, never the live footstep
-      // list.
+      // list. It draws under the lock, so StopAnimation can't dispose the target meanwhile.
+      lock (m_syncObject)
       using (Graphics g = Graphics.FromImage(m_bmpRenderTarget))
       {
         g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;

@@ -790,15 +790,18 @@ namespace GameSynth
         private void StopAnimation()
         {
             this.m_timerAnimation.Stop();
-            if (this.m_bmpRenderTargetClone != null)
+            lock (this.m_syncObject)
             {
-                this.m_bmpRenderTargetClone.Dispose();
-                this.m_bmpRenderTargetClone = null;
-            }
-            if (this.m_bmpRenderTarget != null)
-            {
-                this.m_bmpRenderTarget.Dispose();
-                this.m_bmpRenderTarget = null;
+                if (this.m_bmpRenderTargetClone != null)
+                {
+                    this.m_bmpRenderTargetClone.Dispose();
+                    this.m_bmpRenderTargetClone = null;
+                }
+                if (this.m_bmpRenderTarget != null)
+                {
+                    this.m_bmpRenderTarget.Dispose();
+                    this.m_bmpRenderTarget = null;
+                }
             }
             this.m_listParticles.Clear();
             this.m_sketchPad.StrokePanel.Invalidate();
@@ -1124,9 +1127,12 @@ namespace GameSynth
         /// </summary>
         private void m_sketchPad_DrawStrokes(SketchPadControl sender, Graphics g)
         {
-            if ((this.m_bmpRenderTargetClone != null) && (this.m_listParticles.Count > 0))
+            lock (this.m_syncObject)
             {
-                g.DrawImage(this.m_bmpRenderTargetClone, 0, 0, this.m_bmpRenderTargetClone.Width, this.m_bmpRenderTargetClone.Height);
+                if ((this.m_bmpRenderTargetClone != null) && (this.m_listParticles.Count > 0))
+                {
+                    g.DrawImage(this.m_bmpRenderTargetClone, 0, 0, this.m_bmpRenderTargetClone.Width, this.m_bmpRenderTargetClone.Height);
+                }
             }
         }
         #endregion
@@ -1250,10 +1256,12 @@ namespace GameSynth
 
         /// <summary>
         /// Runs on the worker thread and draws from m_listRenderParticleData, the snapshot prepared
-        /// in the timer tick.
+        /// in the timer tick. It draws under the lock, so StopAnimation can't dispose the target
+        /// meanwhile.
         /// </summary>
         private void m_bwParticlesRendering_DoWork(object sender, DoWorkEventArgs e)
         {
+            lock (this.m_syncObject)
             using (Graphics g = Graphics.FromImage(this.m_bmpRenderTarget))
             {
                 g.SmoothingMode = SmoothingMode.HighQuality;

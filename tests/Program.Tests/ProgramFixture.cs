@@ -116,7 +116,7 @@ namespace Program.Tests
 							Messages.Add(AllControls(message).OfType<Label>().First().Text);
 							AllControls(message).OfType<Button>().Last(b => b.Visible).PerformClick();
 						}
-						else if (m_progress != null && all.Any(c => m_progress.IsInstanceOfType(c)))
+						else if (m_progress != null && (m_progress.IsInstanceOfType(form) || all.Any(c => m_progress.IsInstanceOfType(c))))
 						{
 						}
 						else if (form is TDialog)

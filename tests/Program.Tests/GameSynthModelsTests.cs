@@ -1,0 +1,98 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using GameSynth;
+using GameSynth.Controls;
+using GameSynth.Controls.Editor;
+using Xunit;
+using static Program.Tests.FormTools;
+
+namespace Program.Tests
+{
+	public class GameSynthModelsTests : IClassFixture<GameSynthFixture>
+	{
+		private readonly GameSynthFixture m_fx;
+
+		public GameSynthModelsTests(GameSynthFixture fx)
+		{
+			m_fx = fx;
+		}
+
+		/// <summary>Chooses the model through the selector; the messages it shows are kept in Messages.</summary>
+		private void Select(string model)
+		{
+			m_fx.Messages.Clear();
+			m_fx.AnswerDialogs(null, () => m_fx.Host.SelectModel(model));
+		}
+
+		/// <summary>Drags the mouse across the sketch pad from left to right, as the user draws a stroke.</summary>
+		private void DrawStroke()
+		{
+			Control pad = m_fx.Ui(() => AllControls(m_fx.Host).OfType<SketchPadControl>().First().StrokePanel);
+			Size size = m_fx.Ui(() => pad.ClientSize);
+			for (int i = 0; i <= 20; i++)
+			{
+				MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, size.Width * (i + 2) / 24, size.Height / 2, 0);
+				m_fx.Ui(() => Raise(pad, i == 0 ? "OnMouseDown" : "OnMouseMove", e));
+				Thread.Sleep(40);
+			}
+			m_fx.Ui(() => Raise(pad, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, size.Width * 22 / 24, size.Height / 2, 0)));
+		}
+
+		/// <summary>Presses Space once the sound of the stroke drawn has ended, and waits until the patch has played to its end.</summary>
+		private void Play()
+		{
+			for (int i = 0; i < 100 && Globals.Playback.EngineMode != Playback.Mode.Idle; i++)
+				Thread.Sleep(50);
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
+			for (int i = 0; i < 40 && !Globals.Patch.IsPlaying; i++)
+				Thread.Sleep(50);
+			for (int i = 0; i < 200 && Globals.Patch.IsPlaying; i++)
+				Thread.Sleep(50);
+		}
+
+		/// <summary>Renders through the render command (Ctrl+R) into the given file, at the dialog's settings.</summary>
+		private void Render(string path)
+		{
+			// The settings dialog's Render button opens the next dialogs, answered while it waits in them
+			m_fx.AnswerDialogs(path, () => m_fx.Host.Key(Keys.Control | Keys.R), form =>
+			{
+				Button render = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Name == "m_btnRender");
+				if (render != null)
+					m_fx.AnswerDialogs(path, render.PerformClick);
+			});
+		}
+
+		[Fact]
+		public void FootstepsAndParticlesPlayAndRenderTheirStrokes()
+		{
+			Select("Footsteps");
+			DrawStroke();
+			for (int i = 0; i < 3; i++)
+				Play();
+			string path = Path.Combine(m_fx.Folder, "footsteps.wav");
+			Render(path);
+			GameSynthFixture.AssertWave(path);
+
+			// Particles plays the footsteps as its sample
+			Select("Particles");
+			Button add = m_fx.Ui(() => AllControls(m_fx.Host).OfType<GameSynthSampleListPanel>().First().Controls.Find("m_btnAdd", true).OfType<Button>().First());
+			m_fx.AnswerDialogs(path, add.PerformClick);
+			DrawStroke();
+			for (int i = 0; i < 9; i++)
+				Play();
+			Assert.Empty(m_fx.Messages);
+		}
+
+		[Fact]
+		public void FootstepsShowsTheSurfacePictureItIsChosenWith()
+		{
+			Select("Footsteps");
+			Assert.Empty(m_fx.Messages);
+			Assert.NotNull(m_fx.Ui(() => AllControls(m_fx.Host).OfType<SketchPadControl>().First().SketchPadPanelImage));
+		}
+	}
+}
