@@ -42,16 +42,21 @@ namespace Program.Tests
 			m_fx.Ui(() => Raise(pad, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, size.Width * 22 / 24, size.Height / 2, 0)));
 		}
 
-		/// <summary>Presses Space once the sound of the stroke drawn has ended, and waits until the patch has played to its end.</summary>
-		private void Play()
+		/// <summary>
+		/// Presses Space once the sound of the stroke drawn has ended, and presses it again to stop
+		/// after 'stopAfter' ms of playing, unless the patch has played to its end by then.
+		/// </summary>
+		private void Play(int stopAfter)
 		{
 			for (int i = 0; i < 100 && Globals.Playback.EngineMode != Playback.Mode.Idle; i++)
 				Thread.Sleep(50);
 			m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
 			for (int i = 0; i < 40 && !Globals.Patch.IsPlaying; i++)
 				Thread.Sleep(50);
-			for (int i = 0; i < 200 && Globals.Patch.IsPlaying; i++)
+			for (int i = 0; i < stopAfter / 50 && Globals.Patch.IsPlaying; i++)
 				Thread.Sleep(50);
+			if (Globals.Patch.IsPlaying)
+				m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
 		}
 
 		/// <summary>Renders through the render command (Ctrl+R) into the given file, at the dialog's settings.</summary>
@@ -69,10 +74,11 @@ namespace Program.Tests
 		[Fact]
 		public void FootstepsAndParticlesPlayAndRenderTheirStrokes()
 		{
+			// Each play runs longer before it is stopped; a bitmap disposed while drawn kills the process
 			Select("Footsteps");
 			DrawStroke();
-			for (int i = 0; i < 3; i++)
-				Play();
+			for (int i = 0; i < 10; i++)
+				Play(i * 100);
 			string path = Path.Combine(m_fx.Folder, "footsteps.wav");
 			Render(path);
 			GameSynthFixture.AssertWave(path);
@@ -83,7 +89,7 @@ namespace Program.Tests
 			m_fx.AnswerDialogs(path, add.PerformClick);
 			DrawStroke();
 			for (int i = 0; i < 9; i++)
-				Play();
+				Play(i * 100);
 			Assert.Empty(m_fx.Messages);
 		}
 
