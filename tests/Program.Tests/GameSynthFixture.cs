@@ -24,6 +24,13 @@ namespace Program.Tests
 		{
 			FormTools.AllControls(this).OfType<SoundModelSelectorV2>().First().SelectButton(name);
 		}
+
+		/// <summary>Runs a command of the command panel, as a click on its button does.</summary>
+		public void Command(MainGroups group, int button)
+		{
+			typeof(MainForm).GetMethod("controlPanel1_CommandTriggered", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(this, new object[] { null, new ControlPanel.CommandEventArgs((int)group, 0, button) });
+		}
 	}
 
 	/// <summary>

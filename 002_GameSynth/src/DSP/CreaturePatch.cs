@@ -89,7 +89,7 @@ namespace GameSynth.DSP
         public override bool DefaultBlockProcess { get { return false; } }
 
         public override Image ModelPicture { get { return null; } }
-        public override Image ModelIcon { get { return null; } }
+        public override Image ModelIcon { get { throw new NotImplementedException(); } }
 
         /// <summary>
         /// Only the common objects: the placeholder has no model data of its own.
