@@ -305,7 +305,7 @@ namespace GameSynth
             {
                 cell.Tag = reversed;
                 // Tag is set first so the flag is kept even when the image lookup throws.
-                cell.Value = this.m_reverseCheckBoxImages.NormalImages[row.InheritedStyle.BackColor][reversed];
+                cell.Value = this.m_reverseCheckBoxImages.NormalImages[cell.InheritedStyle.BackColor][reversed];
             }
             catch (Exception e)
             {
@@ -985,10 +985,11 @@ namespace GameSynth
             try
             {
                 cell.Tag = DEFATUL_VALUE_REVERSE;
-                // The image set is keyed by the row's inherited back color. Only the normal and
-                // alternating cell colors are registered, so any other color throws, and the
-                // message box reports it.
-                cell.Value = this.m_reverseCheckBoxImages.NormalImages[row.InheritedStyle.BackColor][DEFATUL_VALUE_REVERSE];
+                // The image set is keyed by the cell's inherited back color (the row's own
+                // inherited style leaves it empty under Mono). Only the normal and alternating
+                // cell colors are registered, so any other color throws, and the message box
+                // reports it.
+                cell.Value = this.m_reverseCheckBoxImages.NormalImages[cell.InheritedStyle.BackColor][DEFATUL_VALUE_REVERSE];
             }
             catch (Exception error)
             {
@@ -1047,7 +1048,7 @@ namespace GameSynth
                 DataGridViewCell cell = this.m_dataGridView[e.ColumnIndex, e.RowIndex];
                 if (cell is DataGridViewImageCell)
                 {
-                    cell.Value = this.m_reverseCheckBoxImages.NormalImages[cell.OwningRow.InheritedStyle.BackColor][(bool)cell.Tag];
+                    cell.Value = this.m_reverseCheckBoxImages.NormalImages[cell.InheritedStyle.BackColor][(bool)cell.Tag];
                 }
             }
         }
@@ -1109,7 +1110,7 @@ namespace GameSynth
                             {
                                 newRow.Cells[element.Name.LocalName].Tag = data;
                                 newRow.Cells[element.Name.LocalName].Value =
-                                    this.m_reverseCheckBoxImages.NormalImages[newRow.InheritedStyle.BackColor][(bool)data];
+                                    this.m_reverseCheckBoxImages.NormalImages[newRow.Cells[element.Name.LocalName].InheritedStyle.BackColor][(bool)data];
                             }
                             else
                             {

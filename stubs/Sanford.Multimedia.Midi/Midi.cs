@@ -1,6 +1,6 @@
 // Stands in for Sanford.Multimedia.Midi (the C# MIDI toolkit) and the MIDI devices behind it.
-// No MIDI device is present on this machine: InputDevice.DeviceCount is 0, so no device can be
-// opened. The message types that the code names hold their data.
+// One MIDI input device is present, as a keyboard attached: it opens, records and closes, and
+// sends nothing. The message types that the code names hold their data.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -139,15 +139,22 @@ namespace Sanford.Multimedia.Midi
 
     public sealed class InputDevice : IDisposable
     {
-        /// <summary>Number of MIDI input devices on this machine: none.</summary>
-        public static int DeviceCount { get { return 0; } }
+        /// <summary>Number of MIDI input devices on this machine: one.</summary>
+        public static int DeviceCount { get { return 1; } }
 
         public static MidiInCaps GetDeviceCapabilities(int deviceID)
         {
-            throw new ArgumentOutOfRangeException("deviceID", deviceID, "No MIDI input device is present.");
+            CheckDeviceID(deviceID);
+            return new MidiInCaps { name = "MIDI Keyboard" };
         }
 
-#pragma warning disable 67 // no device, so nothing is ever received
+        private static void CheckDeviceID(int deviceID)
+        {
+            if (deviceID < 0 || deviceID >= DeviceCount)
+                throw new ArgumentOutOfRangeException("deviceID", deviceID, "No such MIDI input device.");
+        }
+
+#pragma warning disable 67 // the device sends nothing, so nothing is ever received
         public event EventHandler<ChannelMessageEventArgs> ChannelMessageReceived;
         public event EventHandler<SysCommonMessageEventArgs> SysCommonMessageReceived;
         public event EventHandler<SysExMessageEventArgs> SysExMessageReceived;
@@ -157,7 +164,7 @@ namespace Sanford.Multimedia.Midi
 
         public InputDevice(int deviceID, bool postEventsOnCreationContext, bool postDriverCallbackToDelegateQueue)
         {
-            throw new ArgumentOutOfRangeException("deviceID", deviceID, "No MIDI input device is present.");
+            CheckDeviceID(deviceID);
         }
 
         public void StartRecording()

@@ -699,8 +699,11 @@ namespace GameSynth.Export.DSPSeriesExporter
                     index++;
                 }
 
-                // update UI and model
+                // update UI and model; the grid may raise CellValueChanged inside Rows.Add, before
+                // the parameter is in the section, so its handler is held off as while the grid is filled
+                m_bUpdatingParametersGrid = true;
                 m_gridParams.Rows.Add(newName, "Integer", "10", "1", "100", "", "dummy1,dummy2");
+                m_bUpdatingParametersGrid = false;
                 // Integer type, so Min, Max, Steps and Unit are editable and Strings is greyed
                 // out.
                 EnableParameterCells(m_gridParams.Rows.Count - 1, false);
@@ -854,8 +857,11 @@ namespace GameSynth.Export.DSPSeriesExporter
                 // Find the first unused target
                 string firstUnusedTarget = GetFirstUnusedTarget();
 
-                // update UI and model
+                // update UI and model; the grid may raise CellValueChanged inside Rows.Add, before
+                // the target is in the list, so its handler is held off as while the grid is filled
+                m_bUpdatingTargetsGrid = true;
                 m_gridTargets.Rows.Add(firstUnusedTarget, "0.0", "1.0", "Linear", "");
+                m_bUpdatingTargetsGrid = false;
 
                 AdjustTargetSettings(m_gridTargets.Rows.Count - 1);
                 Parameter targetParameter = GetTargetInfo(m_gridTargets.Rows.Count - 1);
@@ -1181,6 +1187,10 @@ namespace GameSynth.Export.DSPSeriesExporter
         /// </summary>
         private void gridParams_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
+            if (m_bUpdatingParametersGrid)
+                // Don't change value when updateing grid !
+                return;
+
             // Header row clicked
             if (e.RowIndex == -1)
                 return;
