@@ -56,7 +56,8 @@ namespace Program.Tests
 
 		/// <summary>
 		/// Runs a command and does 'job' in the dialog that it opens; a failure of the job is raised
-		/// once the dialog is closed, where AnswerDialogs would try the dialog again.
+		/// once the dialog is gone, where AnswerDialogs would try the dialog again. A failed dialog is
+		/// disposed, as its own closing may fail on what the job left.
 		/// </summary>
 		private void InDialog(Action command, Action<Control> job)
 		{
@@ -70,6 +71,7 @@ namespace Program.Tests
 				catch (Exception e)
 				{
 					error = e;
+					form.Dispose();
 				}
 			});
 			if (error != null)
