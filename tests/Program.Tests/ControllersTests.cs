@@ -31,7 +31,7 @@ namespace Program.Tests
 				Globals.Patch = patch;
 
 				MidiManager midi = new MidiManager();
-				// No MIDI device is present, so the opened device's name is the one Initialize would have read.
+				// Initialize is not run here, so the opened device's name is set as Initialize would have read it.
 				typeof(MidiManager).GetField("m_deviceName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(midi, "Keyboard");
 				// The handler Initialize subscribes to the device's ChannelMessageReceived, called as the device calls it.
 				EventHandler<ChannelMessageEventArgs> received = (EventHandler<ChannelMessageEventArgs>)Delegate.CreateDelegate(

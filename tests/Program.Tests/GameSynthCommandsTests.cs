@@ -175,7 +175,6 @@ namespace Program.Tests
 		public void ControllerIsAddedAndAssignedFromTheMetaParameterList()
 		{
 			m_fx.Ui(() => m_fx.Host.SelectModel("Impact"));
-			List<InputControl> controls = null;
 			InDialog(() => AllControls(m_fx.Host).Select(c => c.ContextMenuStrip).Where(m => m != null)
 				.SelectMany(m => m.Items.Cast<ToolStripItem>()).First(i => i.Text == "Assign controllers").PerformClick(), form =>
 			{
@@ -186,9 +185,11 @@ namespace Program.Tests
 				AllControls(grid).OfType<GameSynth.Controls.GameSynthComboBox>().Single().SelectedIndex = 7;
 				Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(grid.Columns["Metaparameter"].Index, 0));
 				AllControls(grid).OfType<GameSynth.Controls.GameSynthComboBox>().Single().SelectedIndex = 1;
-				controls = ((ControllerConfigurationForm)form).GetInputControlList();
+				Click(form, "m_btnClose");
 			});
-			InputControl control = Assert.Single(controls);
+			// The assignment reaches the patch when the dialog closes
+			InputControl control = m_fx.Ui(() => Globals.Patch.InputControl_Get(0));
+			Assert.Equal(1, m_fx.Ui(() => Globals.Patch.InputControl_GetNumber()));
 			Assert.Equal("MIDI Keyboard", control.DeviceName);
 			Assert.Equal(GameSynth.Input.MidiManager.Controllers[7], control.InputName);
 			Assert.Equal("* Stop patch", control.MetaParameterName);

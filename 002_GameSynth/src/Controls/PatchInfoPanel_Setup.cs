@@ -1059,7 +1059,10 @@ namespace GameSynth.Controls
         private void cmsAssignControllers_Click(object sender, EventArgs e)
         {
             ControllerConfigurationForm frm = new ControllerConfigurationForm();
-            frm.ShowDialog();
+            if (frm.ShowDialog() == DialogResult.OK)
+            {
+                pnl_ControllerConfigurationChanged(frm);
+            }
         }
 
         /// <summary>メタパラメータスライダーの値が変更された場合、選択中のメタパラメータに値を設定する</summary>
