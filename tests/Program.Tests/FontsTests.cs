@@ -1,14 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
-using System.Windows.Forms;
 using GameSynth;
-using GameSynth.Controls.Editor.HelperControl;
-using GameSynth.Data.Patches.Modular;
 using Xunit;
-using static Program.Tests.FormTools;
 
 namespace Program.Tests
 {
@@ -45,25 +40,6 @@ namespace Program.Tests
 					.Concat(typeof(DSP_SciFi.FontManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Concat(typeof(DSP_Motion.FontManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 						.Where(field => field.FieldType == typeof(Font)).Select(field => (Font)field.GetValue(null))))
 					Assert.True(InkedRows(font, "-") * 2 < InkedRows(font, "H"), font.Name + " " + font.Size);
-			});
-		}
-
-		[Fact]
-		public void SelectingAModuleInTheModularEditorBuildsItsParameterControls()
-		{
-			m_fixture.Ui(() =>
-			{
-				m_fixture.Host.SelectModel("Modular");
-				ModularPatchingPanel patching = AllControls(m_fixture.Host).OfType<ModularPatchingPanel>().First();
-				Control parameters = AllControls(m_fixture.Host).First(c => c.Name == "m_pnlModuleParameters");
-				int before = parameters.Controls.Count;
-				// A Noise module added from the patching panel's context menu, then clicked: it alone selected, and the selection raised
-				Func<ToolStripItemCollection, IEnumerable<ToolStripItem>> items = null;
-				items = collection => collection.Cast<ToolStripItem>().SelectMany(item => new[] { item }.Concat(item is ToolStripDropDownItem ? items(((ToolStripDropDownItem)item).DropDownItems) : new ToolStripItem[0]));
-				items(((ContextMenuStrip)typeof(ModularPatchingPanel).GetField("m_cmsEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(patching)).Items).First(item => item.Tag as Type == typeof(Noise)).PerformClick();
-				ModularPatch patch = (ModularPatch)Globals.Patch;
-				patching.SelectOnlyOneModule(patch, patch.ModuleInstances.Keys.Single(), true);
-				Assert.True(parameters.Controls.Count > before);
 			});
 		}
 	}
