@@ -909,6 +909,9 @@ namespace GameSynth
                 }
             }
             m_dgvPatchInfomations.Rows.AddRange(lstRowsToAdd.ToArray());
+            // The rows are sized here as the grid's AutoSizeRowsMode says: Mono's grid does not size
+            // added rows itself, and the worker measures them off the grid, which leaves them 3 px.
+            m_dgvPatchInfomations.AutoResizeRows();
             m_dgvPatchInfomations.EndUpdate();
         }
 

@@ -113,6 +113,8 @@ namespace Program.Tests
 				m_fx.AnswerDialogs(bankPath, () => Click(form, "m_btnLoad"));
 				DataGridView grid = AllControls(form).OfType<DataGridView>().First();
 				Assert.Equal(2, grid.Rows.Count);
+				// Its rows are as tall as their cells, as the grid's AutoSizeRowsMode (AllCells) says
+				Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.Equal(r.GetPreferredHeight(r.Index, DataGridViewAutoSizeRowMode.AllCells, true), r.Height));
 				m_fx.AnswerDialogs(binaryPath, () => Click(form, "m_btnExport"));
 				Raise(grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(1, 0));
 			});
