@@ -2830,7 +2830,7 @@ namespace DSP_SciFi
             }
 
             DurationControl durationControl = new DurationControl();
-            durationControl.Size = new Size(388, 104);
+            durationControl.Size = new Size(412, 104);
             DropShadowForm durationForm = new DropShadowForm(DropShadowForm.MessageType.Question, durationControl, "Duration");
             durationForm.ShowDialog();
             m_bDurationRequested = true;
