@@ -369,5 +369,25 @@ namespace Program.Tests
 				Assert.Equal(DSP_Motion.Playback.Mode.Idle, DSP_Motion.Globals.Playback.EngineMode);
 			}
 		}
+
+		[Fact]
+		public void AReplayThatEndsByItselfStopsTheEngineSoTheRenderIsWhole()
+		{
+			Select(0, 0);
+			DrawStroke();
+			m_fx.Ui(() => m_fx.Host.Up(MainForm.PadX + 450, MainForm.PadY + 350));
+			Thread.Sleep(300);
+			double drawn = DSP_Motion.Playback.GetCurveDurationInMs() / 1000.0;
+			// PLAY, below the pad's left corner
+			m_fx.Ui(() => m_fx.Host.ClickAt(MainForm.PadX + 20, 600));
+			Thread.Sleep((int)(drawn * 1000) + 1000);
+			Assert.Equal(DSP_Motion.Playback.Mode.Idle, DSP_Motion.Globals.Playback.EngineMode);
+
+			string path = Path.Combine(m_fx.Folder, "replayed.wav");
+			m_fx.AnswerDialogs(path, () => m_fx.Host.Render());
+			GameSynth.WaveFile wave = new GameSynth.WaveFile(path);
+			wave.ReadHeader();
+			Assert.InRange(wave.Frames / (double)wave.SampleRate, drawn - 0.01, drawn + 0.01);
+		}
 	}
 }
