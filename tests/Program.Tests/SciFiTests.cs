@@ -383,5 +383,38 @@ namespace Program.Tests
 			Assert.Equal(Settings.Language.English, DSP_SciFi.Globals.Settings.LanguageUsed);
 			Assert.Equal("Bridge", m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()));
 		}
+
+		[Fact]
+		public void TheExitQuestionShowsItsButtonsOnScreenAndCancelKeepsTheProgram()
+		{
+			// A click on CLOSE opens the question modally; the screen is read where its buttons are
+			m_fx.Host.BeginInvoke((Action)(() => m_fx.Host.ClickAt(new PointF(1000, 147))));
+			DropShadowForm form = null;
+			for (int i = 0; i < 50 && form == null; i++, Thread.Sleep(100))
+				form = m_fx.Ui(() => Application.OpenForms.OfType<DropShadowForm>().FirstOrDefault(f => f.Visible));
+			Assert.NotNull(form);
+			Thread.Sleep(1000);
+			// Each visible button's centre as the screen shows it, beside its image's centre
+			List<int[]> shown = m_fx.Ui(() =>
+			{
+				List<SFButton> buttons = AllControls(form).OfType<SFButton>().Where(b => b.Visible).ToList();
+				List<int[]> colours = buttons.Select(b =>
+				{
+					Rectangle r = b.RectangleToScreen(b.ClientRectangle);
+					using (Bitmap shot = new Bitmap(r.Width, r.Height))
+					{
+						using (Graphics g = Graphics.FromImage(shot))
+							g.CopyFromScreen(r.Location, Point.Empty, r.Size);
+						return new[] { ((Bitmap)b.Image).GetPixel(r.Width / 2, r.Height / 2).ToArgb(), shot.GetPixel(r.Width / 2, r.Height / 2).ToArgb() };
+					}
+				}).ToList();
+				buttons.Single(b => b.Text == "Cancel").PerformClick();
+				return colours;
+			});
+			Assert.Equal(2, shown.Count);
+			Assert.All(shown, c => Assert.Equal(c[0], c[1]));
+			Assert.False(m_fx.Ui(() => form.Visible));
+			Assert.False(m_fx.Host.IsDisposed);
+		}
 	}
 }
