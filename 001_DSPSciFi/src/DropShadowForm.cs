@@ -64,7 +64,7 @@ namespace DSP_SciFi
             Text = windowTitle;
             // Adjust the minimal form height to fit the icon according the control height
             // This also adjusts the width with the resource image
-            string iconResourceName = "SF_" + messageType.ToString().ToUpper() + "_ICON_PICT";
+            string iconResourceName = "SF_" + messageType.ToString().ToUpperInvariant() + "_ICON_PICT";
             Bitmap iconImage = (Bitmap)DSPSciFi.Properties.Resources
                                                         .ResourceManager
                                                         .GetObject(iconResourceName);
