@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Text;
+using System.Runtime.InteropServices;
 
 namespace DSP_SciFi
 {
@@ -274,8 +275,9 @@ namespace DSP_SciFi
         // Private functions
         private static unsafe void LoadFont(PrivateFontCollection fonts, byte[] fontData)
         {
-            // The byte array stays pinned only inside this block, so fontDataPtr must not be kept
-            // past it.
+            // The byte array stays pinned for the life of the process, because GDI+ keeps using the
+            // memory passed to AddMemoryFont.
+            GCHandle.Alloc(fontData, GCHandleType.Pinned);
             fixed (byte* fontDataPtr = fontData)
             {
                 fonts.AddMemoryFont((IntPtr)fontDataPtr, fontData.Length);
