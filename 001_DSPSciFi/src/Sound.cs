@@ -197,6 +197,7 @@ namespace DSP_SciFi
                     // loading.
                     stream.Position = 0;
                     xmlDoc.Load(stream);
+                    stream.Position = 0;
                 }
                 if (m_gsPatch == null ||
                     !m_gsPatch.Read(stream, name, GameSynth.Data.Patch.LoadingSource.PatchPlayer))

@@ -104,12 +104,19 @@ namespace Program.Tests
 					DSPParameter length = sound.Patch.Sections.SelectMany(s => s.DSPParameters).FirstOrDefault(p => p.Targets.Any(t => t.Name == "Duration"));
 					if (length != null)
 						length.Value = length.Min;
+					// Morse Signal's default Speed runs its pulse LFO at 0.18 Hz, whose off half
+					// outlasts the sound: it is rendered at its fastest Speed
+					DSPParameter speed = sound.Name == "Morse Signal" ? sound.Patch.Sections.SelectMany(s => s.DSPParameters).First(p => p.Name == "Speed") : null;
+					if (speed != null)
+						speed.Value = speed.Max;
 					GameSynth.Globals.Patch = sound.GameSynthPatch;
 					GameSynth.ExporterUtils.DSPParametersToGSParameters(sound.Patch, null);
 					uint channels = (uint)GameSynth.Globals.Patch.GetChannelsNumber();
 					renders[sound.Name] = GameSynth.Data.Patch.GenerateOffline(ref GameSynth.Globals.Patch, channels, 0f, 0.5f);
 					if (length != null)
 						length.Value = length.Default;
+					if (speed != null)
+						speed.Value = speed.Default;
 				}
 				Assert.Equal(72, renders.Count);
 				AssertAudibleAndDistinct(renders);
