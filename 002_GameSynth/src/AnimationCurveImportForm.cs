@@ -547,7 +547,8 @@ namespace GameSynth
                 var curveFriendlyName = m_animFile.GetCurveFriendlyName(relativeCurvePath);
 
                 // The friendly name is the dictionary key. Two selected curves with the same
-                // friendly name would make Add throw.
+                // friendly name get a numbered suffix so that each key stays unique.
+                curveFriendlyName = StringUtils.GetUniqueName(curveFriendlyName, PointsDictionary.Keys.ToList(), true);
                 PointsDictionary.Add(curveFriendlyName, points);
                 // Duration is looked up by the first path column only, so all curves sharing that
                 // first cell report the same duration.
