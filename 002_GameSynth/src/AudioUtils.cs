@@ -343,7 +343,7 @@ namespace GameSynth
             if (displayValue >= upperBound)
                 return 1;
 
-            displayValue = displayValue * 2 + (lowerBound + upperBound);
+            displayValue = displayValue * 2 - (lowerBound + upperBound);
             displayValue /= (upperBound - lowerBound);
 
             // An exact zero takes sign -1, and the log of zero then gives exp(-infinity) = 0, so
@@ -532,8 +532,8 @@ namespace GameSynth
 
         private static float PitchScaleHzToInnervalue(float octave, float lowerBoundHz, float pitch)
         {
-            var actual = (float)Math.Log(pitch);
-            var lower = (float)Math.Log(lowerBoundHz);
+            var actual = pitch;
+            var lower = lowerBoundHz;
 
             return MathUtils.Clamp((actual / lower / ((float)Math.Pow(2, octave))), 0, 1);
         }
