@@ -502,7 +502,7 @@ namespace GameSynth
 										// throw here.
 										string name = form.PointsDictionary.Keys.ToList()[0];
 										m_pnlEnvelope.SetNodes(form.PointsDictionary[name]);
-										m_nudDuration.Value = (decimal)form.Durations[name];
+										m_nudDuration.Value = Math.Min(m_nudDuration.Maximum, Math.Max(m_nudDuration.Minimum, (decimal)form.Durations[name]));
 									}
 								}
 								break;
