@@ -146,6 +146,8 @@ namespace GameSynth
                     m_dgvPatchInfomations.BeginUpdate(false);
                     m_dgvPatchInfomations.Rows.AddRange(m_dicPatchData.Select(pair => pair.Key).ToArray());
                     m_dgvPatchInfomations.EndUpdate();
+                    m_bank.Patches.Clear();
+                    m_bank.PatchFilePaths.Clear();
                     foreach (KeyValuePair<DataGridViewRow, PatchData> data in
                         m_dicPatchData)
                     {
