@@ -160,6 +160,8 @@ namespace GameSynth
 
                     // The bank's patch list and path list are rebuilt from the cache in the same
                     // order, so index i in both refers to the same patch.
+                    this.m_bank.Patches.Clear();
+                    this.m_bank.PatchFilePaths.Clear();
                     foreach (KeyValuePair<DataGridViewRow, PatchData> value in this.m_dicPatchData)
                     {
                         this.m_bank.Patches.Add(value.Value.Patch);
@@ -506,6 +508,11 @@ namespace GameSynth
             {
                 GameSynthMessageBox.Show(this, "The selected patches have different model settings.", "Cannot edit settings",
                     GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Error);
+                return;
+            }
+
+            if (this.m_dgvPatchInfomations.SelectedRows.Count == 0)
+            {
                 return;
             }
 
