@@ -1060,6 +1060,7 @@ namespace GameSynth
         private void m_btnNew_Click(object sender, EventArgs e)
         {
             this.m_dataGridView.Rows.Clear();
+            this.UpdateDisplayedControl(null, -1, -1);
         }
 
         private void m_btnLoad_Click(object sender, EventArgs e)
