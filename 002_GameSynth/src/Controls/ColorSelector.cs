@@ -218,9 +218,10 @@ namespace GameSynth.Controls
 				// under the mouse.
 				if(button.State == ColorButton.ButtonState.Normal && button.IsOver(e.Location))
 				{
-					// This also sets the selected index to -1 while the selected border remains on
-					// screen.
+					// Clearing resets the selected index, so it is kept and restored around the call.
+					int selectedIndex = m_selectedIndex;
 					ClearButtonStates(ColorButton.ButtonState.Hover);
+					m_selectedIndex = selectedIndex;
 					button.State = ColorButton.ButtonState.Hover;
 					Refresh();
 					break;
