@@ -94,9 +94,9 @@ namespace GameSynth.Controls
                 m_bIsSwitch = true;
             }     
 
-            // The subGroup argument is not stored here, so SubGroup stays 0 unless it is set
-            // afterwards.
+            // The group and subGroup arguments are stored for the grouping logic.
             m_group = group;
+            m_subGroup = subGroup;
                       
         }
 
