@@ -81,7 +81,7 @@ namespace GameSynth.Controls
             backgroundBrush.Dispose();
 
             // Calculate button positions
-            int lastLeftButtonPos = 0, lastRightButtonPos = 0;
+            int lastLeftButtonPos = 0, lastRightButtonPos = Width;
             // The bottom one-pixel line is kept for the underline, and buttons are centred one
             // pixel higher to leave room for it.
             int border = 1;
@@ -440,7 +440,8 @@ namespace GameSynth.Controls
 
             // The size comes from the bitmap for the current state, which may be null if that
             // image was not supplied.
-            return new Rectangle( p, m_groups[ group ].SubGroups[ subGroup ].Buttons[ button ].GetBitmap().Size );
+            Bitmap bmp = m_groups[ group ].SubGroups[ subGroup ].Buttons[ button ].GetBitmap();
+            return new Rectangle( p, bmp != null ? bmp.Size : Size.Empty );
         }
 
         #endregion Get Button Screen Bounds
