@@ -118,6 +118,8 @@ namespace GameSynth.Controls
 			solidBrush.Dispose();
 			
 			Rectangle crowdRect = ClientRectangle;
+			m_centerX = ClientRectangle.Width / 2;
+			m_centerY = ClientRectangle.Height / 2;
 			// A radius of 1 gives margin 0 (full circle); 0.5 on width 100 gives margin 25.
 			int margin = (int)((float)crowdRect.Width * (1F - m_crowdRadius) / 2);
 
