@@ -129,7 +129,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
             rect.Location = new Point(0, 0);
             // Content covers the whole cell, so a click anywhere inside counts as a click on the
             // box.
-            rect.Size = this.Size;
+            rect.Size = this.GetSize(rowIndex);
 
             return rect;
         }
