@@ -54,7 +54,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
         /// GameSynth標準のデザインで描画します
         /// </summary>
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates elementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts) {
-            using (var brush = new SolidBrush(Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
+            using (var brush = new SolidBrush((elementState & DataGridViewElementStates.Selected) != 0 ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
                 graphics.FillRectangle(brush, cellBounds);
             }
             if ((paintParts & DataGridViewPaintParts.Border) == DataGridViewPaintParts.Border) {
@@ -72,10 +72,10 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
             }
 
             // チェックボックスを描画
-            graphics.DrawImage(this.Checked ? GameSynth.Properties.Resources.GSCHK_Default_Normal_Checked : GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked, new Rectangle(new Point(0, rowTop), GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Size));
+            graphics.DrawImage((bool)value ? GameSynth.Properties.Resources.GSCHK_Default_Normal_Checked : GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked, new Rectangle(new Point(cellBounds.Left, rowTop), GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Size));
 
             // チェックボックスの横のテキスト部分を描画
-            TextRenderer.DrawText(graphics, m_text, cellStyle.Font, new Rectangle(GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Width, cellBounds.Top, cellBounds.Width - GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Width, cellBounds.Height), cellStyle.ForeColor, TextFormatFlags.VerticalCenter);
+            TextRenderer.DrawText(graphics, m_text, cellStyle.Font, new Rectangle(cellBounds.Left + GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Width, cellBounds.Top, cellBounds.Width - GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Width, cellBounds.Height), cellStyle.ForeColor, TextFormatFlags.VerticalCenter);
         }
 
         /// <summary>
