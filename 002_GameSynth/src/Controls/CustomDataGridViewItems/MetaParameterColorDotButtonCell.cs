@@ -35,7 +35,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
         }
 
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates elementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts) {
-            using (var brush = new SolidBrush(base.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
+            using (var brush = new SolidBrush((elementState & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
                 graphics.FillRectangle(brush, cellBounds);
             }
             if ((paintParts & DataGridViewPaintParts.Border) == DataGridViewPaintParts.Border) {
@@ -46,9 +46,8 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
                 var old = graphics.SmoothingMode;
                 graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
-                // Throws if Value is not a Color; the check above tests the value argument, not
-                // Value.
-                using (var brush = new SolidBrush((Color)this.Value)) {
+                // Throws if value is not a Color; the check above tests only for null.
+                using (var brush = new SolidBrush((Color)value)) {
                     // The dot is inset 4 pixels on each side; a 20 by 20 cell gives a 12 by 12
                     // dot.
                     var rect = cellBounds;
