@@ -181,9 +181,9 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
             // Text starts after the bar, the icon and 9 pixels of gaps, e.g. 7 + 15 + 9 = 31
             // pixels in.
             rText.X = rText.X + (SIZE_OF_LABEL.Width + SIZE_OF_ICON.Width + 9);
-            // Width is reduced by the absolute X, not only by the offset, so cells further right
-            // get narrower text areas.
-            rText.Width = rText.Width - rText.X;
+            // Width is reduced by the same offset, so the text area ends at the panel's right
+            // edge.
+            rText.Width = rText.Width - (rText.X - bounds.X);
 
             // Throws if Text was set to null.
             TextRenderer.DrawText(g, Text.ToUpper(), DataGridView.Font, rText, foreColor, TextFormatFlags.VerticalCenter);
