@@ -215,7 +215,7 @@ namespace GameSynth.Controls.Editor
             e.Graphics.DrawRectangle(Pens.Black, 0, 0, m_pnlView.Width - 1, m_pnlView.Height - 1);
             e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 
-            if (m_envelopeData != null)
+            if (m_envelopeData != null && m_envelopeData.Count > 1)
             {
                 // A 4 px inset keeps the 8 px handles fully visible at the edges.
                 RectangleF rectDrawingArea = new RectangleF(4, 4, m_pnlView.ClientSize.Width - 8, m_pnlView.ClientSize.Height - 8);
