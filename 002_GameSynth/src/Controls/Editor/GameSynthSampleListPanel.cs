@@ -35,6 +35,7 @@ namespace GameSynth.Controls.Editor
             {
                 m_sampleWeightDictionary.Clear();
                 m_itemRectDictionary.Clear();
+                m_selectedSampleName = string.Empty;
 
                 foreach (KeyValuePair<string, float> pair in value)
                 {
