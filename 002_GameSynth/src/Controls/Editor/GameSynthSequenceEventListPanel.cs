@@ -183,9 +183,9 @@ namespace GameSynth.Controls.Editor
                 // The latest event time sets the horizontal range.
                 uint range = m_eventList.Max(item => item.Time);
 
-                // A lone event gets 1000 added to its range so a single event at Time 0 does not
-                // yield a zero range.
-                if (m_eventList.Count == 1)
+                // A lone event, or a list whose events all sit at Time 0, gets 1000 added to its
+                // range so the range is never zero.
+                if (m_eventList.Count == 1 || range == 0)
                 {
                     range += 1000;
                 }
