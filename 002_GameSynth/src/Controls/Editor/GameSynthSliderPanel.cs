@@ -1029,6 +1029,9 @@ namespace GameSynth.Controls.Editor
 				SetupNumericTextBox();
 			}
 
+			m_numericTextBox.Minimum = m_slider.GetRange().Minimum;
+			m_numericTextBox.Maximum = m_slider.GetRange().Maximum;
+
 			// Setting Value raises ValueChanged, which writes the value straight back to the
 			// slider through SetRealValue.
 			m_numericTextBox.Value = IsInteger == false ? m_slider.DisplayValue : (int)m_slider.DisplayValue;
