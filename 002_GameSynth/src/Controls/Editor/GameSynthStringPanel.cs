@@ -109,10 +109,14 @@ namespace GameSynth.Controls.Editor
 
         protected override void OnEnabledChanged(EventArgs e)
         {
-            // Any preview this panel owns is stopped only when the panel becomes enabled.
-            if (this.Enabled)
+            // Any preview this panel owns is stopped when the panel becomes disabled.
+            // PerformClick does nothing on a disabled control, so the click handler is called directly.
+            if (!this.Enabled &&
+                Globals.Playback.EngineMode == Playback.Mode.PlayBack &&
+                (Globals.Playback.UserData.Equals(this.ParameterName) ||
+                 Globals.Playback.UserData.Equals(this.Tag)))
             {
-                this.StopSound();
+                m_btnPlay_Click(m_btnPlay, EventArgs.Empty);
             }
             base.OnEnabledChanged(e);
         }
