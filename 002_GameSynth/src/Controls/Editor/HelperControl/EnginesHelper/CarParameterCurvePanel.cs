@@ -266,9 +266,11 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
 
             using (Pen p = new Pen(m_lineColor, m_lineWidth))
             {
-                // DrawLines needs at least two points, so a single-value list goes into this call
-                // with one point.
-                g.DrawLines(p, listValuePoint.ToArray());
+                // DrawLines needs at least two points, so a single-value list draws no curve.
+                if (listValuePoint.Count > 1)
+                {
+                    g.DrawLines(p, listValuePoint.ToArray());
+                }
             }
         }
         #endregion
