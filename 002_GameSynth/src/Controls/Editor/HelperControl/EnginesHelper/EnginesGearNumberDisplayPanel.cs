@@ -25,9 +25,9 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
             get { return m_maximumGear; }
             set
             {
-                // Changing the maximum always resets the current gear to neutral, but the image is
-                // only refreshed when the maximum actually differs.
-                bool changeImage = m_maximumGear != value;
+                // Changing the maximum always resets the current gear to neutral, and the image is
+                // refreshed when the maximum differs or the gear was not already neutral.
+                bool changeImage = m_maximumGear != value || m_currentGearNumber != 0;
 
                 m_maximumGear = value;
                 m_currentGearNumber = 0;
