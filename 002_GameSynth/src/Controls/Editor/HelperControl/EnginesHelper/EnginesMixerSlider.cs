@@ -110,6 +110,7 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
             m_pnlSlider.MouseUp += new MouseEventHandler(m_pnlSlider_MouseUp);
             m_pnlSlider.MouseMove += new MouseEventHandler(m_pnlSlider_MouseMove);
             m_pnlSlider.SizeChanged += new EventHandler(m_pnlSlider_SizeChanged);
+            ResetValueAreaRectangle();
             m_pnlSlider.PreviewKeyDown += new PreviewKeyDownEventHandler(m_pnlSlider_PreviewKeyDown);
         }
 
