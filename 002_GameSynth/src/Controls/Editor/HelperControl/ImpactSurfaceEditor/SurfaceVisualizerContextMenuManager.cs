@@ -81,6 +81,7 @@ namespace GameSynth.Controls.Editor.HelperControl.ImpactSurfaceEditor
         public NewGameSynthContextMenuStrip GetEnvelopeContextMenu()
         {
             NewGameSynthContextMenuStrip menu = new NewGameSynthContextMenuStrip();
+            SetupMenuStrip(menu);
 
             NewGameSynthToolStripMenuItem itemFadeOut = GUIUtils.GetContextMenuItem("Fade out");
             itemFadeOut.Click += new EventHandler(envelopeSetFadeOut_Click);
