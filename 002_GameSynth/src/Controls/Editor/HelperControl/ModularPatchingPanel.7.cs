@@ -109,9 +109,9 @@ namespace GameSynth.Controls.Editor.HelperControl
                     m_tsmiDisconnectSingleWire.DropDown.Dispose();
                     m_tsmiDisconnectSingleWire.DropDown = null;
                     m_tsmiDisconnectSingleWire.Tag = connectedWireList.First();
-                    // The click handler is attached on every opening where any wire is found, and
-                    // only detached when several wires are found, so it can be attached more than
-                    // once.
+                    // The click handler is detached first so it is attached only once, and it is
+                    // detached again when several wires are found.
+                    m_tsmiDisconnectSingleWire.Click -= m_tsmiDisconnectSingleWire_Click;
                     m_tsmiDisconnectSingleWire.Click += m_tsmiDisconnectSingleWire_Click;
 
                     // With several connected wires the item turns into a submenu of targets, so
