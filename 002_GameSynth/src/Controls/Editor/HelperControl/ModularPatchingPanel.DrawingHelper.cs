@@ -41,9 +41,14 @@ namespace GameSynth.Controls.Editor.HelperControl
 
             //Getting unit vector.
             var unitVec = new PointF(moduleCenterPos.X - worldCenterPos.X, moduleCenterPos.Y - worldCenterPos.Y);
-            // If the module centre coincides with the view centre the magnitude is zero and both
-            // components become NaN; the pan loops below then depend on comparisons with NaN.
+            // If the module centre coincides with the view centre the magnitude is zero; the module
+            // is already centred, so no pan is applied.
             var vecMagnitude = (float)Math.Sqrt(Math.Pow(moduleCenterPos.X - worldCenterPos.X, 2) + Math.Pow(moduleCenterPos.Y - worldCenterPos.Y, 2));
+            if (vecMagnitude == 0)
+            {
+                this.Refresh();
+                return;
+            }
             unitVec.X /= vecMagnitude;
             unitVec.Y /= vecMagnitude;
 
