@@ -402,9 +402,14 @@ namespace GameSynth.Controls.Editor.HelperControl
             UpdateTransformMatrix();
 
             ModularPatch modularPatch = Globals.Patch as ModularPatch;
-            // The patch is used without a null check, so a wheel event while a non-modular patch
-            // is loaded would throw. Note rectangles are cleared so that they get measured again
-            // at the new zoom.
+            if (modularPatch == null)
+            {
+                Refresh();
+                base.OnMouseWheel(e);
+                return;
+            }
+            // Without a modular patch there are no notes or stored zoom to update. Note rectangles
+            // are cleared so that they get measured again at the new zoom.
             foreach (Note note in modularPatch.Notes)
             {
                 note.Rectangle = RectangleF.Empty;
