@@ -121,9 +121,15 @@ namespace GameSynth.Controls.Editor.HelperControl
                     float y = module.Size.Height * output.Value.Position.Y;
                     path.AddEllipse(x - RectangleToLength, y - RectangleToLength, EllipseDiameter, EllipseDiameter);
                 }
-                // Circles that stick out past the rectangle widen the bounds. Their negative
-                // origin, however, is not used when filling the bitmap, which starts at 0,0.
+                // Circles that stick out past the rectangle widen the bounds. The path is shifted
+                // by their negative origin so that the filled bitmap starts at 0,0.
                 Rectangle boundingRect = Rectangle.Round(path.GetBounds());
+                using (var shift = new Matrix())
+                {
+                    shift.Translate(-boundingRect.X, -boundingRect.Y);
+                    path.Transform(shift);
+                }
+                boundingRect.Location = Point.Empty;
                 using (Bitmap bitmap = new Bitmap(boundingRect.Width, boundingRect.Height))
                 {
                     using (Graphics g1 = Graphics.FromImage(bitmap))
@@ -227,22 +233,11 @@ namespace GameSynth.Controls.Editor.HelperControl
         }
 
         /// <summary>
-        /// Finalizer of an instance that disposes the shared static images and nulls the cache.
-        /// After the first renderer is collected, every other instance and any new one throws in
-        /// DrawModule.
+        /// Finalizer of an instance. It releases only this instance's path; the shared static
+        /// images stay available to every other renderer.
         /// </summary>
         ~ModuleElementRenderer2()
         {
-            foreach (var module in m_s_dicModuleBodyImages)
-            {
-                module.Value.Disabled.Dispose();
-                module.Value.DisabledSelected.Dispose();
-                module.Value.Normal.Dispose();
-                module.Value.Selected.Dispose();
-            }
-            m_s_dicModuleBodyImages.Clear();
-            m_s_dicModuleBodyImages = null;
-
             m_gPath.Dispose();
             m_gPath = null;
         }
