@@ -40,7 +40,7 @@ namespace GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel
 
 		private void ModularTimeline_Paint(object sender, PaintEventArgs e)
 		{
-			Rectangle clipRect = e.ClipRectangle;
+			Rectangle clipRect = ClientRectangle;
 			e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 			e.Graphics.Clear(Color.FromArgb(47, 50, 52));
 			int pinDiameter = 10;
