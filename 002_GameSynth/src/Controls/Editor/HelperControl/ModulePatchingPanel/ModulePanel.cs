@@ -16,11 +16,13 @@ namespace GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel
 		public static readonly Color BACK_COLOR_NON_SELECTED = Color.DarkCyan;
 		public static readonly Color BACK_COLOR_SELECTED = Color.Cyan;
 		private float m_scaleFactor = 1f;
+		private Size m_unscaledSize;
 		private System.ComponentModel.IContainer components;
 
 		public ModulePanel(ModuleInstance moduleInstance)
 		{
 			InitializeComponent();
+			m_unscaledSize = Size;
 
 			ModuleInstance = moduleInstance;
 			// The unscaled model position; Scaling later multiplies it by the factor.
@@ -63,10 +65,11 @@ namespace GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel
 		public void Scaling(float scalingFactor)
 		{
 			m_scaleFactor = scalingFactor;
-			// Only the location and the plugs scale; the panel's own Width and Height are left
-			// unchanged here.
+			// The location, the panel's own Width and Height, and the plugs all scale.
 			Left = (int)(ModuleInstance.Position.X * m_scaleFactor);
 			Top = (int)(ModuleInstance.Position.Y * m_scaleFactor);
+			Width = (int)(m_unscaledSize.Width * m_scaleFactor);
+			Height = (int)(m_unscaledSize.Height * m_scaleFactor);
 			ScalingModulePlugPanels();
 			Refresh();
 		}
