@@ -174,15 +174,21 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 			m_slider.DisableThumbPaint -= m_slider_DisableThumbPaint;
 			m_slider.Paint -= m_slider_Paint;
 
-			m_cmsAutomationCurve.Opening -= m_cmsAutomationCurve_Opening;
-			m_cmsMetaParameter.Opening -= m_cmsMetaParameter_Opening;
-			m_cmsModulation.Opening -= m_cmsModulation_Opening;
+			if(m_cmsAutomationCurve != null)
+				m_cmsAutomationCurve.Opening -= m_cmsAutomationCurve_Opening;
+			if(m_cmsMetaParameter != null)
+				m_cmsMetaParameter.Opening -= m_cmsMetaParameter_Opening;
+			if(m_cmsModulation != null)
+				m_cmsModulation.Opening -= m_cmsModulation_Opening;
 
 			m_lblValue.Click -= m_lblValue_Click;
 
-			this.UnsubscribeAutomationCurveContextMenu();
-			this.UnsubscribeMetaParameterContextMenu();
-			this.UnsubscribeModulationsContextMenu();
+			if(m_cmsAutomationCurve != null)
+				this.UnsubscribeAutomationCurveContextMenu();
+			if(m_cmsMetaParameter != null)
+				this.UnsubscribeMetaParameterContextMenu();
+			if(m_cmsModulation != null)
+				this.UnsubscribeModulationsContextMenu();
 		}
 
 
