@@ -316,7 +316,7 @@ public partial class VoiceFXVocoderPanel : VoiceFXEffectPanelBase, IVoiceFXFileP
                 {
                     m_idxActiveBand = rects.Length - 1;
                 }
-                else if (m_idxActiveBand == rects.Length)
+                else if (m_idxActiveBand >= rects.Length)
                 {
                     m_idxActiveBand = 0;
                 }
