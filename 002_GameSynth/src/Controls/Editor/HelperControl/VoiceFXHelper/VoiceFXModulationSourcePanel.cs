@@ -118,7 +118,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper
 			if (e.Button == MouseButtons.Left)
 			{
 				// 이 조절기를 드래그해서 빼고 싶은 경우
-				if (Bounds.Contains(e.Location) == false)
+				if (ClientRectangle.Contains(e.Location) == false)
 				{
 					// Dragging with the left button past the panel's bounds starts a move drag
 					// carrying the modulation value as its data.
