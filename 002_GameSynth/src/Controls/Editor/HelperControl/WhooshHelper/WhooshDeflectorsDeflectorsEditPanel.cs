@@ -121,7 +121,7 @@ namespace GameSynth.Controls.Editor.HelperControl.WhooshHelper
       m_spectralPanel.GetPeakColor       += m_spectralPanel_GetPeakColor;
 
       if ( m_spectralPanel.AddDefaultPeaks == true
-        && m_spectralPanel.Peaks.Length != 0
+        && m_spectralPanel.Peaks.Length == 0
       )
       {
         m_spectralPanel.SetStrongPeaks();
