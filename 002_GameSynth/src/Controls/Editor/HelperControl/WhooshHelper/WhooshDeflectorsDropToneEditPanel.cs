@@ -102,9 +102,9 @@ namespace GameSynth.Controls.Editor.HelperControl.WhooshHelper
         private void m_splitContainer_SizeChanged(object sender, EventArgs e)
         {
             // Keeps the right panel at a fixed width as the container resizes; for example, width
-            // 339 with Panel2MinSize 150 and SplitterWidth 18 gives distance 207.
+            // 339 with Panel2MinSize 150 and SplitterWidth 18 gives distance 171.
             m_splitContainer.SplitterDistance = m_splitContainer.Width
-                - (m_splitContainer.Panel2MinSize - m_splitContainer.SplitterWidth);
+                - (m_splitContainer.Panel2MinSize + m_splitContainer.SplitterWidth);
 
         }
     }
