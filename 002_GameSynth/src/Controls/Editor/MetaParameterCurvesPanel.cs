@@ -2806,6 +2806,11 @@ namespace GameSynth.Controls.Editor
                     m_pnlDrawTarget_MouseDown_Not_Selected,
                     m_pnlDrawTarget_MouseDown_Not_Selected,
                     m_pnlDrawTarget_MouseDown_Not_Selected);
+
+                if (m_multiSelection.Mode == EnvelopeUtils.MultiSelectionsMode.Selected)
+                {
+                    break;
+                }
             }
         }
 
