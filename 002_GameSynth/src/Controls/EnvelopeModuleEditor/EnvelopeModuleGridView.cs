@@ -539,6 +539,7 @@ namespace GameSynth.Controls.EnvelopeModuleEditor
                     default:
                         break;
                 }
+                SetMinMaxXPositionToEachNode();
             }
 
             public void MoveNodesPosition(List<uint> selectedNodeList, PointF addValue)
