@@ -255,8 +255,8 @@ namespace GameSynth.Controls
                 this.m_bEditable = value;
                 if(this.m_textBox != null)
                 {
-                    // The flag is copied straight to ReadOnly.
-                    this.m_textBox.ReadOnly = this.m_bEditable;
+                    // ReadOnly is the inverse of the flag.
+                    this.m_textBox.ReadOnly = !this.m_bEditable;
                 }
             }
         }
@@ -489,11 +489,11 @@ namespace GameSynth.Controls
 
         /// <summary>
         /// Steps one entry without wrapping and stops at the first or last item. With nothing
-        /// selected, either direction goes to index 0. Items must not be empty, because index 0 is
-        /// then read.
+        /// selected, either direction goes to index 0. With Items empty, nothing happens.
         /// </summary>
         private void GoToNextItem(bool goToNext)
         {
+            if (this.m_items.Count == 0) return;
             int index = this.m_selectedIndex;
 
             if (index == NON_SELECTED_INDEX)
@@ -615,8 +615,8 @@ namespace GameSynth.Controls
             this.m_textBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.m_textBox.BackColor = this.m_textBackColor;
             this.m_textBox.Multiline = false;
-            // Receives the flag value directly, with no inversion.
-            this.m_textBox.ReadOnly = this.m_bEditable;
+            // Receives the inverse of the flag.
+            this.m_textBox.ReadOnly = !this.m_bEditable;
 
             this.m_textBox.Location = new Point(3, 3);
             // The text box starts 3 pixels in and leaves room for the button and the border on the
@@ -625,6 +625,7 @@ namespace GameSynth.Controls
             this.m_textBox.Font = this.Font;
             this.m_textBox.ForeColor = this.ForeColor;
             this.m_textBox.TextAlign = this.m_textAlign;
+            if (this.m_selectedIndex != NON_SELECTED_INDEX) this.m_textBox.Text = this.m_items[this.m_selectedIndex];
             this.m_textBox.GotFocus += m_textBox_GotFocus;
             this.m_textBox.LostFocus += m_textBox_LostFocus;
             this.m_textBox.PreviewKeyDown += m_textBox_PreviewKeyDown;
