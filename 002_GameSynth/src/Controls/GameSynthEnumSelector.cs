@@ -249,7 +249,7 @@ namespace GameSynth.Controls
 
                 // With a single partial row the width follows the buttons actually placed rather
                 // than a full row.
-                if (param.m_valueNames.Length <= m_buttonsPerRow)
+                if (param.m_valueNames.Length < m_buttonsPerRow)
                 {
                     width = x - m_interspaceX + m_marginRight;
                 }
