@@ -204,9 +204,10 @@ namespace GameSynth.Controls
 
             // Text that won't parse leaves the value and text unchanged; text that does parse is
             // clamped, rounded and written back as formatted text.
-            if (double.TryParse(text, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out m_value))
+            double parsed;
+            if (double.TryParse(text, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out parsed))
             {
-                Value = m_value;
+                Value = parsed;
             }
 
         }
