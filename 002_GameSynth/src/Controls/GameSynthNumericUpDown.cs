@@ -661,8 +661,10 @@ namespace GameSynth.Controls
             // becomes "1.5", and in a culture that uses ",", "1.5" becomes "1,5". Only a leading
             // sign and a decimal point are allowed, so group separators and exponents do not
             // parse.
-            if (double.TryParse(valueText, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out m_value))
+            double parsedValue;
+            if (double.TryParse(valueText, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out parsedValue))
             {
+                m_value = parsedValue;
                 if (m_value > m_maximumValue)
                 {
                     m_value = m_maximumValue;
