@@ -75,9 +75,9 @@ namespace GameSynth.Controls
             DoubleBuffered = true;
             BackColor = Color.FromArgb(152, 152, 157);
 
-            // Finds the private up/down button child by reflecting over NumericUpDown's own
+            // Finds the private up/down button child by reflecting over UpDownBase's own
             // non-public fields; the first non-TextBox Control found is taken as the button strip.
-            FieldInfo[] fiArr = GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo[] fiArr = typeof(UpDownBase).GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
             foreach(FieldInfo fi in fiArr)
             {
                 object objBtn = fi.GetValue(this);
