@@ -182,6 +182,7 @@ namespace GameSynth.Controls
 
         protected override void OnMouseUp(MouseEventArgs mevent)
         {
+            base.OnMouseUp(mevent);
             if (Checked)
             {
                 Image = m_checkedHot;
@@ -191,7 +192,6 @@ namespace GameSynth.Controls
                 Image = m_uncheckedHot;
             }
             Refresh();
-            base.OnMouseUp(mevent);
         }
 
         protected override void OnEnabledChanged(EventArgs e)
@@ -219,7 +219,11 @@ namespace GameSynth.Controls
         {
             // While the pointer is over the control the change came from a click still in
             // progress, so the pressed image is shown until OnMouseUp switches it to hot.
-            if (m_bEnteredMouse)
+            if (!Enabled)
+            {
+                Image = m_disabled;
+            }
+            else if (m_bEnteredMouse)
             {
                 if (Checked)
                 {
