@@ -918,8 +918,13 @@ namespace GameSynth.Controls
         /// <param name="e">イベント引数</param>
         private void m_cmsItems_KeyDown(object sender, KeyEventArgs e)
         {
-            // Any key pressed in the open list toggles the check of the highlighted item. Only the
+            // The space key pressed in the open list toggles the check of the highlighted item. Only the
             // first highlighted item is toggled.
+            if (e.KeyCode != Keys.Space)
+            {
+                return;
+            }
+
             foreach(CheckBoxToolStripMenuItem item in m_cmsItems.Items)
             {
                 if (item.Selected)
