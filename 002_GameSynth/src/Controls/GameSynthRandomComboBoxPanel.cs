@@ -466,14 +466,14 @@ namespace GameSynth.Controls
         }
 
         /// <summary>
-        /// Duplicate names in Items make Add throw, since each key must be unique.
+        /// Duplicate names in Items map to a single key, so they share one check state.
         /// </summary>
         public void SetupItemCheckStateDictionary()
         {
             m_dicItemCheckStates.Clear();
             foreach (string key in m_items)
             {
-                m_dicItemCheckStates.Add(key, false);
+                m_dicItemCheckStates[key] = false;
             }
         }
 
