@@ -47,8 +47,8 @@ namespace GameSynth.Controls
         /// </summary>
         private int m_minimumThumbHeight = 1;
         /// <summary>
-        /// Set when a press lands on the thumb (or on any click); the next mouse move turns it into
-        /// dragging until mouse up.
+        /// Set when a press lands on the thumb (or on a click on the track); the next mouse move
+        /// turns it into dragging until mouse up.
         /// </summary>
         private bool m_bThumbDown;
         private bool m_bThumbDragging;
@@ -218,9 +218,9 @@ namespace GameSynth.Controls
                 
                 if (valueRange != 0)
                 {
-                    // The ratio uses m_value itself, not m_value - m_minimum, so the thumb
-                    // position matches the value only while Minimum is 0.
-                    percentageFilled = (float)m_value / (float)valueRange;                    
+                    // The ratio uses m_value - m_minimum, so the thumb position matches the
+                    // value for any Minimum.
+                    percentageFilled = (float)(m_value - m_minimum) / (float)valueRange;
                 }
 
                 // Example: Height 236, LargeChange 10, Maximum 100 gives a 200 px track, a 20 px
@@ -421,9 +421,9 @@ namespace GameSynth.Controls
             Rectangle thumb = new Rectangle( new Point(0, m_thumbTop + BUTTON_SIZE), new Size(this.Width, thumbHeight));
             if (thumb.Contains(e.Location))
             {
-                // Stored relative to the thumb top without BUTTON_SIZE; MoveThumb subtracts
-                // BUTTON_SIZE and this offset again from the pointer Y.
-                m_clickPoint = (e.Location.Y - m_thumbTop);
+                // Stored relative to the thumb's screen top (m_thumbTop + BUTTON_SIZE); MoveThumb
+                // subtracts BUTTON_SIZE and this offset from the pointer Y.
+                m_clickPoint = (e.Location.Y - (m_thumbTop + BUTTON_SIZE));
                 m_bThumbDown = true;
             }
             
@@ -446,9 +446,9 @@ namespace GameSynth.Controls
                     }
 
                     float percentageFilled = (float)m_thumbTop / (float)maxThumbTop;
-                    // Converts the thumb fraction to a value over 0..Maximum - LargeChange.
+                    // Converts the thumb fraction to a value over Minimum..Maximum - LargeChange.
                     // Example: thumb top 90 of 180 with Maximum 100 and LargeChange 10 gives 45.
-                    m_value = (int)(percentageFilled * (m_maximum - m_largeChange));
+                    m_value = m_minimum + (int)(percentageFilled * (m_maximum - m_largeChange - m_minimum));
 
                     if (ValueChanged != null)
                     {
@@ -484,7 +484,7 @@ namespace GameSynth.Controls
                     }
 
                     float percentageFilled = (float)m_thumbTop / (float)maxThumbTop;
-                    m_value = (int)(percentageFilled * (m_maximum - m_largeChange));
+                    m_value = m_minimum + (int)(percentageFilled * (m_maximum - m_largeChange - m_minimum));
 
                     if (ValueChanged != null)
                     {
@@ -577,9 +577,14 @@ namespace GameSynth.Controls
 
         protected override void OnMouseClick(MouseEventArgs e)
         {
-            // Setting m_bThumbDown here makes MoveThumb jump the thumb under the pointer on a
-            // click anywhere, arrows included, using the last stored click offset.
-            m_bThumbDown = true;
+            // A click on the track between the arrows moves the thumb top to the pointer; a press on
+            // the thumb keeps its grab offset, and clicks on the arrows leave the thumb where their
+            // step put it.
+            if (!m_bThumbDown && e.Y >= BUTTON_SIZE && e.Y < this.Height - BUTTON_SIZE)
+            {
+                m_clickPoint = 0;
+                m_bThumbDown = true;
+            }
             MoveThumb(e.Y);
 
             if (ValueChanged != null)
@@ -606,8 +611,7 @@ namespace GameSynth.Controls
 
         /// <summary>
         /// Moves the thumb to the bottom and sets the value to Maximum - LargeChange. When
-        /// maxThumbTop is 0 the division gives NaN, which the int cast turns into an unspecified
-        /// value.
+        /// maxThumbTop is 0 the thumb fills the track and counts as fully moved.
         /// </summary>
         public void SetMaximumValue()
         {
@@ -618,7 +622,7 @@ namespace GameSynth.Controls
                 drawableArea - thumbHeight;
 
             m_thumbTop = maxThumbTop;
-            float percentageFilled = (float)m_thumbTop / (float)maxThumbTop;
+            float percentageFilled = maxThumbTop != 0 ? (float)m_thumbTop / (float)maxThumbTop : 1f;
             m_value = (int)(percentageFilled * (m_maximum - m_largeChange));
 
             if (Scroll != null)
@@ -811,9 +815,8 @@ namespace GameSynth.Controls
                 }
 
                 float percentageFilled = (float)m_thumbTop / (float)maxThumbTop;
-                // The value is derived from the thumb fraction over 0..Maximum - LargeChange; no
-                // Minimum offset is applied here.
-                m_value = (int)(percentageFilled * (m_maximum - m_largeChange));
+                // The value is derived from the thumb fraction over Minimum..Maximum - LargeChange.
+                m_value = m_minimum + (int)(percentageFilled * (m_maximum - m_largeChange - m_minimum));
 
                 this.Refresh();
             }
