@@ -52,8 +52,9 @@ namespace GameSynth.Controls.Launcher
             this.m_picBanner.Location = new Point(centre.X - offset.Width, centre.Y - offset.Height);
           
             this.m_bannerLink = bannerLink;
-            // The Click handler is added on every call, so calling this more than once opens the
-            // link once per call.
+            // The Click handler is detached before it is attached, so it stays attached only once
+            // however often this is called.
+            this.m_picBanner.Click -= new System.EventHandler(this.m_picBanner_Click);
             this.m_picBanner.Click += new System.EventHandler(this.m_picBanner_Click);
         }
 
