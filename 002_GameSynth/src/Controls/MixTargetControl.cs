@@ -374,6 +374,7 @@ namespace GameSynth.Controls
                 m_heightList.Add(m_defaultHeight);
             }
             //.高さはデフォルトの値
+            m_msData.SelectedIndexList.RemoveAll(index => index >= m_heightList.Count);
             this.ResetRectangles();
             this.Invalidate();
         }
@@ -389,6 +390,10 @@ namespace GameSynth.Controls
             // heightList is stored by reference and edited in place by dragging and keys, so the
             // caller's list changes too.
             m_heightList = heightList;
+            if (m_heightList != null)
+            {
+                m_msData.SelectedIndexList.RemoveAll(index => index >= m_heightList.Count);
+            }
             this.ResetRectangles();
 
             this.Invalidate();
