@@ -251,7 +251,7 @@ namespace GameSynth.Controls.Mixing
 
         private void m_dataGridView_CellMouseMove(Object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Left)
+            if (e.Button == MouseButtons.Left && e.RowIndex >= 0)
             {
                 // The drag starts only after the pointer leaves the cell shrunk by 10 pixels on
                 // each side and 5 on top and bottom. This keeps small moves during a click from
@@ -438,7 +438,9 @@ namespace GameSynth.Controls.Mixing
                     // unchanged when it is read here. Before inserts at that index and After at
                     // index + 1, so with row 2 selected, After places the new row at 3.
                     this.m_dataGridView.Rows.Remove(newRow);
+                    this.m_bRaiseAddRowsEvent = false;
                     this.m_dataGridView.Rows.Insert(selectedRow.Index + ((menuItem.Owner.Name == ContextMenuItems.InsertBefore.ToName()) ? 0 : 1), newRow);
+                    this.m_bRaiseAddRowsEvent = true;
                     newRow.Selected = true;
                     this.m_dataGridView.FirstDisplayedScrollingRowIndex = newRow.Index;
                     base.RaiseRowsOrderChanged();
