@@ -137,11 +137,11 @@ namespace GameSynth.Controls
         }
 
         /// <summary>
-        /// Detaches only the control's event handlers. A message filter that is already registered
-        /// stays in place.
+        /// Detaches the control's event handlers and removes the message filter.
         /// </summary>
         public void Release()
         {
+            Application.RemoveMessageFilter(this);
             m_control.ParentChanged -= new EventHandler(m_control_ParentChanged);
 
             m_control.MouseEnter -= new EventHandler(m_control_MouseEnter);
