@@ -544,7 +544,7 @@ namespace GameSynth.Controls
                 // selected instead. An index of -1 or below selects nothing.
                 if (idxSelectedTargetRowAfterCellEndEdit >= m_dataGridView.Rows.Count)
                 {
-                    m_dataGridView.Rows[m_dataGridView.Rows.Count - 1].Selected = true;
+                    if (m_dataGridView.Rows.Count > 0) m_dataGridView.Rows[m_dataGridView.Rows.Count - 1].Selected = true;
                 }
                 else if(idxSelectedTargetRowAfterCellEndEdit >= 0)
                 {
