@@ -454,7 +454,7 @@ namespace GameSynth.Controls {
 		private void m_dataGridView_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e) {
 			if (e.Button == System.Windows.Forms.MouseButtons.Right) {
 				// 右クリックを押したときに入力途中のテキストを確定する。
-				m_dataGridView.CancelEdit();
+				m_dataGridView.CommitEdit(DataGridViewDataErrorContexts.Commit);
 				m_dataGridView.EndEdit();
 
 				OpenedContextMenu = true;
