@@ -670,7 +670,7 @@ namespace GameSynth.Controls
                 if (!Globals.Patch.IsPlaying)
                 {
                     //すべて消灯で停止
-                    if (m_dicEventAnimations.Values.ToList().TrueForAll((v) => v == EVENT_ANIMATION_DISABLE))
+                    if (m_dicEventAnimations.Values.ToList().TrueForAll((v) => v == EVENT_ANIMATION_DISABLE || v == EVENT_ANIMATION_NOT_STARTED))
                     {
                         StopAnimationImmediately();
                     }
