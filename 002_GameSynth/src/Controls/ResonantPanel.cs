@@ -1124,7 +1124,10 @@ namespace GameSynth.Controls
                     using (ImpactModesAnalysisSettingsForm form = new ImpactModesAnalysisSettingsForm())
 					{
 						form.Shown += this.modeAnalysisForm_Shown;
-						form.ShowDialog(this);
+						if (form.ShowDialog(this) == DialogResult.Cancel)
+						{
+							return;
+						}
                         noiseFloor = form.Threshold;
 						// The values are read after ShowDialog returns and before the form is
 						// disposed.
@@ -1167,16 +1170,18 @@ namespace GameSynth.Controls
 			List<PeakData> peakDataList = new List<PeakData>();
 			if (modes.Count > 0)
 			{
-				// With a single mode there is no range to normalise over, so the raw frequency,
-				// amplitude and damping are stored as they are. The ...ForAnalyze ranges keep
-				// whatever they held before.
+				// With a single mode there is no range to normalise over, so each ...ForAnalyze
+				// range collapses to the mode's own value and the peak is placed at the maximum.
 				if (modes.Count == 1)
 				{
+					m_freqMaxForAnalyze = m_freqMinForAnalyze = modes.First().Frequency;
+					m_ampMaxForAnalyze = m_ampMinForAnalyze = modes.First().Amplitude;
+					m_dampMaxForAnalyze = m_dampMinForAnalyze = modes.First().Damping;
 					// ..... モードが1つの場合、同一の値は折り返すのでカラーは最大にしておく .....
 					PeakData peakData = new PeakData()
 					{
-						Position = new PointF(modes.First().Frequency, modes.First().Amplitude),
-						ColorIndex = modes.First().Damping,
+						Position = new PointF(1.0f, 1.0f),
+						ColorIndex = 1.0f,
 						Envelope = new PointF[modes.First().Envelope.Length]
 					};
 					// The envelope is copied, so the stored peak does not share the array held by
@@ -2082,7 +2087,7 @@ namespace GameSynth.Controls
 							case MaximumPeakExclusionMode.LastOne:
 								// Excludes by list position, so the peak at the end of the counted
 								// range goes first.
-								m_exclusionPeakIndexStack.Push(m_peakList[count - 1].Index);
+								m_exclusionPeakIndexStack.Push(m_peakList[count - 1 - i].Index);
 								break;
 
 							case MaximumPeakExclusionMode.LowestOne:
