@@ -462,6 +462,10 @@ namespace GameSynth.Controls.SequenceEventList
         {
             // A new event is placed at the current time with values 1, 0.5 and 0, and is appended,
             // so the list is not kept in time order by this method.
+            if (m_eventList == null)
+            {
+                return;
+            }
             SequencerEvent newEvent = new SequencerEvent(m_currentTime, 1.0f, 0.5f, 0.0f);
             m_eventList.Add(newEvent);
             CallEventListItemCountChanged();
@@ -494,6 +498,10 @@ namespace GameSynth.Controls.SequenceEventList
 
         public void ClearEvents()
         {
+            if (m_eventList == null)
+            {
+                return;
+            }
             m_eventList.Clear();
             ChangeSelectedEventIndex(NON_SELECTED);
             CallEventListItemCountChanged();
