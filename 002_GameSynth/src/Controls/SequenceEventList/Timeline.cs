@@ -277,7 +277,7 @@ namespace GameSynth.Controls.SequenceEventList
         {
             ScaleData currentData = m_scaleDictionary[CurrentZoomFactor];
             int time = m_timelineRangeData.GetStartTime(CurrentZoomFactor, currentData, rectTimeline);
-            start = end = (uint)time;
+            start = end = (currentData.Units == "s") ? (uint)time * 1000 : (uint)time;
 
             float position = m_timelineRangeData.GetScaleOffset(CurrentZoomFactor, currentData, rectTimeline);
             while (true)
