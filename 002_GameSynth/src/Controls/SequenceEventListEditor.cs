@@ -54,9 +54,9 @@ namespace GameSynth.Controls
         #region Methods
         public void ClearEvents()
         {
-            // Goes through the Clear button so a programmatic clear takes the same handler path as
+            // Calls the Clear button's handler so a programmatic clear takes the same handler path as
             // a user click.
-            m_btnClear.PerformClick();
+            m_btnClear_Click(m_btnClear, EventArgs.Empty);
         }
         #endregion
 
