@@ -197,7 +197,7 @@ namespace GameSynth.Controls.SignalDisplay
         public float NormalizeRMS(float targetRMSLevel)
         {
             float rms = CalculateRMSLevel();
-            float factor = targetRMSLevel / rms;
+            float factor = rms != 0 ? targetRMSLevel / rms : 1;
             for (int i = 0; i < m_data.Length; i++)
             {
                 m_data[i] *= factor;
