@@ -46,8 +46,10 @@ namespace GameSynth.Controls.SignalDisplay
                         parameters.Peaks == null)
                     {
                         // With neither samples nor cached peaks, only the background is drawn; the
-                        // using blocks still run, so the bitmap is copied to g. Markers are not
+                        // bitmap is copied to g before returning. Markers are not
                         // drawn in this case.
+                        gPaintBuffer.Flush();
+                        g.DrawImage(bmpMem, rectangle);
                         return;
                     }
 
@@ -681,7 +683,7 @@ namespace GameSynth.Controls.SignalDisplay
                 // The column is converted to a position from 0 to 1 across the width. A single
                 // column makes numPeaks - 1 zero and gives NaN.
                 float offset = index / (float)(numPeaks - 1);
-                int offsetIndex = 0;
+                int offsetIndex = 1;
                 // The loop finds the first point whose X is past the position, stopping at the
                 // last point. FeatureData is assumed to be sorted by X.
                 while (offsetIndex < parameters.FeatureData.Count - 1 &&
@@ -692,8 +694,7 @@ namespace GameSynth.Controls.SignalDisplay
 
                 // Linear interpolation between the two surrounding points. For points (0, 0) and
                 // (1, 10) at position 0.25, the feature is 2.5. If the first point's X is already
-                // past the position, the loop leaves offsetIndex at 0, and offsetIndex - 1 is out
-                // of range.
+                // past the position, the first two points are used.
                 feature = parameters.FeatureData[offsetIndex - 1].Y + (parameters.FeatureData[offsetIndex].Y - parameters.FeatureData[offsetIndex - 1].Y) * (offset - parameters.FeatureData[offsetIndex - 1].X) / (parameters.FeatureData[offsetIndex].X - parameters.FeatureData[offsetIndex - 1].X);
             }
 
