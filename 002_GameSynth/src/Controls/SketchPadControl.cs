@@ -2774,7 +2774,7 @@ namespace GameSynth.Controls
                 }
 
                 ISketchPadData curData = Globals.Patch as ISketchPadData;
-                XmlUtils.WriteSketchPadData(ref writer, curData, false, curData.SketchPadMinY, curData.SketchPadMinY, curData.Ink, true);
+                XmlUtils.WriteSketchPadData(ref writer, curData, false, curData.SketchPadMinY, curData.SketchPadMaxY, curData.Ink, true);
                 XmlUtils.WriteEndDataFile(ref writer);
 
             }
