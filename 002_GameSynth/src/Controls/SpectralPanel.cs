@@ -1885,10 +1885,10 @@ namespace GameSynth.Controls
 					if (currentPeakCount >= m_maximumPeakCount) {
 						switch (m_currentExclusionMode) {
 							case MaximumPeakExclusionMode.LastOne:
-								// Always reads the peak at position currentPeakCount - 1 of the
-								// list as it stands, so the list order decides which peak is
-								// excluded.
-								m_exclusionPeakIndexStack.Push(m_peakList[currentPeakCount - 1].Index);
+								// Reads the peak at position currentPeakCount - 1 and lowers the
+								// count, so each push takes the next peak down the list; the list
+								// order decides which peaks are excluded.
+								m_exclusionPeakIndexStack.Push(m_peakList[--currentPeakCount].Index);
 								break;
 
 							case MaximumPeakExclusionMode.LowestOne:
