@@ -69,7 +69,7 @@ namespace GameSynth.DSP
         }
         /// <summary>
         /// Converts every point to samples, so the points must be set before this is called. It
-        /// also rebuilds the segment state, which Reset does not do.
+        /// also rebuilds the segment state, as Reset does.
         /// </summary>
         public void Init(float sampleRate)
         {
@@ -91,6 +91,12 @@ namespace GameSynth.DSP
         {
             m_timeStamp = 0;
             m_segIdx = -1;
+            m_t0 = 0;
+            m_t1 = m_timeStampsInSamples != null ? m_timeStampsInSamples[0] : 0;
+            m_y0 = 0;
+            m_y1 = m_amplitude[0];
+            m_deltaT = m_t1 - m_t0;
+            m_isDone = false;
         }
         public override bool IsDone { get { return m_isDone; } }
         public override float Tick()
