@@ -76,8 +76,8 @@ namespace GameSynth.DSP
             MathUtils.SwapIfNeeded(ref m_lowFrequency, ref m_highFrequency);
 
             // Cutoffs are clamped to half the sample rate here; the setters do not clamp.
-            m_lowpass = new Biquad(Biquad.Type.Lowpass, Math.Min(m_lowFrequency, 0.5f * m_sampleRate) / m_sampleRate, 1, 1);
-            m_highpass = new Biquad(Biquad.Type.Highpass, Math.Min(m_highFrequency, 0.5f * m_sampleRate) / m_sampleRate, 1, 1);
+            m_lowpass = new Biquad(Biquad.Type.Highpass, Math.Min(m_lowFrequency, 0.5f * m_sampleRate) / m_sampleRate, 1, 1);
+            m_highpass = new Biquad(Biquad.Type.Lowpass, Math.Min(m_highFrequency, 0.5f * m_sampleRate) / m_sampleRate, 1, 1);
 
             UpdateScaler();
         }
