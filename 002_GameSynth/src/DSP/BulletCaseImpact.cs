@@ -135,10 +135,11 @@ namespace GameSynth.DSP
                 }
             }
 
+            float env1 = m_envelope1.Tick();
             if (Amp0 > 0f)
             {
-                // envelope1 advances only when Amp0 is positive.
-                signal += m_filter1.Process(noise) * Amp0 * m_envelope1.Tick();
+                // envelope1 advances every sample; the burst is added only when Amp0 is positive.
+                signal += m_filter1.Process(noise) * Amp0 * env1;
             }
 
             // IsDone needs both envelopes to finish; envelope3 is not checked.
