@@ -241,11 +241,14 @@ namespace GameSynth.DSP
 			// Output is the head-forward value as read, taken before the input is added.
 			float InstantReturn = Logical_Rh_top;
 			
-			Logical_Rb_Nfwd += input;
+			if (ImpactPosition == Position.Body)
+				Logical_Rb_Nfwd += input;
 
-            Logical_Rn_Hfwd += input;
+            if (ImpactPosition == Position.Neck)
+                Logical_Rn_Hfwd += input;
 
-            Logical_Rh_top += input;
+            if (ImpactPosition == Position.Head)
+                Logical_Rh_top += input;
 
             // Logical_Rn_bfwd - Logical_Nb_bwd
             m_bodyForward.Write(MathUtils.Clamp(-Logical_Nb_bwd * m_bodyBaseFeedback, -1.0f, 1.0f));
