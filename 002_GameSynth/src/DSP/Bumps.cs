@@ -101,6 +101,6 @@ namespace GameSynth.DSP
 		uint m_bumpsDensity = 20;
 		uint m_bumpsWidth = 45;
 		bool m_bumpsHeightLinkedToWidth;
-		float m_sampleRate;
+		float m_sampleRate = Globals.Settings.SampleRate;
 	}
 }
