@@ -72,10 +72,10 @@ namespace GameSynth.DSP
                 linear[i] = abs;            
             }
             // 正規化と最大最小調整
-            float a = (float)((maxDB - minDB) / scale / 96);
+            float a = (float)((maxDB - minDB) / 96);
             for (int i = 0; i < linear.Length; ++i)
             {
-                linear[i] = (float)Converter.DBToLinear(Converter.LinearToDB(linear[i] / scale) * (a) + minDB);
+                linear[i] = (float)Converter.DBToLinear((Converter.LinearToDB(linear[i] / scale) + 96) * (a) + minDB);
             }
             return linear;
         }
@@ -105,9 +105,11 @@ namespace GameSynth.DSP
             CylerelFFT2 m_fft;
             List<float[]> m_outputBuffer;
             List<int> m_outputBufferIndex;
+            int m_initDly;
 
             public TimedomainFilter(int winSize, int initDly)
             {
+                m_initDly = initDly;
                 m_buffer = new float[winSize];
                 m_fftWorkSpace = new float[winSize * 4];
                 // A negative stamp counts down the start delay. Input is ignored and 0 returned
@@ -138,7 +140,9 @@ namespace GameSynth.DSP
                 {
                     m_fftWorkSpace[i] = 0;
                 }
-                m_timeStamp = 0;
+                m_timeStamp = -m_initDly;
+                m_outputBuffer.Clear();
+                m_outputBufferIndex.Clear();
             }
 
             public float Tick(float x)
@@ -170,15 +174,15 @@ namespace GameSynth.DSP
                         else
                         {
                             ifftWorkSpace = m_fft.FFT(m_fftWorkSpace);
-                            int idx = 0;
+                            int n = m_buffer.Length * 2;
                             // Each gain scales both the real and imaginary part of its bin, so
                             // phase is kept.
-                            foreach (var dd in m_mag)
+                            for (int j = 0; j < n; ++j)
                             {
-                                for (int i = 0; i < 2; ++i)
-                                {
-                                    ifftWorkSpace[idx++] *= dd;
-                                }
+                                int k = j <= n / 2 ? j : n - j;
+                                float dd = m_mag[k / 2];
+                                ifftWorkSpace[j * 2] *= dd;
+                                ifftWorkSpace[j * 2 + 1] *= dd;
                             }
                             ifftWorkSpace = m_fft.IFFT(ifftWorkSpace);
                         }
