@@ -66,9 +66,9 @@ namespace GameSynth.DSP
             {
                 float envelope = 1.0f - ((float)m_index / (float)m_chirpLength);
                 float C0 = 20.0f + ((7000.0f) * envelope);
-                // Rescales so the sweep keeps the same pitch at any sample rate, with 48000 as the
-                // reference rate.
-                C0 *= (48000.0f / Globals.Settings.SampleRate);
+                // Converts Hz to cycles per sample so the sweep keeps the same pitch at any sample
+                // rate.
+                C0 /= Globals.Settings.SampleRate;
                 c = envelope * (float)(Math.Sin(2.0 * Math.PI * (double)C0 * (double)(m_index)));
             }
 
