@@ -80,7 +80,7 @@ namespace GameSynth.DSP
             }
             set
             {
-                m_voices = value;
+                m_voices = Math.Min(value, (uint)m_lfo.Length);
             }
         }
 
