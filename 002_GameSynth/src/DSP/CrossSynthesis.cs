@@ -82,8 +82,9 @@ namespace GameSynth.DSP
             expct = 2 * Math.PI * stepSize / fftFrameSize;
             inFifoLatency = fftFrameSize - stepSize;
 
-            // gRover is set only while it is 0, so a later Init keeps the current position.
-            if (gRover == 0)
+            // gRover is set only while it is below the latency, so a later Init keeps the current
+            // position when it still fits.
+            if (gRover < inFifoLatency)
             {
                 gRover = inFifoLatency;
             }
