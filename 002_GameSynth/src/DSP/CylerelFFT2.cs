@@ -270,13 +270,13 @@ namespace GameSynth.DSP {
                 } else {
                     int t = tm2;
                     tm2--;
-                    int m = tm2;
+                    int m = 1;
                     for (int m2 = j + 1; m2 < k; m2++) {
                         var outIndex = m2 << 1;
                         var re = data[outIndex];
                         var img = data[outIndex + 1];
                         ks.Add((re * re + img * img) * m / tm2);
-                        m--;
+                        m++;
                     }
                     ks.Sum /= t;
                 }
