@@ -73,7 +73,8 @@ namespace GameSynth.DSP
         {
             // Only the delayed part is scaled by feedback. It is written back together with the
             // dry input.
-            float o = m_delayBuffer[m_readIndex++] * m_feedback / 100f;
+            float d = m_delayBuffer[m_readIndex++];
+            float o = d * m_feedback / 100f;
             m_delayBuffer[m_writeIndex++] = (float)(sample + o);
 
             m_readIndex %= DELAY_BUFFER_SIZE;
@@ -82,7 +83,7 @@ namespace GameSynth.DSP
             float w = (100.0f - m_wet) / 100.0f;
             float p = m_wet / 100.0f;
 
-            o = w * sample + p * o;
+            o = w * sample + p * d;
 
             return o;
         }
