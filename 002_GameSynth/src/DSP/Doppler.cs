@@ -78,7 +78,7 @@ namespace GameSynth.DSP
             var airAbsorptionOutput = (float)Math.Exp((MathUtils.LogRT80 * Math.Abs(SourceDistance)) / 2242f);
             // The cutoff moves from 800 Hz to 20 kHz as the gain rises from 0 to 1, so distant
             // sources sound duller.
-            m_filter.Update(Interpolation.Linear(20000f, 800f, Math.Abs(airAbsorptionOutput)) / Globals.Settings.SampleRate, 0.707f, 0f);
+            m_filter.Update(Interpolation.Linear(800f, 20000f, Math.Abs(airAbsorptionOutput)) / Globals.Settings.SampleRate, 0.707f, 0f);
             source = m_filter.Process(source);
             return source * Amplitude * airAbsorptionOutput;
         }
