@@ -9,8 +9,8 @@ namespace GameSynth.DSP {
             get { return m_modIndex; }
             set {
                 m_modIndex = value;
-                // Depth is measured in Hz, as index × modulator frequency. It is only recomputed
-                // here, so changing Frequency or MCRatio leaves the depth stale.
+                // Depth is measured in Hz, as index × modulator frequency. It is also recomputed
+                // whenever Frequency or MCRatio changes.
                 m_modulationDepth = value * this.ModulationFrequency;
             }
         }
@@ -19,7 +19,7 @@ namespace GameSynth.DSP {
             get { return m_mcRatio; }
             set {
                 m_mcRatio = value;
-                this.ModulationFrequency = m_frequency * value;
+                UpdateParameters(m_frequency, m_modIndex, value);
             }
         }
 
@@ -27,7 +27,7 @@ namespace GameSynth.DSP {
             get { return m_frequency; }
             set {
                 m_frequency = value;
-                this.ModulationFrequency = value * m_mcRatio;
+                UpdateParameters(value, m_modIndex, m_mcRatio);
             }
         }
 
