@@ -24,8 +24,8 @@ namespace GameSynth.DSP
         private float m_combFeedback;
         private int m_combWrite;
         private int m_combRead;
-        private float m_humOffset;
-        private float m_humScale;
+        private float m_humOffset = 0.6f - 0.5f * 0.15f;
+        private float m_humScale = 0.08f + 0.5f * 0.2f;
 
         private const float BP1_FC = 85.0f;
 
