@@ -161,9 +161,9 @@ namespace GameSynth.DSP
                 1.12f * (float)(Math.Pow(2.0, (((float)m_random.NextDouble() * 0.010f) - 0.005f))),
                 0.6f * (float)(Math.Pow(2.0, (((float)m_random.NextDouble()) - 0.5f + FlagSizeInMeter / 30.0f - 0.33f))),
                 0.43f * (float)(Math.Pow(2.0, (((float)m_random.NextDouble()) - 0.5f + FlagSizeInMeter / 30.0f - 0.33f))),
-                Converter.DBToLinear(Interpolation.Linear(-24.0f, -46.0f, SpeedInMph / 30.0f)),
-                Converter.DBToLinear(Interpolation.Linear(-20.0f, -10.0f + ((float)m_random.NextDouble() * 10.0f), SpeedInMph / 30.0f)),
-                Converter.DBToLinear(Interpolation.Linear(-24.0f, -12.0f + ((float)m_random.NextDouble() * 10.0f), SpeedInMph / 30.0f)),
+                Interpolation.Linear(-24.0f, -46.0f, SpeedInMph / 30.0f),
+                Interpolation.Linear(-20.0f, -10.0f + ((float)m_random.NextDouble() * 10.0f), SpeedInMph / 30.0f),
+                Interpolation.Linear(-24.0f, -12.0f + ((float)m_random.NextDouble() * 10.0f), SpeedInMph / 30.0f),
                 (float)m_random.NextDouble() * 0.50f + FlagSizeInMeter * 0.1f + 0.10f,
                 (float)m_random.NextDouble() * Interpolation.Linear(1.10f, 0.45f, SpeedInMph / 30.0f) + FlagSizeInMeter * 0.1f);
             m_envelopes.Add(envelope);
