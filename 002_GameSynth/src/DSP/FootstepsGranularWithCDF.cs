@@ -166,10 +166,10 @@ namespace GameSynth.DSP
         Tuple<int, int, float> CDFMix(float[] cdf, System.Random random)
         {
             float rf = (float)random.NextDouble();
-            // NextDouble is below 1, so index is always 0, next is 1 (or 0 with a single
-            // envelope), and delta is the raw random value.
-            int index = (int)rf;
-            float delta = rf - index;
+            // The index is drawn from the weighted CDF, next is the following envelope (clamped),
+            // and delta is the raw random value.
+            int index = CDFIndex(cdf, random);
+            float delta = rf;
             int next = index + 1;
 
             if (index >= cdf.Length)
