@@ -103,6 +103,7 @@ namespace GameSynth.DSP
             });
 
             m_grainHeel.Init(sampleRate);
+            m_isDone = false;
         }
 
         public override float Tick()
