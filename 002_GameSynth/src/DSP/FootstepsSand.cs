@@ -143,7 +143,7 @@ namespace GameSynth.DSP
             m_scuff1.Init(data.SampleRate);
             // The low scuff starts this many samples in, a LowDelay fraction of the high scuff's
             // length, rounded to nearest; with .5 it starts halfway through.
-            m_delay = (int)(m_scuff1.Duration * iData.LowDelay + .5f);
+            m_delay = (int)(m_scuff1.Duration * data.SampleRate * iData.LowDelay + .5f);
 
             m_scuff2 = new ScuffGenerator()
             {
