@@ -19,9 +19,9 @@ namespace GameSynth.DSP
         private bool            m_isDone;
 
         /// <summary>
-        /// Completion follows only the toe, whatever the mode.
+        /// Completion follows the toe, or the step's own end in Speed mode.
         /// </summary>
-        public override bool    IsDone      { get { return m_toe == null || m_toe.IsDone; } }
+        public override bool    IsDone      { get { return m_toe == null || m_isDone || m_toe.IsDone; } }
         public override float   LastAmplitude { get { return m_lastAmplitude; } }
 
         public FootstepsSnow()
