@@ -11,6 +11,7 @@ namespace GameSynth.DSP
         protected float[] m_stepsPercentage;
         protected int m_currentInterval = 0;
         protected int m_nextTriggerPoint;
+        protected int m_loopLength;
         protected bool m_isLoop = true;
         protected bool m_isDone = false;
         public float SpeedCoeff = 0.16f;
@@ -34,6 +35,8 @@ namespace GameSynth.DSP
             }
 
             m_index = 0;
+            // One stride in samples; a looping pass restarts the count there.
+            m_loopLength = (int)(StepDistance / Speed * sampleRate + 0.5f);
             m_isDone = false;
             // Allocated even when Feet is 0, so the array then has length 0.
             m_stepsPercentage = new float[Feet];
@@ -46,9 +49,13 @@ namespace GameSynth.DSP
                 return false;
             }
 
-            // m_index is never reset on loop wrap, so only the first pass triggers past the first
-            // offset. The offsets must be in ascending order.
+            // m_index restarts at zero after each stride when looping, so every pass triggers at
+            // each offset. The offsets must be in ascending order.
             bool trigger = m_index++ == m_intervals[m_currentInterval];
+            if (m_isLoop && m_index == m_loopLength)
+            {
+                m_index = 0;
+            }
             if (trigger)
             {
                 m_currentInterval++;
