@@ -81,7 +81,7 @@ namespace GameSynth.DSP
             {
                 if (index <= time1)
                 {
-                    s = 0.5f - 0.5f * (float)Math.Cos(Math.PI * index * Math.PI);
+                    s = 0.5f - 0.5f * (float)Math.Cos(Math.PI * index / time1);
                 }
                 else if (index <= time2)
                 {
