@@ -265,7 +265,7 @@ namespace GameSynth.DSP
 		{
 			float fs = data.SampleRate;
 			m_baseFreq = data.Frequency / fs;
-			m_destFreq = (m_baseFreq + (data.FrequencyRange)) / fs;
+			m_destFreq = (data.Frequency + (data.FrequencyRange)) / fs;
             m_lerpDur = Convert.ToInt32(fs * data.LerpTime);
             m_timeStamp = 0;
 			
