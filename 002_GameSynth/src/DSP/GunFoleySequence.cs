@@ -1973,13 +1973,17 @@ namespace GameSynth.DSP
             float n = CacheData.GetRandom() * 2 - 1;
 
             // Scanning starts at m_startIdx, so events treated as finished are skipped on later
-            // ticks. An event found done moves the start past itself, even when earlier events in
-            // the range are still sounding.
+            // ticks. An event found done moves the start past itself only when it is the first
+            // event in the range.
             for (int i = m_startIdx; i < m_eventCount; ++i)
             {
-                // A done event contributes nothing on this tick. It only advances the start index.
+                // A done event contributes nothing on this tick. It advances the start index only
+                // when it sits at the start.
                 if (m_events[i].IsDone)
-                    m_startIdx = i + 1;
+                {
+                    if (i == m_startIdx)
+                        m_startIdx = i + 1;
+                }
                 else if (m_timeStamp >= m_events[i].OnsetInSamples)
                     o += m_events[i].Tick(n);
             }
