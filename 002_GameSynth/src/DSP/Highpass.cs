@@ -73,16 +73,18 @@ namespace GameSynth.DSP
 
             m_w0 = GameSynth.DSP.Globals.Settings.AngularFreqScaler * m_freqToCalcCoeffs * (48000.0f / Globals.Settings.SampleRate);
 
-            // This evaluates as (1 / Q) * Q, which is 1 for any nonzero Q, so Q has no effect on
-            // the coefficients.
-            m_b0 = 1.0f / m_Q * m_Q;
-            float alpha = 1.0f + m_b0;
+            // Biquad highpass coefficients from w0 and Q; m_b0 holds twice the feedforward gain,
+            // which Tick halves.
+            float cs = (float)System.Math.Cos(m_w0);
+            float alpha = (float)System.Math.Sin(m_w0) / (2.0f * m_Q);
             // c_clip keeps the denominators away from zero.
-            float m_b0Norm = m_b0 * 0.5f / (alpha + c_clip);
-            m_b1 = (1.0f - m_b0) / (alpha + c_clip);
+            float a0 = 1.0f + alpha + c_clip;
+            m_b0 = (1.0f + cs) / a0;
+            float m_b0Norm = m_b0 * 0.5f;
+            m_b1 = -m_b0;
             m_b2 = m_b0Norm;
-            m_a1 = (1.0f - m_b0) / (alpha + c_clip);
-            m_a2 = (m_b0 - 1.0f) * 0.5f / (alpha + c_clip);
+            m_a1 = 2.0f * cs / a0;
+            m_a2 = (alpha - 1.0f) / a0;
         }
     }
 }
