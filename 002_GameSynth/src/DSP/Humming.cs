@@ -66,9 +66,8 @@ namespace GameSynth.DSP
 		public float Tick()
 		{
 			float output = m_Synth.Tick();
-			// Compresses the level as output / (0.25 + output); an output of exactly -0.25 divides
-			// by zero.
-			output /= 0.25f + output;
+			// Compresses the level as output / (0.25 + |output|), keeping the sign of the output.
+			output /= 0.25f + System.Math.Abs(output);
 			return output;
 		}
 	}
