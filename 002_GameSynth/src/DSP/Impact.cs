@@ -116,7 +116,7 @@ namespace GameSynth.DSP
 			float mode1 = Amp1 * (float)Math.Sin(m_mode1Phi * MathUtils.PI2) * (float)Math.Pow(m_expDecay1.Tick(), 1.0f + Damp1);
 			float mode2 = Amp2 * (float)Math.Sin(m_mode2Phi * MathUtils.PI2) * (float)Math.Pow(m_expDecay2.Tick(), 1.0f + Damp2);
 			float highmode3 = Amp3 * m_lowshelf3Filter.Process(m_lowpass3Filter.Process(m_expDecay3.Tick() * randValue)) * (2 + Damp3 * 2); 
-			float highmode4 = Amp4 * m_lowshelf4Filter.Process(m_lowpass4Filter.Process(m_expDecay4.Tick() * randValue)) * (2 + Damp3 * 2); 
+			float highmode4 = Amp4 * m_lowshelf4Filter.Process(m_lowpass4Filter.Process(m_expDecay4.Tick() * randValue)) * (2 + Damp4 * 2); 
 
 			m_mode1Phi += Frequency1 / m_fs;
 			m_mode2Phi += Frequency2 / m_fs;
