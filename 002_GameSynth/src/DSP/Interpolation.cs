@@ -86,7 +86,7 @@ namespace GameSynth.DSP
             // Maps x in 0..1 onto the span of the first n points; the binary search then finds the
             // segment with pointsX[si] <= pos < pointsX[ei].
             float pos = (pointsX[n - 1] - pointsX[0]);
-            pos *= x;
+            pos = pos * x + pointsX[0];
             int si = 0;
             int ei = n - 1;
             while (si + 1 < ei)
