@@ -816,9 +816,10 @@ namespace GameSynth.DSP {
 
             if (useExternalSync) {
                 for (int i = 0; i < audioBuffer.Length; i++) {
+                    if (syncBuffer[i]) Retrigger();
                     m_inc = freq[i / a2kRate] / Globals.Settings.SampleRate;
-                    // With external sync, incoming sync flags are ignored here and replaced with
-                    // this oscillator's own period starts.
+                    // With external sync, incoming sync flags retrigger first and are then replaced
+                    // with this oscillator's own period starts.
                     if (CheckForPeriodSampleAndHold()) {
                         syncBuffer[i] = true;
                         m_lastSHValue = (float)m_random.NextDouble();
