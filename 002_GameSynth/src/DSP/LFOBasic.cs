@@ -15,6 +15,7 @@ namespace GameSynth.DSP {
         private uint m_sustainOffset; // In samples
         private uint m_index; // Current sample index
         private float m_normalizedRate;
+        private float m_phaseOffset; // Keeps the phase continuous across rate changes
 
         private float m_lastPhase;
         private uint m_numCycles;
@@ -40,7 +41,9 @@ namespace GameSynth.DSP {
                 m_rate = value;
                 // Keeps the per-sample angular step in sync when the rate changes after
                 // Initialize.
-                m_normalizedRate = Globals.Settings.AngularFreqScaler * m_rate;
+                float newRate = Globals.Settings.AngularFreqScaler * m_rate;
+                m_phaseOffset += m_index * (m_normalizedRate - newRate);
+                m_normalizedRate = newRate;
             }
         }
 
@@ -69,6 +72,7 @@ namespace GameSynth.DSP {
             m_sustainOffset = (uint)((m_startTime + m_attackTime) * Globals.Settings.SampleRate);
             m_normalizedRate = Globals.Settings.AngularFreqScaler * m_rate;
             m_index = 0;
+            m_phaseOffset = 0;
             m_numCycles = 0;
         }
         
@@ -84,7 +88,7 @@ namespace GameSynth.DSP {
                         
             // Phase is taken from the absolute sample index instead of being accumulated, so it
             // does not drift over time. Float precision still drops as the index grows.
-            float phase = m_index * m_normalizedRate;
+            float phase = m_index * m_normalizedRate + m_phaseOffset;
             float value = m_amount * envelope * (float)(Math.Sin(phase));
 
             // A cycle is counted when the phase crosses a multiple of 2π; sample zero always
