@@ -135,7 +135,7 @@ namespace GameSynth.DSP
                             output = m_sustainLevel;
                             break;
                         case (int)EnvelopeSegment.Release:
-                            output = m_sustainLevel - m_sustainLevel * timeCurrentSeg / m_normReleaseTime;
+                            output = System.Math.Max(0.0f, m_sustainLevel - m_sustainLevel * timeCurrentSeg / m_normReleaseTime);
                             break;
                         default:
                             output = 0.0f;
