@@ -173,6 +173,7 @@ namespace GameSynth.DSP
                     m_isSaturated = false;
                     m_isReleasing = true;
                     m_samplesBeforeIdle = m_releaseInSamples;
+                    m_lastPeak = 0.0f;
                 }
                 return val * m_output * m_lastGain;
             }
@@ -191,8 +192,8 @@ namespace GameSynth.DSP
                 return val * m_output * m_lastGain;
             }
 
-            // In idle, neither output gain nor limiter gain is applied.
-            return val;
+            // In idle, only the output gain is applied.
+            return val * m_output;
         }
     }
 }
