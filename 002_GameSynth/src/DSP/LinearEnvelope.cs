@@ -60,13 +60,13 @@ namespace GameSynth.DSP
         public void HardAttack(float attackTime, float[] decayX, float[] decayY)
         {
             int dataCount = decayX.Length;
-            int count = dataCount + 2;
+            int count = dataCount + 3;
             m_x = new float[count];
             m_y = new float[count];
             m_x[0] = 0;
             m_x[1] = attackTime;
-            // Setting the last point twice does not matter here. The loop below fills only the
-            // slots between index 2 and count-2.
+            // The loop below fills only the slots between index 2 and count-2, so the last point
+            // stays at (1, 0).
             m_x[count - 1] = 1;
             m_y[0] = 0;
             m_y[1] = 1;
@@ -193,6 +193,7 @@ namespace GameSynth.DSP
                 {
                     if (Looping == true)
                     {
+                        m_index = 0;
                         m_timeStamp = 0;
                         m_phase = 0;
                     }
@@ -209,6 +210,7 @@ namespace GameSynth.DSP
                 {
                     if (Looping == true)
                     {
+                        m_index = 0;
                         m_timeStamp = 0;
                         m_phase = 0;
                     }
