@@ -97,9 +97,9 @@ namespace GameSynth.DSP
             int index = 0;
 
             // range search
-            int min = 0;
-            // The search assumes an ascending cumulative row; min ends at the largest index whose
-            // value is below r, and a row with one entry always gives 0.
+            int min = -1;
+            // The search assumes an ascending cumulative row; max ends at the first index whose
+            // value reaches r, and a row with one entry always gives 0.
             int max = pdf.Length;
             do
             {
@@ -110,7 +110,7 @@ namespace GameSynth.DSP
                     max = index;
             }while (max > min + 1);
 
-            return CurrentState = min;
+            return CurrentState = Math.Min(max, pdf.Length - 1);
         }
 
         public bool Write(string path)
