@@ -222,9 +222,8 @@ namespace GameSynth.DSP {
         private System.Random m_random;
 
         public void SetTone(float tone) {
-            float sampleRate = Globals.Settings.SampleRate;
-            Lowcut = Interpolation.Linear(100.43f, 34.34f, tone) / sampleRate;
-            Highcut = Interpolation.Linear(2133.08f, 5933.05f, tone) / sampleRate;
+            Lowcut = Interpolation.Linear(100.43f, 34.34f, tone);
+            Highcut = Interpolation.Linear(2133.08f, 5933.05f, tone);
         }
 
         public float Throttle = 0.4f;
@@ -249,8 +248,8 @@ namespace GameSynth.DSP {
         }
 
         private void Update() {
-            m_lowself.Fc = Lowcut;
-            m_lowpass.Fc = Highcut;
+            m_lowself.Fc = Lowcut / Globals.Settings.SampleRate;
+            m_lowpass.Fc = Highcut / Globals.Settings.SampleRate;
 
             // Speed 0..1 maps recip to 0.5..0, so Delay2 is at most half of Delay1.
             float recip = (1 - Speed) * 0.5f; 
