@@ -128,7 +128,7 @@ namespace GameSynth.DSP
                         maxNumPeaksIndex = i;
                     }
                 }
-                if (maxNumPeaks == 0)
+                if (maxNumPeaks == 0 || maxNumPeaks < m_minPeaks)
                     break;
 
                 // Reset so we don't find it again
@@ -142,7 +142,7 @@ namespace GameSynth.DSP
                 float t = (numAmps - 1) * .5f;
                 // The fit assumes the above-floor frames run 0..n-1, while m_ampMoment holds the
                 // real frame numbers.
-                float d = 12.0f / (numAmps * (numAmps - 1) * (numAmps - 1));
+                float d = 12.0f / (numAmps * (numAmps - 1) * (numAmps + 1));
                 float k = (numAmps * (numAmps - 1)) * .5f;
                 float j = 1.0f / numAmps;
                 float slope = (m_ampMoment[binIndex] - t * m_ampSum[binIndex]) * d;
