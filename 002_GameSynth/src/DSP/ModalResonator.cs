@@ -94,8 +94,7 @@ namespace GameSynth.DSP
         }
 
         /// <summary>
-        /// Replacing the modes rebuilds all state arrays and resets the oscillators. m_phase is not
-        /// rebuilt here, so envelope modes need the list constructor.
+        /// Replacing the modes rebuilds all state arrays and resets the oscillators.
         /// </summary>
         public List<Mode> Modes
         {
@@ -111,12 +110,14 @@ namespace GameSynth.DSP
                 this.m_v = new float[m_modes.Count];
                 this.m_l0 = new float[m_modes.Count];
                 this.m_l1 = new float[m_modes.Count];
+                this.m_phase = new float[m_modes.Count];
                 m_recalcAll = true;
                 calcCoefficients();
                 for (int i = 0; i < m_modes.Count; i++)
                 {
                     m_u[i] = 0.0f;
                     m_v[i] = 0.0f;
+                    m_phase[i] = (float)(m_random.NextDouble() * 2.0 * Math.PI);
                     m_modes[i].InitEnvelope();
                 }
             }
@@ -126,6 +127,7 @@ namespace GameSynth.DSP
         /// </summary>
         public ModalResonator()
         {
+            m_random = new Random();
             m_auxFreqScale = 1.0f;
             m_auxAmpScale = 1.0f;
             m_auxDampScale = 1.0f;
