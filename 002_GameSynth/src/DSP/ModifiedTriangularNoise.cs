@@ -19,8 +19,8 @@ namespace GameSynth.DSP
         int[] m_rand;
         float[] m_output;
         /// <summary>
-        /// 2^-11. It is multiplied by the generator count, so the output scaling depends on
-        /// maxGenerators.
+        /// 2^-11. It is divided by 2^10 in the constructor to match values shifted right by
+        /// 10 bits.
         /// </summary>
         float RECIP_RAND_MAX = 0.00048828125f;
 
@@ -40,7 +40,7 @@ namespace GameSynth.DSP
             m_output = new float[maxGenerators];
             // Scales the reciprocal so that values shifted right by 10 bits map back into roughly
             // [-1, 1] across all generators.
-            RECIP_RAND_MAX *= maxGenerators;
+            RECIP_RAND_MAX /= 1 << 10;
             int noiseGeneratorIndex;
             for (noiseGeneratorIndex = 0; noiseGeneratorIndex < m_maxNoiseGenerators; ++noiseGeneratorIndex)
             {
