@@ -29,9 +29,8 @@ namespace GameSynth.DSP
         }
         public void Reset()
         {
-            // Reset always sets the ratio to 1, as in forward mode, even for an envelope built
-            // with forward false.
-            m_ratio = 1;
+            // Reset restores the starting ratio: 1 in forward mode (decaying phase), EPS otherwise.
+            m_ratio = (m_damping < 1f) ? 1f : EPS;
             m_time = 0;
             m_isDone = false;
         }
