@@ -234,14 +234,6 @@ namespace GameSynth.DSP
             m_glottal2.Initialize();
             m_glottal3.Initialize();
             m_glottal4.Initialize();
-
-
-            // Replaces the band centres with the SetupBear values. A preset's own bands take
-            // effect only if it runs after Initialize.
-            m_band1Fc = 205.34f / m_fs;
-            m_band2Fc = 510.28f / m_fs;
-            m_band3Fc = 1043.35f / m_fs;
-            m_band4Fc = 2952.36f / m_fs;
         }
         private float m_markupGain;
         float m_glottalModulatorInc = 0;
