@@ -69,8 +69,8 @@ namespace GameSynth.DSP
             ya1 = y1; wa1 = w1; yb1 = y2; wb1 = w2; yc1 = y3; wc1 = w3; yd1 = y4;
 
             // DC blocker y[n] = x[n] - x[n-1] + 0.9995*y[n-1] removes offset the ladder builds up.
-            // The x[n-1] term is added because it is negated in the following assignment order.
-            float finalOutput = imprime + lowPassX1 - 0.9995f * lowPassY1;
+            // The x[n-1] term is subtracted and the y[n-1] term is added, as in the formula above.
+            float finalOutput = imprime - lowPassX1 + 0.9995f * lowPassY1;
             lowPassY1 = finalOutput;
 
             lowPassX1 = imprime;
@@ -108,7 +108,7 @@ namespace GameSynth.DSP
                 // Update state 
                 ya1 = y1; wa1 = w1; yb1 = y2; wb1 = w2; yc1 = y3; wc1 = w3; yd1 = y4;
 
-                float finalOutput = imprime + lowPassX1 - 0.9995f * lowPassY1;
+                float finalOutput = imprime - lowPassX1 + 0.9995f * lowPassY1;
                 lowPassY1 = finalOutput;
                 buffer[nSample] = finalOutput;
                 lowPassX1 = imprime;
@@ -159,7 +159,7 @@ namespace GameSynth.DSP
                 // Update state 
                 ya1 = y1; wa1 = w1; yb1 = y2; wb1 = w2; yc1 = y3; wc1 = w3; yd1 = y4;
 
-                float finalOutput = imprime + lowPassX1 - 0.9995f * lowPassY1;
+                float finalOutput = imprime - lowPassX1 + 0.9995f * lowPassY1;
                 lowPassY1 = finalOutput;
                 buffer[nSample] = finalOutput;
                 lowPassX1 = imprime;
@@ -212,7 +212,7 @@ namespace GameSynth.DSP
                 ya1 = y1; wa1 = w1; yb1 = y2; wb1 = w2; yc1 = y3; wc1 = w3; yd1 = y4;
 
 
-                float finalOutput = imprime + lowPassX1 - 0.9995f * lowPassY1;
+                float finalOutput = imprime - lowPassX1 + 0.9995f * lowPassY1;
                 lowPassY1 = finalOutput;
 
                 lowPassX1 = imprime;
