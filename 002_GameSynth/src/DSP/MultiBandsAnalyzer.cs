@@ -167,7 +167,7 @@ namespace GameSynth.DSP
 
                 // The upper half is rebuilt as a mirror of the lower half so that the inverse
                 // transform is real.
-                for (int k = 2; k < xx.Length / 2; k++)
+                for (int k = 2; k < xx.Length / 2; k += 2)
                 {
                     xx[xx.Length - k] = xx[k];
                     xx[xx.Length - k + 1] = -xx[k + 1];
