@@ -97,8 +97,8 @@ namespace GameSynth.DSP
         }
 
         /// <summary>
-        /// Each point becomes a segment starting at its Y, whose duration is the X gap from the
-        /// previous point. The last point only adds no segment; instead the last created segment is
+        /// Each point becomes a segment starting at its Y, whose duration is the X gap to the
+        /// next point. The last point only adds no segment; instead the last created segment is
         /// marked None. With fewer than two points, the list is empty and indexing it throws.
         /// </summary>
         public MultiSegmentEnvelope(List<System.Drawing.PointF> points)
@@ -107,7 +107,7 @@ namespace GameSynth.DSP
 
             for (int i = 0; i < points.Count - 1; i++)
             {
-                Segment s = new Segment(Segment.SegmentType.Linear, points[i].Y, points[i].X - prevX);
+                Segment s = new Segment(Segment.SegmentType.Linear, points[i].Y, points[i + 1].X - points[i].X);
                 prevX = points[i].X;
                 m_segments.Add(s);                
             }
