@@ -44,10 +44,9 @@ namespace GameSynth.DSP
 			m_filter.Fc = m_bandwidth/Globals.Settings.SampleRate;
 			m_filter.Q = m_resonance;
 			float filtered_noise = m_filter.Process(m_noise.Tick());
-			// m_index is a float, so above 2^24 samples it stops incrementing and the tone
-			// freezes.
+			// m_index wraps at one carrier period, so it stays small enough for float precision.
 			float tone = (float)Math.Sin(Globals.Settings.AngularFreqScaler *m_index * m_centerFreq);
-			++m_index;
+			m_index = (float)((m_index + 1.0) % (2.0 * Math.PI / (Globals.Settings.AngularFreqScaler * m_centerFreq)));
 			return tone*filtered_noise;
 		}
 	}
