@@ -3,7 +3,7 @@ using System;
 namespace GameSynth.DSP
 {
     /// <summary>
-    /// One-pole lowpass y = b*x + a*y1. Its coefficients are zero until configured by a frequency
+    /// One-pole lowpass y = b*x - a*y1. Its coefficients are zero until configured by a frequency
     /// or gain.
     /// </summary>
     class OnePoleLowpass
@@ -94,7 +94,7 @@ namespace GameSynth.DSP
         /// <returns></returns>
         public float Tick(float x)
         {
-            return m_lp_last = (m_lp_b * x + m_lp_a * m_lp_last);
+            return m_lp_last = (m_lp_b * x - m_lp_a * m_lp_last);
         }
     }
 }
