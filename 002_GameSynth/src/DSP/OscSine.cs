@@ -79,8 +79,7 @@ namespace GameSynth.DSP
             if(m_offset.Sum > 0.5)
             {
                 m_offset.Minus((int)m_offset.Sum);
-                m_offset.Sum = -m_offset.Sum;
-                m_offset.Add(1);
+                m_offset.Minus(1);
             }
 
             if(m_offset.Sum < -0.5)
