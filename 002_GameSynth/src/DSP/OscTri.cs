@@ -126,7 +126,7 @@ namespace GameSynth.DSP
         public MicroImpactTri(float sampleRate, float hz, float amp, float duration) : base(sampleRate, hz, amp, duration)
         {
             m_baseFreq = hz;
-            m_durationFactor = 2.0f / m_duration;
+            m_durationFactor = m_duration > 0 ? 2.0f / m_duration : 0;
         }
 
         /// <summary>
