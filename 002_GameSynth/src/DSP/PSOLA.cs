@@ -92,6 +92,9 @@ namespace GameSynth.DSP
             // Start point counted from the oldest of the last winSize samples; the negative from
             // used by Tick moves it earlier, and a negative result is wrapped once.
             int num = this.m_write - this.m_winSize + from;
+            // Move the start earlier when the grain would otherwise read past the newest sample.
+            int span = Math.Min((int)Math.Ceiling((size - 1) * this.Scale) + 1, this.m_buffer.Length);
+            num = Math.Min(num, this.m_write - span);
             
             if (num < 0)
             {
