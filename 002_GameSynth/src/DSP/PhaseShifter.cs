@@ -152,14 +152,14 @@ namespace GameSynth.DSP
                 // Processing
                 MathUtils.FillArray(m_synth, 0);
 
-                // Destinations at or above halfWinSize / max(1, ratio) are dropped; with
-                // halfWinSize 512 and ratio 2, only destinations below 256 survive.
+                // Source bins at or above halfWinSize / max(1, ratio) are dropped; with
+                // halfWinSize 512 and ratio 2, only source bins below 256 survive.
                 int lastValidFrequncyBin = (int)(m_halfWinSize / Math.Max(1, pitchShift));
 
                 for (int i = 0; i <= m_halfWinSize; ++i)
                 {
                     int index = (int)(i * pitchShift);
-                    if (index < lastValidFrequncyBin)
+                    if (i < lastValidFrequncyBin)
                     {
                         m_synth[index * 2] = m_fftBuffer[i * 2];
                         m_synth[index * 2 + 1] = m_fftBuffer[i * 2 + 1] * pitchShift;
@@ -204,6 +204,7 @@ namespace GameSynth.DSP
                 {
                     m_accumFIFO[i] = m_accumFIFO[i + m_stepSize];
                 }
+                Array.Clear(m_accumFIFO, m_winSize, m_stepSize);
                 m_accumFIFOHead = 0;
             }
 
