@@ -116,7 +116,7 @@ namespace GameSynth.DSP
             // The first call after construction or Reset already yields a spectrum, from a mostly
             // zero buffer.
             bool fftFlag = m_readIdx++ == 0;
-            if (m_readIdx == GetHopSize())
+            if (m_readIdx >= GetHopSize())
             {
                 m_readIdx = 0;
             }
