@@ -49,8 +49,7 @@ namespace GameSynth.DSP
 		}
 		public float RoomSize { 
 			get { return m_roomSize; }
-			// The setter halves its value, so reading RoomSize and writing it back halves the
-			// stored size again. Clone and GetIR both do this.
+			// The setter halves its value, so a copy writes back twice what RoomSize reads.
 			set { m_roomSize = value / 2.0f; }
 		}
 		
@@ -110,7 +109,7 @@ namespace GameSynth.DSP
 			var clone = new Reverb2
 			{
 				Damping = Damping,
-				RoomSize = RoomSize,
+				RoomSize = RoomSize * 2.0f,
 				Density = Density,
 				Dry = Dry,
 				Wet = Wet,
@@ -296,7 +295,7 @@ namespace GameSynth.DSP
 			var clone = new Reverb2
 			{
 				Damping = Damping,
-				RoomSize = RoomSize,
+				RoomSize = RoomSize * 2.0f,
 				Density = Density,
 				Dry = 1.0f,
 				Wet = 1.0f,
