@@ -69,7 +69,7 @@ namespace GameSynth.DSP
                 // The three checks run in order, so a later match overrides an earlier one; when
                 // abs equals drive exactly, output stays 0.
                 if (abs < drive)
-                    output = drive;
+                    output = abs;
                 if (abs > drive)
                     output = drive + (abs - drive) / (1f + (float)Math.Pow((abs - drive) / (1 - drive), 2));
                 // Above full scale the curve is flat at (drive + 1) / 2; the gain factor below is
@@ -172,7 +172,7 @@ namespace GameSynth.DSP
                     float output = 0f;
                     float abs = input * inputSign;
                     if (abs < drive)
-                        output = drive;
+                        output = abs;
                     if (abs > drive)
                         output = drive + (abs - drive) / (1f + (float)Math.Pow((abs - drive) / (1 - drive), 2));
                     if (abs > 1f)
@@ -298,7 +298,7 @@ namespace GameSynth.DSP
                     float output = 0f;
                     float abs = input * inputSign;
                     if (abs < drive)
-                        output = drive;
+                        output = abs;
                     if (abs > drive)
                         output = drive + (abs - drive) / (1f + (float)Math.Pow((abs - drive) / (1 - drive), 2));
                     if (abs > 1f)
