@@ -46,6 +46,8 @@ namespace GameSynth.DSP
             {
                 n.Reset();
             }
+            m_timeStamp = 0;
+            m_isDone = false;
         }
 
         public void Add(float freq, float q, float gain, Biquad.Type type)
