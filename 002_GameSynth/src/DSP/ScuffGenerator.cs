@@ -65,9 +65,8 @@ namespace GameSynth.DSP
             float value = 0;
             if (m_timeStamp < m_attackPoint)
             {
-                // The post-increment here plus the one below advance time by two per sample during
-                // attack, so the attack plays at half its set length.
-                value = (float)m_timeStamp++ / (float)m_attackPoint;
+                // Linear attack from 0 up toward 1 at the attack point, then squared on return.
+                value = (float)m_timeStamp / (float)m_attackPoint;
             }
             else if (m_timeStamp < m_endPoint)
             {
