@@ -12,7 +12,7 @@ namespace GameSynth.DSP
         /// </summary>
         public float ReadSamples(float index)
         {
-            int fIndex = (int)index;
+            int fIndex = (int)System.Math.Floor(index);
             float dt = index - fIndex;
             fIndex = ClampToBufferSize(fIndex);
             int nextIndex = ClampToBufferSize(fIndex + 1);
