@@ -31,7 +31,7 @@ namespace GameSynth.DSP
 		{
 			// 適当な最大値
 			float max_value = 1;
-			if (input.Length > m_delay)
+			if (m_delay > 0 && input.Length > m_delay)
 			{
 				int start1 = 0;
 				int end1 = m_delay;
@@ -55,11 +55,11 @@ namespace GameSynth.DSP
 				start1 = end2 = end1;
 				end1 = end1 + m_delay;
 
-				while (end1 < input.Length)
+				while (start1 < input.Length)
 				{
 					max_value = 1.0f;
 					// 次のスライスでオリジナルのサンプリング値を見る
-					for (int i = start1; i < end1; ++i)
+					for (int i = start1; i < Math.Min(end1, input.Length); ++i)
 					{
 						float value = Math.Abs(input[i]);
 						if (value > max_value)
