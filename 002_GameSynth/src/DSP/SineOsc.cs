@@ -28,15 +28,14 @@ namespace GameSynth.DSP
         }
 
         /// <summary>
-        /// Wraps the phase into (-360, 360] and returns phase / 360, a linear value in (-1, 1],
-        /// rather than a sine.
+        /// Wraps the phase into (-360, 360] and returns the sine of the phase in degrees, a value in [-1, 1].
         /// </summary>
         public static float FastSin(float phase)
         {
             while (phase > 360.0f) phase -= 360.0f;
             while (phase < -360.0f) phase += 360.0f;
 
-            float result = (float)(phase/360.0f);
+            float result = (float)System.Math.Sin(phase * System.Math.PI / 180.0);
             return result;
         }
 
