@@ -277,10 +277,11 @@ namespace GameSynth.DSP
 				{
 					if (peaks > 0 && tempPeaks[peaks - 1].binWidth == 0)
 					{
-						// SpectralPeak is a struct, so this copy is never written back to the
+						// SpectralPeak is a struct, so this copy is written back to the
 						// list.
 						var peak = tempPeaks[peaks - 1];
 						peak.binWidth = bindiff;
+						tempPeaks[peaks - 1] = peak;
 					}
 					
 					bindiff = 1;
@@ -293,6 +294,7 @@ namespace GameSynth.DSP
 						{
 							var peak = tempPeaks[peaks - 1];
 							peak.binWidth = bindiff;
+							tempPeaks[peaks - 1] = peak;
 						}
 						
 						bindiff = 0;
@@ -308,6 +310,7 @@ namespace GameSynth.DSP
 							int prevFrame = (int) (peak.frequency * 2 * (size - 1) / m_sampleRate);
 							int prevBindiff = bindiff - (int)((bin - prevFrame) / 2.0);
 							peak.binWidth = prevBindiff;
+							tempPeaks[peaks - 1] = peak;
 							
 							bindiff = (int) ((bin - prevFrame) / 2.0);
 						}
@@ -323,6 +326,7 @@ namespace GameSynth.DSP
 	                        peak.phase = GetPhase(newFreq);
 							peak.binWidth = (int) (bin - peak.binPos);
 	                        peak.binPos = newFrame;
+	                        tempPeaks[peaks - 1] = peak;
 						}
 						else
 						{
@@ -394,6 +398,7 @@ namespace GameSynth.DSP
 				int prevBindiff = bindiff - (int) ((i - prevFrame) / 2.0);
 				var peak = tempPeaks[peaks - 1];
 				peak.binWidth = prevBindiff;
+				tempPeaks[peaks - 1] = peak;
 				
 				bindiff = (int) ((i - prevFrame) / 2.0);
 			}
@@ -519,7 +524,7 @@ namespace GameSynth.DSP
 				{
 					// found the magnitude index, so now interpolate linearly to find the frequency
 					freq = (GetBinCenterFrequency(i + 1) - GetBinCenterFrequency(i))
-						* ((threshold - m_magnitudes[i + 1]) / (m_magnitudes[i] - m_magnitudes[i + 1]));
+						* ((m_magnitudes[i] - threshold) / (m_magnitudes[i] - m_magnitudes[i + 1]));
 					freq += GetBinCenterFrequency(i);
 					return freq;
 				}
