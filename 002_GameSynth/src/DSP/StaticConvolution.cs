@@ -277,6 +277,7 @@ namespace GameSynth.DSP
                     revIdx2 -= 2;
                 }
 
+                reverseIdx = forwardIdx + 1;
                 CylerelFFT.ComplexMul(out m_fftWorkspaceA[forwardIdx], out m_fftWorkspaceA[reverseIdx],
                                   m_fftWorkspaceA[forwardIdx], m_fftWorkspaceA[reverseIdx],
                                   m_fftWorkspaceB[forwardIdx], m_fftWorkspaceB[reverseIdx]);
