@@ -59,9 +59,9 @@ namespace GameSynth.DSP
         public void ChangeDuration(float duration)
         {
             // Takes the old duration back out and puts the new one in. The step has 1/duration in
-            // it, but this scales it by duration instead, so the result depends on that order.
-            m_tableInc /= Duration;
-            m_tableInc *= duration;
+            // it, so it is scaled by the old duration and divided by the new one.
+            m_tableInc *= Duration;
+            m_tableInc /= duration;
             Duration = duration;
         }
 
@@ -132,15 +132,15 @@ namespace GameSynth.DSP
                 length = 3;
             float[] data = new float[length];
             // mid is the index of the peak. A centre near 0 or 1 puts mid at 0 or length-1, and
-            // the divisions by mid-1 and length-1-mid then break.
+            // the divisions by mid-1 and length-1-mid are then skipped.
             var mid = (uint)((length * centre) + 0.5f);
 
-            var inv = 1f / (mid - 1);
+            var inv = mid > 1 ? 1f / (mid - 1) : 0f;
             for (uint i = 0; i < mid; ++i)
             {
                 data[i] = inv * i;
             }
-            inv = 1f / (length - 1 - mid);
+            inv = length - 1 > mid ? 1f / (length - 1 - mid) : 0f;
             for (uint i = mid; i < length; ++i)
             {
                 data[i] = (length - 1 - i) * inv;
@@ -169,12 +169,12 @@ namespace GameSynth.DSP
             float[] data = new float[length];
             var mid = (uint)((length * centre) + 0.5f);
 
-            var inv = 1f / (mid - 1);
+            var inv = mid > 1 ? 1f / (mid - 1) : 0f;
             for (uint i = 0; i < mid; ++i)
             {
                 data[i] = Sqrt(inv * i);
             }
-            inv = 1f / (length - 1 - mid);
+            inv = length - 1 > mid ? 1f / (length - 1 - mid) : 0f;
             for (uint i = mid; i < length; ++i)
             {
                 data[i] = Sqrt((length - 1 - i) * inv);
