@@ -181,6 +181,8 @@ namespace GameSynth.DSP
                 {
                     if (Looping == true)
                     {
+                        m_currentIdx = 1;
+                        m_timeStamp = 0;
                         m_t0 = m_s[0];
                         m_t1 = m_s[1];
                         m_y0 = m_y[0];
