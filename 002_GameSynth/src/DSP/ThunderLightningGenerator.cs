@@ -304,7 +304,7 @@ namespace GameSynth.DSP
                 modulationLevel = m_sah2Smoothing.Process(modulationLevel);
 
                 modulationLevel = modulationLevel * 0.2f + 0.8f;
-                modulationLevel = AudioUtils.AmplitudeToLogDBScaleIndex(modulationLevel, -96, 0);
+                modulationLevel = AudioUtils.LogDBScaleIndexToAmplitude(modulationLevel, -96, 0);
 
                 output *= modulationLevel;
 
