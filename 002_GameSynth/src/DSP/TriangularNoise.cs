@@ -99,9 +99,9 @@ namespace GameSynth.DSP
                         m_resetTime[generatorIndex] = m_index[generatorIndex];
                     }
                 }
-                // Adds the normalized value weighted by balance plus the raw shifted value
-                // weighted by gain.
-                value += m_balance[generatorIndex] * (2.0f * (m_lastValue[generatorIndex] >> 10) * RECIP_RAND_MAX - 1.0f) + (float)m_gain[generatorIndex] * (float)(m_lastValue[generatorIndex] >> 10);
+                // Adds the normalized value weighted by balance plus the normalized value
+                // weighted by gain, shared across the generators.
+                value += (m_balance[generatorIndex] + (float)m_gain[generatorIndex]) * (2.0f * (m_lastValue[generatorIndex] >> 10) / (float)(int.MaxValue >> 10) - 1.0f) / (float)m_maxNoiseGenerators;
                 ++m_index[generatorIndex];
                 // Wrapping the index with the mask keeps it small, so the reset comparison works.
                 m_index[generatorIndex] &= m_indexMask[generatorIndex];
