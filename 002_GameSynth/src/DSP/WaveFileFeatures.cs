@@ -108,10 +108,10 @@ namespace GameSynth.DSP
                     m_amplitudeSetting.NoiseFloor = noiseFloor;
                     break;
                 case Types.Pitch:
-                    m_pitchSetting.Sensitivity = noiseFloor;
+                    m_pitchSetting.NoiseFloor = noiseFloor;
                     break;
                 case Types.Noisiness:
-                    m_noisinessSetting.Sensitivity = noiseFloor;
+                    m_noisinessSetting.NoiseFloor = noiseFloor;
                     break;
                 default:
                     break;
@@ -126,10 +126,10 @@ namespace GameSynth.DSP
                     m_amplitudeSetting.NoiseFloor = noiseFloor;
                     break;
                 case Types.Pitch:
-                    m_pitchSetting.Sensitivity = noiseFloor;
+                    m_pitchSetting.NoiseFloor = noiseFloor;
                     break;
                 case Types.Noisiness:
-                    m_noisinessSetting.Sensitivity = noiseFloor;
+                    m_noisinessSetting.NoiseFloor = noiseFloor;
                     break;
                 default:
                     break;
