@@ -22,7 +22,7 @@ namespace GameSynth.DSP
             int bin = numSamples >> 1;
             // Finds the highest nonzero bin. For an all-zero spectrum it ends at 0, the loop below
             // never runs, and no table is added.
-            while ((Math.Abs(freqWaveRe[bin]) + Math.Abs(freqWaveIm[bin]) > 0.000001) && (bin != 0))
+            while ((Math.Abs(freqWaveRe[bin]) + Math.Abs(freqWaveIm[bin]) < 0.000001) && (bin != 0))
                 bin--;
 
             // The highest kept harmonic times TopFreq equals 2/3. For a 2048-point saw, bin 1023
@@ -89,7 +89,7 @@ namespace GameSynth.DSP
 
             int i;
             int bin = numSamples >> 1;
-            while ((Math.Abs(freqWaveRe[bin]) + Math.Abs(freqWaveIm[bin]) > 0.000001) && (bin != 0))
+            while ((Math.Abs(freqWaveRe[bin]) + Math.Abs(freqWaveIm[bin]) < 0.000001) && (bin != 0))
                 bin--;
 
             double topFreq = (2.0 / 3.0) / bin;
