@@ -372,7 +372,7 @@ namespace GameSynth.DSP
             m_wet = wet;
             // Same tail formula as Waveguide3D.GetTailLength, with wet as the threshold. It is
             // computed once here, and later Length or Damping changes do not update it.
-            if (m_damping > 0.0001f)
+            if (m_damping > 0.0001f && m_damping < 1f)
             {
                 float wet_db = (float)Math.Log10(wet);
                 float damp_db = (float)Math.Log10(m_damping);
