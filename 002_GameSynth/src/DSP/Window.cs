@@ -140,8 +140,8 @@ namespace GameSynth.DSP
 		{
 			var buffer = new float[length];
 			
-			// For lengths 1 and 2, center is 0 and the term divides by zero.
-			uint center = (length - 1) / 2;
+			// For length 1, center is 0 and the term divides by zero.
+			float center = (length - 1) / 2.0f;
 			for (uint i = 0; i < length; ++i)
 			{
 				float term = ((float) i - center) / center;
