@@ -42,6 +42,8 @@ namespace GameSynth.DSP
         // allocate new buffers only when really needed
         public void Init()
         {
+            if (m_buffer == null)
+                m_buffer = new float[m_displaySize];
             m_writeIdx = 0;
             m_hopIdx = 0;
             m_peak = 0.0f;
@@ -59,8 +61,9 @@ namespace GameSynth.DSP
 
         public void Reset()
         {
-            for (int i = 0; i < m_buffer.Length; i++)
-                m_buffer[i] = 0.0f;
+            if (m_buffer != null)
+                for (int i = 0; i < m_buffer.Length; i++)
+                    m_buffer[i] = 0.0f;
 
             Init();
         }
@@ -107,7 +110,7 @@ namespace GameSynth.DSP
                         peak = m_input[i];
                     }
                     //next peakEnd
-                    peakEnd = m_input[i];
+                    peakEnd = m_input[i] / endMax;
                 }
                 //check if sine (consistent derivative)
                 m_peak = (highestDerivative > 1.9999f && highestDerivative < 2.0001f) ? peak : m_input[0];//m_input[0] is the first value in m_input Array
