@@ -172,8 +172,8 @@ namespace GameSynth.DSP
 
             tone = WindSpeed + Fluctuation + Rustling + Leafy;
             // Normalises overall level: the sum 0.4 gives 12 / 10.89 ≈ 1.1, and at or below 0.4
-            // the gain holds at 12.
-            tone = (tone > 0.4f) ? 12f / (0.4f + tone * 26.23f) : 12f;
+            // the gain holds at that value.
+            tone = (tone > 0.4f) ? 12f / (0.4f + tone * 26.23f) : 12f / (0.4f + 0.4f * 26.23f);
             return m_allpass.Tick(closeOutput + output) * tone;
         }
 
