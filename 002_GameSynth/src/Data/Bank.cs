@@ -141,7 +141,7 @@ namespace GameSynth.Data
 
             try
             {
-                fileStream = new FileStream(path, FileMode.OpenOrCreate);
+                fileStream = new FileStream(path, FileMode.Create);
             }
             catch
             {
@@ -307,8 +307,8 @@ namespace GameSynth.Data
                     }
 
                     // Align to alignment increment
-                    if(writer.BaseStream.Position % context.Alignment != 0)
-                        offset += (uint)(context.Alignment - writer.BaseStream.Position % context.Alignment);
+                    if(offset % context.Alignment != 0)
+                        offset += (uint)(context.Alignment - offset % context.Alignment);
                 }
                 catch // Unable to access one of the external assets
                 {
