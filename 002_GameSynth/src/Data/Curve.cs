@@ -58,7 +58,7 @@ namespace GameSynth.Data
 
         /// <summary>
         /// Linear interpolation at X. It returns -1 when X is past the last point. An X below the
-        /// first point gives an index of -1, because nID is a uint at 0.
+        /// first point also returns -1.
         /// </summary>
         public float GetYValue(float X)
         {
@@ -70,6 +70,10 @@ namespace GameSynth.Data
                 }
                 if (X < m_points[nID].X)
                 {
+                    if (nID == 0)
+                    {
+                        return -1.0f;
+                    }
                     // Example: for points (0,0) and (1,2), X = 0.25 gives 0 + 2 * 0.25 / 1 = 0.5.
                     return m_points[nID - 1].Y + (m_points[nID].Y - m_points[nID - 1].Y) * (X - m_points[nID - 1].X) / (m_points[nID].X - m_points[nID - 1].X);
                 }
