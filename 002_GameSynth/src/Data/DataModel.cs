@@ -439,7 +439,7 @@ namespace GameSynth.Data
                     {
                         // The rest of the buffer holds the last point's value once the end is
                         // reached.
-                        if (m_index < m_totalSamples && m_currentPoint < numStamps)
+                        if (m_index < m_totalSamples && m_currentPoint + 1 < numStamps)
                         {
                             uint index1 = m_currentPoint + 1;
                             uint sampleIndex0 = m_offsetsInSamples[m_currentPoint];
