@@ -490,9 +490,9 @@ namespace GameSynth.Data
 
             int parameterCurveIndex = -1;
 
-            // Sketch-pad mode, or an empty curve list, reads the live stylus values instead of
-            // stored curves.
-            if (m_bFromSketchPad || (ParameterCurves != null && ParameterCurves.Count == 0))
+            // Sketch-pad mode, or a missing or empty curve list, reads the live stylus values
+            // instead of stored curves.
+            if (m_bFromSketchPad || ParameterCurves == null || ParameterCurves.Count == 0)
             {
                 parameterCurveIndex = -1;
                 float posX = PositionX;
