@@ -827,7 +827,7 @@ namespace GameSynth.Data
                 posY = PositionY;
                 pressure = Pressure;
             }
-            else if (ParameterCurves != null && ParameterCurves.Count == 0)
+            else if (ParameterCurves == null || ParameterCurves.Count == 0)
             {
                 // Force update for parameter curves preview
                 paramCurveIndex = -1;
@@ -856,7 +856,7 @@ namespace GameSynth.Data
                     else
                     {
                         // On right side of current point
-                        float interpValue = 1.0f - ((float)(parameterCurve.ParameterCurvePoints[pt].Time - m_index) / parameterCurve.ParameterCurvePoints[pt].Time);
+                        float interpValue = 1.0f - (((float)parameterCurve.ParameterCurvePoints[pt].Time - m_index) / ((float)parameterCurve.ParameterCurvePoints[pt].Time - (float)parameterCurve.ParameterCurvePoints[pt - 1].Time));
 
                         float startValue = parameterCurve.ParameterCurvePoints[(pt - 1)].PosX;
                         float endValue = parameterCurve.ParameterCurvePoints[pt].PosX;
