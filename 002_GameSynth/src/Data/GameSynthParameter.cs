@@ -70,7 +70,7 @@ namespace GameSynth.Data
 
         override public object[] GetConstructorParameterArray()
         {
-            return new List<object>() {this.m_name, this.m_description, this.m_type, this.m_defValue, this.m_flags}.ToArray();
+            return new List<object>() {this.m_name, this.m_description, this.m_type, this.m_defValue}.ToArray();
         }
 
         public override void SetDataFromParameter(Parameter parameter)
