@@ -1243,7 +1243,7 @@ namespace GameSynth.Data
                     // base pitch non hand drawn
                     if (basePitch != m_basePitch)
                     {
-                        m_modalRes.AuxFreqScale = 1.0f + basePitch / m_basePitch;
+                        m_modalRes.AuxFreqScale = basePitch / m_basePitch;
                     }
 
                     // modulation
@@ -1270,7 +1270,7 @@ namespace GameSynth.Data
                             if (m_surfaceType == SurfaceGenerator.SurfaceType.BandLimitedNoise)
                             {
                                 // set aux parameters back to normal
-                                m_modalRes.AuxFreqScale = 1.0f + basePitch / m_basePitch;
+                                m_modalRes.AuxFreqScale = basePitch / m_basePitch;
                                 m_modalRes.AuxDampScale = 1.0f;
                                 m_modalRes.AuxAmpScale = 1.0f;
 
@@ -1296,7 +1296,7 @@ namespace GameSynth.Data
                             else if(m_surfaceType == SurfaceGenerator.SurfaceType.Bumps)
                             {
                                 // set aux parameters back to normal
-                                m_modalRes.AuxFreqScale = 1.0f + basePitch / m_basePitch;
+                                m_modalRes.AuxFreqScale = basePitch / m_basePitch;
                                 m_modalRes.AuxDampScale = 1.0f;
                                 m_modalRes.AuxAmpScale = 1.0f;
 
@@ -1381,10 +1381,11 @@ namespace GameSynth.Data
                             deflectorOut *= 1.0f + bias;
                             
                             // envelope
-                            noiseOut = deflectorOut * m_envelopeModel.Tick() * hardImpactLevel;
+                            float envelope = m_envelopeModel.Tick();
+                            noiseOut = deflectorOut * envelope * hardImpactLevel;
 
                             // granular noise
-                            noiseOut += m_envelopeModel.Tick() * softImpactLevel * m_granularNoise.Process(1.0f);
+                            noiseOut += envelope * softImpactLevel * m_granularNoise.Process(1.0f);
 
                             if (m_bImpactSampleLoaded)
                             {
