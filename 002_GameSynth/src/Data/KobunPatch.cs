@@ -386,7 +386,7 @@ namespace GameSynth.Data
                 posY = PositionY;
                 pressure = Pressure;
             }
-            else if (ParameterCurves != null && ParameterCurves.Count == 0)
+            else if (ParameterCurves == null || ParameterCurves.Count == 0)
             {
                 iParameterCurveIndex = -1;
                 posX = 0.5f;
@@ -412,11 +412,13 @@ namespace GameSynth.Data
                     // they stand.
                     if (point != 0)
                     {
-                        // Fraction of the way toward the current point, measured against the
-                        // point's absolute Time rather than the segment length. Example: point
-                        // Time 1000, m_index 750 gives 1 - 250/1000 = 0.75. A point with Time 0
-                        // and a non-zero index divides by zero.
-                        float curveSegmentFinishedPercentageNormInv = 1 - (float)(curve.ParameterCurvePoints[point].Time - m_index) / (float)curve.ParameterCurvePoints[point].Time;
+                        // Fraction of the way from the previous point toward the current point,
+                        // measured against the segment length. Example: previous point Time 500,
+                        // point Time 1000, m_index 750 gives 250/500 = 0.5. A segment of zero
+                        // length counts as finished.
+                        float segmentStartTime = (float)curve.ParameterCurvePoints[point - 1].Time;
+                        float segmentLength = (float)curve.ParameterCurvePoints[point].Time - segmentStartTime;
+                        float curveSegmentFinishedPercentageNormInv = segmentLength > 0 ? ((float)m_index - segmentStartTime) / segmentLength : 1f;
 
                         // Linearly interpolate
                         float startPointX = curve.ParameterCurvePoints[point - 1].PosX;
