@@ -49,7 +49,7 @@ namespace GameSynth.Data
             this.m_description = description;
             this.m_flags = flags;
             this.m_value = value;
-            this.m_defValue = value;
+            this.m_defValue = value == null ? null : value.Select(row => row == null ? null : new List<float>(row)).ToList();
             this.m_xLabels = xLabels;
             this.m_yLabels = yLabels;
         }
@@ -235,6 +235,8 @@ namespace GameSynth.Data
             parameterList.Add(m_name);
             parameterList.Add(m_description);
             parameterList.Add(m_defValue);
+            parameterList.Add(m_xLabels);
+            parameterList.Add(m_yLabels);
             parameterList.Add(m_flags);
             object[] parameterArray = parameterList.ToArray();
             return parameterArray;
