@@ -26,11 +26,13 @@ namespace GameSynth.Data.Mixing
         private void CheckForCycle(string busToAvoid, string currentBus)
         {
             // Once the flag is set, the remaining branches stop, and callers reset it for each
-            // start. Every destination reached must name an existing bus, or the indexing below
-            // throws. The recursion ends only while the send graph has no loop.
+            // start. A destination that names no existing bus ends that branch. The recursion
+            // ends only while the send graph has no loop.
             if (!m_bCycle)
             {
-                Bus b = Busses.Where(x => x.Name == currentBus).ToArray()[0];
+                Bus b = Busses.FirstOrDefault(x => x.Name == currentBus);
+                if (b == null)
+                    return;
                 if (b.Name == busToAvoid)
                 {
                     m_bCycle = true;
