@@ -979,7 +979,7 @@ namespace GameSynth.Controls
                 {
                     // Records where inside the thumb it was grabbed, so dragging keeps that point
                     // under the cursor.
-                    this.m_clickPoint = e.Location.Y - this.m_thumbTop;
+                    this.m_clickPoint = e.Location.Y - (this.m_thumbTop + ARROW_HEIGHT);
 
                     this.m_bThumbDown = true;
                 }
