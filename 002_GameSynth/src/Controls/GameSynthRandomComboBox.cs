@@ -637,9 +637,8 @@ namespace GameSynth.Controls
             m_itemCheckStateDictionary.Clear();
             foreach (var item in m_items)
             {
-                // Items are keyed by their text, so a repeated text in the list makes Add throw;
-                // the list must hold distinct texts for this to succeed.
-                m_itemCheckStateDictionary.Add(item, false);
+                // Items are keyed by their text, so a repeated text in the list shares one state.
+                m_itemCheckStateDictionary[item] = false;
             }
         }
 
