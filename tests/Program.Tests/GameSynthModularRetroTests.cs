@@ -178,6 +178,49 @@ namespace Program.Tests
 			Assert.NotEqual(before, Render("frequency-after"));
 		}
 
+		/// <summary>
+		/// Nodes of an Envelope module moved with the arrow keys in its envelope dialog keep their
+		/// order: a node stepped left, then its left neighbour stepped right, stops at it.
+		/// </summary>
+		[Fact]
+		public void ModularEnvelopeNodesMovedWithTheArrowKeysKeepTheirOrder()
+		{
+			m_fx.AnswerDialogs(null, () =>
+			{
+				m_fx.Host.SelectModel("Modular");
+				m_fx.Host.Key(Keys.Control | Keys.N);
+			});
+			ModuleInstance envelope = m_fx.Ui(() =>
+			{
+				ModuleInstance added = AddModule("Envelope", new PointF(100, 100));
+				Mouse("OnMouseDown", MouseButtons.Left, added.Position + new SizeF(20, 30));
+				Mouse("OnMouseUp", MouseButtons.Left, added.Position + new SizeF(20, 30));
+				return added;
+			});
+			Control view = m_fx.Ui(() => AllControls(m_fx.Host).OfType<GameSynth.Controls.Editor.GameSynthEnvelopeModulePanel>().Single().Controls["m_pnlView"]);
+			m_fx.AnswerDialogs(null, () => Raise(view, "OnClick"), form =>
+			{
+				var grid = AllControls(form).OfType<GameSynth.Controls.EnvelopeModuleEditor.EnvelopeModuleGridView>().Single();
+				RectangleF area = (RectangleF)grid.GetType().GetField("m_rectDrawingArea", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+				// A click on a node selects it, then each key press steps it by 1% of the width
+				Action<int, Keys, int> move = (node, key, presses) =>
+				{
+					PointF at = grid.EnvelopeData[node];
+					MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, (int)(area.X + area.Width * at.X), (int)(area.Y + area.Height * (1 - at.Y)), 0);
+					Raise(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, e.X, e.Y, 0));
+					Raise(grid, "OnMouseDown", e);
+					Raise(grid, "OnMouseUp", e);
+					for (int i = 0; i < presses; i++)
+						Raise(grid, "OnKeyDown", new KeyEventArgs(key));
+				};
+				// The default nodes lie 1/29 of the width apart
+				move(11, Keys.Left, 2);
+				move(10, Keys.Right, 3);
+			});
+			List<PointF> points = m_fx.Ui(() => ((GameSynth.Data.EnvelopeParameter)envelope.Module.Parameters["Envelope"]).Envelope);
+			Assert.Equal(points.Select(p => p.X).OrderBy(x => x), points.Select(p => p.X));
+		}
+
 		/// <summary>A stroke drawn with the mouse, at the mouse's own pace, is opened as it was saved and renders the same.</summary>
 		[Fact]
 		public void RetroStrokeSavedAndOpenedComesBackTheSameAndRendersTheSame()
