@@ -133,7 +133,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
         /// GameSynth標準のデザインで描画します
         /// </summary>
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts) {
-            using (var brush = new SolidBrush(this.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
+            using (var brush = new SolidBrush((cellState & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
                 graphics.FillRectangle(brush, cellBounds);
             }
 
@@ -150,7 +150,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
             // 描画する文字が入ってる場合
             if (value != null) {
                 // 文字を描画
-                TextRenderer.DrawText(graphics, this.Value.ToString(), cellStyle.Font, textAreaRect, cellStyle.ForeColor, TextFormatFlags.Right | TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(graphics, value.ToString(), cellStyle.Font, textAreaRect, cellStyle.ForeColor, TextFormatFlags.Right | TextFormatFlags.VerticalCenter);
             }
 
             // 描画領域を確保する
