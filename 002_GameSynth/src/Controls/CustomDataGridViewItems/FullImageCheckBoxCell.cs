@@ -172,7 +172,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
         }
         
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates elementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts) {
-            using (var brush = new SolidBrush(base.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
+            using (var brush = new SolidBrush((elementState & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
                 graphics.FillRectangle(brush, cellBounds);
             }
             if ((paintParts & DataGridViewPaintParts.Border) == DataGridViewPaintParts.Border) {
