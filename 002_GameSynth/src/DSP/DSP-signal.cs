@@ -170,8 +170,9 @@ namespace GameSynth.DSP
 		public float NormalizeRMS(float targetRMSLevel)
 		{
             float currRMSLevel = CalculateRMSLevel();
-            // An empty or silent signal has RMS 0 here, which gives an infinite or NaN factor.
-            float normalizationFactor = targetRMSLevel / currRMSLevel;
+            // A silent signal has RMS 0 here and is left as it is, with a factor of 1; an empty one
+            // still gives a NaN factor.
+            float normalizationFactor = currRMSLevel != 0 ? targetRMSLevel / currRMSLevel : 1;
 
             for (int i = 0; i < m_data.Length; i++)
                 m_data[i] *= normalizationFactor;
