@@ -100,5 +100,23 @@ namespace Program.Tests
 			Assert.Empty(m_fx.Messages);
 			Assert.NotNull(m_fx.Ui(() => AllControls(m_fx.Host).OfType<SketchPadControl>().First().SketchPadPanelImage));
 		}
+
+		[Fact]
+		public void ImpactShowsAPatchWithOneAnalysedModeAndKeepsThatMode()
+		{
+			// A patch whose sample analysis found a single mode (it carries its envelope) is shown, as on load
+			Select("Impact");
+			GameSynth.Data.ModesParameter modes = m_fx.Ui(() => (GameSynth.Data.ModesParameter)Globals.Patch.Parameter_GetInfo(Globals.Patch.Parameter_GetIndex("Resonant Modes")));
+			m_fx.Ui(() =>
+			{
+				modes.Modes.Clear();
+				modes.Modes.Add(new GameSynth.DSP.Mode(440f, 0.2f, 0.8f) { Envelope = new[] { new PointF(0f, 1f), new PointF(0.5f, 0f) } });
+				AllControls(m_fx.Host).OfType<EditorBase>().First().ResetParameters(EditorBase.ResetSource.LoadPatch);
+			});
+			GameSynth.DSP.Mode mode = m_fx.Ui(() => modes.Modes.Single());
+			Assert.Equal(440f, mode.Frequency, 3);
+			Assert.Equal(0.2f, mode.Damping, 3);
+			Assert.Equal(0.8f, mode.Amplitude, 3);
+		}
 	}
 }
