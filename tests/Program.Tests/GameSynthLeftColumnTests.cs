@@ -141,6 +141,25 @@ namespace Program.Tests
 			Assert.Empty(m_fixture.Ui(() => Globals.Patch.MetaParameter_GetAllTargets()));
 		}
 
+		[Fact]
+		public void MetaParameterRenameIsKeptWhenTheListIsRightClicked()
+		{
+			string name = null;
+			m_fixture.AnswerDialogs(null, () =>
+			{
+				m_fixture.Host.SelectModel("Retro");
+				Click("UtilMetaParameter", "Add");
+				DataGridView grid = Grid("m_pnlMetaParameterList");
+				name = grid.CurrentRow.Cells[0].Value.ToString();
+				// The user types a new name, then right-clicks the row for its menu
+				Click("UtilMetaParameter", "Rename");
+				grid.EditingControl.Text = "Renamed " + name;
+				Raise(grid, "OnCellMouseDown", new DataGridViewCellMouseEventArgs(0, grid.CurrentRow.Index, 0, 0, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0)));
+			});
+			Assert.NotNull(m_fixture.Ui(() => Globals.Patch.MetaParameter_Get("Renamed " + name)));
+			m_fixture.Ui(() => Click("UtilMetaParameter", "Remove"));
+		}
+
 		/// <summary>Clicks an item of a list's context menu (Import curve, ...).</summary>
 		private static void MenuItem(DataGridView grid, string text)
 		{
