@@ -444,7 +444,7 @@ namespace GameSynth.Controls
         }
 
         /// <summary>
-        /// A right click first cancels any edit in progress and then moves both the selection and
+        /// A right click first commits any edit in progress and then moves both the selection and
         /// the current cell to the clicked row. The row context menu therefore acts on that row and
         /// not on the one selected before.
         /// </summary>
@@ -452,7 +452,7 @@ namespace GameSynth.Controls
         {
             if (e.Button == MouseButtons.Right)
             {
-                m_dataGridView.CancelEdit();
+                m_dataGridView.CommitEdit(DataGridViewDataErrorContexts.Commit);
                 m_dataGridView.EndEdit();
 
                 m_dataGridView.Rows[e.RowIndex].Selected = true;
