@@ -335,9 +335,9 @@ namespace GameSynth.Controls
         {
             if (e.Button == System.Windows.Forms.MouseButtons.Right)
             {
-                // Cancelling then ending the edit drops any uncommitted rename before the
+                // Committing then ending the edit keeps a rename being typed before the
                 // right-clicked row becomes current.
-                m_dataGridView.CancelEdit();
+                m_dataGridView.CommitEdit(DataGridViewDataErrorContexts.Commit);
                 m_dataGridView.EndEdit();
 
                 // Cleared again in ngscms_Closed, so the flag is true only while a menu is open.
