@@ -8,6 +8,7 @@ using GameSynth.Data;
 using GameSynth.DSP;
 using GameSynth.Workers;
 using Xunit;
+using Modular = GameSynth.Data.Patches.Modular;
 
 namespace Program.Tests
 {
@@ -169,6 +170,32 @@ namespace Program.Tests
 			ReverbImpulseResponse response = new ReverbImpulseResponse(reverb, Globals.Settings.SampleRate);
 			Assert.True(response.EarlyReflections.Count > 1);
 			Assert.Contains(response.ReverbTail, p => p.Y > 0f);
+		}
+
+		/// <summary>Renders one second of a modular patch of the module given (wired after an oscillator when it takes an input) into an output.</summary>
+		private static float[] RenderModule<T>(Action<Modular.Module> set) where T : Modular.Module, new()
+		{
+			Modular.ModularPatch patch = new Modular.ModularPatch();
+			var module = patch.AddModuleInstance<T>();
+			set(module.Module);
+			var output = patch.AddModuleInstance<Modular.Output>();
+			Assert.True(patch.Connect(module.ID, "output", output.ID, "input"));
+			if (module.Module.Inputs.ContainsKey("input"))
+			{
+				var osc = patch.AddModuleInstance<Modular.Oscillator>();
+				Assert.True(patch.Connect(osc.ID, "output", module.ID, "input"));
+			}
+			Patch rendered = Globals.Patch = patch;
+			Globals.Random = new Random(7);
+			return Patch.GenerateOffline(ref rendered, 1, 0f, 1f);
+		}
+
+		[Fact]
+		public void LimiterModuleAppliesItsOutputGainToAQuietInput()
+		{
+			// The oscillator's 0.5 never reaches the ceiling; an output gain of -20 dB still scales it to 0.05.
+			float[] output = RenderModule<Modular.Limiter>(m => m.Parameters["Output gain"].Value = -20f);
+			Assert.InRange(output.Max(s => Math.Abs(s)), 0.045f, 0.055f);
 		}
 
 		[Fact]
