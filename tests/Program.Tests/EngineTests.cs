@@ -199,6 +199,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AnimalModuleBirdCriesThroughItsOwnHighFormants()
+		{
+			// The bird's bands lie from 6.2 to 15.7 kHz: about 8 % of its energy passes a high-pass at 5 kHz, against
+			// under 3 % through the bear's bands.
+			float[] output = RenderModule<Modular.Animal>(m => m.Parameters["Animals"].Value = 3);
+			float[] high = (float[])output.Clone();
+			new Biquad(Biquad.Type.Highpass, 5000.0 / Globals.Settings.SampleRate, 0.707, 0).Process(high);
+			double ratio = high.Sum(s => (double)s * s) / output.Sum(s => (double)s * s);
+			Assert.True(ratio > 0.05, ratio.ToString());
+		}
+
+		[Fact]
 		public void RingBufferReadsBehindTheWriteCursor()
 		{
 			// A read before the start wraps to the end: with length 8, -1.5 reads between slots 6 and 7.
