@@ -381,8 +381,8 @@ namespace GameSynth.DSP
 			// One noise sample per tick is shared by every active impact as excitation.
 			float sample = ((float)m_random.NextDouble() * 2.0f) - 1.0f;
 			float amp = 0;
-			// Scanning starts after the last finished impact found so far, so finished voices are
-			// skipped on later ticks.
+			// Scanning starts after the finished impacts at the front, so finished voices are skipped
+			// on later ticks while earlier ones still sounding keep playing.
 			for (int i = m_startIdx; i < m_count; i++)
             {
 				// Strictly greater: an impact gets its first tick on the sample after its onset.
@@ -390,7 +390,7 @@ namespace GameSynth.DSP
                 {
 					amp += m_impacts[i].Tick(sample);
                 }
-				if (m_impacts[i].IsDone)
+				if (m_impacts[i].IsDone && i == m_startIdx)
                 {
                     m_startIdx = i + 1;
                 }
