@@ -158,6 +158,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModularSaturatorKeepsAQuietSineSmooth()
+		{
+			// A 100 Hz sine of 0.4 through the Saturator at its defaults (Power B, drive 0.5): below
+			// the drive the curve is linear, so no step between samples comes near a square's jump.
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance oscillator = patch.AddModuleInstance<Oscillator>();
+			oscillator.Module.Parameters["Amplitude"].Value = 0.4f;
+			oscillator.Module.Parameters["Duration"].Value = 0.2f;
+			ModuleInstance saturator = patch.AddModuleInstance<Saturator>();
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(oscillator.ID, "output", saturator.ID, "input"));
+			Assert.True(patch.Connect(saturator.ID, "output", output.ID, "input"));
+			Patch rendered = patch;
+			Globals.Patch = rendered;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			Assert.Contains(samples, s => Math.Abs(s) > 0.3f);
+			for (int i = 2; i < samples.Length; i++)
+			{
+				Assert.True(Math.Abs(samples[i] - samples[i - 2]) < 0.1f, "frame " + i / 2);
+			}
+		}
+
+		[Fact]
 		public void ParticlesPatchSavesLoadsAndRenders()
 		{
 			ParticlesPatch patch = new ParticlesPatch();
