@@ -211,6 +211,31 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void WeatherWindIndoorsIsMuffled()
+		{
+			// Inside, the wind ends in a 1 kHz one-pole lowpass, so the steps between samples stay
+			// small beside the level; a filter that lets the top through makes them a large part.
+			WeatherPatch patch = new WeatherPatch();
+			patch.WeatherElements[(int)WeatherPatch.Element.Wind, 0].IsActive = true;
+			SetValue(patch, "Wind1:Inside/Outside", 0f);
+			SetValue(patch, "Wind1:Global (no radius)", true);
+			Patch rendered = SaveAndLoad(patch);
+			Globals.Patch = rendered;
+			ParameterCurve stroke = new ParameterCurve();
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 0));
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 22050));
+			((ISketchPadData)rendered).SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			double level = 0, steps = 0;
+			for (int i = 2; i < samples.Length; i += 2)
+			{
+				level += Math.Abs(samples[i]);
+				steps += Math.Abs(samples[i] - samples[i - 2]);
+			}
+			Assert.True(level > 0 && steps < 0.15 * level, steps + " / " + level);
+		}
+
+		[Fact]
 		public void BankSavesLoadsAndExportsItsBinaryFile()
 		{
 			RetroPatch retro = new RetroPatch();
