@@ -123,7 +123,7 @@ namespace GameSynth.DSP
         {
             // Output is produced on the first tick of each hop.
             bool isActive = m_hopIdx++ == 0;
-            if (m_hopIdx == GetHopSize())
+            if (m_hopIdx >= GetHopSize())
             {
                 m_hopIdx = 0;
             }
