@@ -285,7 +285,7 @@ namespace GameSynth.DSP
             Write(left, right);
 
             bool tick = m_readIdx++ == 0;
-            if (m_readIdx == GetHopSize())
+            if (m_readIdx >= GetHopSize())
             {
                 m_readIdx = 0;
             }
@@ -302,7 +302,7 @@ namespace GameSynth.DSP
             Write(audioData);
 
             bool tick = m_readIdx++ == 0;
-            if (m_readIdx == GetHopSize())
+            if (m_readIdx >= GetHopSize())
             {
                 m_readIdx = 0;
             }
