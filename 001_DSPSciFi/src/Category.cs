@@ -78,7 +78,7 @@ namespace DSP_SciFi
             Name = name;
             // Resource names follow "SF_<NAME>_CATEGORY_BTN_<STATE>_<LANG>", for example
             // "SF_WEAPONS_CATEGORY_BTN_HOVER_EN" for name "Weapons".
-            string bmpName_Prefix = String.Concat("SF_", name.ToUpper(), "_CATEGORY_BTN_");
+            string bmpName_Prefix = String.Concat("SF_", name.ToUpperInvariant(), "_CATEGORY_BTN_");
             m_bmpNormalEN = (Bitmap)DSPSciFi.Properties.Resources
                                               .ResourceManager
                                               .GetObject(String.Concat(bmpName_Prefix, "NORMAL_EN"));
