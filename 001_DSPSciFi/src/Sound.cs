@@ -120,7 +120,7 @@ namespace DSP_SciFi
                 // Spaces are removed and upper-cased, e.g. "Laser Gun" looks for a resource
                 // containing "LASERGUN_". Single throws on zero or several matches, which leaves
                 // the placeholder picture.
-                picName = name.Replace(" ", "").ToUpper();
+                picName = name.Replace(" ", "").ToUpperInvariant();
                 picName = Globals.Assembly
                                         .GetManifestResourceNames()
                                         .Single(str => str.Contains(picName + "_"));
