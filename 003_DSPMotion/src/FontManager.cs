@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Text;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DSP_Motion.Properties;
 
@@ -253,12 +254,13 @@ namespace DSP_Motion
         }
 
         /// <summary>
-        /// AddMemoryFont takes a raw pointer, so the array is pinned with fixed for the duration of
-        /// the call. The pointer is only valid inside the fixed block.
+        /// AddMemoryFont takes a raw pointer, and GDI+ keeps using that memory, so the array stays
+        /// pinned for the life of the process.
         /// </summary>
         private static unsafe void LoadFont(PrivateFontCollection fonts, byte[] fontData)
         {
             IntPtr fontPtr;
+            GCHandle.Alloc(fontData, GCHandleType.Pinned);
             fixed(byte * p = fontData)
             {
                 fontPtr = (IntPtr)p;
