@@ -749,10 +749,10 @@ namespace GameSynth.Data {
 			#region Particles emission
 			int parameterCurveIndex = -1;
 			float posX = 0f, posY = 0f, pressure = 1f;
-			// Live pen input, or an empty curve list, drives the emitter from the last stylus
-			// position. Otherwise every curve is walked in order, and the last one sets the values
-			// used.
-			if (m_bFromSketchPad || (ParameterCurves != null && ParameterCurves.Count == 0)) {
+			// Live pen input, or a missing or empty curve list, drives the emitter from the last
+			// stylus position. Otherwise every curve is walked in order, and the last one sets the
+			// values used.
+			if (m_bFromSketchPad || ParameterCurves == null || ParameterCurves.Count == 0) {
 				parameterCurveIndex = -1;
 				posX = PositionX;
 				posY = PositionY;
@@ -770,10 +770,10 @@ namespace GameSynth.Data {
 						posY = pc.ParameterCurvePoints[index].PosY;
 						pressure = pc.ParameterCurvePoints[index].Pressure;
 					} else {
-						// Slope is the fraction of the current point's absolute Time already
-						// elapsed, measured from zero rather than from the previous point's time.
-						// For example, Time 1000 at m_index 250 gives slope 0.25.
-						float slope = 1f - ((float)(pc.ParameterCurvePoints[index].Time - m_index) / (float)(pc.ParameterCurvePoints[index].Time));
+						// Slope is the fraction of the segment from the previous point's Time to
+						// the current point's Time already elapsed. For example, Times 500 and
+						// 1000 at m_index 750 give slope 0.5.
+						float slope = ((float)m_index - pc.ParameterCurvePoints[index - 1].Time) / ((float)pc.ParameterCurvePoints[index].Time - pc.ParameterCurvePoints[index - 1].Time);
 						float previousPosX = pc.ParameterCurvePoints[index - 1].PosX;
 						float nextPosX = pc.ParameterCurvePoints[index].PosX;
 						posX = previousPosX + slope * (nextPosX - previousPosX);
