@@ -398,7 +398,7 @@ namespace GameSynth.Data
                 posY = PositionY;
                 pressure = Pressure;
             }
-            else if (ParameterCurves != null && ParameterCurves.Count == 0)
+            else if (ParameterCurves == null || ParameterCurves.Count == 0)
             {
                 pointIndex = -1;
                 posX = 0.5f;
@@ -424,10 +424,10 @@ namespace GameSynth.Data
                     }
                     else
                     {
-                        // Example: for a target Time of 100 and m_index of 75, ratio = 1 - 25/100
-                        // = 0.75, so the result lies three quarters of the way to the target
+                        // Example: for a previous Time of 50, a target Time of 100 and m_index of
+                        // 75, ratio = 25/50 = 0.5, so the result lies half way to the target
                         // point.
-                        float ratio = 1.0f - (float)(pc.ParameterCurvePoints[iPoint].Time - m_index) / (float)(pc.ParameterCurvePoints[iPoint].Time);
+                        float ratio = ((float)m_index - pc.ParameterCurvePoints[iPoint - 1].Time) / ((float)pc.ParameterCurvePoints[iPoint].Time - pc.ParameterCurvePoints[iPoint - 1].Time);
 
                         float x0 = pc.ParameterCurvePoints[iPoint - 1].PosX;
                         float x1 = pc.ParameterCurvePoints[iPoint].PosX;
