@@ -1053,7 +1053,7 @@ namespace GameSynth.Data
                 // surface selected. It decides whether the impact noise needs the "Use at contact
                 // start" option.
                 if (m_bFromSketchPad ||
-                    (ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
+                    (ParameterCurves != null && ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
                 {
                     bHandDrawn = true;
                 }
@@ -1157,7 +1157,7 @@ namespace GameSynth.Data
                 float positionX = 0.5f;
                 float positionY = 0.5f;
                 float pressure = 1.0f;
-                if (!m_bFromSketchPad && ParameterCurves.Count == 1)
+                if (!m_bFromSketchPad && ParameterCurves != null && ParameterCurves.Count == 1)
                 {
                     var curve = ParameterCurves[0];
 
@@ -1259,7 +1259,7 @@ namespace GameSynth.Data
                     }
 
                     if (m_bFromSketchPad ||
-                        (ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
+                        (ParameterCurves != null && ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
                     {
                         if (m_modalRes.Modes.Count == 0)
                         {
@@ -1317,7 +1317,7 @@ namespace GameSynth.Data
                             }
                         }
                     }
-                    else if (ParameterCurves.Count == 0)
+                    else if (ParameterCurves == null || ParameterCurves.Count == 0)
                     {
                         // Impact force is turned into an excitation length by truncating force *
                         // 10 and squaring it. Force 0.1 gives 1 sample, 0.5 gives 25 and 1.0 gives
