@@ -385,6 +385,31 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void TheExitQuestionOpensUnderATurkishCulture()
+		{
+			// Upper-casing "Question" under tr-TR gives a dotted capital I; its icon must still be found
+			m_fx.Host.BeginInvoke((Action)(() =>
+			{
+				System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+				try
+				{
+					m_fx.Host.ClickAt(new PointF(1000, 147));
+				}
+				finally
+				{
+					Thread.CurrentThread.CurrentCulture = culture;
+				}
+			}));
+			DropShadowForm form = null;
+			for (int i = 0; i < 50 && form == null; i++, Thread.Sleep(100))
+				form = m_fx.Ui(() => Application.OpenForms.OfType<DropShadowForm>().FirstOrDefault(f => f.Visible));
+			Assert.NotNull(form);
+			m_fx.Ui(() => AllControls(form).OfType<SFButton>().Single(b => b.Visible && b.Text == "Cancel").PerformClick());
+			Assert.False(m_fx.Host.IsDisposed);
+		}
+
+		[Fact]
 		public void TheExitQuestionShowsItsButtonsOnScreenAndCancelKeepsTheProgram()
 		{
 			// A click on CLOSE opens the question modally; the screen is read where its buttons are
