@@ -236,6 +236,28 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BankExportedOverALargerFileHoldsOnlyTheNewBank()
+		{
+			string retroPath = Path.Combine(Folder, "overwrite retro.gspatch");
+			Assert.True(new RetroPatch().Write(retroPath));
+			Patch retro = new RetroPatch();
+			Assert.True(retro.Read(null, retroPath, Patch.LoadingSource.BinaryExport));
+			Bank bank = new Bank();
+			bank.Name = "Overwrite";
+			bank.PatchFilePaths.Add(retroPath);
+			bank.Patches.Add(retro);
+
+			string errorText;
+			string binaryPath = Path.Combine(Folder, "Overwrite.gsb");
+			Assert.True(bank.Export(binaryPath, "PC", out errorText), errorText);
+			byte[] fresh = File.ReadAllBytes(binaryPath);
+			// An older, larger bank file of the same name is exported over
+			File.WriteAllBytes(binaryPath, new byte[fresh.Length + 4096]);
+			Assert.True(bank.Export(binaryPath, "PC", out errorText), errorText);
+			Assert.Equal(fresh, File.ReadAllBytes(binaryPath));
+		}
+
+		[Fact]
 		public void BankSavesLoadsAndExportsItsBinaryFile()
 		{
 			RetroPatch retro = new RetroPatch();
