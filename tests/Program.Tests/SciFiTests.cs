@@ -144,6 +144,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ASoundHoldsTheValuesOfItsEmbeddedGameSynthPatch()
+		{
+			// The last sound that plays to an end: no other test edits it
+			Sound sound = DSP_SciFi.Globals.Categories.SelectMany(c => c.Sounds).Last(s => s.GameSynthPatch != null && !(s.GameSynthPatch is GameSynth.Data.Patches.Modular.ModularPatch));
+			string resName = "DSPSciFi.Sounds.GS_" + sound.Name + ".gspatch";
+			GameSynth.Data.Patch embedded = (GameSynth.Data.Patch)Activator.CreateInstance(sound.GameSynthPatch.GetType());
+			Assert.True(embedded.Read(DSP_SciFi.Globals.Assembly.GetManifestResourceStream(resName), resName, GameSynth.Data.Patch.LoadingSource.PatchPlayer));
+			for (short i = 0; i < embedded.Parameter_GetNumber(); i++)
+				Assert.Equal(Convert.ToString(embedded.Parameter_GetValue(i)), Convert.ToString(sound.GameSynthPatch.Parameter_GetValue(i)));
+		}
+
+		[Fact]
 		public void EditAValueOnItsSliderThenUndoAndRedo()
 		{
 			Sound sound = SelectSoundWithData();
