@@ -128,6 +128,7 @@ namespace GameSynth.DSP
         {
             m_lastAmplitude = 0;
             m_time = 0;
+            m_isDone = false;
 
             InitData iData = ShoesDataFactory.GetSandInitData(data.Shoes, data.Movement, data);
             m_scuff1 = new ScuffGenerator()
