@@ -98,9 +98,9 @@ namespace GameSynth.DSP
             this.expct = 2.0 * Math.PI * (double)stepSize / (double)fftFrameSize;
             this.inFifoLatency = fftFrameSize - stepSize;
 
-            // gRover is only seeded while it is zero, so a repeated Init keeps the current FIFO
-            // position.
-            if (gRover == 0)
+            // gRover is only seeded while it is below the latency, so a repeated Init keeps the
+            // current FIFO position when it still fits.
+            if (gRover < inFifoLatency)
             {
                 gRover = inFifoLatency;
             }
@@ -344,7 +344,7 @@ namespace GameSynth.DSP
             freqPerBin = sampleRate / (double)fftFrameSize;
             expct = 2.0 * Math.PI * (double)stepSize / (double)fftFrameSize;
             inFifoLatency = fftFrameSize - stepSize;
-            if (gRover == 0) gRover = inFifoLatency;
+            if (gRover < inFifoLatency) gRover = inFifoLatency;
 
             /* main processing loop */
             for (i = 0; i < numSampsToProcess; i++)
