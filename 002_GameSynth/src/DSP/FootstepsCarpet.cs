@@ -45,10 +45,11 @@ namespace GameSynth.DSP
         /// </summary>
         public override void Reset()
         {
-            // Resets only the envelopes. m_time and m_isDone keep their values, so a finished
-            // voice stays silent until Init is called again.
+            // Resets the envelopes and m_time. m_isDone keeps its value, so a finished voice
+            // stays silent until Init is called again.
             m_heel.Envelope.Reset();
             m_toe.Envelope.Reset();
+            m_time = 0;
         }
 
         /// <summary>
