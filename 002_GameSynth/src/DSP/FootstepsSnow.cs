@@ -126,6 +126,7 @@ namespace GameSynth.DSP
         {
             m_heel.Envelope.Reset();
             m_toe.Envelope.Reset();
+            m_time = 0;
         }
 
         private float GenerateFullFootsteps()
