@@ -153,12 +153,13 @@ namespace GameSynth.DSP
         }
 
         /// <summary>
-        /// Only rewinds the envelopes; m_time, m_isDone and the scuff generator keep their state.
+        /// Rewinds the envelopes and m_time; m_isDone and the scuff generator keep their state.
         /// </summary>
         public override void Reset()
         {
             m_heel.Envelope.Reset();
             m_toe.Envelope.Reset();
+            m_time = 0;
         }
 
         /// <summary>
