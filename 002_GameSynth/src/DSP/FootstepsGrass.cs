@@ -173,12 +173,13 @@ namespace GameSynth.DSP
             return signal;
         }
         /// <summary>
-        /// Time and the done flag are not reset, so a finished voice stays silent after Reset.
+        /// The done flag is not reset, so a finished voice stays silent after Reset.
         /// </summary>
         public override void Reset()
         {
             m_heel.Reset();
             m_toe.Reset();
+            m_time = 0;
         }
     }
 }
