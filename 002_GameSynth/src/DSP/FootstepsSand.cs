@@ -241,7 +241,7 @@ namespace GameSynth.DSP
             return signal;
         }
         /// <summary>
-        /// Only the scuffs are reset; time, the done flag, the impact and the filter keep their
+        /// Only the scuffs and time are reset; the done flag, the impact and the filter keep their
         /// state.
         /// </summary>
         public override void Reset()
@@ -254,6 +254,7 @@ namespace GameSynth.DSP
             {
                 m_scuff2.Reset();
             }
+            m_time = 0;
         }
     }
 }
