@@ -181,6 +181,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModularDelayFullyWetEchoesAtZeroFeedback()
+		{
+			// All wet and no feedback: the output is the input once more, a delay time later
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance wavetable = patch.AddModuleInstance<Wavetable>();
+			wavetable.Module.Parameters["Sample"].Value = WriteSineWave("delay.wav");
+			ModuleInstance delay = patch.AddModuleInstance<Delay>();
+			delay.Module.Parameters["Time"].Value = 0.1f;
+			delay.Module.Parameters["Mix"].Value = 100f;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(wavetable.ID, "output", delay.ID, "input"));
+			Assert.True(patch.Connect(delay.ID, "output", output.ID, "input"));
+			AssertRendersSound(patch);
+		}
+
+		[Fact]
 		public void ParticlesPatchSavesLoadsAndRenders()
 		{
 			ParticlesPatch patch = new ParticlesPatch();
