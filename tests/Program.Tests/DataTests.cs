@@ -197,6 +197,33 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModularDopplerKeepsTheHighsOfANearSource()
+		{
+			// White noise a metre away: air absorption leaves it bright, so the sample-to-sample
+			// change stays as large as the signal itself
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance noise = patch.AddModuleInstance<Noise>();
+			noise.Module.Parameters["Duration"].Value = 0.5f;
+			ModuleInstance doppler = patch.AddModuleInstance<Doppler>();
+			doppler.Module.Parameters["Source distance"].Value = 1f;
+			doppler.Module.Parameters["Source velocity"].Value = 0f;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(noise.ID, "output", doppler.ID, "input"));
+			Assert.True(patch.Connect(doppler.ID, "output", output.ID, "input"));
+			Globals.Patch = patch;
+			Patch rendered = patch;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			double level = 0, change = 0;
+			for (int i = 2; i < samples.Length; i += 2)
+			{
+				level += samples[i] * samples[i];
+				change += (samples[i] - samples[i - 2]) * (samples[i] - samples[i - 2]);
+			}
+			Assert.True(level > 0);
+			Assert.True(change > 0.5 * level, "change " + change + ", level " + level);
+		}
+
+		[Fact]
 		public void ParticlesPatchSavesLoadsAndRenders()
 		{
 			ParticlesPatch patch = new ParticlesPatch();
