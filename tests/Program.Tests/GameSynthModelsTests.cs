@@ -93,6 +93,30 @@ namespace Program.Tests
 			Assert.Empty(m_fx.Messages);
 		}
 
+		/// <summary>A sample clicked in the Particles list, then a new patch: a press on the emptied list still works.</summary>
+		[Fact]
+		public void ParticlesSampleListTakesAPressAfterANewPatchEmptiedIt()
+		{
+			string path = Path.Combine(m_fx.Folder, "particle.wav");
+			Assert.Equal(WaveFile.Result.Success, new WaveFile(new float[4410], 44100, 1, 0).Write(path, 16));
+			Select("Particles");
+			GameSynthSampleListPanel list = m_fx.Ui(() => AllControls(m_fx.Host).OfType<GameSynthSampleListPanel>().First());
+			m_fx.AnswerDialogs(path, m_fx.Ui(() => list.Controls.Find("m_btnAdd", true).OfType<Button>().First()).PerformClick);
+			Control rows = m_fx.Ui(() => list.Controls.Find("m_pnlList", true).First());
+			// The press takes the row under the cursor; a lone row sits at the bottom of the list
+			Action press = () =>
+			{
+				Point at = new Point(10, rows.Height / 20 * 20 - 10);
+				Cursor.Position = rows.PointToScreen(at);
+				Raise(rows, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+				Raise(rows, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+			};
+			m_fx.Ui(press);
+			m_fx.AnswerDialogs(null, () => m_fx.Host.Key(Keys.Control | Keys.N));
+			Assert.Empty(m_fx.Ui(() => list.SampleWeightDictionary));
+			m_fx.Ui(press);
+		}
+
 		[Fact]
 		public void FootstepsShowsTheSurfacePictureItIsChosenWith()
 		{
