@@ -205,16 +205,17 @@ namespace GameSynth.Controls.Editor
 					tmp = tmp.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 				}
 
+				double parsedValue;
 				if (
 					double.TryParse(
 						tmp,
 						NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint,
 						CultureInfo.CurrentCulture,
-						out m_value) == true)
+						out parsedValue) == true)
 				{
 					// The reassignment is what clamps, rounds, reformats Text and notifies
 					// listeners.
-					Value = m_value;
+					Value = parsedValue;
 				}
 			}
 
