@@ -1715,15 +1715,15 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 				}
 
 				// Without AllowThousands, a leftover group separator makes TryParse fail. In that
-				// case the out argument has already set m_value to 0, but Value is not reassigned,
-				// so the text stays as typed.
+				// case m_value keeps its number and the text stays as typed.
+				double parsedValue;
 				if(double.TryParse(text,
 					System.Globalization.NumberStyles.AllowLeadingSign
 					| System.Globalization.NumberStyles.AllowDecimalPoint,
-					System.Globalization.CultureInfo.CurrentCulture,out m_value)) {
+					System.Globalization.CultureInfo.CurrentCulture,out parsedValue)) {
 					// Assigning through Value clamps the number, rounds it, rewrites the text in
 					// canonical form and raises ValueChanged.
-					this.Value = m_value;
+					this.Value = parsedValue;
 				}
 
 			}
