@@ -1163,7 +1163,7 @@ namespace GameSynth.Controls.Editor
                 {
                     // Storing the distance from the thumb top keeps the grab point fixed for
                     // MoveScrollBarFromThumb while dragging.
-                    m_scrollBarThumbMoveStartPoint = e.Location.Y - GetScrollBarThumbTopOffset();
+                    m_scrollBarThumbMoveStartPoint = e.Location.Y - (SCROLLBAR_BUTTON_HEIGHT + GetScrollBarThumbTopOffset());
                     m_bSrollBarThumbMoving = true;
                     return;
                 }
