@@ -793,6 +793,7 @@ namespace GameSynth.Controls.Editor
                         node.Position = new PointF(curPos.X, curPos.Y - KEYBORD_INCREMENT_VALUE);
                         break;
                 }
+                SetMinMaxXPositionToEachNode();
             }
 
             /// <summary>
