@@ -158,6 +158,72 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModularSaturatorKeepsAQuietSineSmooth()
+		{
+			// A 100 Hz sine of 0.4 through the Saturator at its defaults (Power B, drive 0.5): below
+			// the drive the curve is linear, so no step between samples comes near a square's jump.
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance oscillator = patch.AddModuleInstance<Oscillator>();
+			oscillator.Module.Parameters["Amplitude"].Value = 0.4f;
+			oscillator.Module.Parameters["Duration"].Value = 0.2f;
+			ModuleInstance saturator = patch.AddModuleInstance<Saturator>();
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(oscillator.ID, "output", saturator.ID, "input"));
+			Assert.True(patch.Connect(saturator.ID, "output", output.ID, "input"));
+			Patch rendered = patch;
+			Globals.Patch = rendered;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			Assert.Contains(samples, s => Math.Abs(s) > 0.3f);
+			for (int i = 2; i < samples.Length; i++)
+			{
+				Assert.True(Math.Abs(samples[i] - samples[i - 2]) < 0.1f, "frame " + i / 2);
+			}
+		}
+
+		[Fact]
+		public void ModularDelayFullyWetEchoesAtZeroFeedback()
+		{
+			// All wet and no feedback: the output is the input once more, a delay time later
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance wavetable = patch.AddModuleInstance<Wavetable>();
+			wavetable.Module.Parameters["Sample"].Value = WriteSineWave("delay.wav");
+			ModuleInstance delay = patch.AddModuleInstance<Delay>();
+			delay.Module.Parameters["Time"].Value = 0.1f;
+			delay.Module.Parameters["Mix"].Value = 100f;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(wavetable.ID, "output", delay.ID, "input"));
+			Assert.True(patch.Connect(delay.ID, "output", output.ID, "input"));
+			AssertRendersSound(patch);
+		}
+
+		[Fact]
+		public void ModularDopplerKeepsTheHighsOfANearSource()
+		{
+			// White noise a metre away: air absorption leaves it bright, so the sample-to-sample
+			// change stays as large as the signal itself
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance noise = patch.AddModuleInstance<Noise>();
+			noise.Module.Parameters["Duration"].Value = 0.5f;
+			ModuleInstance doppler = patch.AddModuleInstance<Doppler>();
+			doppler.Module.Parameters["Source distance"].Value = 1f;
+			doppler.Module.Parameters["Source velocity"].Value = 0f;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(noise.ID, "output", doppler.ID, "input"));
+			Assert.True(patch.Connect(doppler.ID, "output", output.ID, "input"));
+			Globals.Patch = patch;
+			Patch rendered = patch;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			double level = 0, change = 0;
+			for (int i = 2; i < samples.Length; i += 2)
+			{
+				level += samples[i] * samples[i];
+				change += (samples[i] - samples[i - 2]) * (samples[i] - samples[i - 2]);
+			}
+			Assert.True(level > 0);
+			Assert.True(change > 0.5 * level, "change " + change + ", level " + level);
+		}
+
+		[Fact]
 		public void ParticlesPatchSavesLoadsAndRenders()
 		{
 			ParticlesPatch patch = new ParticlesPatch();
@@ -185,6 +251,53 @@ namespace Program.Tests
 			WeatherPatch patch = new WeatherPatch();
 			patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0].IsActive = true;
 			AssertRendersSound(SaveAndLoad(patch));
+		}
+
+		[Fact]
+		public void WeatherWindIndoorsIsMuffled()
+		{
+			// Inside, the wind ends in a 1 kHz one-pole lowpass, so the steps between samples stay
+			// small beside the level; a filter that lets the top through makes them a large part.
+			WeatherPatch patch = new WeatherPatch();
+			patch.WeatherElements[(int)WeatherPatch.Element.Wind, 0].IsActive = true;
+			SetValue(patch, "Wind1:Inside/Outside", 0f);
+			SetValue(patch, "Wind1:Global (no radius)", true);
+			Patch rendered = SaveAndLoad(patch);
+			Globals.Patch = rendered;
+			ParameterCurve stroke = new ParameterCurve();
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 0));
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 22050));
+			((ISketchPadData)rendered).SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			double level = 0, steps = 0;
+			for (int i = 2; i < samples.Length; i += 2)
+			{
+				level += Math.Abs(samples[i]);
+				steps += Math.Abs(samples[i] - samples[i - 2]);
+			}
+			Assert.True(level > 0 && steps < 0.15 * level, steps + " / " + level);
+		}
+
+		[Fact]
+		public void BankExportedOverALargerFileHoldsOnlyTheNewBank()
+		{
+			string retroPath = Path.Combine(Folder, "overwrite retro.gspatch");
+			Assert.True(new RetroPatch().Write(retroPath));
+			Patch retro = new RetroPatch();
+			Assert.True(retro.Read(null, retroPath, Patch.LoadingSource.BinaryExport));
+			Bank bank = new Bank();
+			bank.Name = "Overwrite";
+			bank.PatchFilePaths.Add(retroPath);
+			bank.Patches.Add(retro);
+
+			string errorText;
+			string binaryPath = Path.Combine(Folder, "Overwrite.gsb");
+			Assert.True(bank.Export(binaryPath, "PC", out errorText), errorText);
+			byte[] fresh = File.ReadAllBytes(binaryPath);
+			// An older, larger bank file of the same name is exported over
+			File.WriteAllBytes(binaryPath, new byte[fresh.Length + 4096]);
+			Assert.True(bank.Export(binaryPath, "PC", out errorText), errorText);
+			Assert.Equal(fresh, File.ReadAllBytes(binaryPath));
 		}
 
 		[Fact]

@@ -144,6 +144,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ASoundHoldsTheValuesOfItsEmbeddedGameSynthPatch()
+		{
+			// The last sound that plays to an end: no other test edits it
+			Sound sound = DSP_SciFi.Globals.Categories.SelectMany(c => c.Sounds).Last(s => s.GameSynthPatch != null && !(s.GameSynthPatch is GameSynth.Data.Patches.Modular.ModularPatch));
+			string resName = "DSPSciFi.Sounds.GS_" + sound.Name + ".gspatch";
+			GameSynth.Data.Patch embedded = (GameSynth.Data.Patch)Activator.CreateInstance(sound.GameSynthPatch.GetType());
+			Assert.True(embedded.Read(DSP_SciFi.Globals.Assembly.GetManifestResourceStream(resName), resName, GameSynth.Data.Patch.LoadingSource.PatchPlayer));
+			for (short i = 0; i < embedded.Parameter_GetNumber(); i++)
+				Assert.Equal(Convert.ToString(embedded.Parameter_GetValue(i)), Convert.ToString(sound.GameSynthPatch.Parameter_GetValue(i)));
+		}
+
+		[Fact]
 		public void EditAValueOnItsSliderThenUndoAndRedo()
 		{
 			Sound sound = SelectSoundWithData();
@@ -382,6 +394,31 @@ namespace Program.Tests
 			m_fx.Ui(() => m_fx.Host.Key(Keys.E));
 			Assert.Equal(Settings.Language.English, DSP_SciFi.Globals.Settings.LanguageUsed);
 			Assert.Equal("Bridge", m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()));
+		}
+
+		[Fact]
+		public void TheExitQuestionOpensUnderATurkishCulture()
+		{
+			// Upper-casing "Question" under tr-TR gives a dotted capital I; its icon must still be found
+			m_fx.Host.BeginInvoke((Action)(() =>
+			{
+				System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+				try
+				{
+					m_fx.Host.ClickAt(new PointF(1000, 147));
+				}
+				finally
+				{
+					Thread.CurrentThread.CurrentCulture = culture;
+				}
+			}));
+			DropShadowForm form = null;
+			for (int i = 0; i < 50 && form == null; i++, Thread.Sleep(100))
+				form = m_fx.Ui(() => Application.OpenForms.OfType<DropShadowForm>().FirstOrDefault(f => f.Visible));
+			Assert.NotNull(form);
+			m_fx.Ui(() => AllControls(form).OfType<SFButton>().Single(b => b.Visible && b.Text == "Cancel").PerformClick());
+			Assert.False(m_fx.Host.IsDisposed);
 		}
 
 		[Fact]

@@ -637,9 +637,8 @@ namespace GameSynth.Controls
             m_itemCheckStateDictionary.Clear();
             foreach (var item in m_items)
             {
-                // Items are keyed by their text, so a repeated text in the list makes Add throw;
-                // the list must hold distinct texts for this to succeed.
-                m_itemCheckStateDictionary.Add(item, false);
+                // Items are keyed by their text, so a repeated text in the list shares one state.
+                m_itemCheckStateDictionary[item] = false;
             }
         }
 
@@ -918,8 +917,13 @@ namespace GameSynth.Controls
         /// <param name="e">イベント引数</param>
         private void m_cmsItems_KeyDown(object sender, KeyEventArgs e)
         {
-            // Any key pressed in the open list toggles the check of the highlighted item. Only the
+            // The space key pressed in the open list toggles the check of the highlighted item. Only the
             // first highlighted item is toggled.
+            if (e.KeyCode != Keys.Space)
+            {
+                return;
+            }
+
             foreach(CheckBoxToolStripMenuItem item in m_cmsItems.Items)
             {
                 if (item.Selected)

@@ -128,6 +128,7 @@ namespace GameSynth.DSP
         {
             m_lastAmplitude = 0;
             m_time = 0;
+            m_isDone = false;
 
             InitData iData = ShoesDataFactory.GetSandInitData(data.Shoes, data.Movement, data);
             m_scuff1 = new ScuffGenerator()
@@ -143,7 +144,7 @@ namespace GameSynth.DSP
             m_scuff1.Init(data.SampleRate);
             // The low scuff starts this many samples in, a LowDelay fraction of the high scuff's
             // length, rounded to nearest; with .5 it starts halfway through.
-            m_delay = (int)(m_scuff1.Duration * iData.LowDelay + .5f);
+            m_delay = (int)(m_scuff1.Duration * data.SampleRate * iData.LowDelay + .5f);
 
             m_scuff2 = new ScuffGenerator()
             {
@@ -240,7 +241,7 @@ namespace GameSynth.DSP
             return signal;
         }
         /// <summary>
-        /// Only the scuffs are reset; time, the done flag, the impact and the filter keep their
+        /// Only the scuffs and time are reset; the done flag, the impact and the filter keep their
         /// state.
         /// </summary>
         public override void Reset()
@@ -253,6 +254,7 @@ namespace GameSynth.DSP
             {
                 m_scuff2.Reset();
             }
+            m_time = 0;
         }
     }
 }

@@ -1053,7 +1053,7 @@ namespace GameSynth.Data
                 // surface selected. It decides whether the impact noise needs the "Use at contact
                 // start" option.
                 if (m_bFromSketchPad ||
-                    (ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
+                    (ParameterCurves != null && ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
                 {
                     bHandDrawn = true;
                 }
@@ -1157,7 +1157,7 @@ namespace GameSynth.Data
                 float positionX = 0.5f;
                 float positionY = 0.5f;
                 float pressure = 1.0f;
-                if (!m_bFromSketchPad && ParameterCurves.Count == 1)
+                if (!m_bFromSketchPad && ParameterCurves != null && ParameterCurves.Count == 1)
                 {
                     var curve = ParameterCurves[0];
 
@@ -1243,7 +1243,7 @@ namespace GameSynth.Data
                     // base pitch non hand drawn
                     if (basePitch != m_basePitch)
                     {
-                        m_modalRes.AuxFreqScale = 1.0f + basePitch / m_basePitch;
+                        m_modalRes.AuxFreqScale = basePitch / m_basePitch;
                     }
 
                     // modulation
@@ -1259,7 +1259,7 @@ namespace GameSynth.Data
                     }
 
                     if (m_bFromSketchPad ||
-                        (ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
+                        (ParameterCurves != null && ParameterCurves.Count == 1 && m_surfaceType != SurfaceGenerator.SurfaceType.None))
                     {
                         if (m_modalRes.Modes.Count == 0)
                         {
@@ -1270,7 +1270,7 @@ namespace GameSynth.Data
                             if (m_surfaceType == SurfaceGenerator.SurfaceType.BandLimitedNoise)
                             {
                                 // set aux parameters back to normal
-                                m_modalRes.AuxFreqScale = 1.0f + basePitch / m_basePitch;
+                                m_modalRes.AuxFreqScale = basePitch / m_basePitch;
                                 m_modalRes.AuxDampScale = 1.0f;
                                 m_modalRes.AuxAmpScale = 1.0f;
 
@@ -1296,7 +1296,7 @@ namespace GameSynth.Data
                             else if(m_surfaceType == SurfaceGenerator.SurfaceType.Bumps)
                             {
                                 // set aux parameters back to normal
-                                m_modalRes.AuxFreqScale = 1.0f + basePitch / m_basePitch;
+                                m_modalRes.AuxFreqScale = basePitch / m_basePitch;
                                 m_modalRes.AuxDampScale = 1.0f;
                                 m_modalRes.AuxAmpScale = 1.0f;
 
@@ -1317,7 +1317,7 @@ namespace GameSynth.Data
                             }
                         }
                     }
-                    else if (ParameterCurves.Count == 0)
+                    else if (ParameterCurves == null || ParameterCurves.Count == 0)
                     {
                         // Impact force is turned into an excitation length by truncating force *
                         // 10 and squaring it. Force 0.1 gives 1 sample, 0.5 gives 25 and 1.0 gives
@@ -1381,10 +1381,11 @@ namespace GameSynth.Data
                             deflectorOut *= 1.0f + bias;
                             
                             // envelope
-                            noiseOut = deflectorOut * m_envelopeModel.Tick() * hardImpactLevel;
+                            float envelope = m_envelopeModel.Tick();
+                            noiseOut = deflectorOut * envelope * hardImpactLevel;
 
                             // granular noise
-                            noiseOut += m_envelopeModel.Tick() * softImpactLevel * m_granularNoise.Process(1.0f);
+                            noiseOut += envelope * softImpactLevel * m_granularNoise.Process(1.0f);
 
                             if (m_bImpactSampleLoaded)
                             {

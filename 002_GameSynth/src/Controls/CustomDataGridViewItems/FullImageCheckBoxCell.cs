@@ -129,7 +129,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
             rect.Location = new Point(0, 0);
             // Content covers the whole cell, so a click anywhere inside counts as a click on the
             // box.
-            rect.Size = this.Size;
+            rect.Size = this.GetSize(rowIndex);
 
             return rect;
         }
@@ -172,7 +172,7 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
         }
         
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates elementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts) {
-            using (var brush = new SolidBrush(base.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
+            using (var brush = new SolidBrush((elementState & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor)) {
                 graphics.FillRectangle(brush, cellBounds);
             }
             if ((paintParts & DataGridViewPaintParts.Border) == DataGridViewPaintParts.Border) {

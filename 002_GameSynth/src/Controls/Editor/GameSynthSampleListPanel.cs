@@ -35,6 +35,7 @@ namespace GameSynth.Controls.Editor
             {
                 m_sampleWeightDictionary.Clear();
                 m_itemRectDictionary.Clear();
+                m_selectedSampleName = string.Empty;
 
                 foreach (KeyValuePair<string, float> pair in value)
                 {
@@ -1162,7 +1163,7 @@ namespace GameSynth.Controls.Editor
                 {
                     // Storing the distance from the thumb top keeps the grab point fixed for
                     // MoveScrollBarFromThumb while dragging.
-                    m_scrollBarThumbMoveStartPoint = e.Location.Y - GetScrollBarThumbTopOffset();
+                    m_scrollBarThumbMoveStartPoint = e.Location.Y - (SCROLLBAR_BUTTON_HEIGHT + GetScrollBarThumbTopOffset());
                     m_bSrollBarThumbMoving = true;
                     return;
                 }

@@ -205,16 +205,17 @@ namespace GameSynth.Controls.Editor
 					tmp = tmp.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 				}
 
+				double parsedValue;
 				if (
 					double.TryParse(
 						tmp,
 						NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint,
 						CultureInfo.CurrentCulture,
-						out m_value) == true)
+						out parsedValue) == true)
 				{
 					// The reassignment is what clamps, rounds, reformats Text and notifies
 					// listeners.
-					Value = m_value;
+					Value = parsedValue;
 				}
 			}
 
@@ -1028,6 +1029,9 @@ namespace GameSynth.Controls.Editor
 			{
 				SetupNumericTextBox();
 			}
+
+			m_numericTextBox.Minimum = m_slider.GetRange().Minimum;
+			m_numericTextBox.Maximum = m_slider.GetRange().Maximum;
 
 			// Setting Value raises ValueChanged, which writes the value straight back to the
 			// slider through SetRealValue.

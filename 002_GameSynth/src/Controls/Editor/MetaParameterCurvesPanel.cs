@@ -793,6 +793,7 @@ namespace GameSynth.Controls.Editor
                         node.Position = new PointF(curPos.X, curPos.Y - KEYBORD_INCREMENT_VALUE);
                         break;
                 }
+                SetMinMaxXPositionToEachNode();
             }
 
             /// <summary>
@@ -2806,6 +2807,11 @@ namespace GameSynth.Controls.Editor
                     m_pnlDrawTarget_MouseDown_Not_Selected,
                     m_pnlDrawTarget_MouseDown_Not_Selected,
                     m_pnlDrawTarget_MouseDown_Not_Selected);
+
+                if (m_multiSelection.Mode == EnvelopeUtils.MultiSelectionsMode.Selected)
+                {
+                    break;
+                }
             }
         }
 

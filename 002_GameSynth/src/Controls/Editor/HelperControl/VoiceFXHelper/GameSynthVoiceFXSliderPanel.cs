@@ -174,15 +174,21 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 			m_slider.DisableThumbPaint -= m_slider_DisableThumbPaint;
 			m_slider.Paint -= m_slider_Paint;
 
-			m_cmsAutomationCurve.Opening -= m_cmsAutomationCurve_Opening;
-			m_cmsMetaParameter.Opening -= m_cmsMetaParameter_Opening;
-			m_cmsModulation.Opening -= m_cmsModulation_Opening;
+			if(m_cmsAutomationCurve != null)
+				m_cmsAutomationCurve.Opening -= m_cmsAutomationCurve_Opening;
+			if(m_cmsMetaParameter != null)
+				m_cmsMetaParameter.Opening -= m_cmsMetaParameter_Opening;
+			if(m_cmsModulation != null)
+				m_cmsModulation.Opening -= m_cmsModulation_Opening;
 
 			m_lblValue.Click -= m_lblValue_Click;
 
-			this.UnsubscribeAutomationCurveContextMenu();
-			this.UnsubscribeMetaParameterContextMenu();
-			this.UnsubscribeModulationsContextMenu();
+			if(m_cmsAutomationCurve != null)
+				this.UnsubscribeAutomationCurveContextMenu();
+			if(m_cmsMetaParameter != null)
+				this.UnsubscribeMetaParameterContextMenu();
+			if(m_cmsModulation != null)
+				this.UnsubscribeModulationsContextMenu();
 		}
 
 
@@ -1709,15 +1715,15 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 				}
 
 				// Without AllowThousands, a leftover group separator makes TryParse fail. In that
-				// case the out argument has already set m_value to 0, but Value is not reassigned,
-				// so the text stays as typed.
+				// case m_value keeps its number and the text stays as typed.
+				double parsedValue;
 				if(double.TryParse(text,
 					System.Globalization.NumberStyles.AllowLeadingSign
 					| System.Globalization.NumberStyles.AllowDecimalPoint,
-					System.Globalization.CultureInfo.CurrentCulture,out m_value)) {
+					System.Globalization.CultureInfo.CurrentCulture,out parsedValue)) {
 					// Assigning through Value clamps the number, rounds it, rewrites the text in
 					// canonical form and raises ValueChanged.
-					this.Value = m_value;
+					this.Value = parsedValue;
 				}
 
 			}
