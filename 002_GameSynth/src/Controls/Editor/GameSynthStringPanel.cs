@@ -111,10 +111,7 @@ namespace GameSynth.Controls.Editor
         {
             // Any preview this panel owns is stopped when the panel becomes disabled.
             // PerformClick does nothing on a disabled control, so the click handler is called directly.
-            if (!this.Enabled &&
-                Globals.Playback.EngineMode == Playback.Mode.PlayBack &&
-                (Globals.Playback.UserData.Equals(this.ParameterName) ||
-                 Globals.Playback.UserData.Equals(this.Tag)))
+            if (!this.Enabled && IsPlayingOwnPreview())
             {
                 m_btnPlay_Click(m_btnPlay, EventArgs.Empty);
             }
@@ -237,14 +234,20 @@ namespace GameSynth.Controls.Editor
         /// </summary>
         public void StopSound()
         {
-            if (Globals.Playback.EngineMode == Playback.Mode.PlayBack)
+            if (IsPlayingOwnPreview())
             {
-                if (Globals.Playback.UserData.Equals(this.ParameterName) ||
-                    Globals.Playback.UserData.Equals(this.Tag))
-                {
-                    m_btnPlay.PerformClick();
-                }
+                m_btnPlay.PerformClick();
             }
+        }
+
+        /// <summary>
+        /// True while the engine plays back a preview that this panel started.
+        /// </summary>
+        private bool IsPlayingOwnPreview()
+        {
+            return Globals.Playback.EngineMode == Playback.Mode.PlayBack &&
+                (Globals.Playback.UserData.Equals(this.ParameterName) ||
+                 Globals.Playback.UserData.Equals(this.Tag));
         }
 
         private void m_textBox_TextChanged(object sender, EventArgs e)
