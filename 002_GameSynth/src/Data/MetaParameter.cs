@@ -93,16 +93,13 @@ namespace GameSynth.Data
         public void WriteBinary(ref EndianBinaryWriter writer, ref BinaryContext context)
         {
             // This order (value, count, then variations) must match the 8 leading bytes counted in
-            // CalculateBinarySize.
-            UInt32 size = 8; // float + uint
-            foreach (var variation in m_variations)
-                size += variation.CalculateBinarySize(ref context);
-            UInt32 padding = context.GetPaddingSize(size);
+            // CalculateBinarySize, whose padding is written after the variations.
+            long end = writer.BaseStream.Position + CalculateBinarySize(ref context);
             writer.Write((float)(m_value));                // float
             writer.Write((uint)(m_variations.Count));         // uint
             foreach (var variation in m_variations)
                 variation.WriteBinary(ref writer, ref context);
-            for (UInt32 i = 0; i < padding; i++)
+            while (writer.BaseStream.Position < end)
                 writer.Write((byte)0);
         }
 
