@@ -396,6 +396,16 @@ namespace Program.Tests
 			Assert.Equal("Bridge", m_fx.Ui(() => m_fx.Host.GetCurrentSoundName()));
 		}
 
+		/// <summary>Waits up to five seconds for the question that a click on CLOSE opens modally.</summary>
+		private DropShadowForm ShownQuestion()
+		{
+			DropShadowForm form = null;
+			for (int i = 0; i < 50 && form == null; i++, Thread.Sleep(100))
+				form = m_fx.Ui(() => Application.OpenForms.OfType<DropShadowForm>().FirstOrDefault(f => f.Visible));
+			Assert.NotNull(form);
+			return form;
+		}
+
 		[Fact]
 		public void TheExitQuestionOpensUnderATurkishCulture()
 		{
@@ -413,10 +423,7 @@ namespace Program.Tests
 					Thread.CurrentThread.CurrentCulture = culture;
 				}
 			}));
-			DropShadowForm form = null;
-			for (int i = 0; i < 50 && form == null; i++, Thread.Sleep(100))
-				form = m_fx.Ui(() => Application.OpenForms.OfType<DropShadowForm>().FirstOrDefault(f => f.Visible));
-			Assert.NotNull(form);
+			DropShadowForm form = ShownQuestion();
 			m_fx.Ui(() => AllControls(form).OfType<SFButton>().Single(b => b.Visible && b.Text == "Cancel").PerformClick());
 			Assert.False(m_fx.Host.IsDisposed);
 		}
@@ -426,10 +433,7 @@ namespace Program.Tests
 		{
 			// A click on CLOSE opens the question modally; the screen is read where its buttons are
 			m_fx.Host.BeginInvoke((Action)(() => m_fx.Host.ClickAt(new PointF(1000, 147))));
-			DropShadowForm form = null;
-			for (int i = 0; i < 50 && form == null; i++, Thread.Sleep(100))
-				form = m_fx.Ui(() => Application.OpenForms.OfType<DropShadowForm>().FirstOrDefault(f => f.Visible));
-			Assert.NotNull(form);
+			DropShadowForm form = ShownQuestion();
 			Thread.Sleep(1000);
 			// Each visible button's centre as the screen shows it, beside its image's centre
 			List<int[]> shown = m_fx.Ui(() =>
