@@ -115,8 +115,8 @@ namespace GameSynth.Data
             parameters.Add(m_minValue);
             parameters.Add(m_maxValue);
             parameters.Add(m_type);
-            // The copy always gets a Linear scale, not this parameter's m_scale.
-            parameters.Add(Scale.Linear);
+            // The copy gets this parameter's m_scale.
+            parameters.Add(m_scale);
             parameters.Add(m_flags);
             return parameters.ToArray();
         }
