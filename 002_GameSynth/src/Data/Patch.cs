@@ -590,9 +590,16 @@ namespace GameSynth.Data
 						float yValue = variation.Curve.GetYValue(metaParameter.Value);
 						short index = this.Parameter_GetIndex(variation.ParameterName);
 						NumberParameter numberParameter = this.Parameter_GetInfo(index) as NumberParameter;
-						// Unlike MetaParameter_Init, this path assumes every variation target is a
-						// NumberParameter.
-						yValue = AudioUtils.InnerValueToDisplayValue(yValue, numberParameter.m_scale, numberParameter.m_minValue, numberParameter.m_maxValue);
+						// As in MetaParameter_Init, targets that are not NumberParameters stay
+						// linear in 0..1.
+						if (numberParameter != null)
+						{
+							yValue = AudioUtils.InnerValueToDisplayValue(yValue, numberParameter.m_scale, numberParameter.m_minValue, numberParameter.m_maxValue);
+						}
+						else
+						{
+							yValue = AudioUtils.InnerValueToDisplayValue(yValue, NumberParameter.Scale.Linear, 0f, 1f);
+						}
 						variation.LineRamp.SetTarget(yValue);
 						this.m_paramValuesFromMetaParameters[variation.ParameterName] = variation.LineRamp.Tick();
 					}
@@ -1811,9 +1818,10 @@ namespace GameSynth.Data
 						{
 							// Other assets are written raw, as flag 0 and length followed by the
 							// file bytes.
+							byte[] assetBytes = File.ReadAllBytes(assetPath);
 							writer.Write(0u);
-							writer.Write((uint)new FileInfo(assetPath).Length);
-							writer.Write(File.ReadAllBytes(assetPath));
+							writer.Write((uint)assetBytes.Length);
+							writer.Write(assetBytes);
 							writer.AlignToWord(context.Alignment);
 						}
 						catch
@@ -1874,7 +1882,7 @@ namespace GameSynth.Data
 				inputControl.Write(ref writer);
 			}
 			writer.WriteEndElement();
-			XmlUtils.WriteElement("RandomPlay", this.m_randomPlay.ToString());
+			XmlUtils.WriteElement("RandomPlay", this.m_randomPlay.ToString(CultureInfo.InvariantCulture));
 		}
 
 		/// <summary>
@@ -2204,7 +2212,10 @@ namespace GameSynth.Data
 					if (parameter.AutomationCurve != "")
 					{
 						automationCurveIndex = this.AutomationCurve_GetIndex(parameter.AutomationCurve);
-						this.m_automationBufferIndices[(int)automationCurveIndex] = 1;
+						if (automationCurveIndex != -1)
+						{
+							this.m_automationBufferIndices[(int)automationCurveIndex] = 1;
+						}
 					}
 					float currentValue = randomize ? ((IRandomizable)parameter).GetRandomValue() : ((float)parameter.Value);
 					// Keys come from GetKeyFromParameter. Two parameters with the same key make
