@@ -58,7 +58,7 @@ namespace GameSynth.Data.Patches.Creature
         {
             A = (float)Math.Pow(10, gain / 40);
             w0 = GameSynth.Globals.Settings.AngularFreqScaler * frequency;
-            a_q = (float)Math.Sin(w0) / 2 * Q;
+            a_q = (float)Math.Sin(w0) / (2 * Q);
             a_q_db = (float)Math.Sin(w0) / 2 * (float)Math.Pow(10, Q / 20);
             S = 1;
             a_s = (float)Math.Sin(w0) / 2 * (float)Math.Sqrt((A + 1 / A) * (1 / S - 1) + 2);
