@@ -75,12 +75,12 @@ namespace GameSynth.Data.Patches.Creature
             for (UInt32 i = 0; i < 256; i++)
             {
                 UInt32 v;
-                // Odd entries are masked with the low seed byte and even entries with the high
-                // byte. AND-masking can map different entries to the same value.
+                // Odd entries are XORed with the low seed byte and even entries with the high
+                // byte. XOR keeps each value in 0..255 and changes it whenever the seed byte is nonzero.
                 if ((i & 1) != 0)
-                    v = p[i] & (seed & 255);
+                    v = p[i] ^ (seed & 255);
                 else
-                    v = p[i] & ((seed >> 8) & 255);
+                    v = p[i] ^ ((seed >> 8) & 255);
 
                 perm[i] = perm[i + 256] = v;
                 // v % 12 picks one of the 12 gradient directions.
@@ -89,7 +89,7 @@ namespace GameSynth.Data.Patches.Creature
 
             // F2 is about 0.366 and G2 is about 0.211. These skew and unskew between the input
             // grid and the triangle grid.
-            F2 = 0.5f * (float)Math.Sqrt(3) - 1;
+            F2 = 0.5f * ((float)Math.Sqrt(3) - 1);
             G2 = (3 - (float)Math.Sqrt(3)) / 6;
         }
 
