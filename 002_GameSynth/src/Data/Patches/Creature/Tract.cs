@@ -279,6 +279,7 @@ namespace GameSynth.Data.Patches.Creature
             if (num_transients >= MAX_TRANSIENTS)
                 return;
 
+            transients[num_transients] = new transient();
             transients[num_transients].position = (int)position;
             transients[num_transients].time_alive = 0.0f;
             transients[num_transients].life_time = 0.2f;
@@ -293,7 +294,7 @@ namespace GameSynth.Data.Patches.Creature
             for (uint i = 0; i < num_transients; ++i)
             {
                 // Split evenly between the two travelling waves.
-                float amplitude = transients[i].strength * (float)Math.Pow(2d, transients[i].exponent * transients[i].time_alive);
+                float amplitude = transients[i].strength * (float)Math.Pow(2d, -transients[i].exponent * transients[i].time_alive);
                 R[transients[i].position] += amplitude / 2f;
                 L[transients[i].position] += amplitude / 2f;
                 transients[i].time_alive += inv_sample_rate*0.5f;
@@ -424,7 +425,7 @@ namespace GameSynth.Data.Patches.Creature
         public void tract_finish_block(uint block_length)
         {
             update_constriction(block_length);
-            reshape_tract((float)block_length);
+            reshape_tract((float)block_length * inv_sample_rate);
             calculate_reflections();
         }
     }
