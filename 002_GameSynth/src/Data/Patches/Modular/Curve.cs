@@ -98,9 +98,9 @@ namespace GameSynth.Data.Patches.Modular
                 }
             }
            
-            // Unlike LFO, the untriggered state is not checked here, so an idle curve with a
-            // connected trigger still plays from index 0.
-            if (m_bFinished == true || m_curve==null)
+            // As in LFO, the untriggered state is checked here, so an idle curve with a
+            // connected trigger outputs zero until it is triggered.
+            if (m_bFinished == true || m_curve==null || !m_bTriggered)
             {
                 patch.InstanceOutputs[calculationIndex, 0] = 0;
                 patch.InstanceOutputs[calculationIndex, 1] = 0;
