@@ -93,7 +93,7 @@ namespace GameSynth.Data.Patches.Modular
                         {
                             input = 0;
                         }
-                        else
+                        else if (input == 1)
                         {
                             // Restarting the count at an accepted trigger opens a new window from
                             // here.
