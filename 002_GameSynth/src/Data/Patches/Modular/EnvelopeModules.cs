@@ -81,7 +81,7 @@ namespace GameSynth.Data.Patches.Modular
 			else if (m_index == 1)
 			{
 				// first order derivative
-				velocity = m_lastPosition - value;
+				velocity = value - m_lastPosition;
 
 				m_lastPosition = value;
 				m_lastVelocity = velocity;
@@ -89,10 +89,10 @@ namespace GameSynth.Data.Patches.Modular
 			else
 			{
 				// second order derivative
-				velocity = m_lastPosition - value;
-				// Acceleration uses the same previous-minus-current order, applied to successive
+				velocity = value - m_lastPosition;
+				// Acceleration uses the same current-minus-previous order, applied to successive
 				// velocities.
-				acceleration = m_lastVelocity - velocity;
+				acceleration = velocity - m_lastVelocity;
 
 				m_lastPosition = value;
 				m_lastVelocity = velocity;
@@ -209,6 +209,10 @@ namespace GameSynth.Data.Patches.Modular
 				// we need to trigger
 				if (m_trigger == 1.0f)
 				{
+					m_samplesToNextBeat = 0;
+					m_currentBeat = 0;
+					m_currentLoop = 0;
+
 					m_isProcessing = true;
 					m_bIsFinished = false;
 					m_bTriggered = true;
