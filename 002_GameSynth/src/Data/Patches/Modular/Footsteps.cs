@@ -494,9 +494,9 @@ namespace GameSynth.Data.Patches.Modular
                 m_builder.Speed = m_speed;
 
                 GameSynth.DSP.FootstepsVoice impact = m_builder.Build();
-                // The loudness factor is looked up from the fields set in Initialize, not from the
-                // surface, shoe or movement just given to the builder.
-                float A = FootstepsAmplitudes.GetAmplitude(m_surfaces, m_movement, m_shoes);
+                // The loudness factor is looked up from the surface, shoe and movement just given
+                // to the builder.
+                float A = FootstepsAmplitudes.GetAmplitude(m_builder.Surfaces, m_builder.Movement, m_builder.Shoes);
                        
                 FootstepsVoice footstepsVoice = (FootstepsVoice)StartVoice<FootstepsVoice>();
                 // StartVoice can return null, and then this trigger makes no sound.
