@@ -337,8 +337,7 @@ namespace GameSynth.Data.Patches.Modular
                             case SelectionMode.NoRepeat:
                                 {
                                     // No-repeat rebuilds the list from every wave but the one just
-                                    // played; with a single sample the list becomes empty and no
-                                    // later random pick can match.
+                                    // played; with a single sample that sample stays selectable.
                                     m_totalWeights = 0f;
 
                                     // remove the selected sample from the list
@@ -348,7 +347,7 @@ namespace GameSynth.Data.Patches.Modular
                                     // refill with every sample except the selected one
                                     for (int i = 0; i < m_waves.Count; i++)
                                     {
-                                        if (m_lastWaveSelected != i)
+                                        if (m_lastWaveSelected != i || m_waves.Count == 1)
                                         {
                                             m_selectableWaves.Add((uint)i);
                                             m_selectableWeights.Add(m_totalWeights + m_weights[i]);
@@ -379,9 +378,9 @@ namespace GameSynth.Data.Patches.Modular
             // The stopped output is 1 on the tick where the base class reports every voice
             // finished.
             float output = Process( out bAllProcessed);
-            // Amplitude is applied here on the mix, and UpdateParameters also sets it as the
-            // oscillator level, so a voice is scaled by it twice.
-            patch.InstanceOutputs[calculationIndex, 0] = m_amp * output;
+            // Amplitude is applied per voice through the oscillator level set in
+            // UpdateParameters.
+            patch.InstanceOutputs[calculationIndex, 0] = output;
             if (bAllProcessed)
             {
                 patch.InstanceOutputs[calculationIndex, 1] = 1f;
