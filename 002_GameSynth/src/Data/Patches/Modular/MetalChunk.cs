@@ -126,7 +126,7 @@ namespace GameSynth.Data.Patches.Modular
 
             float rate = m_rate;
             if (GetInputPlugValue(ref patch, 3, ref inputInstances, ref rate))
-                rate = GameSynth.DSP.Interpolation.Linear(0.01f, 100.00f, rate);
+                rate = GameSynth.DSP.Interpolation.Linear(0.01f, 15.0f, rate);
 
             float decay = m_decay;
             if (GetInputPlugValue(ref patch, 4, ref inputInstances, ref decay))
