@@ -98,7 +98,7 @@ namespace GameSynth.Data.Patches.Modular
                 Amp *= m_lastSurface;
             }
 
-            float value = m_modalRes.Tick(input) * Amp / (4 - m_damping);
+            float value = m_modalRes.Tick(input) * Amp / Math.Max(4 - m_damping, 1f);
             m_index += 1;
             return value;
         }
