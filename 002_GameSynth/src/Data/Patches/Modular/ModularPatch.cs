@@ -1404,6 +1404,12 @@ namespace GameSynth.Data.Patches.Modular
         // Recursive algorithm that research for modules without parent, it adds the module and it goes searching for its childs recursively.
         private void BuildGraph(ModuleInstance instance)
         {
+            // A module reached through several paths is visited only once, and is added at its
+            // first and earliest-finishing position.
+            if (instance.Processed)
+                return;
+            instance.Processed = true;
+
             // logically processes the parents first
             List<Guid> parents = GetParentInstances(instance.ID);
             foreach (Guid parentInstanceGuid in parents)
@@ -1411,14 +1417,8 @@ namespace GameSynth.Data.Patches.Modular
                 BuildGraph(GetModuleInstance(parentInstanceGuid));
             }
 
-            // A module reached through several paths is added only once, at its first and
-            // earliest-finishing position.
-            if (!instance.Processed)
-            {
-                instance.CalculationIndex = m_graph.Count;
-                m_graph.Add(instance);
-                instance.Processed = true;
-            }
+            instance.CalculationIndex = m_graph.Count;
+            m_graph.Add(instance);
         }
 
         public override byte[] GetBinaryObject(ref BinaryContext context)
