@@ -276,7 +276,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_currentEvent = m_startEvent;
                 }
             }
-            else if (m_index == m_durationInSamples)
+            else if (m_index >= m_durationInSamples && m_currentEvent == -1)
             {
                 m_bFinished = true;
             }
