@@ -51,7 +51,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override float Process()
         {
-            return m_kss.Tick();
+            return m_amp * m_kss.Tick();
         }
         #endregion
 
@@ -204,7 +204,7 @@ namespace GameSynth.Data.Patches.Modular
             s = Process(out bDone);
 
             /// output
-            patch.InstanceOutputs[calculationIndex, 0] = m_amp * s;
+            patch.InstanceOutputs[calculationIndex, 0] = s;
 
             if (bDone)
                 patch.InstanceOutputs[calculationIndex, 1] = 1;
