@@ -121,6 +121,15 @@ namespace GameSynth.Data.Patches.Modular
                 // and rewinds to the start of the buffer.
                 if (m_state != State.Repeating)
                 {
+                    // With fewer than two recorded samples the loop would be empty, so the module
+                    // waits for the parent to play.
+                    if (m_index < 2)
+                    {
+                        patch.InstanceOutputs[calculationIndex, 0] = 0.0f;
+                        patch.InstanceOutputs[calculationIndex, 1] = 0.0f;
+                        m_isProcessing = false;
+                        return;
+                    }
                     m_state = State.Repeating;
                     // The loop is one sample shorter than the number of samples recorded. For
                     // example, 100 stored samples replay as indexes 0..98.
