@@ -86,6 +86,8 @@ namespace GameSynth.Data.Patches.Modular
                 if (m_trigger == 1.0f)
                 {
                     m_timeStamp = 0;
+                    m_triggerCount = 0;
+                    m_triggerTime = 0;
 
                     m_isProcessing = true;
                     m_bIsFinished = false;
@@ -136,7 +138,7 @@ namespace GameSynth.Data.Patches.Modular
             // Set output value(s)
             float output = 0.0f;
             // A pulse is sent only at phase 0 of each interval and only until maxCount pulses have
-            // gone out. The trigger count is never reset when the round is retriggered.
+            // gone out. The trigger count is reset when the round is retriggered.
             if ((m_triggerCount < m_maxCount) && m_triggerTime == 0)
             {
                 m_triggerCount++;
