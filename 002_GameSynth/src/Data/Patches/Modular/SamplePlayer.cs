@@ -184,9 +184,9 @@ namespace GameSynth.Data.Patches.Modular
             bool finished = false;
             float sample = Process(out finished);
 
-            // m_amp is the value from the last trigger, and it scales the mix of all voices, so
-            // older voices follow the newest amplitude.
-            patch.InstanceOutputs[calculationIndex, 0] = m_amp * sample;
+            // Each voice's amplitude is already applied through its own oscillator level, so the
+            // mix is output as it is.
+            patch.InstanceOutputs[calculationIndex, 0] = sample;
             patch.InstanceOutputs[calculationIndex, 1] = m_bMarkerFound ? 1.0f : 0.0f;                
             patch.InstanceOutputs[calculationIndex, 2] = finished ? 1.0f : 0.0f;  // stopped
 
