@@ -230,7 +230,9 @@ namespace GameSynth.Data.Patches.Modular
         {
           // Found the destination input, and make sure it's not already assigned, and it has a 
           // higher usage count.
-          if (srcInstance.Module.Outputs[item.PlugName].Type == srcModulePlug.Type &&
+          if (item.ModuleName == candidate.Module.Name &&
+              candidate.Module.Inputs.ContainsKey(item.PlugName) &&
+              candidate.Module.Inputs[item.PlugName].Type == srcModulePlug.Type &&
               !patch.IsInputPlugWired(candidate,item.PlugName)
               && item.Count>wireUseCount)
           {
