@@ -111,9 +111,10 @@ namespace GameSynth.Data
                     {
                         errorText = "Could not read the '" + assetPath + "' wave file.";
                         success = false;
+                        break;
                     }
 
-                    // This still runs after a failed read, so Data may be null here.
+                    // Reached only after a successful read, so Data is set here.
                     if (encoding == GSEncoding.GS_ENCODING_AUDIO_FLOAT)
                     {
                         // Four bytes per float sample, so 1000 samples give 4000 bytes. This must
@@ -122,9 +123,9 @@ namespace GameSynth.Data
                     }
                     else
                     {
-                        // An unsupported encoding sets errorText but leaves success true and size
-                        // 0, so the caller sees success with a zero size.
+                        // An unsupported encoding sets errorText and returns false with size 0.
                         errorText = " Unsupported encoding";
+                        success = false;
                     }
 
                     break;
@@ -167,6 +168,7 @@ namespace GameSynth.Data
                     {
                         errorText = "Could not read the '" + assetPath + "' wave file.";
                         success = false;
+                        break;
                     }
                     
                     if (encoding == GSEncoding.GS_ENCODING_AUDIO_FLOAT)
@@ -178,9 +180,9 @@ namespace GameSynth.Data
                     }
                     else
                     {
-                        // As in GetEncodedAssetSize, this returns true with a null buffer, so the
-                        // caller must handle a null buffer.
+                        // As in GetEncodedAssetSize, this returns false with a null buffer.
                         errorText = " Unsupported encoding";
+                        success = false;
                     }
 
                     break;
