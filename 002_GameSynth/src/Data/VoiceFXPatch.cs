@@ -887,7 +887,7 @@ namespace GameSynth.Data
                 m_parameters.Clear();
                 // The array is sized from the Count attribute and filled by Order. An Order
                 // outside that range throws and Read returns false. A skipped or unknown effect
-                // leaves a null slot that is still added to m_effects.
+                // leaves a null slot, which is not added to m_effects.
                 VoiceFXEffectInstance[] effectInstances = new VoiceFXEffectInstance[instanceCount];
                 foreach (XmlNode instanceNode in instancesNode.ChildNodes)
                 {
@@ -902,7 +902,8 @@ namespace GameSynth.Data
                 m_effects.Clear();
                 m_effects.Capacity = effectInstances.Length;
                 foreach (VoiceFXEffectInstance effectInstance in effectInstances)
-                    m_effects.Add(effectInstance);
+                    if (effectInstance != null)
+                        m_effects.Add(effectInstance);
 
 
                 ISketchPadData sketchPadData = this;
