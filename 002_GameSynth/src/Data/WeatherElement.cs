@@ -93,7 +93,10 @@ namespace GameSynth.Data
             if (!this.IsGlobal)
             {
                 Color color = Color.FromArgb((int)(255f * this.m_opacity), this.ElementColors[(int)this.m_elementType]);
-                g.FillEllipse(new SolidBrush(color), rect);
+                using (SolidBrush brush = new SolidBrush(color))
+                {
+                    g.FillEllipse(brush, rect);
+                }
             }
             // The background art is drawn only above the minimum opacity of 0.4. Its own alpha
             // goes from 0 to 1 as the opacity goes from 0.4 to 1, for example 0.7 gives 0.5.
@@ -106,6 +109,7 @@ namespace GameSynth.Data
                 Bitmap elementBackground = this.GetElementBackground(this.m_radius, (this.m_opacity - 0.4f) / 0.6f);
                 Rectangle srcRect = new Rectangle(0, 0, elementBackground.Width, elementBackground.Height);
                 g.DrawImage(elementBackground, rect, srcRect, GraphicsUnit.Pixel);
+                elementBackground.Dispose();
                 g.SmoothingMode = smoothingMode;
             }
             Bitmap picture;
@@ -191,6 +195,7 @@ namespace GameSynth.Data
             {
                 graphics.DrawImage(this.Background, destPara, srcRect, GraphicsUnit.Pixel, imageAttr);
             }
+            imageAttr.Dispose();
             return image;
         }
 
