@@ -79,6 +79,7 @@ namespace GameSynth.Data
         // EQ apres le tone
         private EQ5Bands m_EQ5BandsLeft = new EQ5Bands();
         private EQ5Bands m_EQ5BandsRight;
+        private EQ5Bands m_EQ5BandsSettings;
 
         // Pitch minimale et maximale des doigts
         private float m_currentMinPitch = 10;
@@ -298,6 +299,7 @@ namespace GameSynth.Data
 
             m_parameters.Add(new EQCurveParameter(
                 "EQ Control", "", m_EQ5BandsLeft, Parameter.Flags.None));
+            m_EQ5BandsSettings = m_EQ5BandsLeft;
 
             m_parameters.Add(new NumberParameter(
                 "Tone Low Pitch", "", "Hz", 100.0f, 0.0f, 500.0f, NumberParameter.NumberType.Float,
@@ -495,7 +497,7 @@ namespace GameSynth.Data
             #region Initialisation des contrôles et modules intrinsèques
 
             // Initialisation de l'EQ
-            m_EQ5BandsLeft = new EQ5Bands();
+            m_EQ5BandsLeft = new EQ5Bands(m_EQ5BandsSettings);
 
             // Courbes d'automation des paramètres
             m_curveGain = GetParameterAutomationInfo("Gain");
@@ -1451,7 +1453,7 @@ namespace GameSynth.Data
                 WriteBinaryParam("Delay Dry/Wet Mix", ref m_rrdDelayMix, ref writer, ref context);
                 WriteBinaryParam("Delay Gain", ref m_rrdGain, ref writer, ref context);
 
-                m_EQ5BandsLeft.WriteBinary(ref writer, ref context);
+                m_EQ5BandsSettings.WriteBinary(ref writer, ref context);
 
                 uint lengthBlock3 = (uint)(writer.BaseStream.Position - prePos);
 
@@ -1832,9 +1834,9 @@ namespace GameSynth.Data
 
         private void InitializeEnvelopeModel()
         {
-            // Reset the playback speed while variation is enabled. RandomizeDuration sets it again
-            // afterwards for analysed envelopes.
-            if (m_bVariationEnabled)
+            // Reset the playback speed of a procedural envelope while variation is enabled.
+            // RandomizeDuration sets the speed of analysed envelopes.
+            if (m_bVariationEnabled && EnvelopeModel.Mode == EnvelopeModel.EnvelopeMode.MultiSegment)
             {
                 EnvelopeModel.PlaybackSpeed = 1.0f;
             }
