@@ -132,7 +132,7 @@ namespace GameSynth.Data
         public override float Tick(ref WeatherPatch patch)
         {
             UpdateParameterValue(ref patch, "Amplitude", ref m_amplitude);
-            // The curve writes into WindSpeed and Tornado without the division applied in
+            // The curve writes into WindSpeed and Tornado with the same division applied in
             // InitializeParameters.
             UpdateParameterValue(ref patch, "Speed", ref m_windGenerator.WindSpeed);
             UpdateParameterValue(ref patch, "Fluctuation", ref m_windGenerator.Fluctuation);
