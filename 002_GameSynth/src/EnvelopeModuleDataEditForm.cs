@@ -567,8 +567,8 @@ namespace GameSynth
                 switch (direction)
                 {
                     case KeybordMoveKind.Left:
-                        // A keyboard step changes only the X range of this node. The neighbour
-                        // bounds are not refreshed here.
+                        // A keyboard step moves this node only; the neighbour bounds are
+                        // refreshed after the step.
                         selectedNode.Position = new PointF(lastPosition.X - KEYBORD_INCREMENT_VALUE, lastPosition.Y);
                         break;
                     case KeybordMoveKind.Right:
@@ -581,6 +581,7 @@ namespace GameSynth
                         selectedNode.Position = new PointF(lastPosition.X, lastPosition.Y - KEYBORD_INCREMENT_VALUE);
                         break;
                 }
+                SetMinMaxXPositionToEachNode();
                 return;
             }
 
