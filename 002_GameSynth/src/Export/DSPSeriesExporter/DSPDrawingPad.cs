@@ -224,7 +224,7 @@ namespace GameSynth.Export.DSPSeriesExporter
                     if (pair.Value.MetaParameter!="none")
                     {
                         float value = Globals.Patch.MetaParameter_GetValue(pair.Value.MetaParameter);
-                        m_metaParameterValues.Add(pair.Value.MetaParameter, value);
+                        m_metaParameterValues[pair.Value.MetaParameter] = value;
                     }
                 }
             }
