@@ -596,11 +596,10 @@ namespace GameSynth.Export.DSPSeriesExporter
                             {
                                 foreach (string enumValue in target.EnumValues)
                                 {
-                                    // This conversion uses the current culture, unlike the
-                                    // invariant parsing elsewhere, and a non-numeric entry throws
-                                    // rather than returning an error message.
-                                    float f = Convert.ToSingle(enumValue);
-                                    if ( f< target.Min || f > target.Max)
+                                    // Values are parsed with the invariant culture, as elsewhere,
+                                    // and a non-numeric entry is reported like an out-of-range one.
+                                    float f;
+                                    if (!float.TryParse(enumValue, NumberStyles.Float, CultureInfo.InvariantCulture, out f) || f < target.Min || f > target.Max)
                                     {
                                         errorText = "The target '" + target.Name + "' of DSP parameter '" + dspParam.Name + "' from section '" + section.Name + "' has some values assigned to enums that are outside of its valid range.";
                                         return false;
