@@ -258,18 +258,16 @@ namespace GameSynth.Export.DSPSeriesExporter
 
                 if (ofd.ShowDialog(this) == DialogResult.OK)
                 {
-                    // Create a new patch
-                    m_patch.DrawingPad.Mode = DSPDrawingPad.PadMode.None;
-                    m_patch.DrawingPad.ResetMappings();
-
-                    // The new instance replaces the static field before reading; if Read fails the
-                    // editor is left holding this empty or partial patch.
-                    m_patch = new DSPPatch();
-                    if (!m_patch.Read(ofd.FileName, out strError))
+                    // Create a new patch; it replaces the static field only once reading succeeds.
+                    DSPPatch loadedPatch = new DSPPatch();
+                    if (!loadedPatch.Read(ofd.FileName, out strError))
                     {
                         GameSynthMessageBox.Show(strError, "Unable to load", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Error);
                         return;
                     }
+                    m_patch.DrawingPad.Mode = DSPDrawingPad.PadMode.None;
+                    m_patch.DrawingPad.ResetMappings();
+                    m_patch = loadedPatch;
 
                     // Check data consistency
                     if (!m_patch.ValidateData(out strError))
@@ -361,9 +359,9 @@ namespace GameSynth.Export.DSPSeriesExporter
 
             Globals.InDSPTestWindow = false;
 
-            // Overwrites any earlier result, so only the latest test run decides whether closing
-            // reloads the patch.
-            m_bNeedPatchReload = testForm.WasEdited;
+            // Once any test run has edited the patch, closing reloads it.
+            if (testForm.WasEdited)
+                m_bNeedPatchReload = true;
         }
 
         // This ensures no default value is out of a shrunk parameter range
@@ -1160,8 +1158,8 @@ namespace GameSynth.Export.DSPSeriesExporter
             {
                 // EditingControl exists only after BeginEdit succeeds, which it does not on
                 // read-only (greyed-out) cells.
-                grid.BeginEdit(true);
-                (grid.EditingControl as ComboBox).DroppedDown = true;
+                if (grid.BeginEdit(true))
+                    (grid.EditingControl as ComboBox).DroppedDown = true;
             }
 
             // Textbox cell clicked
