@@ -86,7 +86,7 @@ namespace GameSynth.Export.DSPSeriesExporter
             this.TargetEnumColumn.HeaderText = "Target  Enum";
             this.TargetEnumColumn.Name = "TargetEnumColumn";
             this.TargetEnumColumn.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.TargetEnumColumn.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.TargetEnumColumn.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // label1
             // 
