@@ -256,6 +256,8 @@ namespace GameSynth.Export.DSPSeriesExporter
 
         private void TestForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (Globals.Patch != null)
+                Globals.Patch.ReferencedPatchLoaded -= new Patch.ReferencedPatchEventHandler(Patch_ReferencedPatchLoaded);
             if (m_bNeedToClearWhooshBypass)
                 (Globals.Patch as WhooshPatch).WhooshBypass = false;
         }
@@ -458,6 +460,8 @@ namespace GameSynth.Export.DSPSeriesExporter
 
         private void TestForm_Paint(object sender, PaintEventArgs e)
         {
+            if (m_patch == null)
+                return;
             Image img = m_patch.DrawingPad.Draw(new System.Drawing.Size(DRAWINGPAD_WIDTH, DRAWINGPAD_HEIGHT));
             e.Graphics.DrawImage(img, m_drawingPadPosition);
         }
@@ -562,7 +566,9 @@ namespace GameSynth.Export.DSPSeriesExporter
                                     if (param.Name.StartsWith(automationCurveName))
                                     {
                                         string automationCurve = param.Name.Substring(automationCurveName.Length);
-                                        Globals.Patch.AutomationCurve_Get(automationCurve).Duration = val;
+                                        AutomationCurve curve = (refPatch != null) ? refPatch.AutomationCurve_Get(automationCurve) : Globals.Patch.AutomationCurve_Get(automationCurve);
+                                        if (curve != null)
+                                            curve.Duration = val;
                                     }
                                 }
                                 else if (param is BooleanParameter)
