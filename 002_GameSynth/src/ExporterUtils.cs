@@ -276,7 +276,8 @@ namespace GameSynth
                         if ( !string.IsNullOrWhiteSpace( playbackPatchPath ) )
                         {
                             Patch loopStartPatch = LoadPatch( playbackPatchPath );
-                            GetParameterNames( loopStartPatch, Path.GetFileNameWithoutExtension( playbackPatchPath ) + ":" );
+                            if ( loopStartPatch != null )
+                                GetParameterNames( loopStartPatch, Path.GetFileNameWithoutExtension( playbackPatchPath ) + ":" );
                         }
                     }
 
@@ -325,7 +326,8 @@ namespace GameSynth
                     if ( !string.IsNullOrWhiteSpace( whooshPatchPath ) )
                     {
                         Patch referencedPatch = LoadPatch( whooshPatchPath );
-                        GetParameterNames( referencedPatch, Path.GetFileNameWithoutExtension( whooshPatchPath ) + ":" );
+                        if ( referencedPatch != null )
+                            GetParameterNames( referencedPatch, Path.GetFileNameWithoutExtension( whooshPatchPath ) + ":" );
 
                         // Added only when a referenced patch is set; both other methods handle
                         // this name specially.
@@ -379,7 +381,8 @@ namespace GameSynth
                     paramPath = paramPath.Substring( paramPath.IndexOf( ':' ) + 1 );
                     // The rest after the first colon is resolved in the referenced patch; refPatch
                     // is not passed on, so deeper levels load their own.
-                    GetParameterInfo( refPatch, paramPath, out parameter );
+                    if ( refPatch != null )
+                        GetParameterInfo( refPatch, paramPath, out parameter );
 
                 }
                 else if ( StringUtils.CharCountInString( ':', paramPath ) == 1 )
@@ -410,7 +413,8 @@ namespace GameSynth
                     }
 
                     paramPath = paramPath.Substring( paramPath.IndexOf( ':' ) + 1 );
-                    GetParameterInfo( refPatch, paramPath, out parameter );
+                    if ( refPatch != null )
+                        GetParameterInfo( refPatch, paramPath, out parameter );
                 }
                 else
                     parameter = patch.Parameter_GetInfoByName( paramPath );
