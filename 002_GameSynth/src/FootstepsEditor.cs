@@ -1681,6 +1681,8 @@ namespace GameSynth
         {
           // The finished frame is cloned under the lock, so painting never reads a bitmap that the
           // next render is clearing.
+          if (m_bmpRenderTargetClone != null)
+            m_bmpRenderTargetClone.Dispose();
           m_bmpRenderTargetClone = (Bitmap)m_bmpRenderTarget.Clone();
           m_sketchPad.StrokePanel.Invalidate();
         }
