@@ -26,7 +26,7 @@ namespace GameSynth
                 {
                     var thefun = field.GetValue(me) as MulticastDelegate;
                     // Method.Invoke passes no arguments, so the callback must take no parameters.
-                    if (thefun != null) thefun.Method.Invoke(thefun.Target, null);
+                    if (thefun != null) foreach (Delegate handler in thefun.GetInvocationList()) handler.Method.Invoke(handler.Target, null);
                 }
             }
         }
