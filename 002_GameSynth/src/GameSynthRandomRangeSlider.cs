@@ -223,7 +223,7 @@ namespace GameSynth
                 // The stored value is clamped to 0..1, so keyboard steps past either end stop at
                 // that end.
                 m_innerValue = Math.Max(Math.Min(value, 1.0f), 0.0f);
-                m_displayValue = AudioUtils.InnerValueToDisplayValue(value, m_displayValueScale, m_displayValueRange.Minimum, m_displayValueRange.Maximum);
+                m_displayValue = AudioUtils.InnerValueToDisplayValue(m_innerValue, m_displayValueScale, m_displayValueRange.Minimum, m_displayValueRange.Maximum);
                 CallValueChanged();
                 Refresh();
             }
@@ -239,7 +239,7 @@ namespace GameSynth
             {
                 // The display value is clamped to the display range.
                 m_displayValue = Math.Max(Math.Min(value, m_displayValueRange.Maximum), m_displayValueRange.Minimum);
-                m_innerValue = AudioUtils.DisplayValueToInnerValue(value, m_displayValueScale, m_displayValueRange.Minimum, m_displayValueRange.Maximum);
+                m_innerValue = AudioUtils.DisplayValueToInnerValue(m_displayValue, m_displayValueScale, m_displayValueRange.Minimum, m_displayValueRange.Maximum);
                 CallValueChanged();
                 Refresh();
             }
