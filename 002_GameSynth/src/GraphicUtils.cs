@@ -297,6 +297,10 @@ namespace GameSynth
             for (uint i = 0; i < colors.Length; i++)
             {
                 hue += colorDistance;
+                if (hue < 0)
+                {
+                    hue += 360;
+                }
                 if (hue > 360)
                 {
                     hue -= 360;
@@ -378,8 +382,8 @@ namespace GameSynth
         public static float DistanceBetweenColorsInCone(Color color1, Color color2)
         {
 
-            var hue1 = color1.GetHue();
-            var hue2 = color2.GetHue();
+            var hue1 = color1.GetHue() * Math.PI / 180.0;
+            var hue2 = color2.GetHue() * Math.PI / 180.0;
             var saturation1 = color1.GetSaturation();
             var saturation2 = color2.GetSaturation();
             var brightness1 = color1.GetBrightness();
@@ -543,16 +547,16 @@ namespace GameSynth
                 return false;
 
             //test overlapping in y-axis
-            if (r.Top < l.YMin || r.Bottom > l.YMax)
+            if (r.Bottom < l.YMin || r.Top > l.YMax)
                 return false;
 
             //(3) Evaluate the line equation and compare with the rectangle's bounds in y(x)
             float bottomY = l.CalculateYForX(r.Left);
             float topY = l.CalculateYForX(r.Right);
 
-            if (r.Bottom > bottomY && r.Bottom > topY)
+            if (r.Top > bottomY && r.Top > topY)
                 return false;
-            if (r.Top < bottomY && r.Top < topY)
+            if (r.Bottom < bottomY && r.Bottom < topY)
                 return false;
 
             return true;
