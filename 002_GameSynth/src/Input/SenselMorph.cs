@@ -76,6 +76,7 @@ namespace GameSynth.Input
 				}
 			catch
 				{
+				m_bMorphFound = false;
 				GameSynthMessageBox.Show("Detected a Sensel Morph device but could not connect to it.", "Warning",
 					GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Warning);
 				}
