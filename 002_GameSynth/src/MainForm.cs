@@ -116,13 +116,13 @@ namespace GameSynth
                 Globals.Logger.Write(Logger.Level.Info, "Starting audio engine.");
             }
 
-            // Playback start is retried until it succeeds. Application.Exit only posts the exit,
-            // so the dialog can keep coming back until the loop gets a result.
+            // Playback start is retried until it succeeds. Choosing Exit ends the process at once,
+            // so the dialog does not come back.
             while(!Globals.Playback.Start(Globals.Settings.SampleRate, Globals.Settings.FramesPerBuffer))
             {
                 if (GameSynthMessageBox.Show("Please make sure that your headphones or speakers are connected.", "Unable to access the audio output", GameSynthMessageBox.Buttons.RetryExit, GameSynthMessageBox.Types.Error) == DialogResult.No)
                 {
-                    Application.Exit();
+                    Environment.Exit(0);
                 }
             }
 
