@@ -40,8 +40,8 @@ namespace GameSynth {
         private Patch m_patch;
         private uint m_fadeOutIndex;
         /// <summary>
-        /// Sized for 2048 stereo frames; the callback grows it when the device asks for more
-        /// frames.
+        /// Sized for 2048 stereo frames; the callback resizes it to the frames the device asks
+        /// for.
         /// </summary>
         private float[] callbackBuffer = new float[2048 * (int)m_deviceChannels];
         private float m_curSampleRate = 44100.0f;
@@ -109,10 +109,9 @@ namespace GameSynth {
                 try
                 {
                     
-                    // The buffer only grows, never shrinks, so later loops over its full length
-                    // can cover more frames than frameCount; only frameCount frames are copied
-                    // out.
-                    if (callbackBuffer.Length < frameCount * m_deviceChannels)
+                    // The buffer holds exactly frameCount frames, so a block-processing patch
+                    // renders only the frames that go to the device.
+                    if (callbackBuffer.Length != frameCount * m_deviceChannels)
                     {                       
                     	callbackBuffer = new float[frameCount * m_deviceChannels];
                     }
@@ -134,7 +133,7 @@ namespace GameSynth {
                         {
                             if (m_patch.HasBlockProcess == false)
                             {
-                                for (int i = 0; i < callbackBuffer.Length / m_deviceChannels; i++)
+                                for (int i = 0; i < frameCount; i++)
                                 {
                                     float left = 0.0f;
                                     float right = 0.0f;
@@ -218,7 +217,7 @@ namespace GameSynth {
                     {
                         if (m_patch.HasBlockProcess == false)
                         {
-                            for (int i = 0; i < callbackBuffer.Length / m_deviceChannels; i++)
+                            for (int i = 0; i < frameCount; i++)
                             {
                                 float left = 0.0f;
                                 float right = 0.0f;
@@ -287,7 +286,7 @@ namespace GameSynth {
                     }
                     else
                     {
-                        for (int i = 0; i < callbackBuffer.Length / m_deviceChannels; i++)
+                        for (int i = 0; i < frameCount; i++)
                         {
                             // Playback has reached the end: it loops back to the start, or fires
                             // the finished callback once and then clears it.
@@ -332,7 +331,7 @@ namespace GameSynth {
                         }
                     }
 
-                    // Only frameCount frames go to the device, even if the buffer is larger.
+                    // The frameCount frames of the buffer go to the device.
                     Marshal.Copy(callbackBuffer, 0, output, (int)(frameCount * m_deviceChannels));
                     return PortAudio.PaStreamCallbackResult.paContinue;
                 }
