@@ -95,7 +95,7 @@ namespace GameSynth
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
             if (Globals.Logger != null)
-                Globals.Logger.Write(Logger.Level.Error, e.ToString());
+                Globals.Logger.Write(Logger.Level.Error, e.Exception.ToString());
             DisplayErrorAndExit();
         }
 
