@@ -603,6 +603,10 @@ namespace GameSynth
         /// <param name="e">イベントデータ</param>
         private void m_backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                this.m_bFailed = true;
+            }
             this.m_visibleTimer.Stop();
             this.m_timer.Stop();
             // フォームを閉じる
