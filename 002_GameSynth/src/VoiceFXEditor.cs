@@ -150,7 +150,7 @@ namespace GameSynth {
                         if (e.Control) {
                             e.Handled = true;
                             Control item = null;
-                            if (this.m_lastEnteredEffect == null) {
+                            if (this.m_lastEnteredEffect == null || !list.Contains(this.m_lastEnteredEffect)) {
                                 item = e.Shift ? list.Last<Control>() : list.First<Control>();
                             } else {
                                 // Ctrl+Tab moves to the next panel and Ctrl+Shift+Tab to the
