@@ -271,7 +271,7 @@ namespace GameSynth
 
                 // test tool version
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                Version toolVersion = assembly.GetName().Version;
+                Version toolVersion = new Version(FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion);
                 Version fileToolVersion = new Version(gameSynthPatchNode.Attributes["ToolVersion"].Value);
                 if (fileToolVersion > toolVersion)
                 {
@@ -693,11 +693,10 @@ namespace GameSynth
         static Image GetSketchPadBackgroundImage(string imageData)
         {
             Image img = null;
-            using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(imageData)))
-            {
-                img = Image.FromStream(ms, false, false);
-                ColorPalette cp = img.Palette;
-            }
+            // The stream stays open for the lifetime of the image, as GDI+ requires.
+            MemoryStream ms = new MemoryStream(Convert.FromBase64String(imageData));
+            img = Image.FromStream(ms, false, false);
+            ColorPalette cp = img.Palette;
             return img;
         }
 #endregion
