@@ -276,7 +276,7 @@ namespace GameSynth
 
 
 
-            if ( barWidth > 0.0f )
+            if ( (int)barWidth > 0 )
             {
                 // The gradient style splits the bar into halves: the top blends from BarColor2 at
                 // its top edge to BarColor1, and the bottom is solid BarColor1. Each half is half
