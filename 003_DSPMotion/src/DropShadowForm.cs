@@ -285,7 +285,7 @@ namespace DSP_Motion
 				//--------------------
 				foreach(Control ctrl2 in ctrl.Controls)
 				{
-					if(!ctrl2.Visible) // hide
+					if(ctrl2.Visible) // show
 					{
 						Point drawLocation2 = new Point(
 							drawLocation.X + ctrl2.Location.X,
@@ -304,7 +304,7 @@ namespace DSP_Motion
 			//--------------------
 			// draw border
 			//--------------------
-			if(m_messageType != MessageType.None)
+			if(m_messageType != MessageType.None && m_grayBorderImage != null)
 			{
 			 	g.DrawImage(this.m_grayBorderImage,
 					0, 0, this.m_grayBorderImage.Width, this.m_grayBorderImage.Height);
