@@ -50,7 +50,7 @@ namespace DSP_Motion
 
 		private void MixControl_Paint(object sender, PaintEventArgs e)
 		{
-			Rectangle r = e.ClipRectangle;
+			Rectangle r = this.ClientRectangle;
 
 			e.Graphics.SmoothingMode					= SmoothingMode.HighQuality;
 
