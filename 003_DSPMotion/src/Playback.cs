@@ -220,7 +220,7 @@ namespace DSP_Motion
                     {
                         if (m_patch != null)
                         {
-                            for (int j = 0; j < callbackBuffer.Length / m_deviceChannels; j++)
+                            for (int j = 0; j < frameCount; j++)
                             {
                                 float
                                     outputLeft = 0.0f,
@@ -282,7 +282,7 @@ namespace DSP_Motion
                     else if (m_mode == Mode.Synth)
                     {
                         // process synthesizer callback
-                        for (int j = 0; j < callbackBuffer.Length / m_deviceChannels; j++)
+                        for (int j = 0; j < frameCount; j++)
                         {
                             float
                                 outputLeft = 0.0f,
@@ -292,7 +292,7 @@ namespace DSP_Motion
                             if (!m_bDrawing)
                             {
                                 // apply curve automation params - no interpolation
-                                if (m_nextPoint < m_curvePointIndex.Length && m_index == m_curvePointIndex[m_nextPoint])
+                                while (m_curvePointIndex != null && m_nextPoint < m_curvePointIndex.Length && m_index == m_curvePointIndex[m_nextPoint])
                                 {
                                     // Passed to Process as 1.0 for the final curve point only.
                                     float EOC = (m_nextPoint == m_curvePointIndex.Length - 1) ? 1.0f : 0.0f;
@@ -357,7 +357,7 @@ namespace DSP_Motion
                         /* playback from audioFile */
 
                         // process playback callback
-                        for (int j = 0; j < callbackBuffer.Length / m_deviceChannels; j++)
+                        for (int j = 0; j < frameCount; j++)
                         {
                             // When the end is reached, Loop wraps to the start. Otherwise the
                             // finished callback fires once, here on the audio thread, and is
@@ -475,7 +475,9 @@ namespace DSP_Motion
             {
                 // Opens device 0 in stereo. On failure the previous rate and buffer settings stay
                 // recorded.
-                m_audio = new PortAudioSharp.Audio(0, (int)m_deviceChannels, (int)sampleRate, framesPerBuffer, streamCallback);
+                PortAudioSharp.Audio audio = new PortAudioSharp.Audio(0, (int)m_deviceChannels, (int)sampleRate, framesPerBuffer, streamCallback);
+                SafeDispose();
+                m_audio = audio;
             }
             catch (System.Exception)
             {
