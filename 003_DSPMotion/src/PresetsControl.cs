@@ -127,10 +127,12 @@ namespace DSP_Motion
 
         /// <summary>
         /// Inverse of the row-major order used to build the list. For example, X = 2 and Y = 3
-        /// gives 2 + 3 * 6 = 20. Expects a current selection.
+        /// gives 2 + 3 * 6 = 20. Returns 0 when no cell is selected.
         /// </summary>
         private int GetSelectZoneIndex()
         {
+            if (m_selectedZone == null)
+                return 0;
             return (int)(m_selectedZone.X + m_selectedZone.Y * NUM_COLUMNS);
         }
 
