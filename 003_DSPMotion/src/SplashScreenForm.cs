@@ -165,8 +165,12 @@ namespace DSP_Motion
 				(Size.Width - bmpAnimFrame.Width) / 2, 30,
 				bmpAnimFrame.Width, bmpAnimFrame.Height);
 
+			bmpAnimFrame.Dispose();
+			display.Dispose();
+
 			// Send to screen
 			SetBits(bmp);
+			bmp.Dispose();
 		}
 
 		private Image GetAnimFrame(int index)
