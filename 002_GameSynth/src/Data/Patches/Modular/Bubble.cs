@@ -182,7 +182,7 @@ namespace GameSynth.Data.Patches.Modular
             float value = Process(out stop);
 
             //write values!! no more processing 
-            patch.InstanceOutputs[calculationIndex, 0] = m_amp * value;
+            patch.InstanceOutputs[calculationIndex, 0] = value;
 
             //send stop trigger when done with this note
             if (stop)
