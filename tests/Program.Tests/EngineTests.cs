@@ -211,6 +211,14 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BlipModuleOutputFollowsItsAmplitude()
+		{
+			// The blip starts at its amplitude and decays from there: half the amplitude, half the peak.
+			float[] output = RenderModule<Modular.Blip>(m => m.Parameters["Amplitude"].Value = 0.5f);
+			Assert.InRange(output.Max(s => Math.Abs(s)), 0.45f, 0.55f);
+		}
+
+		[Fact]
 		public void RingBufferReadsBehindTheWriteCursor()
 		{
 			// A read before the start wraps to the end: with length 8, -1.5 reads between slots 6 and 7.
