@@ -219,6 +219,28 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void CreatureBandpassNarrowsAsItsQRises()
+		{
+			// Around 1 kHz, a Q of 8 keeps two octaves up to about 3 % of the centre; a Q of 0.5 to about 46 %.
+			Func<float, double> twoOctavesUp = q =>
+			{
+				GameSynth.Data.Patches.Creature.Biquad filter = new GameSynth.Data.Patches.Creature.Biquad(1000f, 1f, q);
+				double peak = 0;
+				for (int i = 0; i < Globals.Settings.SampleRate; i++)
+				{
+					float y = filter.Tick((float)Math.Sin(2.0 * Math.PI * 4000.0 * i / Globals.Settings.SampleRate));
+					if (i > Globals.Settings.SampleRate / 2)
+					{
+						peak = Math.Max(peak, Math.Abs(y));
+					}
+				}
+				return peak;
+			};
+			Assert.InRange(twoOctavesUp(8f), 0.0, 0.1);
+			Assert.InRange(twoOctavesUp(0.5f), 0.3, 0.6);
+		}
+
+		[Fact]
 		public void RingBufferReadsBehindTheWriteCursor()
 		{
 			// A read before the start wraps to the end: with length 8, -1.5 reads between slots 6 and 7.
