@@ -224,6 +224,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModularPatternPlaysAgainOnEachTrigger()
+		{
+			// A 2 Hz clock starts a two-beat pattern at 0 and at 0.5 s: each start gates both beats
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance clock = patch.AddModuleInstance<Clock>();
+			clock.Module.Parameters["Frequency"].Value = 2f;
+			clock.Module.Parameters["Duration"].Value = 0.75f;
+			ModuleInstance pattern = patch.AddModuleInstance<Pattern>();
+			pattern.Module.Parameters["Tempo"].Value = 250f;
+			pattern.Module.Parameters["Beats"].Value = 2f;
+			pattern.Module.Parameters["Pattern"].Value = new ushort[] { 0xC000, 0, 0, 0 };
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(clock.ID, "trigger", pattern.ID, "trigger"));
+			Assert.True(patch.Connect(pattern.ID, "trigger1", output.ID, "input"));
+			Globals.Patch = patch;
+			Patch rendered = patch;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			int[] gates = Enumerable.Range(0, samples.Length / 2).Where(i => samples[2 * i] != 0f).ToArray();
+			Assert.Equal(4, gates.Length);
+			Assert.InRange(gates[2], (int)(0.45f * Globals.Settings.SampleRate), (int)(0.55f * Globals.Settings.SampleRate));
+		}
+
+		[Fact]
 		public void ParticlesPatchSavesLoadsAndRenders()
 		{
 			ParticlesPatch patch = new ParticlesPatch();
