@@ -249,7 +249,7 @@ namespace GameSynth.Data.Patches.Modular
 
             bool stopped = false;
             float value = Process(out stopped);
-            patch.InstanceOutputs[calculationIndex, 0] = m_amp * value;
+            patch.InstanceOutputs[calculationIndex, 0] = value;
 
             if (stopped)
             {
