@@ -151,22 +151,26 @@ namespace GameSynth.Controls.Editor.HelperControl
             return (false);
         }
 
-        private bool IsLoopedWire(ModularPatch patch, ModuleIdPlugNames testIdNameSet)
+        private bool IsLoopedWire(ModularPatch patch, ModuleIdPlugNames testIdNameSet, HashSet<Guid> visited = null)
         {
             // A module hit without an input plug cannot close a loop, so it is rejected early.
             if (testIdNameSet.InputPlugName == String.Empty)
                 return false;
 
             // Walks downstream from the candidate input's module. If any path leads back to the
-            // module being wired from, connecting would form a cycle. The recursion assumes the
-            // existing wires are acyclic; a cycle already in the patch would recurse without end.
+            // module being wired from, connecting would form a cycle. Each module is walked only
+            // once, so shared paths and a cycle already in the patch end the walk.
+            if (visited == null)
+                visited = new HashSet<Guid>();
+            if (!visited.Add(testIdNameSet.ModuleId))
+                return false;
             foreach (Wire w in patch.Wires.Where(w => w.SourceModule == testIdNameSet.ModuleId))
             {
                 if (w.DestModule == m_wiringModule.ID)
                     return (true);
                 // The recursive call passes only a module and input name. A non-empty input name
                 // is needed to get past the early return above.
-                if (IsLoopedWire(patch, new ModuleIdPlugNames(w.DestModule, w.DestPlug, String.Empty)))
+                if (IsLoopedWire(patch, new ModuleIdPlugNames(w.DestModule, w.DestPlug, String.Empty), visited))
                     return true;
             }
             return false;
