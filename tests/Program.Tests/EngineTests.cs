@@ -241,6 +241,19 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModesModuleStaysFiniteAtADampingOfFour()
+		{
+			// The damping range reaches 5; at 4 the voice's level scaling must not divide by zero.
+			float[] output = RenderModule<Modular.Modes>(m =>
+			{
+				((ModesParameter)m.Parameters["Modes"]).Modes.Add(new Mode(1f, 0.2f, 0.8f));
+				m.Parameters["Damping"].Value = 4f;
+			});
+			Assert.All(output, s => Assert.False(float.IsNaN(s) || float.IsInfinity(s)));
+			Assert.Contains(output, s => Math.Abs(s) > 1e-4f);
+		}
+
+		[Fact]
 		public void RingBufferReadsBehindTheWriteCursor()
 		{
 			// A read before the start wraps to the end: with length 8, -1.5 reads between slots 6 and 7.
