@@ -247,6 +247,21 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModularGranularPlayerScalesItsSampleOnceByTheAmplitude()
+		{
+			// The sine peaks at 16000 / 32768; at the default amplitude of 0.5 the grain peaks at half of that.
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance granular = patch.AddModuleInstance<GranularPlayer>();
+			((SampleListParameter)granular.Module.Parameters["Samples"]).Samples[WriteSineWave("grain.wav")] = 1f;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(granular.ID, "output", output.ID, "input"));
+			Patch rendered = patch;
+			Globals.Patch = rendered;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			Assert.InRange(samples.Max(s => Math.Abs(s)), 0.22f, 0.26f);
+		}
+
+		[Fact]
 		public void ParticlesPatchSavesLoadsAndRenders()
 		{
 			ParticlesPatch patch = new ParticlesPatch();
