@@ -262,6 +262,26 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ModularGranularPlayerWithoutRepeatReplaysItsOnlySample()
+		{
+			// A 4 Hz clock triggers the half-second sample: with a single sample, no-repeat picks it
+			// again every time, so grains still play after the first one has ended.
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance clock = patch.AddModuleInstance<Clock>();
+			clock.Module.Parameters["Frequency"].Value = 4f;
+			ModuleInstance granular = patch.AddModuleInstance<GranularPlayer>();
+			((SampleListParameter)granular.Module.Parameters["Samples"]).Samples[WriteSineWave("norepeat.wav")] = 1f;
+			granular.Module.Parameters["Sample Selection"].Value = 1;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(clock.ID, "trigger", granular.ID, "trigger"));
+			Assert.True(patch.Connect(granular.ID, "output", output.ID, "input"));
+			Patch rendered = patch;
+			Globals.Patch = rendered;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			Assert.Contains(samples.Skip(samples.Length * 6 / 10), s => Math.Abs(s) > 0.01f);
+		}
+
+		[Fact]
 		public void ParticlesPatchSavesLoadsAndRenders()
 		{
 			ParticlesPatch patch = new ParticlesPatch();
