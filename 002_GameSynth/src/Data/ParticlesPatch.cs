@@ -41,6 +41,7 @@ namespace GameSynth.Data {
 		private List<float[]> m_waves = new List<float[]>();
 		private List<float> m_weights = new List<float>();
 		private List<uint[]> m_markers = new List<uint[]>();
+		private List<string> m_waveKeys = new List<string>();
 		private MusicScales m_scales = new MusicScales();
 		private List<Particle> m_particles = new List<Particle>();
 		EmitterShape m_emitterShape;
@@ -357,6 +358,7 @@ namespace GameSynth.Data {
 			m_weights.Clear();
 			m_waves.Clear();
 			m_markers.Clear();
+			m_waveKeys.Clear();
 			m_totalWeights = 0f;
 
 			foreach (KeyValuePair<string, float> keyVal in ((SampleListParameter)Parameter_GetInfo(Parameter_GetIndex("Samples"))).Samples) {
@@ -367,6 +369,7 @@ namespace GameSynth.Data {
 					// file that fails to load is skipped, so its weight is left out of them.
 					m_weights.Add(m_totalWeights + keyVal.Value);
 					m_markers.Add(waveFile.GetCuePointsOffsets());
+					m_waveKeys.Add(keyVal.Key);
 					m_totalWeights += keyVal.Value;
 				}
 			}
@@ -1074,8 +1077,11 @@ namespace GameSynth.Data {
 				if (m_waves.Count != 0) {
 					int sampleIndex = 0;
 					// Records follow the Samples dictionary order and are matched to m_markers by
-					// position, so every listed sample must have loaded for the two to line up.
+					// position, so samples that did not load are skipped for the two to line up.
 					foreach (KeyValuePair<string, float> kv in samplesParameter.Samples) {
+						if (!m_waveKeys.Contains(kv.Key)) {
+							continue;
+						}
 						// name is the same list as the params
 						AddAsset(kv.Key, ref writer, ref context);
 						writer.Write(kv.Value);
