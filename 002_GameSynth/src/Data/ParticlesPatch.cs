@@ -776,7 +776,7 @@ namespace GameSynth.Data {
 						// Slope is the fraction of the segment from the previous point's Time to
 						// the current point's Time already elapsed. For example, Times 500 and
 						// 1000 at m_index 750 give slope 0.5.
-						float slope = ((float)m_index - pc.ParameterCurvePoints[index - 1].Time) / ((float)pc.ParameterCurvePoints[index].Time - pc.ParameterCurvePoints[index - 1].Time);
+						float slope = MathUtils.Clamp(((float)m_index - pc.ParameterCurvePoints[index - 1].Time) / ((float)pc.ParameterCurvePoints[index].Time - pc.ParameterCurvePoints[index - 1].Time), 0f, 1f);
 						float previousPosX = pc.ParameterCurvePoints[index - 1].PosX;
 						float nextPosX = pc.ParameterCurvePoints[index].PosX;
 						posX = previousPosX + slope * (nextPosX - previousPosX);
