@@ -856,7 +856,7 @@ namespace GameSynth.Data
                     else
                     {
                         // On right side of current point
-                        float interpValue = 1.0f - (((float)parameterCurve.ParameterCurvePoints[pt].Time - m_index) / ((float)parameterCurve.ParameterCurvePoints[pt].Time - (float)parameterCurve.ParameterCurvePoints[pt - 1].Time));
+                        float interpValue = MathUtils.Clamp(1.0f - (((float)parameterCurve.ParameterCurvePoints[pt].Time - m_index) / ((float)parameterCurve.ParameterCurvePoints[pt].Time - (float)parameterCurve.ParameterCurvePoints[pt - 1].Time)), 0.0f, 1.0f);
 
                         float startValue = parameterCurve.ParameterCurvePoints[(pt - 1)].PosX;
                         float endValue = parameterCurve.ParameterCurvePoints[pt].PosX;
