@@ -418,7 +418,7 @@ namespace GameSynth.Data
                         // length counts as finished.
                         float segmentStartTime = (float)curve.ParameterCurvePoints[point - 1].Time;
                         float segmentLength = (float)curve.ParameterCurvePoints[point].Time - segmentStartTime;
-                        float curveSegmentFinishedPercentageNormInv = segmentLength > 0 ? ((float)m_index - segmentStartTime) / segmentLength : 1f;
+                        float curveSegmentFinishedPercentageNormInv = segmentLength > 0 ? MathUtils.Clamp(((float)m_index - segmentStartTime) / segmentLength, 0f, 1f) : 1f;
 
                         // Linearly interpolate
                         float startPointX = curve.ParameterCurvePoints[point - 1].PosX;
