@@ -141,6 +141,24 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void WhooshPatchPlaysThroughTheEQOfItsParameter()
+		{
+			// The EQ edited through "EQ Control", here with its output gain at zero, is the one
+			// that plays, so the whoosh is silent.
+			WhooshPatch patch = new WhooshPatch();
+			((EQCurveParameter)patch.Parameter_GetInfo(patch.Parameter_GetIndex("EQ Control"))).OutputGain = 0f;
+			Globals.Patch = patch;
+			ParameterCurve stroke = new ParameterCurve();
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.1f, 0.5f, 0.8f, 0));
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.9f, 0.2f, 0.8f, 22050));
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
+			Patch rendered = patch;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			Assert.True(samples.Length > 0);
+			Assert.DoesNotContain(samples, s => Math.Abs(s) > 1e-6f);
+		}
+
+		[Fact]
 		public void ImpactPatchSavesLoadsAndRenders()
 		{
 			AssertRendersSound(SaveAndLoad(new ImpactPatch()));
