@@ -355,6 +355,27 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void WeatherReleaseFadesOverItsWholeLength()
+		{
+			// A wet reverb gives a release tail: the sound ends only once the whole release has
+			// played after the stroke.
+			WeatherPatch patch = new WeatherPatch();
+			patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0].IsActive = true;
+			SetValue(patch, "Reverb Wet Level", 0.5f);
+			Globals.Patch = patch;
+			ParameterCurve stroke = new ParameterCurve();
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 0));
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 22050));
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
+			Patch rendered = patch;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			uint duration = (uint)(patch.GetDuration() * Globals.Settings.SampleRate);
+			uint release = patch.GetReleaseLength();
+			Assert.True(release > 0);
+			Assert.True(samples.Length / 2 >= duration + release, (samples.Length / 2) + " frames, " + duration + " + " + release + " expected");
+		}
+
+		[Fact]
 		public void BankExportedOverALargerFileHoldsOnlyTheNewBank()
 		{
 			string retroPath = Path.Combine(Folder, "overwrite retro.gspatch");
