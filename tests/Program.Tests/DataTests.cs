@@ -376,6 +376,43 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void WeatherPositionHoldsAtTheEndOfAShorterStroke()
+		{
+			// The last stroke sets the position; it ends in the rain zone while a longer stroke
+			// keeps the sound going, so the rain goes on to the end.
+			WeatherPatch patch = new WeatherPatch();
+			WeatherElement rain = patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0];
+			rain.IsActive = true;
+			rain.Center = new System.Drawing.PointF(0.5f, 0.5f);
+			rain.Radius = 0.5f;
+			Globals.Patch = patch;
+			ParameterCurve longStroke = new ParameterCurve();
+			longStroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 0));
+			longStroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 44100));
+			ParameterCurve shortStroke = new ParameterCurve();
+			for (uint i = 0; i <= 2; i++)
+			{
+				shortStroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.4f + 0.05f * i, 0.5f, 0.8f, i * 1102));
+			}
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { longStroke, shortStroke });
+			Patch rendered = patch;
+			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			double firstHalf = 0, secondHalf = 0;
+			for (int i = 0; i < 44100; i++)
+			{
+				if (i < 22050)
+				{
+					firstHalf += Math.Abs(samples[2 * i]);
+				}
+				else
+				{
+					secondHalf += Math.Abs(samples[2 * i]);
+				}
+			}
+			Assert.True(firstHalf > 0 && secondHalf > 0.25 * firstHalf, secondHalf + " / " + firstHalf);
+		}
+
+		[Fact]
 		public void BankExportedOverALargerFileHoldsOnlyTheNewBank()
 		{
 			string retroPath = Path.Combine(Folder, "overwrite retro.gspatch");
