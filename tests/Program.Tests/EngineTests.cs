@@ -172,6 +172,41 @@ namespace Program.Tests
 			Assert.Contains(response.ReverbTail, p => p.Y > 0f);
 		}
 
+		[Fact]
+		public void PlaybackSendsAFilesFramesInTurnAtTheDevicesBufferSize()
+		{
+			// A device opened at 512 frames per buffer is sent the file's frames one after the other.
+			uint framesPerBuffer = Globals.Settings.FramesPerBuffer;
+			Globals.Settings.FramesPerBuffer = 512;
+			IntPtr output = System.Runtime.InteropServices.Marshal.AllocHGlobal(512 * 2 * sizeof(float));
+			try
+			{
+				float[] data = new float[4096 * 2];
+				for (int i = 0; i < data.Length; i++)
+				{
+					data[i] = i / (float)data.Length;
+				}
+				AudioFile file = new AudioFile() { Channels = 2, Data = data, Frames = 4096, SampleRate = 44100 };
+				Playback playback = new Playback();
+				Assert.True(playback.Start(44100f, 512));
+				playback.Stop();
+				playback.PlaySignal(file, null, null);
+				PortAudioSharp.PortAudio.PaStreamCallbackTimeInfo timeInfo = new PortAudioSharp.PortAudio.PaStreamCallbackTimeInfo();
+				float[] sent = new float[512 * 2];
+				for (int buffer = 0; buffer < 2; buffer++)
+				{
+					playback.myPaStreamCallback(IntPtr.Zero, output, 512, ref timeInfo, 0, IntPtr.Zero);
+					System.Runtime.InteropServices.Marshal.Copy(output, sent, 0, sent.Length);
+					Assert.Equal(data.Skip(buffer * sent.Length).Take(sent.Length), sent);
+				}
+			}
+			finally
+			{
+				System.Runtime.InteropServices.Marshal.FreeHGlobal(output);
+				Globals.Settings.FramesPerBuffer = framesPerBuffer;
+			}
+		}
+
 		/// <summary>Renders one second of a modular patch of the module given (wired after an oscillator when it takes an input) into an output.</summary>
 		private static float[] RenderModule<T>(Action<Modular.Module> set) where T : Modular.Module, new()
 		{
