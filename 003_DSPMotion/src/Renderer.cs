@@ -51,7 +51,7 @@ namespace DSP_Motion
                 }
 
                 // apply curve automation params
-                if (nextPoint < curvePointIndex.Length && index == curvePointIndex[nextPoint])
+                while (nextPoint < curvePointIndex.Length && index == curvePointIndex[nextPoint])
                 {
                     float EOC = (nextPoint == curvePointIndex.Length - 1) ? 1.0f : 0.0f;
                     int
