@@ -185,11 +185,14 @@ namespace DSP_SciFi
             endAuthor += 5;
             string numRead = "(" + Globals.Settings.GetNumberQuotesRead().ToString() + "/100)";
             DisplayText(numRead, g, FontManager.QuotesNumber, new SolidBrush(Color.FromArgb(70, 70, 70)), (int)endAuthor, curY + 4);
+            img.Dispose();
+            g.Dispose();
 
             Point baseOffset;
             Bitmap dropShadowBmp = AppendDropShadow(bitmap, 5, new Point(10, 10), Color.FromArgb(120, Color.Black), out baseOffset);
 
             SetBits(dropShadowBmp);
+            bitmap.Dispose();
         }
 
         private Image GetAnimFrame(int index)
