@@ -263,9 +263,8 @@ namespace DSP_SciFi
 
                 foreach (Control childControl in control.Controls)
                 {
-                    // Hidden children are not drawn by their parent's DrawToBitmap, so they are
-                    // drawn here explicitly.
-                    if (!childControl.Visible)
+                    // Each visible child is drawn over its parent's image; hidden ones stay out.
+                    if (childControl.Visible)
                     {
                         Point drawChildLocation = new Point(drawControlLocation.X + childControl.Location.X, drawControlLocation.Y + childControl.Location.Y);
                         childControl.DrawToBitmap(drawBitmap, new Rectangle(drawChildLocation, childControl.Size));
