@@ -2700,9 +2700,8 @@ namespace GameSynth.Controls.Editor
                 DrawMetaParameterPositionLine(e.Graphics);
             }
 
-            // The clip rectangle is used, so a partial repaint draws its border around the
-            // repainted region.
-            Rectangle rect = e.ClipRectangle;
+            // The border goes around the whole panel, also when only part of it is repainted.
+            Rectangle rect = m_pnlDrawTarget.ClientRectangle;
             rect.Width -= 1; rect.Height -= 1;
             e.Graphics.DrawRectangle(Pens.Black, rect);
         }
