@@ -187,7 +187,7 @@ namespace GameSynth.Controls.Editor.HelperControl
             var ctrl = sender as GameSynthDoubleBufferedPanel;
             if (ctrl != null)
             {
-                var r = e.ClipRectangle;
+                var r = ctrl.ClientRectangle;
                 r.Width--;
                 r.Height--;
 
