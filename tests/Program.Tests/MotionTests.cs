@@ -126,6 +126,27 @@ namespace Program.Tests
 			}
 		}
 
+		/// <summary>
+		/// Gives the pad a curve whose press and first move share one clock tick, as with a coarse
+		/// system clock, then moving to x 1 and holding there until 2 s. Returns the X axis target.
+		/// </summary>
+		private DSPDrawingTarget CurveWithTwoPointsAtOneTime()
+		{
+			DSPDrawingPad pad = Patch().DrawingPad;
+			m_fx.Ui(() =>
+			{
+				pad.Curve = new List<DSPDrawingPad.CurvePoint>
+				{
+					new DSPDrawingPad.CurvePoint(new PointF(0, 0.5f), 0),
+					new DSPDrawingPad.CurvePoint(new PointF(0.5f, 0.5f), 0),
+					new DSPDrawingPad.CurvePoint(new PointF(1, 0.5f), 1000000),
+					new DSPDrawingPad.CurvePoint(new PointF(1, 0.5f), 20000000),
+				};
+				pad.ReleaseTime = 20000000;
+			});
+			return pad.Mappings[pad.Mode]["X axis"];
+		}
+
 		[Fact]
 		public void SettingsDialogButtonsShowTheirKindsImages()
 		{
@@ -354,6 +375,24 @@ namespace Program.Tests
 				double drawn = DSP_Motion.Playback.GetCurveDurationInMs() / 1000.0;
 				Assert.InRange(wave.Frames / (double)wave.SampleRate, drawn - 0.01, drawn + 0.01);
 			}
+		}
+
+		[Fact]
+		public void AReplayFollowsTheCurvePastTwoPointsAtOneTime()
+		{
+			Select(0, 4);
+			DSPDrawingTarget x = CurveWithTwoPointsAtOneTime();
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
+			// The point at x 1 is due 0.1 s in
+			float motion = float.NaN;
+			for (int i = 0; i < 50 && motion != x.Max; i++)
+			{
+				Thread.Sleep(20);
+				motion = GameSynth.Globals.Patch.MetaParameter_GetValue(x.MetaParameter);
+			}
+			m_fx.Ui(() => m_fx.Host.Key(Keys.Space));
+			Thread.Sleep(500);
+			Assert.Equal(x.Max, motion);
 		}
 
 		[Fact]
