@@ -396,6 +396,15 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ARenderFollowsTheCurvePastTwoPointsAtOneTime()
+		{
+			Select(0, 5);
+			DSPDrawingTarget x = CurveWithTwoPointsAtOneTime();
+			m_fx.AnswerDialogs(Path.Combine(m_fx.Folder, "one time.wav"), () => m_fx.Host.Render());
+			Assert.Equal(x.Max, GameSynth.Globals.Patch.MetaParameter_GetValue(x.MetaParameter));
+		}
+
+		[Fact]
 		public void StrokesLetGoEndTheirSound()
 		{
 			Select(1, 1);
