@@ -378,7 +378,9 @@ namespace GameSynth {
 			PortAudio.PaStreamCallbackDelegate d = new PortAudio.PaStreamCallbackDelegate(myPaStreamCallback);
             try
             {
-                m_audio = new Audio(0, (int)m_deviceChannels, (int)sampleRate, framesPerBuffer, d);
+                Audio audio = new Audio(0, (int)m_deviceChannels, (int)sampleRate, framesPerBuffer, d);
+                SafeDispose();
+                m_audio = audio;
             }
             catch (Exception)
             {
