@@ -558,7 +558,7 @@ namespace GameSynth.Export.DSPSeriesExporter
                                     // The combo index selects into target.EnumValues, so each
                                     // target needs at least as many entries as the combo has
                                     // items.
-                                    float val = Convert.ToSingle(target.EnumValues[idx]);
+                                    float val = Convert.ToSingle(target.EnumValues[idx], System.Globalization.CultureInfo.InvariantCulture);
                                     param.Value = val;
 
                                     // hardcode for duration of automation curves
