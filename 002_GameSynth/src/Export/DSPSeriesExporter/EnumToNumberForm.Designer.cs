@@ -90,6 +90,7 @@ namespace GameSynth.Export.DSPSeriesExporter
             this.ValueColumn.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
             this.ValueColumn.HeaderText = "Value";
             this.ValueColumn.Name = "ValueColumn";
+            this.ValueColumn.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // label1
             // 
