@@ -1312,6 +1312,10 @@ namespace GameSynth
             {
                 if (this.m_bmpRenderTarget != null)
                 {
+                    if (this.m_bmpRenderTargetClone != null)
+                    {
+                        this.m_bmpRenderTargetClone.Dispose();
+                    }
                     this.m_bmpRenderTargetClone = (Bitmap)this.m_bmpRenderTarget.Clone();
                     this.m_sketchPad.StrokePanel.Invalidate();
                 }
