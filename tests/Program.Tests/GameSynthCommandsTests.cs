@@ -174,6 +174,34 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void DspSeriesPatchIsKeptWhenAFileFailsToLoad()
+		{
+			m_fx.Messages.Clear();
+			SavedPatch("Impact", "Tap");
+			string brokenPath = Path.Combine(m_fx.Folder, "Broken.dsppatch");
+			File.WriteAllText(brokenPath, "<Other />");
+			string dspPath = Path.Combine(m_fx.Folder, "Kept.dsppatch");
+			InDialog(() => m_fx.Host.Key(Keys.T), form =>
+			{
+				TreeView tree = AllControls(form).OfType<TreeView>().First();
+				TreeNode section = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Tag is DSPSection);
+				tree.SelectedNode = section;
+				Pick(section.ContextMenuStrip, "Add DSP Parameter");
+				tree.SelectedNode = section.Nodes[0];
+				Pick(section.Nodes[0].ContextMenuStrip, "Add Target Parameter");
+				AllControls(form).OfType<GameSynth.Controls.GameSynthComboBox>().First(c => c.Name == "m_cbDrawingMode").SelectedIndex = (int)DSPDrawingPad.PadMode.Linear;
+				m_fx.AnswerDialogs(brokenPath, () => Click(form, "m_btnLoad"));
+				m_fx.AnswerDialogs(dspPath, () => Click(form, "m_btnSave"));
+			});
+			Assert.StartsWith("The file '" + brokenPath + "' is not a DSP Series patch file", Assert.Single(m_fx.Messages));
+			DSPPatch saved = new DSPPatch();
+			string readError;
+			Assert.True(saved.Read(dspPath, out readError), readError);
+			Assert.Equal(new[] { "param" }, saved.Sections[0].DSPParameters.Select(p => p.Name));
+			Assert.Equal(DSPDrawingPad.PadMode.Linear, saved.DrawingPad.Mode);
+		}
+
+		[Fact]
 		public void ControllerIsAddedAndAssignedFromTheMetaParameterList()
 		{
 			m_fx.Ui(() => m_fx.Host.SelectModel("Impact"));
