@@ -188,6 +188,28 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void DrawWithAMetaParameterMappedInTwoModes()
+		{
+			Select(1, 0);
+			DSPDrawingPad pad = Patch().DrawingPad;
+			string meta = pad.Mappings[pad.Mode].Values.First(t => t.MetaParameter != "none").MetaParameter;
+			// The same meta parameter also mapped in another mode, as a patch of the DSP series window may have it
+			DSPDrawingTarget other = pad.Mappings.Where(m => m.Key != pad.Mode).SelectMany(m => m.Value.Values).First(t => t.MetaParameter == "none");
+			other.MetaParameter = meta;
+			try
+			{
+				DrawStroke();
+				Assert.Equal(DSP_Motion.Playback.Mode.Synth, DSP_Motion.Globals.Playback.EngineMode);
+				m_fx.Ui(() => m_fx.Host.Up(MainForm.PadX + 450, MainForm.PadY + 350));
+				Assert.True(pad.Curve.Count >= 20);
+			}
+			finally
+			{
+				other.MetaParameter = "none";
+			}
+		}
+
+		[Fact]
 		public void ReplayTheCurveThenStop()
 		{
 			Select(2, 3);
