@@ -305,7 +305,7 @@ namespace DSP_Motion
 		{
 			if (Globals.Logger != null)
 			{
-				Globals.Logger.Write(Logger.Level.Error, e.ToString());
+				Globals.Logger.Write(Logger.Level.Error, e.Exception.ToString());
 			}
 
 			DisplayErrorAndExit();
