@@ -135,6 +135,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void RandomPlaySavedUnderACommaDecimalCultureLoadsBack()
+		{
+			RetroPatch patch = new RetroPatch();
+			patch.RandomPlay = 12.5f;
+			CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+			try
+			{
+				Assert.Equal(12.5f, SaveAndLoad(patch).RandomPlay);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
 		public void WhooshPatchSavesLoadsAndRenders()
 		{
 			AssertRendersSound(SaveAndLoad(new WhooshPatch()));
