@@ -202,6 +202,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void DspSeriesWindowOpensOnAWhooshWhoseReferencedPatchIsMissing()
+		{
+			m_fx.Messages.Clear();
+			SavedPatch("Whoosh", "Gust");
+			// The patch that the whoosh refers to has since been moved away
+			Patch whoosh = m_fx.Ui(() => Globals.Patch);
+			object referenced = m_fx.Ui(() => whoosh.Parameter_GetValue("Patch"));
+			m_fx.Ui(() => whoosh.Parameter_SetValue(whoosh.Parameter_GetIndex("Patch"), Path.Combine(m_fx.Folder, "Moved.gspatch")));
+			IEnumerable<object> targets = null;
+			try
+			{
+				InDialog(() => m_fx.Host.Key(Keys.T), form =>
+					targets = AllControls(form).OfType<DataGridView>().First(g => g.Name == "m_gridTargets").Columns.OfType<DataGridViewComboBoxColumn>().First().Items.Cast<object>().ToList());
+			}
+			finally
+			{
+				m_fx.Ui(() => whoosh.Parameter_SetValue(whoosh.Parameter_GetIndex("Patch"), referenced));
+			}
+			Assert.Empty(m_fx.Messages);
+			Assert.Contains("Whoosh Bypass", targets);
+		}
+
+		[Fact]
 		public void ControllerIsAddedAndAssignedFromTheMetaParameterList()
 		{
 			m_fx.Ui(() => m_fx.Host.SelectModel("Impact"));
