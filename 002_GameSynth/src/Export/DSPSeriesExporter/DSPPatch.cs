@@ -360,7 +360,7 @@ namespace GameSynth.Export.DSPSeriesExporter
                     return false;
                 }
 
-                Version curVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+                Version curVersion = new Version(System.Diagnostics.FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).FileVersion);
                 // Refuses files written by a newer assembly version than the running one; equal or
                 // older versions are read.
                 if (new Version(patchNode.Attributes["ToolVersion"].Value) > curVersion)
