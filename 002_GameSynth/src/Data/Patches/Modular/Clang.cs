@@ -126,7 +126,7 @@ namespace GameSynth.Data.Patches.Modular
                 // then consumed without a sound.
                 ClangVoice clang = (ClangVoice)this.StartVoice<ClangVoice>();
                 if (clang != null)
-                    clang.UpdateParameters(m_crank, m_impact, m_force, m_tone, m_sizeInMC, m_random);
+                    clang.UpdateParameters(m_amplitude, m_crank, m_impact, m_force, m_tone, m_sizeInMC, m_random);
 
                 m_trigger = 0.0f;
                 m_bTriggered = true;
@@ -146,9 +146,8 @@ namespace GameSynth.Data.Patches.Modular
             bool bVoicesExhausted = false;
             float output = Process(out bVoicesExhausted);
 
-            // The amplitude from the most recent trigger scales every playing voice, including
-            // voices started earlier.
-            patch.InstanceOutputs[calculationIndex, 0] = m_amplitude * output;
+            // Each voice keeps the amplitude of its own trigger.
+            patch.InstanceOutputs[calculationIndex, 0] = output;
             if (bVoicesExhausted)
             {
                 patch.InstanceOutputs[calculationIndex, 1] = 1.0f;                

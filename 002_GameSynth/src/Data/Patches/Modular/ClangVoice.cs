@@ -12,9 +12,11 @@ namespace GameSynth.Data.Patches.Modular
     {
         private MechanismSequencer m_mechanismSequencer = null;
         private System.Random m_random = null;
+        private float m_amplitude = 1.0f;
 
-        public void UpdateParameters(float crank, float impact, float force, float tone, float size, System.Random random)
+        public void UpdateParameters(float amplitude, float crank, float impact, float force, float tone, float size, System.Random random)
         {
+            m_amplitude = amplitude;
             // Keeps the module's shared generator, so every voice draws from one seeded stream and
             // the output repeats from run to run.
             m_random = random;
@@ -36,7 +38,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override float Process()
         {
-            return m_mechanismSequencer.Tick(m_random);
+            return m_amplitude * m_mechanismSequencer.Tick(m_random);
         }
     }
 }
