@@ -289,6 +289,34 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void RepeaterModuleRepeatsANoteThatStartsLate()
+		{
+			// A string plucked by a sequencer event at 100 ms rings for 0.2 s and is repeated twice:
+			// the repeater waits for it, then plays it again from 0.3 s and from 0.5 s.
+			Modular.ModularPatch patch = new Modular.ModularPatch();
+			var sequencer = patch.AddModuleInstance<Modular.Sequencer>();
+			((EventListParameter)sequencer.Module.Parameters["Events"]).EventList = new List<Modular.Sequencer.SequencerEvent>() { new Modular.Sequencer.SequencerEvent(100, 0f, 0f, 0f) };
+			var pluck = patch.AddModuleInstance<Modular.PluckedString>();
+			pluck.Module.Parameters["Duration"].Value = 0.2f;
+			var repeater = patch.AddModuleInstance<Modular.Repeater>();
+			repeater.Module.Parameters["Repetitions"].Value = 2f;
+			var output = patch.AddModuleInstance<Modular.Output>();
+			Assert.True(patch.Connect(sequencer.ID, "trigger", pluck.ID, "trigger"));
+			Assert.True(patch.Connect(pluck.ID, "output", repeater.ID, "input"));
+			Assert.True(patch.Connect(repeater.ID, "output", output.ID, "input"));
+			Patch rendered = Globals.Patch = patch;
+			Globals.Random = new Random(7);
+			float[] samples = Patch.GenerateOffline(ref rendered, 1, 0f, 1f);
+
+			int rate = (int)Globals.Settings.SampleRate;
+			Assert.InRange(samples.Length, rate * 69 / 100, rate * 71 / 100);
+			foreach (int start in new[] { 10, 30, 50 })
+			{
+				Assert.True(samples.Skip(rate * start / 100).Take(rate / 100).Max(s => Math.Abs(s)) > 0.5f, "pluck at " + start);
+			}
+		}
+
+		[Fact]
 		public void RingBufferReadsBehindTheWriteCursor()
 		{
 			// A read before the start wraps to the end: with length 8, -1.5 reads between slots 6 and 7.
