@@ -333,6 +333,24 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void VoiceFXPatchLoadsTheEffectsItKnowsBesideAnUnknownOne()
+		{
+			// A patch saved with an effect type that this version does not have loads without it
+			VoiceFXPatch patch = new VoiceFXPatch();
+			patch.Effects.Insert(1, GameSynth.Data.Patches.VoiceFX.VoiceFXEffectInstance.CreateInstance<GameSynth.Data.Patches.VoiceFX.VoiceFXGain>(patch));
+			string path = Path.Combine(Folder, "unknown effect.gspatch");
+			Assert.True(patch.Write(path));
+			System.Xml.XmlDocument file = new System.Xml.XmlDocument();
+			file.Load(path);
+			file.SelectSingleNode("//Effect[@Type='VoiceFXGain']").Attributes["Type"].Value = "VoiceFXRemoved";
+			file.Save(path);
+
+			VoiceFXPatch loaded = new VoiceFXPatch();
+			Assert.True(loaded.Read(null, path, Patch.LoadingSource.CommandLine));
+			Assert.Equal(patch.Effects.Where(instance => !(instance.Effect is GameSynth.Data.Patches.VoiceFX.VoiceFXGain)).Select(instance => instance.Effect.GetType()), loaded.Effects.Select(instance => instance.Effect.GetType()));
+		}
+
+		[Fact]
 		public void FootstepsPatchSavesLoadsAndRenders()
 		{
 			AssertRendersSound(SaveAndLoad(new FootstepsPatch()));
