@@ -125,6 +125,29 @@ namespace Program.Tests
 			Assert.NotNull(m_fx.Ui(() => AllControls(m_fx.Host).OfType<SketchPadControl>().First().SketchPadPanelImage));
 		}
 
+		/// <summary>An effect entered in the VoiceFX rack and removed: Ctrl+Shift+Tab then starts again from the last panel.</summary>
+		[Fact]
+		public void VoiceFXRackTakesCtrlShiftTabAfterTheEnteredEffectIsRemoved()
+		{
+			Select("VoiceFX");
+			m_fx.Ui(() =>
+			{
+				Control editor = AllControls(m_fx.Host).OfType<VoiceFXEditor>().First();
+				DataGridView list = AllControls(editor).OfType<DataGridView>().First(g => g.Name == "m_dgvEffects");
+				Control rack = AllControls(editor).First(c => c.Name == "m_pnlEffects");
+				// A double-click on "Gain" in the effect list adds its panel to the rack
+				int row = list.Rows.Cast<DataGridViewRow>().First(r => ((GameSynth.Controls.CustomDataGridViewItems.VoiceFXEffectCell)r.Cells[0]).Text == "Gain").Index;
+				Control[] before = rack.Controls.Cast<Control>().ToArray();
+				Raise(list, "OnCellDoubleClick", new DataGridViewCellEventArgs(0, row));
+				Control gain = rack.Controls.Cast<Control>().Except(before).Single();
+				Raise(gain, "OnEnter", EventArgs.Empty);
+				// Removed as the Delete key removes the panel that has the focus
+				((GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.VoiceFXEffectPanelBase)gain).Remove();
+				Assert.DoesNotContain(gain, rack.Controls.Cast<Control>());
+				m_fx.Host.Key(Keys.Control | Keys.Shift | Keys.Tab);
+			});
+		}
+
 		[Fact]
 		public void ImpactShowsAPatchWithOneAnalysedModeAndKeepsThatMode()
 		{
