@@ -96,6 +96,15 @@ namespace Program.Tests
 		}
 
 		/// <summary>
+		/// Renders the patch offline as the current patch, in stereo and from the start.
+		/// </summary>
+		private static float[] Render(Patch patch)
+		{
+			Globals.Patch = patch;
+			return Patch.GenerateOffline(ref patch, 2, 0f, 1f);
+		}
+
+		/// <summary>
 		/// Renders the patch as the editor plays it: a sketch-pad model first gets the curve of a
 		/// stroke drawn across the pad, then Patch.GenerateOffline renders it.
 		/// </summary>
@@ -169,8 +178,7 @@ namespace Program.Tests
 			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.1f, 0.5f, 0.8f, 0));
 			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.9f, 0.2f, 0.8f, 22050));
 			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
-			Patch rendered = patch;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			Assert.True(samples.Length > 0);
 			Assert.DoesNotContain(samples, s => Math.Abs(s) > 1e-6f);
 		}
@@ -205,9 +213,7 @@ namespace Program.Tests
 			ModuleInstance output = patch.AddModuleInstance<Output>();
 			Assert.True(patch.Connect(oscillator.ID, "output", saturator.ID, "input"));
 			Assert.True(patch.Connect(saturator.ID, "output", output.ID, "input"));
-			Patch rendered = patch;
-			Globals.Patch = rendered;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			Assert.Contains(samples, s => Math.Abs(s) > 0.3f);
 			for (int i = 2; i < samples.Length; i++)
 			{
@@ -245,9 +251,7 @@ namespace Program.Tests
 			ModuleInstance output = patch.AddModuleInstance<Output>();
 			Assert.True(patch.Connect(noise.ID, "output", doppler.ID, "input"));
 			Assert.True(patch.Connect(doppler.ID, "output", output.ID, "input"));
-			Globals.Patch = patch;
-			Patch rendered = patch;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			double level = 0, change = 0;
 			for (int i = 2; i < samples.Length; i += 2)
 			{
@@ -273,9 +277,7 @@ namespace Program.Tests
 			ModuleInstance output = patch.AddModuleInstance<Output>();
 			Assert.True(patch.Connect(clock.ID, "trigger", pattern.ID, "trigger"));
 			Assert.True(patch.Connect(pattern.ID, "trigger1", output.ID, "input"));
-			Globals.Patch = patch;
-			Patch rendered = patch;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			int[] gates = Enumerable.Range(0, samples.Length / 2).Where(i => samples[2 * i] != 0f).ToArray();
 			Assert.Equal(4, gates.Length);
 			Assert.InRange(gates[2], (int)(0.45f * Globals.Settings.SampleRate), (int)(0.55f * Globals.Settings.SampleRate));
@@ -290,9 +292,7 @@ namespace Program.Tests
 			((SampleListParameter)granular.Module.Parameters["Samples"]).Samples[WriteSineWave("grain.wav")] = 1f;
 			ModuleInstance output = patch.AddModuleInstance<Output>();
 			Assert.True(patch.Connect(granular.ID, "output", output.ID, "input"));
-			Patch rendered = patch;
-			Globals.Patch = rendered;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			Assert.InRange(samples.Max(s => Math.Abs(s)), 0.22f, 0.26f);
 		}
 
@@ -310,9 +310,7 @@ namespace Program.Tests
 			ModuleInstance output = patch.AddModuleInstance<Output>();
 			Assert.True(patch.Connect(clock.ID, "trigger", granular.ID, "trigger"));
 			Assert.True(patch.Connect(granular.ID, "output", output.ID, "input"));
-			Patch rendered = patch;
-			Globals.Patch = rendered;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			Assert.Contains(samples.Skip(samples.Length * 6 / 10), s => Math.Abs(s) > 0.01f);
 		}
 
@@ -402,8 +400,7 @@ namespace Program.Tests
 			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 0));
 			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 22050));
 			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
-			Patch rendered = patch;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			uint duration = (uint)(patch.GetDuration() * Globals.Settings.SampleRate);
 			uint release = patch.GetReleaseLength();
 			Assert.True(release > 0);
@@ -430,8 +427,7 @@ namespace Program.Tests
 				shortStroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.4f + 0.05f * i, 0.5f, 0.8f, i * 1102));
 			}
 			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { longStroke, shortStroke });
-			Patch rendered = patch;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			double firstHalf = 0, secondHalf = 0;
 			for (int i = 0; i < 44100; i++)
 			{
