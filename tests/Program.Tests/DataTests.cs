@@ -96,6 +96,15 @@ namespace Program.Tests
 		}
 
 		/// <summary>
+		/// Renders the patch offline as the current patch, in stereo and from the start.
+		/// </summary>
+		private static float[] Render(Patch patch)
+		{
+			Globals.Patch = patch;
+			return Patch.GenerateOffline(ref patch, 2, 0f, 1f);
+		}
+
+		/// <summary>
 		/// Renders the patch as the editor plays it: a sketch-pad model first gets the curve of a
 		/// stroke drawn across the pad, then Patch.GenerateOffline renders it.
 		/// </summary>
@@ -135,9 +144,43 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void RandomPlaySavedUnderACommaDecimalCultureLoadsBack()
+		{
+			RetroPatch patch = new RetroPatch();
+			patch.RandomPlay = 12.5f;
+			CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+			try
+			{
+				Assert.Equal(12.5f, SaveAndLoad(patch).RandomPlay);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
 		public void WhooshPatchSavesLoadsAndRenders()
 		{
 			AssertRendersSound(SaveAndLoad(new WhooshPatch()));
+		}
+
+		[Fact]
+		public void WhooshPatchPlaysThroughTheEQOfItsParameter()
+		{
+			// The EQ edited through "EQ Control", here with its output gain at zero, is the one
+			// that plays, so the whoosh is silent.
+			WhooshPatch patch = new WhooshPatch();
+			((EQCurveParameter)patch.Parameter_GetInfo(patch.Parameter_GetIndex("EQ Control"))).OutputGain = 0f;
+			Globals.Patch = patch;
+			ParameterCurve stroke = new ParameterCurve();
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.1f, 0.5f, 0.8f, 0));
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.9f, 0.2f, 0.8f, 22050));
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
+			float[] samples = Render(patch);
+			Assert.True(samples.Length > 0);
+			Assert.DoesNotContain(samples, s => Math.Abs(s) > 1e-6f);
 		}
 
 		[Fact]
@@ -170,9 +213,7 @@ namespace Program.Tests
 			ModuleInstance output = patch.AddModuleInstance<Output>();
 			Assert.True(patch.Connect(oscillator.ID, "output", saturator.ID, "input"));
 			Assert.True(patch.Connect(saturator.ID, "output", output.ID, "input"));
-			Patch rendered = patch;
-			Globals.Patch = rendered;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			Assert.Contains(samples, s => Math.Abs(s) > 0.3f);
 			for (int i = 2; i < samples.Length; i++)
 			{
@@ -210,9 +251,7 @@ namespace Program.Tests
 			ModuleInstance output = patch.AddModuleInstance<Output>();
 			Assert.True(patch.Connect(noise.ID, "output", doppler.ID, "input"));
 			Assert.True(patch.Connect(doppler.ID, "output", output.ID, "input"));
-			Globals.Patch = patch;
-			Patch rendered = patch;
-			float[] samples = Patch.GenerateOffline(ref rendered, 2, 0f, 1f);
+			float[] samples = Render(patch);
 			double level = 0, change = 0;
 			for (int i = 2; i < samples.Length; i += 2)
 			{
@@ -221,6 +260,58 @@ namespace Program.Tests
 			}
 			Assert.True(level > 0);
 			Assert.True(change > 0.5 * level, "change " + change + ", level " + level);
+		}
+
+		[Fact]
+		public void ModularPatternPlaysAgainOnEachTrigger()
+		{
+			// A 2 Hz clock starts a two-beat pattern at 0 and at 0.5 s: each start gates both beats
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance clock = patch.AddModuleInstance<Clock>();
+			clock.Module.Parameters["Frequency"].Value = 2f;
+			clock.Module.Parameters["Duration"].Value = 0.75f;
+			ModuleInstance pattern = patch.AddModuleInstance<Pattern>();
+			pattern.Module.Parameters["Tempo"].Value = 250f;
+			pattern.Module.Parameters["Beats"].Value = 2f;
+			pattern.Module.Parameters["Pattern"].Value = new ushort[] { 0xC000, 0, 0, 0 };
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(clock.ID, "trigger", pattern.ID, "trigger"));
+			Assert.True(patch.Connect(pattern.ID, "trigger1", output.ID, "input"));
+			float[] samples = Render(patch);
+			int[] gates = Enumerable.Range(0, samples.Length / 2).Where(i => samples[2 * i] != 0f).ToArray();
+			Assert.Equal(4, gates.Length);
+			Assert.InRange(gates[2], (int)(0.45f * Globals.Settings.SampleRate), (int)(0.55f * Globals.Settings.SampleRate));
+		}
+
+		[Fact]
+		public void ModularGranularPlayerScalesItsSampleOnceByTheAmplitude()
+		{
+			// The sine peaks at 16000 / 32768; at the default amplitude of 0.5 the grain peaks at half of that.
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance granular = patch.AddModuleInstance<GranularPlayer>();
+			((SampleListParameter)granular.Module.Parameters["Samples"]).Samples[WriteSineWave("grain.wav")] = 1f;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(granular.ID, "output", output.ID, "input"));
+			float[] samples = Render(patch);
+			Assert.InRange(samples.Max(s => Math.Abs(s)), 0.22f, 0.26f);
+		}
+
+		[Fact]
+		public void ModularGranularPlayerWithoutRepeatReplaysItsOnlySample()
+		{
+			// A 4 Hz clock triggers the half-second sample: with a single sample, no-repeat picks it
+			// again every time, so grains still play after the first one has ended.
+			ModularPatch patch = new ModularPatch();
+			ModuleInstance clock = patch.AddModuleInstance<Clock>();
+			clock.Module.Parameters["Frequency"].Value = 4f;
+			ModuleInstance granular = patch.AddModuleInstance<GranularPlayer>();
+			((SampleListParameter)granular.Module.Parameters["Samples"]).Samples[WriteSineWave("norepeat.wav")] = 1f;
+			granular.Module.Parameters["Sample Selection"].Value = 1;
+			ModuleInstance output = patch.AddModuleInstance<Output>();
+			Assert.True(patch.Connect(clock.ID, "trigger", granular.ID, "trigger"));
+			Assert.True(patch.Connect(granular.ID, "output", output.ID, "input"));
+			float[] samples = Render(patch);
+			Assert.Contains(samples.Skip(samples.Length * 6 / 10), s => Math.Abs(s) > 0.01f);
 		}
 
 		[Fact]
@@ -237,6 +328,24 @@ namespace Program.Tests
 			VoiceFXPatch patch = new VoiceFXPatch();
 			patch.Effects.First(instance => instance.Effect is GameSynth.Data.Patches.VoiceFX.VoiceFXInput).Effect.Parameters["Sample"].Value = WriteSineWave("voice.wav");
 			AssertRendersSound(SaveAndLoad(patch));
+		}
+
+		[Fact]
+		public void VoiceFXPatchLoadsTheEffectsItKnowsBesideAnUnknownOne()
+		{
+			// A patch saved with an effect type that this version does not have loads without it
+			VoiceFXPatch patch = new VoiceFXPatch();
+			patch.Effects.Insert(1, GameSynth.Data.Patches.VoiceFX.VoiceFXEffectInstance.CreateInstance<GameSynth.Data.Patches.VoiceFX.VoiceFXGain>(patch));
+			string path = Path.Combine(Folder, "unknown effect.gspatch");
+			Assert.True(patch.Write(path));
+			System.Xml.XmlDocument file = new System.Xml.XmlDocument();
+			file.Load(path);
+			file.SelectSingleNode("//Effect[@Type='VoiceFXGain']").Attributes["Type"].Value = "VoiceFXRemoved";
+			file.Save(path);
+
+			VoiceFXPatch loaded = new VoiceFXPatch();
+			Assert.True(loaded.Read(null, path, Patch.LoadingSource.CommandLine));
+			Assert.Equal(patch.Effects.Where(instance => !(instance.Effect is GameSynth.Data.Patches.VoiceFX.VoiceFXGain)).Select(instance => instance.Effect.GetType()), loaded.Effects.Select(instance => instance.Effect.GetType()));
 		}
 
 		[Fact]
@@ -276,6 +385,62 @@ namespace Program.Tests
 				steps += Math.Abs(samples[i] - samples[i - 2]);
 			}
 			Assert.True(level > 0 && steps < 0.15 * level, steps + " / " + level);
+		}
+
+		[Fact]
+		public void WeatherReleaseFadesOverItsWholeLength()
+		{
+			// A wet reverb gives a release tail: the sound ends only once the whole release has
+			// played after the stroke.
+			WeatherPatch patch = new WeatherPatch();
+			patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0].IsActive = true;
+			SetValue(patch, "Reverb Wet Level", 0.5f);
+			Globals.Patch = patch;
+			ParameterCurve stroke = new ParameterCurve();
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 0));
+			stroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 22050));
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { stroke });
+			float[] samples = Render(patch);
+			uint duration = (uint)(patch.GetDuration() * Globals.Settings.SampleRate);
+			uint release = patch.GetReleaseLength();
+			Assert.True(release > 0);
+			Assert.True(samples.Length / 2 >= duration + release, (samples.Length / 2) + " frames, " + duration + " + " + release + " expected");
+		}
+
+		[Fact]
+		public void WeatherPositionHoldsAtTheEndOfAShorterStroke()
+		{
+			// The last stroke sets the position; it ends in the rain zone while a longer stroke
+			// keeps the sound going, so the rain goes on to the end.
+			WeatherPatch patch = new WeatherPatch();
+			WeatherElement rain = patch.WeatherElements[(int)WeatherPatch.Element.Rain, 0];
+			rain.IsActive = true;
+			rain.Center = new System.Drawing.PointF(0.5f, 0.5f);
+			rain.Radius = 0.5f;
+			Globals.Patch = patch;
+			ParameterCurve longStroke = new ParameterCurve();
+			longStroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 0));
+			longStroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.5f, 0.5f, 0.8f, 44100));
+			ParameterCurve shortStroke = new ParameterCurve();
+			for (uint i = 0; i <= 2; i++)
+			{
+				shortStroke.ParameterCurvePoints.Add(new ParameterCurvePoint(0.4f + 0.05f * i, 0.5f, 0.8f, i * 1102));
+			}
+			patch.SetSketchPadParameterCurves(new List<ParameterCurve>() { longStroke, shortStroke });
+			float[] samples = Render(patch);
+			double firstHalf = 0, secondHalf = 0;
+			for (int i = 0; i < 44100; i++)
+			{
+				if (i < 22050)
+				{
+					firstHalf += Math.Abs(samples[2 * i]);
+				}
+				else
+				{
+					secondHalf += Math.Abs(samples[2 * i]);
+				}
+			}
+			Assert.True(firstHalf > 0 && secondHalf > 0.25 * firstHalf, secondHalf + " / " + firstHalf);
 		}
 
 		[Fact]

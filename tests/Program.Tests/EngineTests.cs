@@ -172,6 +172,41 @@ namespace Program.Tests
 			Assert.Contains(response.ReverbTail, p => p.Y > 0f);
 		}
 
+		[Fact]
+		public void PlaybackSendsAFilesFramesInTurnAtTheDevicesBufferSize()
+		{
+			// A device opened at 512 frames per buffer is sent the file's frames one after the other.
+			uint framesPerBuffer = Globals.Settings.FramesPerBuffer;
+			Globals.Settings.FramesPerBuffer = 512;
+			IntPtr output = System.Runtime.InteropServices.Marshal.AllocHGlobal(512 * 2 * sizeof(float));
+			try
+			{
+				float[] data = new float[4096 * 2];
+				for (int i = 0; i < data.Length; i++)
+				{
+					data[i] = i / (float)data.Length;
+				}
+				AudioFile file = new AudioFile() { Channels = 2, Data = data, Frames = 4096, SampleRate = 44100 };
+				Playback playback = new Playback();
+				Assert.True(playback.Start(44100f, 512));
+				playback.Stop();
+				playback.PlaySignal(file, null, null);
+				PortAudioSharp.PortAudio.PaStreamCallbackTimeInfo timeInfo = new PortAudioSharp.PortAudio.PaStreamCallbackTimeInfo();
+				float[] sent = new float[512 * 2];
+				for (int buffer = 0; buffer < 2; buffer++)
+				{
+					playback.myPaStreamCallback(IntPtr.Zero, output, 512, ref timeInfo, 0, IntPtr.Zero);
+					System.Runtime.InteropServices.Marshal.Copy(output, sent, 0, sent.Length);
+					Assert.Equal(data.Skip(buffer * sent.Length).Take(sent.Length), sent);
+				}
+			}
+			finally
+			{
+				System.Runtime.InteropServices.Marshal.FreeHGlobal(output);
+				Globals.Settings.FramesPerBuffer = framesPerBuffer;
+			}
+		}
+
 		/// <summary>Renders one second of a modular patch of the module given (wired after an oscillator when it takes an input) into an output.</summary>
 		private static float[] RenderModule<T>(Action<Modular.Module> set) where T : Modular.Module, new()
 		{
@@ -208,6 +243,77 @@ namespace Program.Tests
 			new Biquad(Biquad.Type.Highpass, 5000.0 / Globals.Settings.SampleRate, 0.707, 0).Process(high);
 			double ratio = high.Sum(s => (double)s * s) / output.Sum(s => (double)s * s);
 			Assert.True(ratio > 0.05, ratio.ToString());
+		}
+
+		[Fact]
+		public void BlipModuleOutputFollowsItsAmplitude()
+		{
+			// The blip starts at its amplitude and decays from there: half the amplitude, half the peak.
+			float[] output = RenderModule<Modular.Blip>(m => m.Parameters["Amplitude"].Value = 0.5f);
+			Assert.InRange(output.Max(s => Math.Abs(s)), 0.45f, 0.55f);
+		}
+
+		[Fact]
+		public void CreatureBandpassNarrowsAsItsQRises()
+		{
+			// Around 1 kHz, a Q of 8 keeps two octaves up to about 3 % of the centre; a Q of 0.5 to about 46 %.
+			Func<float, double> twoOctavesUp = q =>
+			{
+				GameSynth.Data.Patches.Creature.Biquad filter = new GameSynth.Data.Patches.Creature.Biquad(1000f, 1f, q);
+				double peak = 0;
+				for (int i = 0; i < Globals.Settings.SampleRate; i++)
+				{
+					float y = filter.Tick((float)Math.Sin(2.0 * Math.PI * 4000.0 * i / Globals.Settings.SampleRate));
+					if (i > Globals.Settings.SampleRate / 2)
+					{
+						peak = Math.Max(peak, Math.Abs(y));
+					}
+				}
+				return peak;
+			};
+			Assert.InRange(twoOctavesUp(8f), 0.0, 0.1);
+			Assert.InRange(twoOctavesUp(0.5f), 0.3, 0.6);
+		}
+
+		[Fact]
+		public void ModesModuleStaysFiniteAtADampingOfFour()
+		{
+			// The damping range reaches 5; at 4 the voice's level scaling must not divide by zero.
+			float[] output = RenderModule<Modular.Modes>(m =>
+			{
+				((ModesParameter)m.Parameters["Modes"]).Modes.Add(new Mode(1f, 0.2f, 0.8f));
+				m.Parameters["Damping"].Value = 4f;
+			});
+			Assert.All(output, s => Assert.False(float.IsNaN(s) || float.IsInfinity(s)));
+			Assert.Contains(output, s => Math.Abs(s) > 1e-4f);
+		}
+
+		[Fact]
+		public void RepeaterModuleRepeatsANoteThatStartsLate()
+		{
+			// A string plucked by a sequencer event at 100 ms rings for 0.2 s and is repeated twice:
+			// the repeater waits for it, then plays it again from 0.3 s and from 0.5 s.
+			Modular.ModularPatch patch = new Modular.ModularPatch();
+			var sequencer = patch.AddModuleInstance<Modular.Sequencer>();
+			((EventListParameter)sequencer.Module.Parameters["Events"]).EventList = new List<Modular.Sequencer.SequencerEvent>() { new Modular.Sequencer.SequencerEvent(100, 0f, 0f, 0f) };
+			var pluck = patch.AddModuleInstance<Modular.PluckedString>();
+			pluck.Module.Parameters["Duration"].Value = 0.2f;
+			var repeater = patch.AddModuleInstance<Modular.Repeater>();
+			repeater.Module.Parameters["Repetitions"].Value = 2f;
+			var output = patch.AddModuleInstance<Modular.Output>();
+			Assert.True(patch.Connect(sequencer.ID, "trigger", pluck.ID, "trigger"));
+			Assert.True(patch.Connect(pluck.ID, "output", repeater.ID, "input"));
+			Assert.True(patch.Connect(repeater.ID, "output", output.ID, "input"));
+			Patch rendered = Globals.Patch = patch;
+			Globals.Random = new Random(7);
+			float[] samples = Patch.GenerateOffline(ref rendered, 1, 0f, 1f);
+
+			int rate = (int)Globals.Settings.SampleRate;
+			Assert.InRange(samples.Length, rate * 69 / 100, rate * 71 / 100);
+			foreach (int start in new[] { 10, 30, 50 })
+			{
+				Assert.True(samples.Skip(rate * start / 100).Take(rate / 100).Max(s => Math.Abs(s)) > 0.5f, "pluck at " + start);
+			}
 		}
 
 		[Fact]

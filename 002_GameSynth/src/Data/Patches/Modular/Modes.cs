@@ -98,7 +98,7 @@ namespace GameSynth.Data.Patches.Modular
                 Amp *= m_lastSurface;
             }
 
-            float value = m_modalRes.Tick(input) * Amp / (4 - m_damping);
+            float value = m_modalRes.Tick(input) * Amp / Math.Max(4 - m_damping, 1f);
             m_index += 1;
             return value;
         }
@@ -249,7 +249,7 @@ namespace GameSynth.Data.Patches.Modular
 
             bool stopped = false;
             float value = Process(out stopped);
-            patch.InstanceOutputs[calculationIndex, 0] = m_amp * value;
+            patch.InstanceOutputs[calculationIndex, 0] = value;
 
             if (stopped)
             {
