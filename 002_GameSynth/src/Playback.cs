@@ -246,10 +246,10 @@ namespace GameSynth {
                                         Globals.Patch.IsPlaying = false;
                                         Globals.Patch.Terminate();
                                     }
+                                    // Counts only within a release, so StopSynth's reload of the
+                                    // length cannot be lost to a decrement of this thread.
+                                    --m_releaseLength;
                                 }
-                                // Unsigned: decrementing past zero outside release wraps to
-                                // uint.MaxValue, and PlaySynth clears the release flag.
-                                --m_releaseLength;
                             }
                         }
                         else

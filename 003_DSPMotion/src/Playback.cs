@@ -346,9 +346,12 @@ namespace DSP_Motion
                                 GameSynth.Globals.Patch.Terminate();
                             }
 
-                            // Outside a release the counter keeps decrementing and wraps as a
-                            // uint. StopSynth reloads it before m_bIsInRelease is set.
-                            m_releaseLength--;
+                            // Counts only within a release, so StopSynth's reload of the length
+                            // cannot be lost to a decrement of this thread.
+                            if (m_bIsInRelease)
+                            {
+                                m_releaseLength--;
+                            }
                             m_index++;
                         }
                     }
