@@ -157,9 +157,9 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			// Nothing is painted while the panel is fully above or below its parent's visible
-			// height, which keeps long scrolled lists cheap to redraw. Parent must be non-null
-			// whenever painting happens.
-			if (Bottom < 0 || Top > Parent.Height)
+			// height, which keeps long scrolled lists cheap to redraw, and while it has no parent:
+			// a panel removed from the rack is only disposed when the rack is rebuilt.
+			if (Parent == null || Bottom < 0 || Top > Parent.Height)
 			{
 				return;
 			}
@@ -169,7 +169,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper
 
 		protected override void OnPaintBackground(PaintEventArgs e)
 		{
-			if (Bottom < 0 || Top > Parent.Height)
+			if (Parent == null || Bottom < 0 || Top > Parent.Height)
 			{
 				return;
 			}
