@@ -79,7 +79,6 @@ namespace GameSynth.Data
         // EQ apres le tone
         private EQ5Bands m_EQ5BandsLeft = new EQ5Bands();
         private EQ5Bands m_EQ5BandsRight;
-        private EQ5Bands m_EQ5BandsSettings;
 
         // Pitch minimale et maximale des doigts
         private float m_currentMinPitch = 10;
@@ -299,7 +298,6 @@ namespace GameSynth.Data
 
             m_parameters.Add(new EQCurveParameter(
                 "EQ Control", "", m_EQ5BandsLeft, Parameter.Flags.None));
-            m_EQ5BandsSettings = m_EQ5BandsLeft;
 
             m_parameters.Add(new NumberParameter(
                 "Tone Low Pitch", "", "Hz", 100.0f, 0.0f, 500.0f, NumberParameter.NumberType.Float,
@@ -496,9 +494,6 @@ namespace GameSynth.Data
         {
             #region Initialisation des contrôles et modules intrinsèques
 
-            // Initialisation de l'EQ
-            m_EQ5BandsLeft = new EQ5Bands(m_EQ5BandsSettings);
-
             // Courbes d'automation des paramètres
             m_curveGain = GetParameterAutomationInfo("Gain");
             m_curveLFORate = GetParameterAutomationInfo("LFO Rate");
@@ -678,8 +673,8 @@ namespace GameSynth.Data
             m_lastEnvTick = 0.0f;
             m_lastLFOTick = 0.0f;
 
-            // The right EQ is copied from the left one after the left is recreated, so both
-            // channels use the same settings with separate state.
+            // The right EQ is copied from the left one, which the "EQ Control" parameter edits, so
+            // both channels use the same settings with separate state.
             m_EQ5BandsRight = new EQ5Bands(m_EQ5BandsLeft);
 
             // Mise à jour des valeurs aléatoires et déterministe des Meta-Parameters.
@@ -1453,7 +1448,7 @@ namespace GameSynth.Data
                 WriteBinaryParam("Delay Dry/Wet Mix", ref m_rrdDelayMix, ref writer, ref context);
                 WriteBinaryParam("Delay Gain", ref m_rrdGain, ref writer, ref context);
 
-                m_EQ5BandsSettings.WriteBinary(ref writer, ref context);
+                m_EQ5BandsLeft.WriteBinary(ref writer, ref context);
 
                 uint lengthBlock3 = (uint)(writer.BaseStream.Position - prePos);
 
