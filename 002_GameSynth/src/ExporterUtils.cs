@@ -254,6 +254,10 @@ namespace GameSynth
         /// </summary>
         public List<string> GetParameterNames( Patch patch, string paramPath = "" )
         {
+            // A referenced patch that LoadPatch could not read adds no names.
+            if ( patch == null )
+                return parameterNames;
+
             // Recursive
             // find all toplevel module nodes
             if ( patch is ModularPatch )
@@ -276,8 +280,7 @@ namespace GameSynth
                         if ( !string.IsNullOrWhiteSpace( playbackPatchPath ) )
                         {
                             Patch loopStartPatch = LoadPatch( playbackPatchPath );
-                            if ( loopStartPatch != null )
-                                GetParameterNames( loopStartPatch, Path.GetFileNameWithoutExtension( playbackPatchPath ) + ":" );
+                            GetParameterNames( loopStartPatch, Path.GetFileNameWithoutExtension( playbackPatchPath ) + ":" );
                         }
                     }
 
@@ -326,8 +329,7 @@ namespace GameSynth
                     if ( !string.IsNullOrWhiteSpace( whooshPatchPath ) )
                     {
                         Patch referencedPatch = LoadPatch( whooshPatchPath );
-                        if ( referencedPatch != null )
-                            GetParameterNames( referencedPatch, Path.GetFileNameWithoutExtension( whooshPatchPath ) + ":" );
+                        GetParameterNames( referencedPatch, Path.GetFileNameWithoutExtension( whooshPatchPath ) + ":" );
 
                         // Added only when a referenced patch is set; both other methods handle
                         // this name specially.
@@ -355,6 +357,9 @@ namespace GameSynth
         public void GetParameterInfo( Patch patch, string paramPath, out Parameter parameter, Patch refPatch = null )
         {
             parameter = null;
+            // A referenced patch that LoadPatch could not read resolves nothing.
+            if ( patch == null )
+                return;
             if ( patch is ModularPatch )
             {
                 ModularPatch modPatch = patch as ModularPatch;
@@ -381,8 +386,7 @@ namespace GameSynth
                     paramPath = paramPath.Substring( paramPath.IndexOf( ':' ) + 1 );
                     // The rest after the first colon is resolved in the referenced patch; refPatch
                     // is not passed on, so deeper levels load their own.
-                    if ( refPatch != null )
-                        GetParameterInfo( refPatch, paramPath, out parameter );
+                    GetParameterInfo( refPatch, paramPath, out parameter );
 
                 }
                 else if ( StringUtils.CharCountInString( ':', paramPath ) == 1 )
@@ -413,8 +417,7 @@ namespace GameSynth
                     }
 
                     paramPath = paramPath.Substring( paramPath.IndexOf( ':' ) + 1 );
-                    if ( refPatch != null )
-                        GetParameterInfo( refPatch, paramPath, out parameter );
+                    GetParameterInfo( refPatch, paramPath, out parameter );
                 }
                 else
                     parameter = patch.Parameter_GetInfoByName( paramPath );
