@@ -174,21 +174,20 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper {
 			m_slider.DisableThumbPaint -= m_slider_DisableThumbPaint;
 			m_slider.Paint -= m_slider_Paint;
 
-			if(m_cmsAutomationCurve != null)
-				m_cmsAutomationCurve.Opening -= m_cmsAutomationCurve_Opening;
-			if(m_cmsMetaParameter != null)
-				m_cmsMetaParameter.Opening -= m_cmsMetaParameter_Opening;
-			if(m_cmsModulation != null)
-				m_cmsModulation.Opening -= m_cmsModulation_Opening;
-
 			m_lblValue.Click -= m_lblValue_Click;
 
-			if(m_cmsAutomationCurve != null)
+			if(m_cmsAutomationCurve != null) {
+				m_cmsAutomationCurve.Opening -= m_cmsAutomationCurve_Opening;
 				this.UnsubscribeAutomationCurveContextMenu();
-			if(m_cmsMetaParameter != null)
+			}
+			if(m_cmsMetaParameter != null) {
+				m_cmsMetaParameter.Opening -= m_cmsMetaParameter_Opening;
 				this.UnsubscribeMetaParameterContextMenu();
-			if(m_cmsModulation != null)
+			}
+			if(m_cmsModulation != null) {
+				m_cmsModulation.Opening -= m_cmsModulation_Opening;
 				this.UnsubscribeModulationsContextMenu();
+			}
 		}
 
 
