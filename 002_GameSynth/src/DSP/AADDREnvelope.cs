@@ -11,11 +11,11 @@ namespace GameSynth.DSP
         public int Delay { get; set; }
         public float GetDuration()
         {
-            return m_timeStamps[(int)END];
+            return m_timeStamps[END];
         }
         public int GetDurationInSamples()
         {
-            return m_timeStampsInSamples[(int)END];
+            return m_timeStampsInSamples[END];
         }
         /// <summary>
         /// Takes interleaved time/amplitude pairs. An odd length reads past the array, and more
@@ -34,33 +34,33 @@ namespace GameSynth.DSP
         }
         public void SetA1(float t, float amp)
         {
-            m_timeStamps[(int)A1] = t;
-            m_amplitude[(int)A1] = amp;
+            m_timeStamps[A1] = t;
+            m_amplitude[A1] = amp;
         }
         public void SetA2(float t, float amp)
         {
-            m_timeStamps[(int)A2] = t;
-            m_amplitude[(int)A2] = amp;
+            m_timeStamps[A2] = t;
+            m_amplitude[A2] = amp;
         }
         public void SetD1(float t, float amp)
         {
-            m_timeStamps[(int)D1] = t;
-            m_amplitude[(int)D1] = amp;
+            m_timeStamps[D1] = t;
+            m_amplitude[D1] = amp;
         }
         public void SetD2(float t, float amp)
         {
-            m_timeStamps[(int)D2] = t;
-            m_amplitude[(int)D2] = amp;
+            m_timeStamps[D2] = t;
+            m_amplitude[D2] = amp;
         }
         public void SetR(float t, float amp)
         {
-            m_timeStamps[(int)R] = t;
-            m_amplitude[(int)R] = amp;
+            m_timeStamps[R] = t;
+            m_amplitude[R] = amp;
         }
         public void SetEnd(float t, float amp)
         {
-            m_timeStamps[(int)END] = t;
-            m_amplitude[(int)END] = amp;
+            m_timeStamps[END] = t;
+            m_amplitude[END] = amp;
         }
         public AADDREnvelope()
         {
@@ -123,7 +123,7 @@ namespace GameSynth.DSP
                 do
                 {
                     m_segIdx++;
-                    if (m_segIdx == (int)END)
+                    if (m_segIdx == END)
                     {
                         m_isDone = true;
                         return 0;

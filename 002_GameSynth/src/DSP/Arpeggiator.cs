@@ -106,12 +106,12 @@ namespace GameSynth.DSP
         {
             float secsPerMinute = 60;
             float sampleRate =(float)Globals.Settings.SampleRate ;
-            float beatsPerMinute = (float)m_bpm;
+            float beatsPerMinute = m_bpm;
             float beatsPerNote = 4;
             float samplesPerSecond = (float)(secsPerMinute * sampleRate);
             float samplesPerBeat = samplesPerSecond / beatsPerMinute;
             float samplesPerMeasure = samplesPerBeat * beatsPerNote;
-            float division = (float)m_division;
+            float division = m_division;
             // For example, 44100 Hz at 120 BPM with Division 8 gives 60*44100/120 = 22050 samples
             // per beat, ×4 = 88200 per measure, /8 = 11025 samples per note.
             float samplesPerNote = (samplesPerMeasure / division);
@@ -202,7 +202,7 @@ namespace GameSynth.DSP
 
                     m_sampleIndex += upSample;
 
-                    RaiseEvent((uint)m_numNotesPlayed, (uint)(m_sampleIndex - localRemainder));
+                    RaiseEvent((uint)m_numNotesPlayed, m_sampleIndex - localRemainder);
                 }
                 else
                 {

@@ -92,7 +92,7 @@ namespace GameSynth.DSP
                 tmp = m_highpass.Process(m_lowpass.Process(m_noise.Tick()));
                 if (Math.Abs(tmp) > m_scaler)
                 {
-                    m_scaler = (float)Math.Abs(tmp);
+                    m_scaler = Math.Abs(tmp);
                 }
             }
 

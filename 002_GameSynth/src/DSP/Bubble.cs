@@ -30,7 +30,7 @@ namespace GameSynth.DSP
 			{
 				float theTime = (float) ticks / Globals.Settings.SampleRate;
 				float theFreq = f0 * (1 + rising * theTime);
-				float sound = (0.01f * (float) Math.Sin(Globals.Settings.AngularFreqScaler * theFreq * (float) ticks)) * damping;
+				float sound = (0.01f * (float) Math.Sin(Globals.Settings.AngularFreqScaler * theFreq * ticks)) * damping;
 				ticks++;
 				
 				// Done is set one tick after the envelope falls below kEpsilon, so the sample

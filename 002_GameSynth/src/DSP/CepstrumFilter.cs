@@ -20,7 +20,7 @@ namespace GameSynth.DSP
             // For example, 1000 becomes 1024.
             if (!MathUtils.IsPowerOf2(winSize))
             {
-                m_winSize = (int)MathUtils.NextPowerOf2(winSize);
+                m_winSize = MathUtils.NextPowerOf2(winSize);
             }
 
             CylerelFFT2 fft = new CylerelFFT2(m_winSize);

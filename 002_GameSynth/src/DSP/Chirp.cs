@@ -69,7 +69,7 @@ namespace GameSynth.DSP
                 // Converts Hz to cycles per sample so the sweep keeps the same pitch at any sample
                 // rate.
                 C0 /= Globals.Settings.SampleRate;
-                c = envelope * (float)(Math.Sin(2.0 * Math.PI * (double)C0 * (double)(m_index)));
+                c = envelope * (float)(Math.Sin(2.0 * Math.PI * (double)C0 * m_index));
             }
 
             float x = s + c;

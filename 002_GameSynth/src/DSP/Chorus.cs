@@ -163,13 +163,13 @@ namespace GameSynth.DSP
                 // Voice i uses the base delay divided by (i+1), scaled by 1 ± m_lfoAmount%. For
                 // example, 1000 samples with amount 50 sweeps voice 0 between 500 and 1500.
                 float delay = (float)m_delayInSamples / (float)(i + 1) * (1.0f + (m_lfoAmount / 100f) * m_lfo[i].Tick());
-                float testRI = (float)m_writeIndex - delay;
+                float testRI = m_writeIndex - delay;
 
                 // These loops wrap the fractional read position into [0, length).
                 while (testRI < 0)
-                    testRI += (float)m_buffer.Length;
+                    testRI += m_buffer.Length;
                 while (testRI >= m_buffer.Length)
-                    testRI -= (float)m_buffer.Length;
+                    testRI -= m_buffer.Length;
 
                 // On the last slot, linear interpolation wraps to slot 0 instead of reading past
                 // the end.

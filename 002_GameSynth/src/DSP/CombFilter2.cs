@@ -54,7 +54,7 @@ namespace GameSynth.DSP
         {
             float output = 0.0f;
             //calculate the read address as a floating point number
-            float readptr = (float)m_write - Delay - 1.0f;
+            float readptr = m_write - Delay - 1.0f;
             while (readptr < 0.0f) readptr += m_size;
 
             //split the read address into an integer and a fractional part.

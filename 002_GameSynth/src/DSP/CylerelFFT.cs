@@ -258,7 +258,7 @@ namespace GameSynth.DSP {
                     }
                     ks.Sum /= diff;
                 }
-                powerSpectrum[index++] = (float)ks.Sum;
+                powerSpectrum[index++] = ks.Sum;
                 while (i != centerFreq.Count) {
                     j = k;
                     k = l;
@@ -307,7 +307,7 @@ namespace GameSynth.DSP {
                     }
                     // x counts the bins on both slopes and normalises the band sum.
                     ks.Sum /= x;
-                    powerSpectrum[index++] = (float)ks.Sum;
+                    powerSpectrum[index++] = ks.Sum;
                 }
                 //  Last case
                 j = k;
@@ -333,7 +333,7 @@ namespace GameSynth.DSP {
                     }
                     ks.Sum /= t;
                 }
-                powerSpectrum[index++] = (float)ks.Sum;
+                powerSpectrum[index++] = ks.Sum;
                 return powerSpectrum;
             }
             public List<float> Get1000CenterFrequencyScale(int numOfBins) {

@@ -205,7 +205,7 @@ namespace GameSynth.DSP {
                     }
                     ks.Sum /= diff;
                 }
-                powerSpectrum[index++] = (float)ks.Sum;
+                powerSpectrum[index++] = ks.Sum;
                 while (i != centerFreq.Count) {
                     j = k;
                     k = l;
@@ -254,7 +254,7 @@ namespace GameSynth.DSP {
                     }
                     // Normalises by the number of bins covered on both slopes.
                     ks.Sum /= x;
-                    powerSpectrum[index++] = (float)ks.Sum;
+                    powerSpectrum[index++] = ks.Sum;
                 }
                 //  Last case
                 j = k;
@@ -280,7 +280,7 @@ namespace GameSynth.DSP {
                     }
                     ks.Sum /= t;
                 }
-                powerSpectrum[index++] = (float)ks.Sum;
+                powerSpectrum[index++] = ks.Sum;
                 return powerSpectrum;
             }
             /// <summary>

@@ -30,7 +30,7 @@ namespace GameSynth.DSP
             {
                 // Capping feedback at 99.9 keeps the loop gain below 1, so the echoes always
                 // decay.
-                m_feedback = (float)System.Math.Min(value, 99.9f); //don't allow 100% feedback
+                m_feedback = System.Math.Min(value, 99.9f); //don't allow 100% feedback
             }
         }
 
@@ -54,7 +54,7 @@ namespace GameSynth.DSP
 	        m_writeIndex = 0;
 
             m_time = time;
-            m_feedback = (float)System.Math.Min(feedback, 99.9f); //don't allow 100% feedback
+            m_feedback = System.Math.Min(feedback, 99.9f); //don't allow 100% feedback
             m_wet = mix;
 
             m_readIndex = 0;
@@ -75,7 +75,7 @@ namespace GameSynth.DSP
             // dry input.
             float d = m_delayBuffer[m_readIndex++];
             float o = d * m_feedback / 100f;
-            m_delayBuffer[m_writeIndex++] = (float)(sample + o);
+            m_delayBuffer[m_writeIndex++] = sample + o;
 
             m_readIndex %= DELAY_BUFFER_SIZE;
             m_writeIndex %= DELAY_BUFFER_SIZE;
@@ -129,7 +129,7 @@ namespace GameSynth.DSP
                 reduce *= feedback / 100f;
                 trim++;
             }
-            return (uint)(delay * (float)trim * Globals.Settings.SampleRate);
+            return (uint)(delay * trim * Globals.Settings.SampleRate);
         }
 
         public static int CalculateDelayedSamples(float delay, float feedback, float mix, float trimPoint, float sampleRate)

@@ -223,7 +223,7 @@ namespace GameSynth.DSP
 
                 // The waveform is returned without normalization, so it keeps its signed -1..1
                 // shape, unlike the analysed curves below.
-                if ((int)paramCurve.CurveType == (int)(CurveParameter.CurveAnalysisType.None))
+                if (paramCurve.CurveType == (int)(CurveParameter.CurveAnalysisType.None))
                 {
                     // 進捗
                     if (callback(0))
@@ -359,7 +359,7 @@ namespace GameSynth.DSP
             uint sampleRate = paramCurve.SourceAudioWaveFile.SampleRate;
             using (tsugiFeatureExtractionCSharp.AmplitudeAnalysisSetting setting = new tsugiFeatureExtractionCSharp.AmplitudeAnalysisSetting(
                 analysisSettings.FrameSize,
-                (uint)(analysisSettings.IntervalInSecond * (float)sampleRate),
+                (uint)(analysisSettings.IntervalInSecond * sampleRate),
                 analysisSettings.NoiseFloor * 0.34))
             {
                 String errorMessage;
@@ -420,7 +420,7 @@ namespace GameSynth.DSP
             // Unlike the ref overload, this native setting is not disposed.
             tsugiFeatureExtractionCSharp.AmplitudeAnalysisSetting nativeSetting = new tsugiFeatureExtractionCSharp.AmplitudeAnalysisSetting(
                 analysisSettings.FrameSize,
-                (uint)(analysisSettings.IntervalInSecond * (float)sampleRate),
+                (uint)(analysisSettings.IntervalInSecond * sampleRate),
                 analysisSettings.NoiseFloor * 0.34);
 
             String errorMessage;
@@ -481,7 +481,7 @@ namespace GameSynth.DSP
             uint sampleRate = paramCurve.SourceAudioWaveFile.SampleRate;
             using (tsugiFeatureExtractionCSharp.NoisinessAnalysisSetting setting = new tsugiFeatureExtractionCSharp.NoisinessAnalysisSetting(
                 analysisSettings.FrameSize,
-                (uint)(analysisSettings.IntervalInSecond * (float)sampleRate),
+                (uint)(analysisSettings.IntervalInSecond * sampleRate),
                 analysisSettings.Sensitivity,
                 analysisSettings.NoiseFloor * 0.34))  // 誤差修正
             {
@@ -526,7 +526,7 @@ namespace GameSynth.DSP
             }
             tsugiFeatureExtractionCSharp.NoisinessAnalysisSetting nativeSetting = new tsugiFeatureExtractionCSharp.NoisinessAnalysisSetting(
                 analysisSettings.FrameSize,
-                (uint)(analysisSettings.IntervalInSecond * (float)sampleRate),
+                (uint)(analysisSettings.IntervalInSecond * sampleRate),
                 analysisSettings.Sensitivity,
                 analysisSettings.NoiseFloor * 0.34); // ノイズ誤差修正
             String errorMessage;
@@ -574,7 +574,7 @@ namespace GameSynth.DSP
             uint sampleRate = paramCurve.SourceAudioWaveFile.SampleRate;
             using (tsugiFeatureExtractionCSharp.PitchAnalysisSetting setting = new tsugiFeatureExtractionCSharp.PitchAnalysisSetting(
                 analysisSettings.FrameSize,
-                (uint)(analysisSettings.IntervalInSecond * (float)sampleRate),
+                (uint)(analysisSettings.IntervalInSecond * sampleRate),
                 sampleRate,
                 analysisSettings.MinPitch,
                 analysisSettings.MaxPitch,
@@ -621,7 +621,7 @@ namespace GameSynth.DSP
             }
             tsugiFeatureExtractionCSharp.PitchAnalysisSetting nativeSetting = new tsugiFeatureExtractionCSharp.PitchAnalysisSetting(
                 pitchSetting.FrameSize,
-                (uint)(pitchSetting.IntervalInSecond * (float)sampleRate),
+                (uint)(pitchSetting.IntervalInSecond * sampleRate),
                 sampleRate,
                 pitchSetting.MinPitch,
                 pitchSetting.MaxPitch,
@@ -738,7 +738,7 @@ namespace GameSynth.DSP
             float[] buffer = TrimTo60Seconds(waveFile, owner);
 
             // The native detector uses a fixed window of 4096 and a hop of 2048 samples.
-            detectedEvents = DetectEvent(buffer, (float)waveFile.SampleRate, sensitivity, minIntervalInSecond, noiseThreshold, callback, owner);
+            detectedEvents = DetectEvent(buffer, waveFile.SampleRate, sensitivity, minIntervalInSecond, noiseThreshold, callback, owner);
         }
         private static List<SequencerEvent> DetectEvent(float[] data, float sampleRate,
             double sensitivity, double minIntervalInSecond, double noiseThreshold,

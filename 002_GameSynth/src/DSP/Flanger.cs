@@ -75,7 +75,7 @@ namespace GameSynth.DSP
 			m_delayInSamples = (uint)(delayTime * Globals.Settings.SampleRate);
 			// The ring buffer holds twice the delay so an LFO swing of up to +100% of the delay
 			// still stays inside one lap of the buffer.
-			uint inBufferSize = (uint)((float)m_delayInSamples * 2.0f); // should be enough, but can produce crackling for too high delay times...
+			uint inBufferSize = (uint)(m_delayInSamples * 2.0f); // should be enough, but can produce crackling for too high delay times...
 			m_buffer = new float[inBufferSize];
 			// Because the input can be moved between voices we allocate the max possible for num inits
 			m_voices = voices;
@@ -133,7 +133,7 @@ namespace GameSynth.DSP
 			{
 				// The floating point index we read from is delayTime/voices
 				float tReadIndex = ((float)m_delayInSamples/((float)i+1))*(1 + (m_lfoAmount/100.0f)*m_lfo[i].Tick());
-				float trueIndex = ((float)m_writeIndex - tReadIndex);
+				float trueIndex = (m_writeIndex - tReadIndex);
                 // Array is a ring buffer, so need to go around if negative
                 while (trueIndex < 0)
                     trueIndex += m_buffer.Length;
@@ -255,7 +255,7 @@ namespace GameSynth.DSP
                     float tempReadIndex = ((float)m_delayInSamples / ((float)v + 1.0f)) *
                         Interpolation.Linear(m_lfoBuffer[v][index0], m_lfoBuffer[v][index1], weight);
 
-                    float trueIndex = (float)m_writeIndex - tempReadIndex;
+                    float trueIndex = m_writeIndex - tempReadIndex;
 
                     // Array is a ring buffer, so wrap the index into its range
 					float preWrap = trueIndex - (float)Math.Floor(trueIndex / (float)m_buffer.Length) * (float)m_buffer.Length;
@@ -289,7 +289,7 @@ namespace GameSynth.DSP
 
                 // Fill channels:
                 for (int c = 0; c < channel; c++)
-                    audioData[i + c] = (float)finalOut;
+                    audioData[i + c] = finalOut;
 	        }
         }
 

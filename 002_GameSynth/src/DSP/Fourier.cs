@@ -209,7 +209,7 @@ namespace GameSynth.DSP
             }
 
             // special case for sub-bass
-            spectrum.Magnitudes[0] = (float)Math.Abs(dataCopy[0]);
+            spectrum.Magnitudes[0] = Math.Abs(dataCopy[0]);
             spectrum.Phases[0] = 0;
 
             // special case for Nyquist

@@ -40,7 +40,7 @@ namespace GameSynth.DSP
             }
             m_triangle.Mean = 0.5f;
             m_triangle.Variance = Interpolation.Linear(0.001f, 0.01f, Variation);
-            Amplitude = (float)Math.Max(m_triangle.Next(),0f);
+            Amplitude = Math.Max(m_triangle.Next(),0f);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace GameSynth.DSP
 
                         m_triangle.Mean = ((float)Pair / (float)(i + Pair)) * 0.5f;
                         m_triangle.Variance = Interpolation.Linear(0.0001f, 0.0003f, Variation);
-                        Amplitude = (float)Math.Max(m_triangle.Next(), 0f);
+                        Amplitude = Math.Max(m_triangle.Next(), 0f);
                     }
                     else
                     {
@@ -79,7 +79,7 @@ namespace GameSynth.DSP
 
                         m_triangle.Mean = ((float)Pair / (float)(i + Pair)) * 0.5f;
                         m_triangle.Variance = Interpolation.Linear(0.001f, 0.006f, Variation);
-                        Amplitude = (float)Math.Max(m_triangle.Next(), 0f);
+                        Amplitude = Math.Max(m_triangle.Next(), 0f);
                     }
 
                     m_stance[i] = !m_stance[i];

@@ -82,7 +82,7 @@ namespace GameSynth.DSP
         {
             // maxAttack must stay at or below the table length or the attack loop overruns the
             // table.
-            int attack = (int)(m_random.Next(minAttack, maxAttack));
+            int attack = m_random.Next(minAttack, maxAttack);
             float att = attack;
             for (int i = 0; i < attack; i++)
             {

@@ -11,14 +11,14 @@ namespace GameSynth.DSP
         public KarplusExcitation(int buffer_size)
         {
             m_buffer = new float[buffer_size];
-            m_index = (int)(0);
+            m_index = 0;
         }
 
         public float Tick(float input, float delay, float feedback)
         {
             // The delay is clamped to the range 0 to Length-1 samples, so the read position never
             // overtakes the write position.
-            delay = System.Math.Min(System.Math.Max(delay, 0), (float)(m_buffer.Length - 1)); // sanity clip.
+            delay = System.Math.Min(System.Math.Max(delay, 0), m_buffer.Length - 1); // sanity clip.
 
             m_buffer[m_index] = input; // Update the buffer with the input at the current index.
             float readIndex = m_index - delay; // generate the new floating point index for reading out with interpolation.

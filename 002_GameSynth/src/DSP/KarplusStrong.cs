@@ -68,7 +68,7 @@ namespace GameSynth.DSP
 			}
 			// The averaging filter adds SS samples of delay; p is shortened by one if that would
 			// overshoot the loop length.
-			delay=(float)p+SS;
+			delay=p+SS;
 			if (delay > loop)
 				delay=(--p)+SS;
 			

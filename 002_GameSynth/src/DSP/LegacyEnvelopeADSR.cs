@@ -93,7 +93,7 @@ namespace GameSynth.DSP
             float output = 0.0f;
             if (KeyOn)
             {
-                float t = (float)m_ticks * m_inverseSRate;
+                float t = m_ticks * m_inverseSRate;
 
                 if (t < m_duration)
                 {

@@ -160,7 +160,7 @@ namespace GameSynth.DSP
                     // before release.
                     m_samplesBeforeReleasing = m_attackInSamples;
                 }
-                m_lastGain = (float)Math.Exp((double)m_lastCoeff);
+                m_lastGain = (float)Math.Exp(m_lastCoeff);
                 return val * m_output * m_lastGain;
             }
             else if (m_isSaturated)
@@ -188,7 +188,7 @@ namespace GameSynth.DSP
                     m_isAttack = false;
                     m_isSaturated = false;
                 }
-                m_lastGain = (float)Math.Exp((double)m_lastCoeff);
+                m_lastGain = (float)Math.Exp(m_lastCoeff);
                 return val * m_output * m_lastGain;
             }
 

@@ -230,7 +230,7 @@ namespace GameSynth.DSP
             {
                 // Abs signal  for normalization of the input signal 
                 if ((float)Math.Abs(input[i]) > m_maxSignalAmp)
-                    m_maxSignalAmp = (float)Math.Abs(input[i]);
+                    m_maxSignalAmp = Math.Abs(input[i]);
 
                 // Only the newest hop of each window is added to the energy total, so overlapping
                 // samples count once.

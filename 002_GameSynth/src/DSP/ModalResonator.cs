@@ -258,7 +258,7 @@ namespace GameSynth.DSP
                 float ampNow = 0.0f;
                 foreach (Mode m in m_modes)
                 {
-                    ampNow += m.Amplitude * (float)Math.Sin((double)Globals.Settings.AngularFreqScaler * (double)m.Frequency * (double)i);
+                    ampNow += m.Amplitude * (float)Math.Sin((double)Globals.Settings.AngularFreqScaler * (double)m.Frequency * i);
                 }
                 if (ampNow > maxLevel) maxLevel = ampNow;
             }

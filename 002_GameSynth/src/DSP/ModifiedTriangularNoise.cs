@@ -136,7 +136,7 @@ namespace GameSynth.DSP
             // Classic LCG masked to 31 bits. Every generator shares a single state, stored in
             // m_rand[0].
             long x = (1103515245 * m_rand[0] + 12345) & 0x7FFFFFFF;
-            return (int)(m_rand[0] = (int)x);
+            return m_rand[0] = (int)x;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace GameSynth.DSP
                             // it.
                             m_LFOFrequency = MathUtils.Clamp(value, 0.0f, Globals.Settings.SampleRate / 2f);
                             if (m_LFO != null)
-                                m_LFO.Frequency = (float)m_LFOFrequency;
+                                m_LFO.Frequency = m_LFOFrequency;
                         }
         }
         public float LFOAmplitude{	

@@ -40,7 +40,7 @@ namespace GameSynth.DSP
             set
             {
                 //calculate current offset
-                m_offset.Add(((float)m_index * m_phase_incre));
+                m_offset.Add((m_index * m_phase_incre));
 
                 //update
                 m_phase_incre = value * Globals.Settings.AngularFreqScaler;
@@ -59,7 +59,7 @@ namespace GameSynth.DSP
         public void SetFreq(float freq)
         {
             //calculate current offset
-            m_offset.Add(((float)m_index * m_phase_incre));
+            m_offset.Add((m_index * m_phase_incre));
 
             //update
             m_phase_incre = freq * Globals.Settings.AngularFreqScaler;
@@ -148,7 +148,7 @@ namespace GameSynth.DSP
 
             m_current_radian.Sum = m_offset.Sum;
 
-            m_current_radian.Add((float)m_index++ * m_phase_incre);
+            m_current_radian.Add(m_index++ * m_phase_incre);
 
             if(m_current_radian.Sum > Math.PI)
             {
@@ -333,12 +333,12 @@ namespace GameSynth.DSP
 
             if (flPoint >= Table.Length)
             {
-                flPoint -= ((int)(flPoint / Table.Length) * Table.Length);
+                flPoint -= ((flPoint / Table.Length) * Table.Length);
             }
 
             if (ceilPoint >= Table.Length)
             {
-                ceilPoint -= ((int)(ceilPoint / Table.Length) * Table.Length);
+                ceilPoint -= ((ceilPoint / Table.Length) * Table.Length);
             }
 
             m_ptr += (Frequency / m_fs);
@@ -377,12 +377,12 @@ namespace GameSynth.DSP
 
             if (flPoint >= Table.Length)
             {
-                flPoint -= ((int)(flPoint / Table.Length) * Table.Length);
+                flPoint -= ((flPoint / Table.Length) * Table.Length);
             }
 
             if (ceilPoint >= Table.Length)
             {
-                ceilPoint -= ((int)(ceilPoint / Table.Length) * Table.Length);
+                ceilPoint -= ((ceilPoint / Table.Length) * Table.Length);
             }
 
             return Table[flPoint] * (1 - point) + Table[ceilPoint] * point;

@@ -40,7 +40,7 @@ namespace GameSynth.DSP
             }
             else
             {
-                m_winSize = (int)MathUtils.NextPowerOf2(winSize);
+                m_winSize = MathUtils.NextPowerOf2(winSize);
             }
 
             //initialize fft

@@ -107,7 +107,7 @@ namespace GameSynth.DSP
                 // raises the pitch, below 1 lowers it.
                 float num2 = (float)i * this.Scale + (float)num;
                 int num3 = (int)num2;
-                num2 -= (float)num3;
+                num2 -= num3;
                 int num4 = num3 + 1;
 
                 while (num3 >= this.m_buffer.Length)
@@ -145,7 +145,7 @@ namespace GameSynth.DSP
             }
 
             int size = this.m_winSize / 2;
-            float minDiff = (float)this.m_winSize;
+            float minDiff = this.m_winSize;
 
             float dt;
 

@@ -132,7 +132,7 @@ namespace GameSynth.DSP
                     float tmp = phase - m_LastPhase[i];
                     m_LastPhase[i] = phase;
 
-                    tmp -= (float)i * m_ohm;
+                    tmp -= i * m_ohm;
 
                     // map delta phase into +/- Pi interval
                     int qpd = (int)(tmp / (float)Math.PI);   // qpd = number of PIs in phase difference
@@ -174,7 +174,7 @@ namespace GameSynth.DSP
                     float tmp = m_synth[index + 1];
 
                     tmp = (float)(2.0f * Math.PI * ((tmp / m_freqPerBin - i) / m_osampling));
-                    tmp += (float)i * m_ohm;
+                    tmp += i * m_ohm;
                     m_SumPhase[i] += tmp;
 
                     float phase = m_SumPhase[i];

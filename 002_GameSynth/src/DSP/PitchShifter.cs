@@ -157,7 +157,7 @@ namespace GameSynth.DSP
                     gLastPhase[k] = (float)phase;
 
                     /* subtract expected phase difference */
-                    tmp -= (double)k * expct;
+                    tmp -= k * expct;
 
                     /* map delta phase into +/- Pi interval */
                     qpd = (long)(tmp / (Math.PI));
@@ -172,13 +172,13 @@ namespace GameSynth.DSP
                     {
                         qpd -= qpd & 1;
                     }
-                    tmp -= Math.PI * (double)qpd;
+                    tmp -= Math.PI * qpd;
 
                     /* get deviation from bin frequency from the +/- Pi interval */
                     tmp = osamp * tmp / (2.0 * Math.PI);
 
                     /* compute the k-th partials' true frequency */
-                    tmp = (double)k * freqPerBin + tmp * freqPerBin;
+                    tmp = k * freqPerBin + tmp * freqPerBin;
 
                     /* store magnitude and true frequency in analysis arrays */
                     gAnaMagn[k] = (float)magn;
@@ -258,7 +258,7 @@ namespace GameSynth.DSP
                     tmp = gSynFreq[k];
 
                     /* subtract bin mid frequency */
-                    tmp -= (double)k * freqPerBin;
+                    tmp -= k * freqPerBin;
 
                     /* get bin deviation from freq deviation */
                     tmp /= freqPerBin;
@@ -267,7 +267,7 @@ namespace GameSynth.DSP
                     tmp = 2.0 * Math.PI * tmp / osamp;
 
                     /* add the overlap phase advance back in */
-                    tmp += (double)k * expct;
+                    tmp += k * expct;
 
                     /* accumulate delta phase to get bin phase */
                     gSumPhase[k] += (float)tmp;
@@ -389,7 +389,7 @@ namespace GameSynth.DSP
                         gLastPhase[k] = (float)phase;
 
                         /* subtract expected phase difference */
-                        tmp -= (double)k * expct;
+                        tmp -= k * expct;
 
                         /* map delta phase into +/- Pi interval */
                         qpd = (long)(tmp / (Math.PI));
@@ -401,13 +401,13 @@ namespace GameSynth.DSP
                         {
                             qpd -= qpd & 1;
                         }
-                        tmp -= Math.PI * (double)qpd;
+                        tmp -= Math.PI * qpd;
 
                         /* get deviation from bin frequency from the +/- Pi interval */
                         tmp = osamp * tmp / (2.0 * Math.PI);
 
                         /* compute the k-th partials' true frequency */
-                        tmp = (double)k * freqPerBin + tmp * freqPerBin;
+                        tmp = k * freqPerBin + tmp * freqPerBin;
 
                         /* store magnitude and true frequency in analysis arrays */
                         gAnaMagn[k] = (float)magn;
@@ -470,7 +470,7 @@ namespace GameSynth.DSP
                         tmp = gSynFreq[k];
 
                         /* subtract bin mid frequency */
-                        tmp -= (double)k * freqPerBin;
+                        tmp -= k * freqPerBin;
 
                         /* get bin deviation from freq deviation */
                         tmp /= freqPerBin;
@@ -479,7 +479,7 @@ namespace GameSynth.DSP
                         tmp = 2.0 * Math.PI * tmp / osamp;
 
                         /* add the overlap phase advance back in */
-                        tmp += (double)k * expct;
+                        tmp += k * expct;
 
                         /* accumulate delta phase to get bin phase */
                         gSumPhase[k] += (float)tmp;

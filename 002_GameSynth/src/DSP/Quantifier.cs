@@ -24,7 +24,7 @@ namespace GameSynth.DSP
         {
             m_numBits = numBits;
             // 8 bits gives num 256, so levels run from -128 to 127.
-            int num = (int)Math.Pow(2.0, (double)m_numBits);
+            int num = (int)Math.Pow(2.0, m_numBits);
             m_maxValue = num / 2 - 1;
             m_minValue = -(num / 2);
         }

@@ -79,30 +79,30 @@ namespace GameSynth.DSP
             float sampleToTimeRatio = Globals.Settings.SampleRate / 44100.0f;
 
             // Original tuning, sample rate adjusted
-            combtuningL1 = (int)((float)(1116) * sampleToTimeRatio);
-            combtuningR1 = (int)((float)(1116 + stereospread)* sampleToTimeRatio);  // L/R tunings from fverb
-            combtuningL2 = (int)((float)(1188)* sampleToTimeRatio);
-            combtuningR2 = (int)((float)(1188 + stereospread)* sampleToTimeRatio);
-            combtuningL3 = (int)((float)(1277)* sampleToTimeRatio);
-            combtuningR3 = (int)((float)(1277 + stereospread)* sampleToTimeRatio);
-            combtuningL4 = (int)((float)(1356)* sampleToTimeRatio);
-            combtuningR4 = (int)((float)(1356 + stereospread)* sampleToTimeRatio);
-            combtuningL5 = (int)((float)(1422)* sampleToTimeRatio);
-            combtuningR5 = (int)((float)(1422 + stereospread)* sampleToTimeRatio);
-            combtuningL6 = (int)((float)(1491)* sampleToTimeRatio);
-            combtuningR6 = (int)((float)(1491 + stereospread)* sampleToTimeRatio);
-            combtuningL7 = (int)((float)(1557)* sampleToTimeRatio);
-            combtuningR7 = (int)((float)(1557 + stereospread)* sampleToTimeRatio);
-            combtuningL8 = (int)((float)(1617)* sampleToTimeRatio);
-            combtuningR8 = (int)((float)(1617 + stereospread)* sampleToTimeRatio);
-            allpasstuningL1 = (int)((float)(556)* sampleToTimeRatio);
-            allpasstuningR1 = (int)((float)(556 + stereospread)* sampleToTimeRatio);
-            allpasstuningL2 = (int)((float)(441)* sampleToTimeRatio);
-            allpasstuningR2 = (int)((float)(441 + stereospread)* sampleToTimeRatio);
-            allpasstuningL3 = (int)((float)(341)* sampleToTimeRatio);
-            allpasstuningR3 = (int)((float)(341 + stereospread)* sampleToTimeRatio);
-            allpasstuningL4 = (int)((float)(225)* sampleToTimeRatio);
-            allpasstuningR4 = (int)((float)(225 + stereospread) * sampleToTimeRatio);
+            combtuningL1 = (int)(1116 * sampleToTimeRatio);
+            combtuningR1 = (int)((1116 + stereospread)* sampleToTimeRatio);  // L/R tunings from fverb
+            combtuningL2 = (int)(1188* sampleToTimeRatio);
+            combtuningR2 = (int)((1188 + stereospread)* sampleToTimeRatio);
+            combtuningL3 = (int)(1277* sampleToTimeRatio);
+            combtuningR3 = (int)((1277 + stereospread)* sampleToTimeRatio);
+            combtuningL4 = (int)(1356* sampleToTimeRatio);
+            combtuningR4 = (int)((1356 + stereospread)* sampleToTimeRatio);
+            combtuningL5 = (int)(1422* sampleToTimeRatio);
+            combtuningR5 = (int)((1422 + stereospread)* sampleToTimeRatio);
+            combtuningL6 = (int)(1491* sampleToTimeRatio);
+            combtuningR6 = (int)((1491 + stereospread)* sampleToTimeRatio);
+            combtuningL7 = (int)(1557* sampleToTimeRatio);
+            combtuningR7 = (int)((1557 + stereospread)* sampleToTimeRatio);
+            combtuningL8 = (int)(1617* sampleToTimeRatio);
+            combtuningR8 = (int)((1617 + stereospread)* sampleToTimeRatio);
+            allpasstuningL1 = (int)(556* sampleToTimeRatio);
+            allpasstuningR1 = (int)((556 + stereospread)* sampleToTimeRatio);
+            allpasstuningL2 = (int)(441* sampleToTimeRatio);
+            allpasstuningR2 = (int)((441 + stereospread)* sampleToTimeRatio);
+            allpasstuningL3 = (int)(341* sampleToTimeRatio);
+            allpasstuningR3 = (int)((341 + stereospread)* sampleToTimeRatio);
+            allpasstuningL4 = (int)(225* sampleToTimeRatio);
+            allpasstuningR4 = (int)((225 + stereospread) * sampleToTimeRatio);
 
         }
 

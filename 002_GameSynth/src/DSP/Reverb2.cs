@@ -186,34 +186,34 @@ namespace GameSynth.DSP
 
 				if (m_milisTimeOut1 == -1 && sum <= 0.1f)
 				{
-					m_milisTimeOut1 = (int)sample;
+					m_milisTimeOut1 = sample;
 				}
 
 				if (m_milisTimeOut2 == -1 && sum <= 0.01f)
 				{
-					m_milisTimeOut2 = (int)sample;
+					m_milisTimeOut2 = sample;
 				}
 
 				if (m_milisTimeOut3 == -1 && sum <= 0.001f)
 				{
-					m_milisTimeOut3 = (int)sample;
+					m_milisTimeOut3 = sample;
 				}
 			}
 			while (sample < maxSample && (m_milisTimeOut1 == -1 || m_milisTimeOut2 == -1 || m_milisTimeOut3 == -1));
 
 			if (m_milisTimeOut1 == -1)
 			{
-				m_milisTimeOut1 = (int)maxSample;
+				m_milisTimeOut1 = maxSample;
 			}
 
 			if (m_milisTimeOut2 == -1)
 			{
-				m_milisTimeOut2 = (int)maxSample;
+				m_milisTimeOut2 = maxSample;
 			}
 
 			if (m_milisTimeOut3 == -1)
 			{
-				m_milisTimeOut3 = (int)maxSample;
+				m_milisTimeOut3 = maxSample;
 			}
 
 			return new Tuple<int,int,int>(m_milisTimeOut1, m_milisTimeOut2, m_milisTimeOut3);

@@ -63,7 +63,7 @@ namespace GameSynth.DSP
         /// </summary>
         public float FractionalRead(float index)
         {
-            float _lengthF = (float)_length;
+            float _lengthF = _length;
 
             if (index < 0f)
                 index -= ((float)System.Math.Floor(index / _lengthF) * _lengthF);

@@ -53,7 +53,7 @@ namespace GameSynth.DSP
 
         #region fields
         private double m_phaseInc;
-        private double m_phasor = (double)1.0f;
+        private double m_phasor = 1.0f;
         private bool doLinearInterp = true;
         private int numWaveTableSlots = 32;
         private int m_numWaveTables;

@@ -254,7 +254,7 @@ namespace GameSynth.DSP
 
             // clamp the samples
             for (int i = 0; i < buffer.Length; ++i)
-                buffer[i] = (float)Math.Max(-1f, Math.Min(buffer[i], 1f));
+                buffer[i] = Math.Max(-1f, Math.Min(buffer[i], 1f));
         }
         /// <summary>
         /// Works on interleaved audio: only the first sample of each frame is shaped, then copied

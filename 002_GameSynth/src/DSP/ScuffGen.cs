@@ -66,7 +66,7 @@ namespace GameSynth.DSP
             }
 
             // Before the delay nothing is ticked, so the bands' filters start fresh at onset.
-            float t = (float)m_timeStamp - m_delay;
+            float t = m_timeStamp - m_delay;
             float o = 0;
             if (t > 0)
             {

@@ -12,7 +12,7 @@ namespace GameSynth.DSP
         public void WirteSample(float sample, int index)
         {
             int bufferSize = m_buffer.Length;
-            index -= (int)(index / bufferSize) * bufferSize;
+            index -= (index / bufferSize) * bufferSize;
             CurrentPosition = index;
             m_buffer[index] = sample;
         }
@@ -26,7 +26,7 @@ namespace GameSynth.DSP
             int bufferSize = m_buffer.Length;
             if (index >= bufferSize)
             {
-                index -= (int)(index / bufferSize) * bufferSize;
+                index -= (index / bufferSize) * bufferSize;
             }
             CurrentPosition = index;
             m_buffer[index] = sample;

@@ -36,7 +36,7 @@ namespace GameSynth.DSP
 		/// </summary>
 		public Spectrum(float[] data)
 		{
-			MathUtils.ZeroPad(ref data, (int) MathUtils.NextPowerOf2(data.Length));
+			MathUtils.ZeroPad(ref data, MathUtils.NextPowerOf2(data.Length));
 			Spectrum spectrum = Fourier.MagnitudeSpectrum(data);
 			m_magnitudes = spectrum.Magnitudes;
 			m_phases	 = spectrum.m_phases;
@@ -547,7 +547,7 @@ namespace GameSynth.DSP
 			
 			const uint FFT_SIZE = 1024;
 			const uint FFT_HOP_SIZE = FFT_SIZE / 2;
-			float sampleRate = (float) audioFile.SampleRate;
+			float sampleRate = audioFile.SampleRate;
 
 			// Band.Bands is shared static state, so concurrent calls would overwrite each other's
 			// bin counts.

@@ -103,7 +103,7 @@ namespace GameSynth.DSP
             float sample = 0;
 
             int r1 = (int)m_read1;
-            float f1 = m_read1 - (float)r1;
+            float f1 = m_read1 - r1;
             while (r1 >= m_buffer1.Length) r1 -= m_buffer1.Length;
             while (r1 < 0) r1 += m_buffer1.Length;
 
@@ -120,7 +120,7 @@ namespace GameSynth.DSP
             sample += (m_buffer1[r1] * (1 - f1) + m_buffer1[r1_next] * f1) * envelope;
 
             int r2 = (int)m_read2;
-            float f2 = m_read2 - (float)r2;
+            float f2 = m_read2 - r2;
             while (r2 >= m_buffer2.Length) r2 -= m_buffer2.Length;
             while (r2 < 0) r2 += m_buffer2.Length;
 

@@ -123,7 +123,7 @@ namespace GameSynth.DSP
             m_peakFilter.PeakGain = (Rumble * 14.0f);
             // Distance 0 gives a +4 dB bell at 1 kHz; distance 1 gives -11 dB, dulling far
             // strikes, and the gain below then doubles the level.
-            m_bell.PeakGain = Distance * (float)-15 + 4;
+            m_bell.PeakGain = Distance * -15 + 4;
             output = m_peakFilter.Process(output);
             output = m_bell.Process(output);
 
