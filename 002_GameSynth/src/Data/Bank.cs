@@ -246,7 +246,7 @@ namespace GameSynth.Data
             // Now compute offsets
             // We need the actual number of bytes written so far to the file, minus 16
             // this is why we read the directly from the StreamWriter
-            uint headerSize = (uint)16;
+            uint headerSize = 16;
             uint offset = (uint)writer.BaseStream.Position + totalPatches * 4 - headerSize;
 
             // Adjust to account for additional index data
@@ -308,7 +308,7 @@ namespace GameSynth.Data
 
                     // Align to alignment increment
                     if(offset % context.Alignment != 0)
-                        offset += (uint)(context.Alignment - offset % context.Alignment);
+                        offset += context.Alignment - offset % context.Alignment;
                 }
                 catch // Unable to access one of the external assets
                 {

@@ -157,7 +157,7 @@ namespace GameSynth.Data
                     if (this.SourceAudioWaveFile.ReadHeader() == WaveFile.Result.Success && this.SourceAudioWaveFile.ReadData() == WaveFile.Result.Success)
                     {
                         //Set analysis settings
-                        int randomNum = (int)random.Next(4);
+                        int randomNum = random.Next(4);
                         // The analysis type is picked after the file loads, so a failed file
                         // leaves both type and settings unchanged.
                         switch (randomNum)

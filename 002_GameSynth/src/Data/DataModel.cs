@@ -373,7 +373,7 @@ namespace GameSynth.Data
                         {
                             int intIndex = (int)m_indexSignal;
                             int intIndex2 = intIndex + 1;
-                            float interpolation = (float)m_indexSignal - intIndex;
+                            float interpolation = m_indexSignal - intIndex;
                             buffer[i] = Interpolation.Linear(m_envelopeSignal[intIndex], m_envelopeSignal[intIndex2], interpolation);
 
                             m_indexSignal += m_playbackSpeed * a2kRate;
@@ -481,7 +481,7 @@ namespace GameSynth.Data
         /// </summary>
         public uint WriteBinary(ref EndianBinaryWriter writer, ref BinaryContext context)
         {
-            long start = (long)writer.BaseStream.Position;
+            long start = writer.BaseStream.Position;
 
             uint flags = 0;
             if (EnvelopeMode.FromAnalysis == m_envelopeMode)
@@ -515,7 +515,7 @@ namespace GameSynth.Data
             }
 
             writer.AlignToWord(context.Alignment);
-            long end = (long)writer.BaseStream.Position;
+            long end = writer.BaseStream.Position;
             return (uint)(end - start);
         }
 
@@ -707,7 +707,7 @@ namespace GameSynth.Data
         /// </summary>
         public uint WriteBinary(ref EndianBinaryWriter writer, ref BinaryContext context)
         {
-            long start = (long)writer.BaseStream.Position;
+            long start = writer.BaseStream.Position;
 
             Patch.AddAsset(m_spectrumSourceFile, ref writer, ref context);
 
@@ -721,7 +721,7 @@ namespace GameSynth.Data
                 writer.Write(param.Q);
             }
 
-            long end = (long)writer.BaseStream.Position;
+            long end = writer.BaseStream.Position;
             return (uint)(end - start);
         }
 

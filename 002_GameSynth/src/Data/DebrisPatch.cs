@@ -711,7 +711,7 @@ namespace GameSynth.Data
                 string rndSeed = doc.SelectSingleNode("//ModelSpecific").SelectSingleNode("//RandomSeed").Attributes[0].Value;
                 m_rndSeed = Convert.ToInt32(rndSeed);
 
-                ISketchPadData data = (ISketchPadData)this;
+                ISketchPadData data = this;
                 XmlUtils.ReadSketchPadData(doc, ref data, ref m_bVariationEnabled, source, false);
             }
             catch (Exception)

@@ -63,7 +63,7 @@ namespace GameSynth.Data
                     // carries into the next bit, e.g. 1 twice gives 4.
                     bitmask += (UInt32)(1 << nameIndex);
                 }
-                writer.Write((UInt32)bitmask);
+                writer.Write(bitmask);
             }
             else
             {

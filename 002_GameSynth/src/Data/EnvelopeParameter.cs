@@ -162,7 +162,7 @@ namespace GameSynth.Data
             List<object> parameterList = new List<object>();
             parameterList.Add(m_name);
             parameterList.Add(m_description);
-            parameterList.Add((EnvelopeType)m_type);
+            parameterList.Add(m_type);
             parameterList.Add(m_flags);
             object[] parameterArray = parameterList.ToArray();
             return parameterArray;

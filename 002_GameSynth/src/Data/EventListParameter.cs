@@ -108,7 +108,7 @@ namespace GameSynth.Data
             writer.Write((UInt32)EventList.Count);
             foreach (SequencerEvent eventData in EventList)
             {
-                writer.Write((UInt32)eventData.Time);
+                writer.Write(eventData.Time);
                 writer.Write((float)eventData.Value1);
                 writer.Write((float)eventData.Value2);
                 writer.Write((float)eventData.Value3);

@@ -518,7 +518,7 @@ namespace GameSynth.Data
                 {
                     if (parameterCurve.GetLength() > maxPointCount)
                     {
-                        maxPointCount = (uint)parameterCurve.GetLength();
+                        maxPointCount = parameterCurve.GetLength();
                     }
                 }
                 // Duration is the longest curve in samples, divided by the sample rate.
@@ -1087,7 +1087,7 @@ namespace GameSynth.Data
                 {
                     if (color.IsEmpty)
                     {
-                        writer.Write((uint)0xFFFFFFFF);
+                        writer.Write(0xFFFFFFFF);
                     }
                     else
                     {
@@ -1101,7 +1101,7 @@ namespace GameSynth.Data
                 // fixed size.
                 for (int i = 0; i < 10; ++i)
                 {
-                    writer.Write((uint)0xFFFFFFFF);
+                    writer.Write(0xFFFFFFFF);
                 }
             }
 

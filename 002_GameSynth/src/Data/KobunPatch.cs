@@ -282,7 +282,7 @@ namespace GameSynth.Data
                 reverbReleaseLength = (uint)m_reverbTrimPoint.Item1;
             }
 
-            return (uint)(reverbLength + reverbReleaseLength);
+            return reverbLength + reverbReleaseLength;
         }
         /// <summary>
         /// Called from outside to start the release early. It resets the release counters.
@@ -416,8 +416,8 @@ namespace GameSynth.Data
                         // measured against the segment length. Example: previous point Time 500,
                         // point Time 1000, m_index 750 gives 250/500 = 0.5. A segment of zero
                         // length counts as finished.
-                        float segmentStartTime = (float)curve.ParameterCurvePoints[point - 1].Time;
-                        float segmentLength = (float)curve.ParameterCurvePoints[point].Time - segmentStartTime;
+                        float segmentStartTime = curve.ParameterCurvePoints[point - 1].Time;
+                        float segmentLength = curve.ParameterCurvePoints[point].Time - segmentStartTime;
                         float curveSegmentFinishedPercentageNormInv = segmentLength > 0 ? MathUtils.Clamp(((float)m_index - segmentStartTime) / segmentLength, 0f, 1f) : 1f;
 
                         // Linearly interpolate

@@ -95,7 +95,7 @@ namespace GameSynth.Data
             // This order (value, count, then variations) must match the 8 leading bytes counted in
             // CalculateBinarySize, whose padding is written after the variations.
             long end = writer.BaseStream.Position + CalculateBinarySize(ref context);
-            writer.Write((float)(m_value));                // float
+            writer.Write(m_value);                // float
             writer.Write((uint)(m_variations.Count));         // uint
             foreach (var variation in m_variations)
                 variation.WriteBinary(ref writer, ref context);

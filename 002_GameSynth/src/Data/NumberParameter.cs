@@ -101,7 +101,7 @@ namespace GameSynth.Data
             ReadAutomationCurveName(node);
             // Value and RandomRange are read with the invariant culture to match Write, so a file
             // saved on one locale loads on another.
-            Value = (float)Convert.ToSingle(XmlUtils.GetParameter(node, "Value", "value"), CultureInfo.InvariantCulture);
+            Value = Convert.ToSingle(XmlUtils.GetParameter(node, "Value", "value"), CultureInfo.InvariantCulture);
             RandomRange = Convert.ToSingle(XmlUtils.GetParameter(node, "RandomRange", "value"), CultureInfo.InvariantCulture);
         }
 

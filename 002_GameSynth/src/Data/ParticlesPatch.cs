@@ -1062,7 +1062,7 @@ namespace GameSynth.Data {
 				writer.Write(m_totalWeights);      // total weights
 				// The first sample record follows the count, the total weight and one uint offset
 				// per sample.
-				index = (uint)(sizeof(uint) + sizeof(float) + (uint)m_waves.Count * sizeof(uint));
+				index = sizeof(uint) + sizeof(float) + (uint)m_waves.Count * sizeof(uint);
 
 				// start of sample list
 				for (int i = 0; i < m_waves.Count; i++) {

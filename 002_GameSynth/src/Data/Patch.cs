@@ -272,29 +272,29 @@ namespace GameSynth.Data
 		/// </summary>
 		public Parameter AlgoParameter_GetInfo(short index)
 		{
-			if (index < 0 || (int)index >= this.m_algoParameters.Count)
+			if (index < 0 || index >= this.m_algoParameters.Count)
 			{
 				return null;
 			}
-			return this.m_algoParameters[(int)index];
+			return this.m_algoParameters[index];
 		}
 
 		public object AlgoParameter_GetValue(short index)
 		{
-			if (index < 0 || (int)index >= this.m_algoParameters.Count)
+			if (index < 0 || index >= this.m_algoParameters.Count)
 			{
 				return null;
 			}
-			return this.m_algoParameters[(int)index].Value;
+			return this.m_algoParameters[index].Value;
 		}
 
 		public object AlgoParameter_GetValue(string name)
 		{
-			for (short i = 0; (int)i < this.m_algoParameters.Count; i += 1)
+			for (short i = 0; i < this.m_algoParameters.Count; i += 1)
 			{
-				if (this.m_algoParameters[(int)i].Name == name)
+				if (this.m_algoParameters[i].Name == name)
 				{
-					return this.m_algoParameters[(int)i].Value;
+					return this.m_algoParameters[i].Value;
 				}
 			}
 			return null;
@@ -306,19 +306,19 @@ namespace GameSynth.Data
 		/// </summary>
 		public bool AlgoParameter_SetValue(short index, object value)
 		{
-			if (index < 0 || (int)index >= this.m_algoParameters.Count)
+			if (index < 0 || index >= this.m_algoParameters.Count)
 			{
 				return false;
 			}
-			if (this.m_algoParameters[(int)index].Value != value)
+			if (this.m_algoParameters[index].Value != value)
 			{
-				this.m_algoParameters[(int)index].Value = value;
+				this.m_algoParameters[index].Value = value;
 				this.IsModified = true;
 				if (this.ChangeAlgoParameterValue != null)
 				{
 					// The event carries the value read back after the store, not the argument that
 					// was passed in.
-					this.ChangeAlgoParameterValue(this, this.m_algoParameters[(int)index].Name, index, this.m_algoParameters[(int)index].Value);
+					this.ChangeAlgoParameterValue(this, this.m_algoParameters[index].Name, index, this.m_algoParameters[index].Value);
 				}
 			}
 			return true;
@@ -326,9 +326,9 @@ namespace GameSynth.Data
 
 		public short AlgoParameter_GetIndex(string name)
 		{
-			for (short i = 0; (int)i < this.m_algoParameters.Count; i += 1)
+			for (short i = 0; i < this.m_algoParameters.Count; i += 1)
 			{
-				if (this.m_algoParameters[(int)i].Name == name)
+				if (this.m_algoParameters[i].Name == name)
 				{
 					return i;
 				}
@@ -380,20 +380,20 @@ namespace GameSynth.Data
 
 		public Parameter Parameter_GetInfo(short index)
 		{
-			if (index < 0 || (int)index >= this.m_parameters.Count)
+			if (index < 0 || index >= this.m_parameters.Count)
 			{
 				return null;
 			}
-			return this.m_parameters[(int)index];
+			return this.m_parameters[index];
 		}
 
 		public object Parameter_GetValue(short index)
 		{
-			if (index < 0 || (int)index >= this.m_parameters.Count)
+			if (index < 0 || index >= this.m_parameters.Count)
 			{
 				return null;
 			}
-			return this.m_parameters[(int)index].Value;
+			return this.m_parameters[index].Value;
 		}
 
 		/// <summary>
@@ -401,23 +401,23 @@ namespace GameSynth.Data
 		/// </summary>
 		public bool Parameter_SetValue(short index, object value)
 		{
-			if (index < 0 || (int)index >= this.m_parameters.Count)
+			if (index < 0 || index >= this.m_parameters.Count)
 			{
 				return false;
 			}
 			// This is a reference comparison on boxed values. See AlgoParameter_SetValue.
-			if (this.m_parameters[(int)index].Value != value)
+			if (this.m_parameters[index].Value != value)
 			{
 				// An enum parameter receives a display name and stores its position in
 				// m_valueNames as a short. A name that is not in the list gives -1.
-				if (this.m_parameters[(int)index] is EnumParameter)
+				if (this.m_parameters[index] is EnumParameter)
 				{
-					string[] valueNames = ((EnumParameter)this.m_parameters[(int)index]).m_valueNames;
-					this.m_parameters[(int)index].Value = (short)Array.IndexOf<object>(valueNames, value);
+					string[] valueNames = ((EnumParameter)this.m_parameters[index]).m_valueNames;
+					this.m_parameters[index].Value = (short)Array.IndexOf<object>(valueNames, value);
 				}
 				else
 				{
-					this.m_parameters[(int)index].Value = value;
+					this.m_parameters[index].Value = value;
 				}
 				this.IsModified = true;
 			}
@@ -430,11 +430,11 @@ namespace GameSynth.Data
 		/// </summary>
 		public bool Parameter_SetEnumIndex(short index, short value)
 		{
-			if (index < 0 || (int)index >= this.m_parameters.Count)
+			if (index < 0 || index >= this.m_parameters.Count)
 			{
 				return false;
 			}
-			EnumParameter enumParameter = this.m_parameters[(int)index] as EnumParameter;
+			EnumParameter enumParameter = this.m_parameters[index] as EnumParameter;
 			if (enumParameter != null)
 			{
 				if ((short)enumParameter.Value != value)
@@ -449,9 +449,9 @@ namespace GameSynth.Data
 
 		public short Parameter_GetIndex(string name)
 		{
-			for (short i = 0; (int)i < this.m_parameters.Count; i += 1)
+			for (short i = 0; i < this.m_parameters.Count; i += 1)
 			{
-				if (this.m_parameters[(int)i].Name == name)
+				if (this.m_parameters[i].Name == name)
 				{
 					return i;
 				}
@@ -465,9 +465,9 @@ namespace GameSynth.Data
 		/// </summary>
 		public short Parameter_GetIndex(string name, string prefix, uint instanceCount)
 		{
-			for (short i = 0; (int)i < this.m_parameters.Count; i += 1)
+			for (short i = 0; i < this.m_parameters.Count; i += 1)
 			{
-				if (this.m_parameters[(int)i].InstanceCount == instanceCount && this.m_parameters[(int)i].Name == name && this.m_parameters[(int)i].Prefix == prefix)
+				if (this.m_parameters[i].InstanceCount == instanceCount && this.m_parameters[i].Name == name && this.m_parameters[i].Prefix == prefix)
 				{
 					return i;
 				}
@@ -639,7 +639,7 @@ namespace GameSynth.Data
 			{
 				return null;
 			}
-			return this.m_metaParameters[(int)index];
+			return this.m_metaParameters[index];
 		}
 
 		public bool MetaParameter_Set(string name, MetaParameter metaParameter)
@@ -649,9 +649,9 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			if (this.m_metaParameters[(int)index] != metaParameter)
+			if (this.m_metaParameters[index] != metaParameter)
 			{
-				this.m_metaParameters[(int)index] = metaParameter;
+				this.m_metaParameters[index] = metaParameter;
 				this.IsModified = true;
 			}
 			return true;
@@ -688,7 +688,7 @@ namespace GameSynth.Data
 				return false;
 			}
 			value = MathUtils.Clamp(value, 0f, 1f);
-			this.m_metaParameters[(int)index].ResetValue(value);
+			this.m_metaParameters[index].ResetValue(value);
 			return true;
 		}
 
@@ -700,18 +700,18 @@ namespace GameSynth.Data
 				return false;
 			}
 			value = MathUtils.Clamp(value, 0f, 1f);
-			this.m_metaParameters[(int)index].Value = value;
+			this.m_metaParameters[index].Value = value;
 			return true;
 		}
 
 		public bool MetaParameter_SetValue(short index, float value)
 		{
-			if (index < 0 || (int)index >= this.m_metaParameters.Count)
+			if (index < 0 || index >= this.m_metaParameters.Count)
 			{
 				return false;
 			}
 			value = MathUtils.Clamp(value, 0f, 1f);
-			this.m_metaParameters[(int)index].Value = value;
+			this.m_metaParameters[index].Value = value;
 			return true;
 		}
 
@@ -726,7 +726,7 @@ namespace GameSynth.Data
 			{
 				return -1f;
 			}
-			return this.m_metaParameters[(int)index].Value;
+			return this.m_metaParameters[index].Value;
 		}
 
 		public bool MetaParameter_Remove(string name)
@@ -736,7 +736,7 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			this.m_metaParameters.RemoveAt((int)index);
+			this.m_metaParameters.RemoveAt(index);
 			this.IsModified = true;
 			return true;
 		}
@@ -762,16 +762,16 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			this.m_metaParameters[(int)index].Name = newName;
+			this.m_metaParameters[index].Name = newName;
 			this.IsModified = true;
 			return true;
 		}
 
 		public short MetaParameter_GetIndex(string name)
 		{
-			for (short i = 0; (int)i < this.m_metaParameters.Count; i += 1)
+			for (short i = 0; i < this.m_metaParameters.Count; i += 1)
 			{
-				if (this.m_metaParameters[(int)i].Name == name)
+				if (this.m_metaParameters[i].Name == name)
 				{
 					return i;
 				}
@@ -803,7 +803,7 @@ namespace GameSynth.Data
 				return null;
 			}
 			List<string> list = new List<string>();
-			foreach (ParameterVariation variation in this.m_metaParameters[(int)index].Variations)
+			foreach (ParameterVariation variation in this.m_metaParameters[index].Variations)
 			{
 				list.Add(variation.ParameterName);
 			}
@@ -813,9 +813,9 @@ namespace GameSynth.Data
 		public List<string> MetaParameter_GetAllTargets()
 		{
 			List<string> list = new List<string>();
-			for (short i = 0; (int)i < this.m_metaParameters.Count; i += 1)
+			for (short i = 0; i < this.m_metaParameters.Count; i += 1)
 			{
-				foreach (ParameterVariation variation in this.m_metaParameters[(int)i].Variations)
+				foreach (ParameterVariation variation in this.m_metaParameters[i].Variations)
 				{
 					list.Add(variation.ParameterName);
 				}
@@ -825,9 +825,9 @@ namespace GameSynth.Data
 
 		public void MetaParameter_Dump()
 		{
-			for (short i = 0; (int)i < this.m_metaParameters.Count; i += 1)
+			for (short i = 0; i < this.m_metaParameters.Count; i += 1)
 			{
-				foreach (ParameterVariation variation in this.m_metaParameters[(int)i].Variations)
+				foreach (ParameterVariation variation in this.m_metaParameters[i].Variations)
 				{
 				}
 			}
@@ -877,7 +877,7 @@ namespace GameSynth.Data
 			}
 			for (int i = 0; i < this.m_parameters.Count; i++)
 			{
-				this.m_parameters[i].SetDataFromParameter(this.m_presets[(int)index].ParameterValues[this.m_parameters[i].Name]);
+				this.m_parameters[i].SetDataFromParameter(this.m_presets[index].ParameterValues[this.m_parameters[i].Name]);
 			}
 			this.IsModified = true;
 			return true;
@@ -890,7 +890,7 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			this.m_presets.RemoveAt((int)index);
+			this.m_presets.RemoveAt(index);
 			this.IsModified = true;
 			return true;
 		}
@@ -912,16 +912,16 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			this.m_presets[(int)index].Name = newName;
+			this.m_presets[index].Name = newName;
 			this.IsModified = true;
 			return true;
 		}
 
 		public short Preset_GetIndex(string name)
 		{
-			for (short i = 0; (int)i < this.m_presets.Count; i += 1)
+			for (short i = 0; i < this.m_presets.Count; i += 1)
 			{
-				if (this.m_presets[(int)i].Name == name)
+				if (this.m_presets[i].Name == name)
 				{
 					return i;
 				}
@@ -963,7 +963,7 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			this.m_events.RemoveAt((int)index);
+			this.m_events.RemoveAt(index);
 			this.IsModified = true;
 			return true;
 		}
@@ -987,7 +987,7 @@ namespace GameSynth.Data
 			{
 				return true;
 			}
-			this.m_events[(int)index].Name = newName;
+			this.m_events[index].Name = newName;
 			this.IsModified = true;
 			return true;
 		}
@@ -1021,8 +1021,8 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			this.m_events[(int)index].Activated = bActivate;
-			this.m_events[(int)index].Value = argument;
+			this.m_events[index].Activated = bActivate;
+			this.m_events[index].Value = argument;
 			this.IsModified = true;
 			return true;
 		}
@@ -1030,17 +1030,17 @@ namespace GameSynth.Data
 		public bool Event_IsActivated(string name)
 		{
 			short index = this.Event_GetIndex(name);
-			return index != -1 && this.m_events[(int)index].Activated;
+			return index != -1 && this.m_events[index].Activated;
 		}
 
 		public List<string> Event_GetActivatedEventNames()
 		{
 			List<string> list = new List<string>();
-			for (short i = 0; (int)i < this.m_events.Count; i += 1)
+			for (short i = 0; i < this.m_events.Count; i += 1)
 			{
-				if (this.m_events[(int)i].Activated)
+				if (this.m_events[i].Activated)
 				{
-					list.Add(this.m_events[(int)i].Name);
+					list.Add(this.m_events[i].Name);
 				}
 			}
 			return list;
@@ -1048,9 +1048,9 @@ namespace GameSynth.Data
 
 		public short Event_GetIndex(string name)
 		{
-			for (short i = 0; (int)i < this.m_events.Count; i += 1)
+			for (short i = 0; i < this.m_events.Count; i += 1)
 			{
-				if (this.m_events[(int)i].Name == name)
+				if (this.m_events[i].Name == name)
 				{
 					return i;
 				}
@@ -1092,14 +1092,14 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			if (this.m_automationCurves[(int)index].Curve != curve)
+			if (this.m_automationCurves[index].Curve != curve)
 			{
-				this.m_automationCurves[(int)index].Curve = curve;
+				this.m_automationCurves[index].Curve = curve;
 				this.IsModified = true;
 			}
-			if (this.m_automationCurves[(int)index].Duration != duration)
+			if (this.m_automationCurves[index].Duration != duration)
 			{
-				this.m_automationCurves[(int)index].Duration = duration;
+				this.m_automationCurves[index].Duration = duration;
 				this.IsModified = true;
 			}
 			return true;
@@ -1112,7 +1112,7 @@ namespace GameSynth.Data
 			{
 				return null;
 			}
-			return this.m_automationCurves[(int)index];
+			return this.m_automationCurves[index];
 		}
 
 		public bool AutomationCurve_Add(AutomationCurve curve)
@@ -1143,7 +1143,7 @@ namespace GameSynth.Data
 				return false;
 			}
 			this.AutomationCurve_UnassignAll(name);
-			this.m_automationCurves.RemoveAt((int)index);
+			this.m_automationCurves.RemoveAt(index);
 			this.IsModified = true;
 			return true;
 		}
@@ -1175,13 +1175,13 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			if (!this.m_parameters[(int)index].CanHaveAutomationCurve())
+			if (!this.m_parameters[index].CanHaveAutomationCurve())
 			{
 				return false;
 			}
-			if (this.m_parameters[(int)index].AutomationCurve != curve)
+			if (this.m_parameters[index].AutomationCurve != curve)
 			{
-				this.m_parameters[(int)index].AutomationCurve = curve;
+				this.m_parameters[index].AutomationCurve = curve;
 				this.IsModified = true;
 			}
 			return true;
@@ -1198,13 +1198,13 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			if (!this.m_parameters[(int)index].CanHaveAutomationCurve())
+			if (!this.m_parameters[index].CanHaveAutomationCurve())
 			{
 				return false;
 			}
-			if (this.m_parameters[(int)index].AutomationCurve != curve)
+			if (this.m_parameters[index].AutomationCurve != curve)
 			{
-				this.m_parameters[(int)index].AutomationCurve = curve;
+				this.m_parameters[index].AutomationCurve = curve;
 				this.IsModified = true;
 			}
 			return true;
@@ -1217,13 +1217,13 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			if (!this.m_parameters[(int)index].CanHaveAutomationCurve())
+			if (!this.m_parameters[index].CanHaveAutomationCurve())
 			{
 				return false;
 			}
-			if (this.m_parameters[(int)index].AutomationCurve != "")
+			if (this.m_parameters[index].AutomationCurve != "")
 			{
-				this.m_parameters[(int)index].AutomationCurve = "";
+				this.m_parameters[index].AutomationCurve = "";
 				this.IsModified = true;
 			}
 			return true;
@@ -1236,13 +1236,13 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			if (!this.m_parameters[(int)index].CanHaveAutomationCurve())
+			if (!this.m_parameters[index].CanHaveAutomationCurve())
 			{
 				return false;
 			}
-			if (this.m_parameters[(int)index].AutomationCurve != "")
+			if (this.m_parameters[index].AutomationCurve != "")
 			{
-				this.m_parameters[(int)index].AutomationCurve = "";
+				this.m_parameters[index].AutomationCurve = "";
 				this.IsModified = true;
 			}
 			return true;
@@ -1284,7 +1284,7 @@ namespace GameSynth.Data
 			{
 				return true;
 			}
-			this.m_automationCurves[(int)index].Name = newName;
+			this.m_automationCurves[index].Name = newName;
 			foreach (Parameter parameter in this.m_parameters)
 			{
 				if (parameter.AutomationCurve == oldName)
@@ -1298,9 +1298,9 @@ namespace GameSynth.Data
 
 		public short AutomationCurve_GetIndex(string name)
 		{
-			for (short i = 0; (int)i < this.m_automationCurves.Count; i += 1)
+			for (short i = 0; i < this.m_automationCurves.Count; i += 1)
 			{
-				if (this.m_automationCurves[(int)i].Name == name)
+				if (this.m_automationCurves[i].Name == name)
 				{
 					return i;
 				}
@@ -1370,7 +1370,7 @@ namespace GameSynth.Data
 			float result;
 			if (info.CurveIndex != -1)
 			{
-				float innerValue = this.m_automationValues[(int)info.CurveIndex];
+				float innerValue = this.m_automationValues[info.CurveIndex];
 				float value = AudioUtils.InnerValueToDisplayValue(innerValue, info.Scale, info.MinValue, info.MaxValue);
 				result = value;
 			}
@@ -1621,12 +1621,12 @@ namespace GameSynth.Data
 					patch.Tick(out left, out right);
 					if (channels == 1u)
 					{
-						chunk[(long)frameIndex * (long)channels] = 0.5f * (left + right);
+						chunk[frameIndex * (long)channels] = 0.5f * (left + right);
 					}
 					if (channels == 2u)
 					{
-						chunk[(long)frameIndex * (long)channels] = left;
-						chunk[(long)frameIndex * (long)channels + 1L] = right;
+						chunk[frameIndex * (long)channels] = left;
+						chunk[frameIndex * (long)channels + 1L] = right;
 					}
 					frameIndex++;
 				}
@@ -2152,7 +2152,7 @@ namespace GameSynth.Data
 
 		public float[] MakeAudioRateBuffer(int channel)
 		{
-			return new float[(long)Globals.Settings.FramesPerBuffer * channel];
+			return new float[Globals.Settings.FramesPerBuffer * channel];
 		}
 
 		/// <summary>
@@ -2174,10 +2174,10 @@ namespace GameSynth.Data
 			short parameterCount = (short)this.m_parameters.Count;
 			short metaBufferCount = 0;
 			this.m_metaParametersCurrentValues = new List<float>();
-			this.m_parameterMap = new Dictionary<string, GeneralParameterInfo>((int)parameterCount);
+			this.m_parameterMap = new Dictionary<string, GeneralParameterInfo>(parameterCount);
 			for (short parameterIndex = 0; parameterIndex < parameterCount; parameterIndex += 1)
 			{
-				Parameter parameter = this.m_parameters[(int)parameterIndex];
+				Parameter parameter = this.m_parameters[parameterIndex];
 				string prefix = parameter.Prefix;
 				string name = parameter.Name;
 				uint instanceCount = parameter.InstanceCount;
@@ -2189,10 +2189,10 @@ namespace GameSynth.Data
 					short automationCurveIndex = -1;
 					for (short metaIndex = 0; metaIndex < this.m_metaParameters.Count; metaIndex += 1)
 					{
-						MetaParameter metaParameter = this.m_metaParameters[(int)metaIndex];
+						MetaParameter metaParameter = this.m_metaParameters[metaIndex];
 						for (short variationIndex = 0; variationIndex < metaParameter.Variations.Count; variationIndex += 1)
 						{
-							if (name == metaParameter.Variations[(int)variationIndex].ParameterName && prefix == metaParameter.Variations[(int)variationIndex].ParameterPrefix && instanceCount == metaParameter.Variations[(int)variationIndex].InstanceCount)
+							if (name == metaParameter.Variations[variationIndex].ParameterName && prefix == metaParameter.Variations[variationIndex].ParameterPrefix && instanceCount == metaParameter.Variations[variationIndex].InstanceCount)
 							{
 								list.Add(new GeneralParameterInfo.MetaParameterInfo
 								{
@@ -2202,7 +2202,7 @@ namespace GameSynth.Data
 								});
 								// The starting value is stored per buffer so that the first
 								// processing pass ramps from the right point.
-								this.m_metaParametersCurrentValues.Add(this.CalculateMetaParameterValue(metaIndex, variationIndex, (int)parameterIndex));
+								this.m_metaParametersCurrentValues.Add(this.CalculateMetaParameterValue(metaIndex, variationIndex, parameterIndex));
 								// Only the first matching variation of each meta-parameter counts
 								// for a parameter.
 								break;
@@ -2214,7 +2214,7 @@ namespace GameSynth.Data
 						automationCurveIndex = this.AutomationCurve_GetIndex(parameter.AutomationCurve);
 						if (automationCurveIndex != -1)
 						{
-							this.m_automationBufferIndices[(int)automationCurveIndex] = 1;
+							this.m_automationBufferIndices[automationCurveIndex] = 1;
 						}
 					}
 					float currentValue = randomize ? ((IRandomizable)parameter).GetRandomValue() : ((float)parameter.Value);
@@ -2245,7 +2245,7 @@ namespace GameSynth.Data
 					});
 				}
 			}
-			this.m_metaParametersBuffers = new List<float[]>((int)metaBufferCount);
+			this.m_metaParametersBuffers = new List<float[]>(metaBufferCount);
 			for (short bufferIndex = 0; bufferIndex < metaBufferCount; bufferIndex += 1)
 			{
 				this.m_metaParametersBuffers.Add(new float[this.m_controlBufferSize]);
@@ -2263,8 +2263,8 @@ namespace GameSynth.Data
 			}
 			if (automationBufferCount > 0)
 			{
-				this.m_automationBuffers = new List<float[]>((int)automationBufferCount);
-				for (int k = 0; k < (int)automationBufferCount; k++)
+				this.m_automationBuffers = new List<float[]>(automationBufferCount);
+				for (int k = 0; k < automationBufferCount; k++)
 				{
 					this.m_automationBuffers.Add(new float[this.m_controlBufferSize]);
 				}
@@ -2283,22 +2283,22 @@ namespace GameSynth.Data
 		/// </summary>
 		protected void ProcessMetaParametersAndAutomationCurves(IEnumerable<GeneralParameterInfo> generalParameterInfos)
 		{
-			for (short curveIndex = 0; (int)curveIndex < this.m_automationBufferIndices.Count; curveIndex += 1)
+			for (short curveIndex = 0; curveIndex < this.m_automationBufferIndices.Count; curveIndex += 1)
 			{
-				if (this.m_automationBufferIndices[(int)curveIndex] != -1)
+				if (this.m_automationBufferIndices[curveIndex] != -1)
 				{
-					this.m_automationCurves[(int)curveIndex].Process(this.GetAutomationCurveBuffer(curveIndex), this.m_controlRateInterval);
+					this.m_automationCurves[curveIndex].Process(this.GetAutomationCurveBuffer(curveIndex), this.m_controlRateInterval);
 				}
 			}
 			foreach (GeneralParameterInfo parameterInfo in generalParameterInfos)
 			{
-				for (short infoIndex = 0; (int)infoIndex < parameterInfo.MetaParameterInfos.Count; infoIndex += 1)
+				for (short infoIndex = 0; infoIndex < parameterInfo.MetaParameterInfos.Count; infoIndex += 1)
 				{
-					GeneralParameterInfo.MetaParameterInfo metaParameterInfo = parameterInfo.MetaParameterInfos[(int)infoIndex];
-					float[] buffer = this.m_metaParametersBuffers[(int)metaParameterInfo.BufferIndex];
-					float currentValue = this.m_metaParametersCurrentValues[(int)metaParameterInfo.BufferIndex];
-					MetaParameter metaParameter = this.m_metaParameters[(int)metaParameterInfo.Index];
-					float targetValue = this.CalculateMetaParameterValue(metaParameterInfo.Index, metaParameterInfo.VariationIndex, (int)parameterInfo.ParameterIndex);
+					GeneralParameterInfo.MetaParameterInfo metaParameterInfo = parameterInfo.MetaParameterInfos[infoIndex];
+					float[] buffer = this.m_metaParametersBuffers[metaParameterInfo.BufferIndex];
+					float currentValue = this.m_metaParametersCurrentValues[metaParameterInfo.BufferIndex];
+					MetaParameter metaParameter = this.m_metaParameters[metaParameterInfo.Index];
+					float targetValue = this.CalculateMetaParameterValue(metaParameterInfo.Index, metaParameterInfo.VariationIndex, parameterInfo.ParameterIndex);
 					if (metaParameter.HasValueChanged)
 					{
 						// Records which meta-parameter last changed, so that
@@ -2312,9 +2312,9 @@ namespace GameSynth.Data
 						float step = 1f / (float)buffer.Length;
 						for (int i = 0; i < buffer.Length; i++)
 						{
-							buffer[i] = Interpolation.Linear(currentValue, targetValue, (float)(i + 1) * step);
+							buffer[i] = Interpolation.Linear(currentValue, targetValue, (i + 1) * step);
 						}
-						this.m_metaParametersCurrentValues[(int)metaParameterInfo.BufferIndex] = targetValue;
+						this.m_metaParametersCurrentValues[metaParameterInfo.BufferIndex] = targetValue;
 					}
 					else
 					{
@@ -2350,7 +2350,7 @@ namespace GameSynth.Data
 			}
 			if (parameterInfo.AutomationCurveIndex != -1)
 			{
-				IRandomizable randomizable = this.m_parameters[(int)parameterInfo.ParameterIndex] as IRandomizable;
+				IRandomizable randomizable = this.m_parameters[parameterInfo.ParameterIndex] as IRandomizable;
 				float[] automationCurveBuffer = this.GetAutomationCurveBuffer(parameterInfo.AutomationCurveIndex);
 				for (int j = 0; j < this.m_controlBufferSize; j++)
 				{
@@ -2360,13 +2360,13 @@ namespace GameSynth.Data
 				{
 					// The curve output is written back as the meta-parameters' current values, so
 					// a later meta-parameter change ramps from where the curve left off.
-					this.m_metaParametersCurrentValues[(int)metaParameterInfo.BufferIndex] = Enumerable.Last<float>(kRateBuffer);
+					this.m_metaParametersCurrentValues[metaParameterInfo.BufferIndex] = Enumerable.Last<float>(kRateBuffer);
 				}
 				return;
 			}
 			if (parameterInfo.MetaParameterInfos.Count != 0)
 			{
-				float[] buffer = this.m_metaParametersBuffers[(int)Enumerable.First<GeneralParameterInfo.MetaParameterInfo>(parameterInfo.MetaParameterInfos).BufferIndex];
+				float[] buffer = this.m_metaParametersBuffers[Enumerable.First<GeneralParameterInfo.MetaParameterInfo>(parameterInfo.MetaParameterInfos).BufferIndex];
 				for (int k = 0; k < this.m_controlBufferSize; k++)
 				{
 					kRateBuffer[k] = buffer[k];
@@ -2392,13 +2392,13 @@ namespace GameSynth.Data
 			}
 			if (parameterInfo.AutomationCurveIndex != -1)
 			{
-				IRandomizable randomizable = this.m_parameters[(int)parameterInfo.ParameterIndex] as IRandomizable;
+				IRandomizable randomizable = this.m_parameters[parameterInfo.ParameterIndex] as IRandomizable;
 				float[] automationCurveBuffer = this.GetAutomationCurveBuffer(parameterInfo.AutomationCurveIndex);
 				return AudioUtils.InnerValueToDisplayValue(Enumerable.Last<float>(automationCurveBuffer), randomizable.Scale, randomizable.MinValue, randomizable.MaxValue);
 			}
 			if (parameterInfo.MetaParameterInfos.Count != 0)
 			{
-				float[] buffer = this.m_metaParametersBuffers[(int)Enumerable.First<GeneralParameterInfo.MetaParameterInfo>(parameterInfo.MetaParameterInfos).BufferIndex];
+				float[] buffer = this.m_metaParametersBuffers[Enumerable.First<GeneralParameterInfo.MetaParameterInfo>(parameterInfo.MetaParameterInfos).BufferIndex];
 				return Enumerable.Last<float>(buffer);
 			}
 			return parameterInfo.CurrentValue;
@@ -2406,13 +2406,13 @@ namespace GameSynth.Data
 
 		public short GetEnumParameterValueFromInfo(GeneralParameterInfo parameterInfo)
 		{
-			EnumParameter enumParameter = this.m_parameters[(int)parameterInfo.ParameterIndex] as EnumParameter;
+			EnumParameter enumParameter = this.m_parameters[parameterInfo.ParameterIndex] as EnumParameter;
 			return enumParameter.GetRandomValueIndex();
 		}
 
 		public float GetNumberParameterValueFromInfo(GeneralParameterInfo parameterInfo, bool randomized)
 		{
-			NumberParameter numberParameter = this.m_parameters[(int)parameterInfo.ParameterIndex] as NumberParameter;
+			NumberParameter numberParameter = this.m_parameters[parameterInfo.ParameterIndex] as NumberParameter;
 			float result;
 			if (!randomized)
 			{
@@ -2427,12 +2427,12 @@ namespace GameSynth.Data
 
 		public Parameter GetParameter(GeneralParameterInfo parameterInfo)
 		{
-			return this.m_parameters[(int)parameterInfo.ParameterIndex];
+			return this.m_parameters[parameterInfo.ParameterIndex];
 		}
 
 		public object GetSingleParameterValue(GeneralParameterInfo parameterInfo)
 		{
-			return this.m_parameters[(int)parameterInfo.ParameterIndex].Value;
+			return this.m_parameters[parameterInfo.ParameterIndex].Value;
 		}
 
 		public bool SetRealTimeValueInParameterInfo(string name, float value)
@@ -2494,7 +2494,7 @@ namespace GameSynth.Data
 			Dictionary<string, GeneralParameterInfo> result = new Dictionary<string, GeneralParameterInfo>();
 			foreach (KeyValuePair<string, GeneralParameterInfo> pair in dictionary)
 			{
-				if (this.m_parameters[(int)pair.Value.ParameterIndex] is NumberParameter)
+				if (this.m_parameters[pair.Value.ParameterIndex] is NumberParameter)
 				{
 					result.Add(pair.Key, new GeneralParameterInfo(pair.Value));
 				}
@@ -2518,8 +2518,8 @@ namespace GameSynth.Data
 		/// </summary>
 		private float CalculateMetaParameterValue(short metaParameterIndex, short parameterVariationIndex, int parameterIndex)
 		{
-			MetaParameter metaParameter = this.m_metaParameters[(int)metaParameterIndex];
-			ParameterVariation parameterVariation = metaParameter.Variations[(int)parameterVariationIndex];
+			MetaParameter metaParameter = this.m_metaParameters[metaParameterIndex];
+			ParameterVariation parameterVariation = metaParameter.Variations[parameterVariationIndex];
 			IRandomizable randomizable = this.m_parameters[parameterIndex] as IRandomizable;
 			float yValue = parameterVariation.Curve.GetYValue(metaParameter.Value);
 			return AudioUtils.InnerValueToDisplayValue(yValue, randomizable.Scale, randomizable.MinValue, randomizable.MaxValue);
@@ -2531,12 +2531,12 @@ namespace GameSynth.Data
 		/// </summary>
 		private float[] GetAutomationCurveBuffer(short automationCurveIndex)
 		{
-			return this.m_automationBuffers[(int)this.m_automationBufferIndices[(int)automationCurveIndex]];
+			return this.m_automationBuffers[this.m_automationBufferIndices[automationCurveIndex]];
 		}
 
 		private float[] GetLastUpdatedMetaParameterBuffer(GeneralParameterInfo info)
 		{
-			return this.m_metaParametersBuffers[(int)info.MetaParameterInfos[(int)info.LastUpdatedMetaParameterBufferIndex].BufferIndex];
+			return this.m_metaParametersBuffers[info.MetaParameterInfos[info.LastUpdatedMetaParameterBufferIndex].BufferIndex];
 		}
 
 		public delegate void PatchChangeAlgoParameterValueEventHandler(Patch sender, string parameterName, short index, object value);

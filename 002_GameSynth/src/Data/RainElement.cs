@@ -59,7 +59,7 @@ namespace GameSynth.Data
         public RainElement(uint index)
         {
             this.m_index = index;
-            this.m_prefix = this.Name + (((uint)(index + 1))).ToString() + ":";
+            this.m_prefix = this.Name + ((index + 1)).ToString() + ":";
             this.m_elementType = WeatherPatch.Element.Rain;
         }
 
@@ -109,19 +109,19 @@ namespace GameSynth.Data
             else
             {
                 this.m_rainGenerator = new RainGenerator();
-                this.m_rainGenerator.FarShowerDistance = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Far shower distance", true);
-                this.m_rainGenerator.FarShowerAmplitude = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Far shower amplitude", true);
-                this.m_rainGenerator.FarShowerDensity = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Far shower density", true);
-                this.m_rainGenerator.CloseShowerDistance = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Close shower distance", true);
-                this.m_rainGenerator.CloseShowerAmplitude = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Close shower amplitude", true);
-                this.m_rainGenerator.CloseShowerDensity = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Close shower density", true);
-                this.m_rainGenerator.HeavyDripAmplitude = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Heavy drip amplitude", true);
-                this.m_rainGenerator.HeavyDripRate = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Heavy drip rate", true);
-                this.m_rainGenerator.LightDripAmplitude = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Light drip amplitude", true);
-                this.m_rainGenerator.LightDripRate = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Light drip rate", true);
-                this.m_rainGenerator.CloseDripAmplitude = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Close drip amplitude", true);
-                this.m_rainGenerator.CloseDripRate = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Close drip rate", true);
-                this.m_rainGenerator.ImpactAmplitude = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Impact amplitude", true);
+                this.m_rainGenerator.FarShowerDistance = patch.GetValueFromNumberParameter(this.m_prefix + "Far shower distance", true);
+                this.m_rainGenerator.FarShowerAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Far shower amplitude", true);
+                this.m_rainGenerator.FarShowerDensity = patch.GetValueFromNumberParameter(this.m_prefix + "Far shower density", true);
+                this.m_rainGenerator.CloseShowerDistance = patch.GetValueFromNumberParameter(this.m_prefix + "Close shower distance", true);
+                this.m_rainGenerator.CloseShowerAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Close shower amplitude", true);
+                this.m_rainGenerator.CloseShowerDensity = patch.GetValueFromNumberParameter(this.m_prefix + "Close shower density", true);
+                this.m_rainGenerator.HeavyDripAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Heavy drip amplitude", true);
+                this.m_rainGenerator.HeavyDripRate = patch.GetValueFromNumberParameter(this.m_prefix + "Heavy drip rate", true);
+                this.m_rainGenerator.LightDripAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Light drip amplitude", true);
+                this.m_rainGenerator.LightDripRate = patch.GetValueFromNumberParameter(this.m_prefix + "Light drip rate", true);
+                this.m_rainGenerator.CloseDripAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Close drip amplitude", true);
+                this.m_rainGenerator.CloseDripRate = patch.GetValueFromNumberParameter(this.m_prefix + "Close drip rate", true);
+                this.m_rainGenerator.ImpactAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Impact amplitude", true);
                 this.m_rainGenerator.IndoorToOutdoorRatio = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Inside/Outside", true);
                 // Material is drawn by GetRandomValueIndex rather than read as a fixed value, so
                 // each initialization can pick a different resonator material.
@@ -129,7 +129,7 @@ namespace GameSynth.Data
                 // Initialize runs only after every setting is assigned, so the generator starts
                 // from the patch values at the current sample rate.
                 this.m_rainGenerator.Initialize(Globals.Settings.SampleRate);
-                this.m_amplitude = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Amplitude", true);
+                this.m_amplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Amplitude", true);
                 // Curves are built last, from the m_parameters list made in AddParameters;
                 // AddParameters must have run first or the loop has nothing to read.
                 base.InitializeControlCurves(ref patch);

@@ -617,7 +617,7 @@ namespace GameSynth.Data
             if (parameterInfo.ParameterIndex == -1)
                 return;
 
-            VoiceFXNumberParameter parameter = m_parameters[(int)parameterInfo.ParameterIndex] as VoiceFXNumberParameter;
+            VoiceFXNumberParameter parameter = m_parameters[parameterInfo.ParameterIndex] as VoiceFXNumberParameter;
 
             if (parameter == null)
                 return;
@@ -638,7 +638,7 @@ namespace GameSynth.Data
             float minValue = paramOut.MinValue;
             float maxValue = paramOut.MaxValue;
 
-            float modulationAmount = m_modulationAmount[(int)parameterInfo.ParameterIndex];
+            float modulationAmount = m_modulationAmount[parameterInfo.ParameterIndex];
 
             // The modulation depth is doubled and capped at 1, e.g. an amount of 0.3 gives a
             // margin of 0.6, and an amount of 0.5 or more gives the full range.

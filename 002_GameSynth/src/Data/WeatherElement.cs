@@ -457,7 +457,7 @@ namespace GameSynth.Data
             int index = 0;
             // Builds all 30 frames at half scale and half alpha, so each element keeps its own
             // copy of the scaled frames.
-            while (((long)index) < 30L)
+            while (index < 30L)
             {
                 this.m_scaledFrames.Add(this.GetElementAnimationFrame(element, index, 0.5f, 0.5f));
                 index++;

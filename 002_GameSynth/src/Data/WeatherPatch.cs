@@ -426,8 +426,8 @@ namespace GameSynth.Data
                         // Example: for a previous Time of 50, a target Time of 100 and m_index of
                         // 75, ratio = 25/50 = 0.5, so the result lies half way to the target
                         // point.
-                        float t0 = (float)pc.ParameterCurvePoints[iPoint - 1].Time;
-                        float t1 = (float)pc.ParameterCurvePoints[iPoint].Time;
+                        float t0 = pc.ParameterCurvePoints[iPoint - 1].Time;
+                        float t1 = pc.ParameterCurvePoints[iPoint].Time;
                         float ratio = (t1 > t0) ? MathUtils.Clamp(((float)m_index - t0) / (t1 - t0), 0.0f, 1.0f) : 1.0f;
 
                         float x0 = pc.ParameterCurvePoints[iPoint - 1].PosX;

@@ -896,7 +896,7 @@ namespace GameSynth.Data
                             if (randY > 1) { randY = 2 - randY; }
                         }
 
-                        uint addedTime = (uint)(m_durationRatio * (float)originalCurve.ParameterCurvePoints[i].Time);
+                        uint addedTime = (uint)(m_durationRatio * originalCurve.ParameterCurvePoints[i].Time);
                         randCurve.ParameterCurvePoints.Add(new ParameterCurvePoint(randX, randY,
                             originalCurve.ParameterCurvePoints[i].Pressure, addedTime));
 

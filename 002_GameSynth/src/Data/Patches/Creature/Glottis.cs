@@ -48,7 +48,7 @@ namespace GameSynth.Data.Patches.Creature
         /// <param name="seed">Seed of the wobble noise.</param>
         public void Init(uint seed)
         {
-            sample_rate = (float)GameSynth.Globals.Settings.SampleRate;
+            sample_rate = GameSynth.Globals.Settings.SampleRate;
             time_step = 1.0f / sample_rate;
 
             target_frequency = 140.0f;

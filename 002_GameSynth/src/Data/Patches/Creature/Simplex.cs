@@ -147,9 +147,9 @@ namespace GameSynth.Data.Patches.Creature
             float y2 = y0 - 1 + 2 * G2;
 
             // Work out the hashed gradient indices of the three simplex corners
-            int ii = (int)(i & 255);
+            int ii = i & 255;
             // Masking keeps indices in 0..255 for negative cells too, e.g. -1 & 255 = 255.
-            int jj = (int)(j & 255);
+            int jj = j & 255;
             vec2 gi0 = gradP[ii + (int)perm[jj]];
             vec2 gi1 = gradP[ii + i1 + (int)perm[jj + j1]];
             vec2 gi2 = gradP[ii + 1 + (int)perm[jj + 1]];

@@ -14,7 +14,7 @@ namespace GameSynth.Data.Patches.Creature
         /// Multiplies before dividing so the integer math keeps the 28/44 ratio. With N = 44 this
         /// gives 28.
         /// </summary>
-        private static uint NOSE_LENGTH = (uint)((28 * N) / 44);
+        private static uint NOSE_LENGTH = (28 * N) / 44;
         private static uint MAX_TRANSIENTS = N;
 
         private float GLOTTAL_REFLECTION = 0.75f;
@@ -236,7 +236,7 @@ namespace GameSynth.Data.Patches.Creature
         private void update_fast_target_diameter(uint block_length)
         {
             // Block length in seconds: 512 samples at 48000 Hz gives about 0.0107.
-            float delta_time = (float)block_length * inv_sample_rate;
+            float delta_time = block_length * inv_sample_rate;
             for (uint i = 0; i < N; ++i)
                 fast_target_diameter[i] = smooth_change(fast_target_diameter[i], slow_target_diameter[i],
                     smoothing, delta_time);
@@ -425,7 +425,7 @@ namespace GameSynth.Data.Patches.Creature
         public void tract_finish_block(uint block_length)
         {
             update_constriction(block_length);
-            reshape_tract((float)block_length * inv_sample_rate);
+            reshape_tract(block_length * inv_sample_rate);
             calculate_reflections();
         }
     }

@@ -63,18 +63,18 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             m_monster = (GameSynth.DSP.MonstrousVoice.Monster)((EnumParameter)m_parameters["Animals"]).GetRandomValueIndex();
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_modulation = (float)((NumberParameter)m_parameters["Modulation"]).GetRandomValue();
-            m_glottis = (float)((NumberParameter)m_parameters["Glottis"]).GetRandomValue();
-            m_pitch = (float)((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
-            m_airflow = (float)((NumberParameter)m_parameters["Airflow"]).GetRandomValue();
-            m_cavitySize = (float)((NumberParameter)m_parameters["Cavity size"]).GetRandomValue();
-            m_nostril = (float)((NumberParameter)m_parameters["Nostril"]).GetRandomValue();
-            m_oral = (float)((NumberParameter)m_parameters["Oral"]).GetRandomValue();
-            m_throat = (float)((NumberParameter)m_parameters["Throat"]).GetRandomValue();
-            m_chest = (float)((NumberParameter)m_parameters["Chest"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_modulation = ((NumberParameter)m_parameters["Modulation"]).GetRandomValue();
+            m_glottis = ((NumberParameter)m_parameters["Glottis"]).GetRandomValue();
+            m_pitch = ((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
+            m_airflow = ((NumberParameter)m_parameters["Airflow"]).GetRandomValue();
+            m_cavitySize = ((NumberParameter)m_parameters["Cavity size"]).GetRandomValue();
+            m_nostril = ((NumberParameter)m_parameters["Nostril"]).GetRandomValue();
+            m_oral = ((NumberParameter)m_parameters["Oral"]).GetRandomValue();
+            m_throat = ((NumberParameter)m_parameters["Throat"]).GetRandomValue();
+            m_chest = ((NumberParameter)m_parameters["Chest"]).GetRandomValue();
 
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
             m_index = 0;
             m_durationInSamples = (uint)(m_duration * Globals.Settings.SampleRate + 0.5f);
 

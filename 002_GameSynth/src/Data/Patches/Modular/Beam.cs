@@ -64,11 +64,11 @@ namespace GameSynth.Data.Patches.Modular
 
     public override void Initialize()
     {
-      m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-      m_frequency = (float)((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
-      m_width = (float)((NumberParameter)m_parameters["Width"]).GetRandomValue();
-      m_slope = (float)((NumberParameter)m_parameters["Slope"]).GetRandomValue();
-      m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+      m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+      m_frequency = ((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
+      m_width = ((NumberParameter)m_parameters["Width"]).GetRandomValue();
+      m_slope = ((NumberParameter)m_parameters["Slope"]).GetRandomValue();
+      m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
       m_osc.Amplitude = m_amplitude;
       m_osc.Frequency = m_frequency;

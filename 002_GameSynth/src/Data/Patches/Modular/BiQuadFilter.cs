@@ -83,16 +83,16 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             // get params
-            m_cutoff = (float)((NumberParameter)m_parameters["Cutoff"]).GetRandomValue();
-            m_resonance = (float)((NumberParameter)m_parameters["Resonance"]).GetRandomValue();
+            m_cutoff = ((NumberParameter)m_parameters["Cutoff"]).GetRandomValue();
+            m_resonance = ((NumberParameter)m_parameters["Resonance"]).GetRandomValue();
 
             // The parameter limits are cached so control inputs can be mapped into the same range
             // on every sample.
-            m_minCutoff = (float)((NumberParameter)m_parameters["Cutoff"]).m_minValue;
-            m_maxCutoff = (float)((NumberParameter)m_parameters["Cutoff"]).m_maxValue;
+            m_minCutoff = ((NumberParameter)m_parameters["Cutoff"]).m_minValue;
+            m_maxCutoff = ((NumberParameter)m_parameters["Cutoff"]).m_maxValue;
 
-            m_minResonance = (float)((NumberParameter)m_parameters["Resonance"]).m_minValue;
-            m_maxResonance = (float)((NumberParameter)m_parameters["Resonance"]).m_maxValue;
+            m_minResonance = ((NumberParameter)m_parameters["Resonance"]).m_minValue;
+            m_maxResonance = ((NumberParameter)m_parameters["Resonance"]).m_maxValue;
 
             // set filter type
             GameSynth.DSP.MultiModeFilter.Type[] filterTypes = new GameSynth.DSP.MultiModeFilter.Type[] {

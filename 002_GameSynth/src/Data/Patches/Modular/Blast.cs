@@ -150,7 +150,7 @@ namespace GameSynth.Data.Patches.Modular
       // The decay constant is 2% of the duration. The pitch term blastDecay/(blastDecay+index)
       // halves once the index reaches that 2% point. For example, with 22050 samples it halves at
       // index 441.
-      float blastDecay = (float)m_durationInSamples * 0.02f;
+      float blastDecay = m_durationInSamples * 0.02f;
       m_BlastSynth.Pitch = 100+((blastDecay / (blastDecay + m_index)) * m_pitch);
       float output = m_BlastSynth.Tick() * FadeOut();
 

@@ -99,19 +99,19 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             //initialize the blip
-            m_minAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_minValue;
-            m_maxAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
+            m_minAmp = ((NumberParameter)m_parameters["Amplitude"]).m_minValue;
+            m_maxAmp = ((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
 
-            m_minDuration = (float)((NumberParameter)m_parameters["Duration"]).m_minValue;
-            m_maxDuration = (float)((NumberParameter)m_parameters["Duration"]).m_maxValue;
+            m_minDuration = ((NumberParameter)m_parameters["Duration"]).m_minValue;
+            m_maxDuration = ((NumberParameter)m_parameters["Duration"]).m_maxValue;
 
-            m_minPitch = (float)((NumberParameter)m_parameters["Pitch 1"]).m_minValue;
-            m_maxPitch = (float)((NumberParameter)m_parameters["Pitch 1"]).m_maxValue;
+            m_minPitch = ((NumberParameter)m_parameters["Pitch 1"]).m_minValue;
+            m_maxPitch = ((NumberParameter)m_parameters["Pitch 1"]).m_maxValue;
 
             // Unlike amplitude, duration and pitches, these three are not redrawn on each trigger.
-            m_ampDecay = (float)((NumberParameter)m_parameters["Amplitude Decay"]).GetRandomValue();
-            m_pitchDecay = (float)((NumberParameter)m_parameters["Pitch Decay"]).GetRandomValue();
-            m_feedbackAmount = (float)((NumberParameter)m_parameters["Feedback"]).GetRandomValue();
+            m_ampDecay = ((NumberParameter)m_parameters["Amplitude Decay"]).GetRandomValue();
+            m_pitchDecay = ((NumberParameter)m_parameters["Pitch Decay"]).GetRandomValue();
+            m_feedbackAmount = ((NumberParameter)m_parameters["Feedback"]).GetRandomValue();
 
             m_time = 0; //start module time at 0
             m_bTriggered = false; //don't retrigger
@@ -143,10 +143,10 @@ namespace GameSynth.Data.Patches.Modular
             if (m_trigger == 1.0f)
             { //new blip needed
                 //get new values
-                m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered
-                m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
-                m_pitch1 = (float)((NumberParameter)m_parameters["Pitch 1"]).GetRandomValue();
-                m_pitch2 = (float)((NumberParameter)m_parameters["Pitch 2"]).GetRandomValue();
+                m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered
+                m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+                m_pitch1 = ((NumberParameter)m_parameters["Pitch 1"]).GetRandomValue();
+                m_pitch2 = ((NumberParameter)m_parameters["Pitch 2"]).GetRandomValue();
 
                 // A connected control input replaces the random value just drawn; the raw input is
                 // mapped into the parameter's own min to max range.

@@ -80,17 +80,17 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             //initialize the bubble
-            m_minAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_minValue;
-            m_maxAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
+            m_minAmp = ((NumberParameter)m_parameters["Amplitude"]).m_minValue;
+            m_maxAmp = ((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
 
-            m_minDamping = (float)((NumberParameter)m_parameters["Damping"]).m_minValue;
-            m_maxDamping = (float)((NumberParameter)m_parameters["Damping"]).m_maxValue;
+            m_minDamping = ((NumberParameter)m_parameters["Damping"]).m_minValue;
+            m_maxDamping = ((NumberParameter)m_parameters["Damping"]).m_maxValue;
 
-            m_minRise = (float)((NumberParameter)m_parameters["Rise"]).m_minValue;
-            m_maxRise = (float)((NumberParameter)m_parameters["Rise"]).m_maxValue;
+            m_minRise = ((NumberParameter)m_parameters["Rise"]).m_minValue;
+            m_maxRise = ((NumberParameter)m_parameters["Rise"]).m_maxValue;
 
-            m_minRadius = (float)((NumberParameter)m_parameters["Radius"]).m_minValue;
-            m_maxRadius = (float)((NumberParameter)m_parameters["Radius"]).m_maxValue;
+            m_minRadius = ((NumberParameter)m_parameters["Radius"]).m_minValue;
+            m_maxRadius = ((NumberParameter)m_parameters["Radius"]).m_maxValue;
 
             m_time = 0; //start module time at 0
             m_bTriggered = false; //don't retrigger
@@ -118,12 +118,12 @@ namespace GameSynth.Data.Patches.Modular
             if (m_trigger == 1.0f)
             { //new bubble needed
                 //get new values
-                m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered
-                m_damping = (float)((NumberParameter)m_parameters["Damping"]).GetRandomValue();
+                m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered
+                m_damping = ((NumberParameter)m_parameters["Damping"]).GetRandomValue();
                 // The Radius parameter is in millimetres; dividing by 1000 passes metres to the
                 // voice, so 15 mm becomes 0.015.
                 m_radius = (float)((NumberParameter)m_parameters["Radius"]).GetRandomValue() / 1000;
-                m_rise = (float)((NumberParameter)m_parameters["Rise"]).GetRandomValue();
+                m_rise = ((NumberParameter)m_parameters["Rise"]).GetRandomValue();
 
                 if (GetInputPlugValue(ref patch, (int)ModularPatch.Inputs.Amp, ref inputInstances, ref m_amp) == true)
                 {

@@ -187,7 +187,7 @@ namespace GameSynth.Data.Patches.Modular
                 }
                 else
                 {
-                    bulletCaseImpacts.Amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered                    
+                    bulletCaseImpacts.Amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered                    
                 }
 
                 float sizeA = 0;
@@ -211,8 +211,8 @@ namespace GameSynth.Data.Patches.Modular
 
                 // Decay is set in dB (-60 to 0) and converted to a linear amplitude floor.
                 bulletCaseImpacts.Decay = Converter.DBToLinear((float)((NumberParameter)m_parameters["Decay"]).GetRandomValue()); //new value computed ONLY when the module is triggered                    
-                bulletCaseImpacts.Elasticity = (float)((NumberParameter)m_parameters["Elasticity"]).GetRandomValue(); //new value computed ONLY when the module is triggered                    
-                bulletCaseImpacts.Acceleration  = (float)((NumberParameter)m_parameters["Acceleration"]).GetRandomValue(); //new value computed ONLY when the module is triggered                    
+                bulletCaseImpacts.Elasticity = ((NumberParameter)m_parameters["Elasticity"]).GetRandomValue(); //new value computed ONLY when the module is triggered                    
+                bulletCaseImpacts.Acceleration  = ((NumberParameter)m_parameters["Acceleration"]).GetRandomValue(); //new value computed ONLY when the module is triggered                    
 
                 //now retrigger the voice
                 BulletsVoice b = StartVoice<BulletsVoice>();

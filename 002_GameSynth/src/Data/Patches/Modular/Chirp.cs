@@ -80,14 +80,14 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             //initialize the chirp
-            m_minAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_minValue;
-            m_maxAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
+            m_minAmp = ((NumberParameter)m_parameters["Amplitude"]).m_minValue;
+            m_maxAmp = ((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
 
-            m_minDuration = (float)((NumberParameter)m_parameters["Duration"]).m_minValue;
-            m_maxDuration = (float)((NumberParameter)m_parameters["Duration"]).m_maxValue;
+            m_minDuration = ((NumberParameter)m_parameters["Duration"]).m_minValue;
+            m_maxDuration = ((NumberParameter)m_parameters["Duration"]).m_maxValue;
 
-            m_minTone = (float)((NumberParameter)m_parameters["Tone"]).m_minValue;
-            m_maxTone = (float)((NumberParameter)m_parameters["Tone"]).m_maxValue;
+            m_minTone = ((NumberParameter)m_parameters["Tone"]).m_minValue;
+            m_maxTone = ((NumberParameter)m_parameters["Tone"]).m_maxValue;
 
             m_time = 0; //start module time at 0
             m_bTriggered = false; //don't retrigger
@@ -117,9 +117,9 @@ namespace GameSynth.Data.Patches.Modular
             if (m_trigger == 1.0f)
             { //new chirp needed
                 //get new values
-                m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered
-                m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
-                m_tone = (float)((NumberParameter)m_parameters["Tone"]).GetRandomValue();
+                m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue(); //new value computed ONLY when the module is triggered
+                m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+                m_tone = ((NumberParameter)m_parameters["Tone"]).GetRandomValue();
 
 
                 // A connected input overrides the random draw, mapped into the parameter's min to

@@ -110,9 +110,9 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_delay = (float)((NumberParameter)m_parameters["Delay"]).GetRandomValue();
-            m_lfoRate = (float)((NumberParameter)m_parameters["LFO Rate"]).GetRandomValue();
-            m_depth = (float)((NumberParameter)m_parameters["Depth"]).GetRandomValue();
+            m_delay = ((NumberParameter)m_parameters["Delay"]).GetRandomValue();
+            m_lfoRate = ((NumberParameter)m_parameters["LFO Rate"]).GetRandomValue();
+            m_depth = ((NumberParameter)m_parameters["Depth"]).GetRandomValue();
             // Voices is an integer parameter from 1 to 8, so the uint cast never sees a negative
             // value.
             m_voices = (uint)((NumberParameter)m_parameters["Voices"]).GetRandomValue();
@@ -126,7 +126,7 @@ namespace GameSynth.Data.Patches.Modular
             m_lfoShape = shapes[indexShape];
 
             // A new chorus is built every run, so delay lines never carry over between runs.
-            m_chorus = new DSP.Chorus(m_voices, m_delay, m_lfoShape, m_lfoRate, m_depth, (float)m_wetDryMix);
+            m_chorus = new DSP.Chorus(m_voices, m_delay, m_lfoShape, m_lfoRate, m_depth, m_wetDryMix);
 
             m_isProcessing = false;
         }

@@ -124,7 +124,7 @@ namespace GameSynth.Data.Patches.Modular
 
                 // StartVoice may return null, for example when no voice is free. The trigger is
                 // then consumed without a sound.
-                ClangVoice clang = (ClangVoice)this.StartVoice<ClangVoice>();
+                ClangVoice clang = this.StartVoice<ClangVoice>();
                 if (clang != null)
                     clang.UpdateParameters(m_amplitude, m_crank, m_impact, m_force, m_tone, m_sizeInMC, m_random);
 

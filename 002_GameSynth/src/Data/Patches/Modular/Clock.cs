@@ -74,7 +74,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_freq = (float)((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
+            m_freq = ((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
             // Fixed seed so the per-pulse frequency jitter repeats identically on every run.
             m_random = new Random(414028);
             m_variation = (float)((NumberParameter)m_parameters["Variation"]).GetRandomValue() * 0.01f;

@@ -84,8 +84,8 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize(){
             filterType = (CombFilter2.FilterType)((EnumParameter)m_parameters["Type"]).GetRandomValueIndex();
-            feedback = (float)((NumberParameter)m_parameters["Feedback"]).GetRandomValue();
-            damping = (float)((NumberParameter)m_parameters["Damping"]).GetRandomValue();
+            feedback = ((NumberParameter)m_parameters["Feedback"]).GetRandomValue();
+            damping = ((NumberParameter)m_parameters["Damping"]).GetRandomValue();
             // Converts milliseconds to samples. For example, 5 ms at 44100 Hz gives 220.5 samples.
             delay = (float)((NumberParameter)m_parameters["Delay"]).GetRandomValue() / 1000 * GameSynth.Globals.Settings.SampleRate;
 

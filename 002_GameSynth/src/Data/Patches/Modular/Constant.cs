@@ -47,7 +47,7 @@ namespace GameSynth.Data.Patches.Modular
         {
             // Drawn within -1000..1000; the same value is sent every sample until the next
             // Initialize.
-            m_value = (float)((NumberParameter)m_parameters["Value"]).GetRandomValue();
+            m_value = ((NumberParameter)m_parameters["Value"]).GetRandomValue();
         }
 
         //--------------------------------------------------------------------------------

@@ -83,8 +83,8 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_pitch = (float)((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
+            m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_pitch = ((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
 
             uint voc = (uint)((NumberParameter)m_parameters["Vocalization"]).GetRandomValue();
             float vibDepth = (float)((NumberParameter)m_parameters["Vibrato Depth"]).GetRandomValue();
@@ -92,16 +92,16 @@ namespace GameSynth.Data.Patches.Modular
             float constAmount = (float)((NumberParameter)m_parameters["Constriction Amount"]).GetRandomValue();
             float constPos = (float)((NumberParameter)m_parameters["Constriction Position"]).GetRandomValue();
 
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
-            m_minAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_minValue;
-            m_maxAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
+            m_minAmp = ((NumberParameter)m_parameters["Amplitude"]).m_minValue;
+            m_maxAmp = ((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
 
-            m_minPitch = (float)((NumberParameter)m_parameters["Frequency"]).m_minValue;
-            m_maxPitch = (float)((NumberParameter)m_parameters["Frequency"]).m_maxValue;
+            m_minPitch = ((NumberParameter)m_parameters["Frequency"]).m_minValue;
+            m_maxPitch = ((NumberParameter)m_parameters["Frequency"]).m_maxValue;
 
-            m_minPosition = (float)((NumberParameter)m_parameters["Constriction Position"]).m_minValue;
-            m_maxPosition = (float)((NumberParameter)m_parameters["Constriction Position"]).m_maxValue;
+            m_minPosition = ((NumberParameter)m_parameters["Constriction Position"]).m_minValue;
+            m_maxPosition = ((NumberParameter)m_parameters["Constriction Position"]).m_maxValue;
 
             // A Vocalization value of 1 keeps this default chunk count. Any other value n gives n
             // * 40000, so 2 gives 80000 and 100 gives 4000000.

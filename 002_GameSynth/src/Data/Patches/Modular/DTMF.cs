@@ -68,7 +68,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
             // Interval is converted from milliseconds to samples and rounded. For example, 100 ms
             // at 44100 Hz gives 4410 samples.
             m_pauseInSamples = (int)((float)((NumberParameter)m_parameters["Interval"]).GetRandomValue() * 0.001f * Globals.Settings.SampleRate + 0.5f);

@@ -60,17 +60,17 @@ namespace GameSynth.Data.Patches.Modular
             m_delay = new GameSynth.DSP.Delay();
             // Each Initialize draws fresh random values, so every render can get a different time,
             // feedback and mix.
-            m_time = (float)((NumberParameter)m_parameters["Time"]).GetRandomValue();
-            m_feedback = (float)((NumberParameter)m_parameters["Feedback"]).GetRandomValue();
-            m_mix = (float)((NumberParameter)m_parameters["Mix"]).GetRandomValue();
+            m_time = ((NumberParameter)m_parameters["Time"]).GetRandomValue();
+            m_feedback = ((NumberParameter)m_parameters["Feedback"]).GetRandomValue();
+            m_mix = ((NumberParameter)m_parameters["Mix"]).GetRandomValue();
             // The parameter ranges are kept so incoming control values can be mapped back into
             // them in Process.
-            m_minTime = (float)((NumberParameter)m_parameters["Time"]).m_minValue;
-            m_maxTime = (float)((NumberParameter)m_parameters["Time"]).m_maxValue;
-            m_minFeedback = (float)((NumberParameter)m_parameters["Feedback"]).m_minValue;
-            m_maxFeedback = (float)((NumberParameter)m_parameters["Feedback"]).m_maxValue;
-            m_minMix = (float)((NumberParameter)m_parameters["Mix"]).m_minValue;
-            m_maxMix = (float)((NumberParameter)m_parameters["Mix"]).m_maxValue;
+            m_minTime = ((NumberParameter)m_parameters["Time"]).m_minValue;
+            m_maxTime = ((NumberParameter)m_parameters["Time"]).m_maxValue;
+            m_minFeedback = ((NumberParameter)m_parameters["Feedback"]).m_minValue;
+            m_maxFeedback = ((NumberParameter)m_parameters["Feedback"]).m_maxValue;
+            m_minMix = ((NumberParameter)m_parameters["Mix"]).m_minValue;
+            m_maxMix = ((NumberParameter)m_parameters["Mix"]).m_maxValue;
 
             // The delay is built with the randomized values before the tail size is computed,
             // since that size depends on those same values.

@@ -74,10 +74,10 @@ namespace GameSynth.Data.Patches.Modular
         /// </summary>
         public override void Initialize()
         {
-            m_period = (float)((NumberParameter)m_parameters["Period"]).GetRandomValue();
-            m_minPeriod = (float)((NumberParameter)m_parameters["Period"]).m_minValue;
-            m_maxPeriod = (float)((NumberParameter)m_parameters["Period"]).m_maxValue;
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_period = ((NumberParameter)m_parameters["Period"]).GetRandomValue();
+            m_minPeriod = ((NumberParameter)m_parameters["Period"]).m_minValue;
+            m_maxPeriod = ((NumberParameter)m_parameters["Period"]).m_maxValue;
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
             m_index = 0;
             m_totalIndex = 0;
 

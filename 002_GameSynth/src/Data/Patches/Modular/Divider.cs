@@ -50,7 +50,7 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             m_ratio = (uint)((NumberParameter)m_parameters["Ratio"]).GetRandomValue();
-            m_window = (float)((NumberParameter)m_parameters["Window"]).GetRandomValue();
+            m_window = ((NumberParameter)m_parameters["Window"]).GetRandomValue();
             // Window is in milliseconds; 500 ms at 48000 Hz gives 24000 samples.
             m_windowInSamples = (uint)(m_window * 0.001f * Globals.Settings.SampleRate);
             m_samplesProcessed = 0;

@@ -55,9 +55,9 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             m_doppler = new GameSynth.DSP.Doppler();
-            m_sourceDistance = (float)((NumberParameter)m_parameters["Source distance"]).GetRandomValue();
-            m_sourceVelocity = (float)((NumberParameter)m_parameters["Source velocity"]).GetRandomValue();
-            m_gain = (float)((NumberParameter)m_parameters["Gain"]).GetRandomValue();
+            m_sourceDistance = ((NumberParameter)m_parameters["Source distance"]).GetRandomValue();
+            m_sourceVelocity = ((NumberParameter)m_parameters["Source velocity"]).GetRandomValue();
+            m_gain = ((NumberParameter)m_parameters["Gain"]).GetRandomValue();
 
             m_doppler.Amplitude = Converter.DBToLinear(m_gain);
             m_doppler.SourceVelocity = m_sourceVelocity;

@@ -151,8 +151,8 @@ namespace GameSynth.Data.Patches.Modular
             m_filter.Slope = (SlopeType)((EnumParameter)m_parameters["Slope"]).GetRandomValueIndex();
             // Divided by the sample rate to match the normalized Fc that Impl expects.
             m_filter.Fc = (float)((NumberParameter)m_parameters["Frequency"]).GetRandomValue() / Globals.Settings.SampleRate;
-            m_filter.Q = (float)((NumberParameter)m_parameters["Q"]).GetRandomValue();
-            m_filter.Gain = (float)((NumberParameter)m_parameters["Gain"]).GetRandomValue();
+            m_filter.Q = ((NumberParameter)m_parameters["Q"]).GetRandomValue();
+            m_filter.Gain = ((NumberParameter)m_parameters["Gain"]).GetRandomValue();
 
             m_filter.Initialize();
 

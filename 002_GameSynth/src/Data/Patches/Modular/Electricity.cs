@@ -58,19 +58,19 @@ namespace GameSynth.Data.Patches.Modular
             // generator from a fresh state.
             m_elect = new GameSynth.DSP.Electricity(100.0f, 55.0f);
 
-            m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_pitch = (float)((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
-            m_liveliness = (float)((NumberParameter)m_parameters["Liveliness"]).GetRandomValue();
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_pitch = ((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
+            m_liveliness = ((NumberParameter)m_parameters["Liveliness"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
             // Parameter ranges are cached so Process can map control inputs without looking up
             // parameters every sample.
-            m_minAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_minValue;
-            m_maxAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
-            m_minPitch = (float)((NumberParameter)m_parameters["Pitch"]).m_minValue;
-            m_maxPitch = (float)((NumberParameter)m_parameters["Pitch"]).m_maxValue;
-            m_minLiveliness = (float)((NumberParameter)m_parameters["Liveliness"]).m_minValue;
-            m_maxLiveliness = (float)((NumberParameter)m_parameters["Liveliness"]).m_maxValue;
+            m_minAmp = ((NumberParameter)m_parameters["Amplitude"]).m_minValue;
+            m_maxAmp = ((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
+            m_minPitch = ((NumberParameter)m_parameters["Pitch"]).m_minValue;
+            m_maxPitch = ((NumberParameter)m_parameters["Pitch"]).m_maxValue;
+            m_minLiveliness = ((NumberParameter)m_parameters["Liveliness"]).m_minValue;
+            m_maxLiveliness = ((NumberParameter)m_parameters["Liveliness"]).m_maxValue;
 
             // A new buffer per Initialize clears any comb filter tail left from the previous
             // trigger.

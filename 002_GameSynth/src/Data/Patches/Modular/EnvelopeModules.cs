@@ -54,7 +54,7 @@ namespace GameSynth.Data.Patches.Modular
 		{
 			// initialise parameters
 			m_type = (DerivativeType)((EnumParameter)m_parameters["Type"]).GetRandomValueIndex();
-			m_scaling = (float)((NumberParameter)m_parameters["Scaling"]).GetRandomValue();
+			m_scaling = ((NumberParameter)m_parameters["Scaling"]).GetRandomValue();
 
 			m_index = 0;
 
@@ -101,7 +101,7 @@ namespace GameSynth.Data.Patches.Modular
 			// about four billion samples it wraps and the startup branches run again.
 			m_index++;
 
-			if ((int)m_type == 0)
+			if (m_type == 0)
 			{
 				patch.InstanceOutputs[calculationIndex, 0] = velocity * m_scaling;
 			}
@@ -380,7 +380,7 @@ namespace GameSynth.Data.Patches.Modular
 			// Stance is entered in milliseconds and converted to seconds; swing is already in
 			// seconds.
 			m_stance = (float)((NumberParameter)m_parameters["Stance duration"]).GetRandomValue() * 0.001f;
-			m_swing = (float)((NumberParameter)m_parameters["Swing duration"]).GetRandomValue();
+			m_swing = ((NumberParameter)m_parameters["Swing duration"]).GetRandomValue();
 			m_variation = (float)((NumberParameter)m_parameters["Variation"]).GetRandomValue() * 0.01f;
 
 			// common parameters
@@ -541,8 +541,8 @@ namespace GameSynth.Data.Patches.Modular
 		{
 			// parameters
 			m_bKeepDuration = (bool)m_parameters["Keep original duration"].Value;
-			m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
-			SketchPadModuleParameter.StrokePacket[] packets = (SketchPadModuleParameter.StrokePacket[])((SketchPadModuleParameter)m_parameters["Stroke"]).Stroke;
+			m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+			SketchPadModuleParameter.StrokePacket[] packets = ((SketchPadModuleParameter)m_parameters["Stroke"]).Stroke;
 
 			// preprocess packets
 			float fScale = 1.0f;
@@ -752,7 +752,7 @@ namespace GameSynth.Data.Patches.Modular
 			// The two step bounds are swapped if needed so the walk always gets min not above max.
 			MathUtils.SwapIfNeeded(ref minStep, ref maxStep);
 
-			m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+			m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
 			// create our generator
 			m_walk = new DrunkenWalk(startingValue, minStep, maxStep, period, DrunkenWalk.Interpolation.Linear, true);

@@ -62,16 +62,16 @@ namespace GameSynth.Data.Patches.Modular
 
             // Cutoff and resonance are drawn once per patch start; connected control plugs
             // override them per sample in Process.
-            m_cutoff = (float)(m_parameters["Cutoff"] as NumberParameter).GetRandomValue();
-            m_resonance = (float)(m_parameters["Resonance"] as NumberParameter).GetRandomValue();
+            m_cutoff = (m_parameters["Cutoff"] as NumberParameter).GetRandomValue();
+            m_resonance = (m_parameters["Resonance"] as NumberParameter).GetRandomValue();
 
             // The parameter's range is cached so a control input can be mapped into it without
             // looking the parameter up every sample.
-            m_minCutoff = (float)(m_parameters["Cutoff"] as NumberParameter).m_minValue;
-            m_maxCutoff = (float)(m_parameters["Cutoff"] as NumberParameter).m_maxValue;
+            m_minCutoff = (m_parameters["Cutoff"] as NumberParameter).m_minValue;
+            m_maxCutoff = (m_parameters["Cutoff"] as NumberParameter).m_maxValue;
 
-            m_minResonance = (float)(m_parameters["Resonance"] as NumberParameter).m_minValue;
-            m_maxResonance = (float)(m_parameters["Resonance"] as NumberParameter).m_maxValue;
+            m_minResonance = (m_parameters["Resonance"] as NumberParameter).m_minValue;
+            m_maxResonance = (m_parameters["Resonance"] as NumberParameter).m_maxValue;
 
             // The filter takes cutoff as a fraction of the sample rate, e.g. 1000 Hz at 44100 Hz
             // gives about 0.0227.

@@ -56,12 +56,12 @@ namespace GameSynth.Data.Patches.Modular
 
 		public override void Initialize()
 		{
-			m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-			m_intensity = (float)((NumberParameter)m_parameters["Intensity"]).GetRandomValue();
-			m_hiss = (float)((NumberParameter)m_parameters["Hiss"]).GetRandomValue();
-			m_crackle = (float)((NumberParameter)m_parameters["Crackle"]).GetRandomValue();
-			m_crackleTone = (float)((NumberParameter)m_parameters["Crackle Tone"]).GetRandomValue();
-			m_flame = (float)((NumberParameter)m_parameters["Flame"]).GetRandomValue();
+			m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+			m_intensity = ((NumberParameter)m_parameters["Intensity"]).GetRandomValue();
+			m_hiss = ((NumberParameter)m_parameters["Hiss"]).GetRandomValue();
+			m_crackle = ((NumberParameter)m_parameters["Crackle"]).GetRandomValue();
+			m_crackleTone = ((NumberParameter)m_parameters["Crackle Tone"]).GetRandomValue();
+			m_flame = ((NumberParameter)m_parameters["Flame"]).GetRandomValue();
 			// Adds 0.5 before the cast to round to the nearest sample: 0.00001 s at 44100 Hz is
 			// 0.441, plus 0.5 rounds to 0, which means infinite.
 			m_durationInSamples = (uint)(((NumberParameter)m_parameters["Duration"]).GetRandomValue() * Globals.Settings.SampleRate + 0.5f);

@@ -51,13 +51,13 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_speedInMS = (float)((NumberParameter)m_parameters["Speed"]).GetRandomValue();
-            m_flagSizeInMeter = (float)((NumberParameter)m_parameters["Surface area"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_speedInMS = ((NumberParameter)m_parameters["Speed"]).GetRandomValue();
+            m_flagSizeInMeter = ((NumberParameter)m_parameters["Surface area"]).GetRandomValue();
             // The sampled surface area is converted to a length before use; FlagSizeInMeter
             // receives this length, not the area.
             m_flagSizeInMeter = AreaToLength(m_flagSizeInMeter);
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
             m_flagFlap = new FlagFlap();
             m_flagFlap.Initialize();

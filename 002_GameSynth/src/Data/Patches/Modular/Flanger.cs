@@ -63,12 +63,12 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_hiCutoff = (float)(m_parameters["Input Highpass"] as NumberParameter).GetRandomValue();
-            m_delay = (float)(m_parameters["Delay"] as NumberParameter).GetRandomValue();
-            m_lfoRate = (float)(m_parameters["LFO Rate"] as NumberParameter).GetRandomValue();
-            m_depth = (float)(m_parameters["Depth"] as NumberParameter).GetRandomValue();
+            m_hiCutoff = (m_parameters["Input Highpass"] as NumberParameter).GetRandomValue();
+            m_delay = (m_parameters["Delay"] as NumberParameter).GetRandomValue();
+            m_lfoRate = (m_parameters["LFO Rate"] as NumberParameter).GetRandomValue();
+            m_depth = (m_parameters["Depth"] as NumberParameter).GetRandomValue();
             m_voices = (uint)(m_parameters["Voices"] as NumberParameter).GetRandomValue();
-            m_feedback = (float)(m_parameters["Feedback"] as NumberParameter).GetRandomValue();
+            m_feedback = (m_parameters["Feedback"] as NumberParameter).GetRandomValue();
             m_wetDryMix = (uint)(m_parameters["Wet/Dry Mix"] as NumberParameter).GetRandomValue();
 
             // This table must keep the same order as the "Sine", "Triangle" names of the LFO Shape
@@ -89,7 +89,7 @@ namespace GameSynth.Data.Patches.Modular
                                         m_lfoRate,
                                         m_depth,
                                         m_feedback,
-                                        (float)m_wetDryMix
+                                        m_wetDryMix
                                         );
             m_isProcessing = false;
         }

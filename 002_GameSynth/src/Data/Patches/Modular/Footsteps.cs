@@ -498,7 +498,7 @@ namespace GameSynth.Data.Patches.Modular
                 // to the builder.
                 float A = FootstepsAmplitudes.GetAmplitude(m_builder.Surfaces, m_builder.Movement, m_builder.Shoes);
                        
-                FootstepsVoice footstepsVoice = (FootstepsVoice)StartVoice<FootstepsVoice>();
+                FootstepsVoice footstepsVoice = StartVoice<FootstepsVoice>();
                 // StartVoice can return null, and then this trigger makes no sound.
                 footstepsVoice?.UpdateParameters(impact, m_amplitude*A, m_voiceData);
 

@@ -113,7 +113,7 @@ namespace GameSynth.Data.Patches.Modular
 
             m_vowel1 = (m_parameters["Vowel 1"] as EnumParameter).GetRandomValueIndex();
             m_vowel2 = (m_parameters["Vowel 2"] as EnumParameter).GetRandomValueIndex();
-            m_morph = (float)(m_parameters["Morphing"] as NumberParameter).GetRandomValue();
+            m_morph = (m_parameters["Morphing"] as NumberParameter).GetRandomValue();
 
             m_isProcessing = false;
         }
@@ -148,7 +148,7 @@ namespace GameSynth.Data.Patches.Modular
                 float fq = m_formants[n][m_vowel1] + m_morph * (m_formants[n][m_vowel2] - m_formants[n][m_vowel1]) ;
                 m_bandpass[n].SetFrequency(fq);
                 // Higher formants are mixed in quieter: weights 1.0, 0.77 and 0.54.
-                float a = 1.0f - (float)(n) * 0.23f;
+                float a = 1.0f - n * 0.23f;
                 y += a * m_bandpass[n].Tick(x);
             }
 

@@ -229,12 +229,12 @@ namespace GameSynth.Data.Patches.Modular
             // The random index is cast straight to the Material enum, so MATERIAL_NAMES must
             // follow the enum's order.
             m_material = (FractureGenerator.Material)((EnumParameter)m_parameters["Material"]).GetRandomValueIndex();
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_speed = (float)((NumberParameter)m_parameters["Speed"]).GetRandomValue();
-            m_fractureSize = (float)((NumberParameter)m_parameters["Size"]).GetRandomValue();
-            m_crack = (float)((NumberParameter)m_parameters["Crack"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_speed = ((NumberParameter)m_parameters["Speed"]).GetRandomValue();
+            m_fractureSize = ((NumberParameter)m_parameters["Size"]).GetRandomValue();
+            m_crack = ((NumberParameter)m_parameters["Crack"]).GetRandomValue();
             m_fluctuation = (float)((NumberParameter)m_parameters["Fluctuation"]).GetRandomValue() * 0.01f;
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
         
             // Materials not listed leave m_fracture null or still holding the previous generator.
             switch (m_material)

@@ -52,7 +52,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_gain = (float)(m_parameters["Gain"] as NumberParameter).GetRandomValue();
+            m_gain = (m_parameters["Gain"] as NumberParameter).GetRandomValue();
             //convert to linear
             m_gain = AudioUtils.DBToLinear(m_gain);
 

@@ -253,15 +253,15 @@ namespace GameSynth.Data.Patches.Modular
         
         override public void Initialize()
         {
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_speed = (float)((NumberParameter)m_parameters["Speed"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_speed = ((NumberParameter)m_parameters["Speed"]).GetRandomValue();
             // Cents divided by 1200 gives octaves: 600 cents becomes 0.5.
             m_pitch = ((float)((NumberParameter)m_parameters["Pitch"]).GetRandomValue()) / 1200.0f;
-            m_metallic = (float)((NumberParameter)m_parameters["Metallic"]).GetRandomValue();
-            m_lightClick = (float)((NumberParameter)m_parameters["Light click"]).GetRandomValue();
-            m_heavyClick = (float)((NumberParameter)m_parameters["Heavy click"]).GetRandomValue();
-            m_fluctuation = (float)((NumberParameter)m_parameters["Fluctuation"]).GetRandomValue();
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_metallic = ((NumberParameter)m_parameters["Metallic"]).GetRandomValue();
+            m_lightClick = ((NumberParameter)m_parameters["Light click"]).GetRandomValue();
+            m_heavyClick = ((NumberParameter)m_parameters["Heavy click"]).GetRandomValue();
+            m_fluctuation = ((NumberParameter)m_parameters["Fluctuation"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
             
             m_index = 0;
             // Truncated, not rounded as in Fracture: 0.5 s at 44100 Hz gives 22050 samples.

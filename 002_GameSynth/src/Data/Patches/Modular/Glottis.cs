@@ -93,21 +93,21 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             // Randomise where necessary
-            m_amp = (float)((NumberParameter)(m_parameters["Amplitude"])).GetRandomValue();
-            m_pitch = (float)((NumberParameter)(m_parameters["Pitch"])).GetRandomValue();
-            m_open = (float)((NumberParameter)(m_parameters["Open Glottis"])).GetRandomValue();
-            m_opening = (float)((NumberParameter)(m_parameters["Opening Phase"])).GetRandomValue();
-            m_duration = (float)((NumberParameter)(m_parameters["Duration"])).GetRandomValue();
+            m_amp = ((NumberParameter)(m_parameters["Amplitude"])).GetRandomValue();
+            m_pitch = ((NumberParameter)(m_parameters["Pitch"])).GetRandomValue();
+            m_open = ((NumberParameter)(m_parameters["Open Glottis"])).GetRandomValue();
+            m_opening = ((NumberParameter)(m_parameters["Opening Phase"])).GetRandomValue();
+            m_duration = ((NumberParameter)(m_parameters["Duration"])).GetRandomValue();
 
             // Ensure the active values get ranges set
-            m_minAmp = (float)((NumberParameter)(m_parameters["Amplitude"])).m_minValue;
-            m_maxAmp = (float)((NumberParameter)(m_parameters["Amplitude"])).m_maxValue;
-            m_minPitch = (float)((NumberParameter)(m_parameters["Pitch"])).m_minValue;
-            m_maxPitch = (float)((NumberParameter)(m_parameters["Pitch"])).m_maxValue;
-            m_minOpen = (float)((NumberParameter)(m_parameters["Open Glottis"])).m_minValue;
-            m_maxOpen = (float)((NumberParameter)(m_parameters["Open Glottis"])).m_maxValue;
-            m_minOpening = (float)((NumberParameter)(m_parameters["Opening Phase"])).m_minValue;
-            m_maxOpening = (float)((NumberParameter)(m_parameters["Opening Phase"])).m_maxValue;
+            m_minAmp = ((NumberParameter)(m_parameters["Amplitude"])).m_minValue;
+            m_maxAmp = ((NumberParameter)(m_parameters["Amplitude"])).m_maxValue;
+            m_minPitch = ((NumberParameter)(m_parameters["Pitch"])).m_minValue;
+            m_maxPitch = ((NumberParameter)(m_parameters["Pitch"])).m_maxValue;
+            m_minOpen = ((NumberParameter)(m_parameters["Open Glottis"])).m_minValue;
+            m_maxOpen = ((NumberParameter)(m_parameters["Open Glottis"])).m_maxValue;
+            m_minOpening = ((NumberParameter)(m_parameters["Opening Phase"])).m_minValue;
+            m_maxOpening = ((NumberParameter)(m_parameters["Opening Phase"])).m_maxValue;
 
             // Create new glottis pulse
             m_glottis = new GlottalPulse();

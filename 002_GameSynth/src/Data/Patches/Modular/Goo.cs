@@ -155,7 +155,7 @@ namespace GameSynth.Data.Patches.Modular
             if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_amplitude))
             {
                 // Control input is converted to the dB display range first, then to linear gain.
-                m_amplitude = (float)(DSP.Converter.DBToLinear(AudioUtils.InnerValueToDisplayValue(m_amplitude, m_ampParam)));
+                m_amplitude = DSP.Converter.DBToLinear(AudioUtils.InnerValueToDisplayValue(m_amplitude, m_ampParam));
             }
             bool freqChanged = GetInputPlugValue(ref patch, 2, ref inputInstances, ref m_frequency);
             if (freqChanged)

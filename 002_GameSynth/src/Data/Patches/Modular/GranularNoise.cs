@@ -89,10 +89,10 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             // Randomise where necessary
-            m_amp = (float)((NumberParameter)(m_parameters["Amplitude"])).GetRandomValue();
-            m_density = (float)((NumberParameter)(m_parameters["Density"])).GetRandomValue();
-            m_attenuation = (float)((NumberParameter)(m_parameters["Attenuation"])).GetRandomValue();
-            m_duration = (float)((NumberParameter)(m_parameters["Duration"])).GetRandomValue();
+            m_amp = ((NumberParameter)(m_parameters["Amplitude"])).GetRandomValue();
+            m_density = ((NumberParameter)(m_parameters["Density"])).GetRandomValue();
+            m_attenuation = ((NumberParameter)(m_parameters["Attenuation"])).GetRandomValue();
+            m_duration = ((NumberParameter)(m_parameters["Duration"])).GetRandomValue();
 
             // Create new granular noise generator
             m_noise = new DSP.GranularNoise(m_density, m_attenuation);

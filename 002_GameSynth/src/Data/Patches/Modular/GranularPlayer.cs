@@ -203,11 +203,11 @@ namespace GameSynth.Data.Patches.Modular
             if (m_trigger == 1.0f)
             {
                 // initialize the parameters
-                m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-                m_tuning = (float)( (NumberParameter)m_parameters["Tuning"]).GetRandomValue();
-                m_start = (float)( (NumberParameter)m_parameters["Start"]).GetRandomValue();
-                m_duration =  (float)( (NumberParameter)m_parameters["Duration"]).GetRandomValue();
-                m_fadingDuration = (float)( (NumberParameter)m_parameters["Fading Duration"]).GetRandomValue();
+                m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+                m_tuning = ( (NumberParameter)m_parameters["Tuning"]).GetRandomValue();
+                m_start = ( (NumberParameter)m_parameters["Start"]).GetRandomValue();
+                m_duration =  ( (NumberParameter)m_parameters["Duration"]).GetRandomValue();
+                m_fadingDuration = ( (NumberParameter)m_parameters["Fading Duration"]).GetRandomValue();
 
                 if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_amp))
                 {
@@ -287,7 +287,7 @@ namespace GameSynth.Data.Patches.Modular
                         }
                     }
                 
-                    GranularVoice voice = (GranularVoice)StartVoice<GranularVoice>();
+                    GranularVoice voice = StartVoice<GranularVoice>();
                     if (voice != null)
                     {
                         voice.UpdateParameters(m_amp, m_tuning, m_start, m_duration, m_bLooping, m_fadingDuration, m_fadingCurve, m_time, m_waves[m_lastWaveSelected]);

@@ -126,7 +126,7 @@ namespace GameSynth.Data.Patches.Modular
                 param.Metallic = metallic;
                 param.Force = force;
 
-                GunFoleyVoice voice = (GunFoleyVoice)StartVoice<GunFoleyVoice>();
+                GunFoleyVoice voice = StartVoice<GunFoleyVoice>();
                 if (voice != null)
                 {
                     voice.UpdateParameters(new GunFoleySequence(actionType, param), m_initialDelayInSamples);

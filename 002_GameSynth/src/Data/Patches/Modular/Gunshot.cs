@@ -161,7 +161,7 @@ namespace GameSynth.Data.Patches.Modular
 				}
 				else
 				{
-					muzzleBlast.Amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+					muzzleBlast.Amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
 				}
 
 				muzzleBlast.Frequency = 0f;
@@ -184,7 +184,7 @@ namespace GameSynth.Data.Patches.Modular
 				}
 				else
 				{
-					muzzleBlast.Saturation = (float)((NumberParameter)m_parameters["Saturation"]).GetRandomValue();
+					muzzleBlast.Saturation = ((NumberParameter)m_parameters["Saturation"]).GetRandomValue();
 				}
 
 				muzzleBlast.Reverberation = 0f;
@@ -194,7 +194,7 @@ namespace GameSynth.Data.Patches.Modular
 				}
 				else
 				{
-					muzzleBlast.Reverberation = (float)((NumberParameter)m_parameters["Reverberation"]).GetRandomValue();
+					muzzleBlast.Reverberation = ((NumberParameter)m_parameters["Reverberation"]).GetRandomValue();
 				}
 
 				muzzleBlast.Tone = 0f;
@@ -204,16 +204,16 @@ namespace GameSynth.Data.Patches.Modular
 				}
 				else
 				{
-					muzzleBlast.Tone = (float)((NumberParameter)m_parameters["Tone"]).GetRandomValue();
+					muzzleBlast.Tone = ((NumberParameter)m_parameters["Tone"]).GetRandomValue();
 				}
 
-				muzzleBlast.Distance = (float)((NumberParameter)m_parameters["Distance"]).GetRandomValue();
-				muzzleBlast.Resonance = (float)((NumberParameter)m_parameters["Resonance"]).GetRandomValue();
+				muzzleBlast.Distance = ((NumberParameter)m_parameters["Distance"]).GetRandomValue();
+				muzzleBlast.Resonance = ((NumberParameter)m_parameters["Resonance"]).GetRandomValue();
 				// The radius is normalized to 0..1. For example, 1 m gives 0.9 / 9.9, which is
 				// about 0.091.
 				muzzleBlast.Blast = (((float)((NumberParameter)m_parameters["Blast radius"]).GetRandomValue() - MIN_RADIUS) / (MAX_RADIUS - MIN_RADIUS));
 
-				GunsVoice v = (GunsVoice)StartVoice<GunsVoice>();
+				GunsVoice v = StartVoice<GunsVoice>();
 				// StartVoice can return null, and then this trigger is dropped silently.
 				if (v != null)
 					v.UpdateParameters(muzzleBlast, m_random, m_initialDelayInSamples);

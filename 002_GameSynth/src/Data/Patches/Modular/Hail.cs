@@ -81,16 +81,16 @@ namespace GameSynth.Data.Patches.Modular
 			// persists between samples.
 			m_denstiyRate = 1.0f;
 
-			m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-			m_IcePelletsAmplitude = (float)((NumberParameter)m_parameters["Ice pellet amplitude"]).GetRandomValue();
-			m_IcePelletsRate = (float)((NumberParameter)m_parameters["Ice pellet rate"]).GetRandomValue();
-			m_HailstoneAmplitude = (float)((NumberParameter)m_parameters["Hailstone amplitude"]).GetRandomValue();
-			m_HailstoneRate = (float)((NumberParameter)m_parameters["Hailstone rate"]).GetRandomValue();
-			m_showerAmplitude = (float)((NumberParameter)m_parameters["Shower amplitude"]).GetRandomValue();
-			m_showerDensity = (float)((NumberParameter)m_parameters["Shower density"]).GetRandomValue();
-			m_tone = (float)((NumberParameter)m_parameters["Tone"]).GetRandomValue();
+			m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+			m_IcePelletsAmplitude = ((NumberParameter)m_parameters["Ice pellet amplitude"]).GetRandomValue();
+			m_IcePelletsRate = ((NumberParameter)m_parameters["Ice pellet rate"]).GetRandomValue();
+			m_HailstoneAmplitude = ((NumberParameter)m_parameters["Hailstone amplitude"]).GetRandomValue();
+			m_HailstoneRate = ((NumberParameter)m_parameters["Hailstone rate"]).GetRandomValue();
+			m_showerAmplitude = ((NumberParameter)m_parameters["Shower amplitude"]).GetRandomValue();
+			m_showerDensity = ((NumberParameter)m_parameters["Shower density"]).GetRandomValue();
+			m_tone = ((NumberParameter)m_parameters["Tone"]).GetRandomValue();
 			m_inToOutDoorRatio = (float)((NumberParameter)m_parameters["Inside/Outside"]).GetRandomValue();
-			m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+			m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 			m_material = (MaterialResonator.Material)((EnumParameter)m_parameters["Material"]).GetRandomValueIndex();
 
 			m_index = 0;

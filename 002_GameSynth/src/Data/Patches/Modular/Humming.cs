@@ -63,7 +63,7 @@ namespace GameSynth.Data.Patches.Modular
 
 			// A fresh DSP instance on each Initialize, so a retrigger restarts the hum from the
 			// beginning.
-			m_Growl = new DSP.Humming((float)(100), amplitude,0.5f);
+			m_Growl = new DSP.Humming(100, amplitude,0.5f);
 
 			m_index = 0;
 			m_bTriggered = false;

@@ -181,13 +181,13 @@ namespace GameSynth.Data.Patches.Modular
                 //
                 // Start Voice
                 //
-                m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+                m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
                 // Parameters are in milliseconds; the voice expects seconds. For example, 100 ms
                 // becomes 0.1.
                 m_attack = (float)((NumberParameter)m_parameters["Attack"]).GetRandomValue() * 0.001f;
                 m_decay = (float)((NumberParameter)m_parameters["Decay"]).GetRandomValue() * 0.001f;
-                m_maxFrequency = (float)((NumberParameter)m_parameters["Max frequency"]).GetRandomValue();
-                m_maxDamping = (float)((NumberParameter)m_parameters["Max damping"]).GetRandomValue();
+                m_maxFrequency = ((NumberParameter)m_parameters["Max frequency"]).GetRandomValue();
+                m_maxDamping = ((NumberParameter)m_parameters["Max damping"]).GetRandomValue();
 
                 // Inputs (must overwrite arguments)
                 if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_amplitude))
@@ -227,17 +227,17 @@ namespace GameSynth.Data.Patches.Modular
                 m_mode4Frequency = AudioUtils.InnerValueToDisplayValue(m_modeFrequency[3] * m_maxFrequency, NumberParameter.Scale.FrequencyWide, 20, 20000);
                 m_mode4Damping = AudioUtils.InnerValueToDisplayValue(m_modeDamping[3], NumberParameter.Scale.Linear, 0, m_maxDamping);
 
-                m_frictionAmplitude = (float)((NumberParameter)m_parameters["Friction amplitude"]).GetRandomValue();
+                m_frictionAmplitude = ((NumberParameter)m_parameters["Friction amplitude"]).GetRandomValue();
                 // Friction frequency is already in Hz (20..20000), so it is not mapped like the
                 // mode frequencies.
-                m_frictionFrequency = (float)((NumberParameter)m_parameters["Friction frequency"]).GetRandomValue();
-                m_frictionDamping = (float)((NumberParameter)m_parameters["Friction damping"]).GetRandomValue();
+                m_frictionFrequency = ((NumberParameter)m_parameters["Friction frequency"]).GetRandomValue();
+                m_frictionDamping = ((NumberParameter)m_parameters["Friction damping"]).GetRandomValue();
 
                 //
                 // Initialize and start
                 //
 
-                var voice = (ImpactVoice)StartVoice<ImpactVoice>();
+                var voice = StartVoice<ImpactVoice>();
                 // StartVoice may return null (for example, when no voice is free). In that case
                 // the trigger is still consumed below.
                 if (voice != null)

@@ -111,16 +111,16 @@ namespace GameSynth.Data.Patches.Modular
         {
             m_lfo = new DSP.LFO();
 
-            m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_pitch = (float)((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
-            m_attack = (float)((NumberParameter)m_parameters["Attack"]).GetRandomValue();
+            m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_pitch = ((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
+            m_attack = ((NumberParameter)m_parameters["Attack"]).GetRandomValue();
             m_shape = (DSP.LFO.Shape)((EnumParameter) m_parameters["Shape"]).GetRandomValueIndex();
-            m_phase = (float)((NumberParameter)m_parameters["Phase"]).GetRandomValue();
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
-            m_minAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_minValue;
-            m_maxAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
-            m_minPitch = (float)((NumberParameter)m_parameters["Frequency"]).m_minValue;
-            m_maxPitch = (float)((NumberParameter)m_parameters["Frequency"]).m_maxValue;
+            m_phase = ((NumberParameter)m_parameters["Phase"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_minAmp = ((NumberParameter)m_parameters["Amplitude"]).m_minValue;
+            m_maxAmp = ((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
+            m_minPitch = ((NumberParameter)m_parameters["Frequency"]).m_minValue;
+            m_maxPitch = ((NumberParameter)m_parameters["Frequency"]).m_maxValue;
 
             m_lfo.Amplitude = m_amp;
             m_lfo.Pitch = m_pitch;

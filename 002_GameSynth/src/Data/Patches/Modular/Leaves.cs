@@ -99,20 +99,20 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amplitude =(float) ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_amplitude =((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
             // Normalises km/h to 0..1. For example, 25 km/h becomes 25 / 50 = 0.5.
             m_windSpeed =((float)((NumberParameter)m_parameters["Wind speed"]).GetRandomValue()  - MIN_WINDSPEED ) / MAX_WINSPEED ;
-            m_fluctuation = (float) ((NumberParameter)m_parameters["Wind fluctuation"]).GetRandomValue();
-            m_height = (float)((NumberParameter)m_parameters["Height in trees"]).GetRandomValue();
-            m_rustling =(float) ((NumberParameter)m_parameters["Rustling"]).GetRandomValue();
-            m_leafy = (float)((NumberParameter)m_parameters["Leafy"]).GetRandomValue();
-            m_tone =(float) ((NumberParameter)m_parameters["Tone"]).GetRandomValue() ;
-            m_largeLeaves = (float)((NumberParameter)m_parameters["Large leaves"]).GetRandomValue();
-            m_smallLeaves = (float)((NumberParameter)m_parameters["Small leaves"]).GetRandomValue();
-            m_close = (float)((NumberParameter)m_parameters["Close"]).GetRandomValue() ;
-            m_far = (float ) ((NumberParameter)m_parameters["Far"]).GetRandomValue();
+            m_fluctuation = ((NumberParameter)m_parameters["Wind fluctuation"]).GetRandomValue();
+            m_height = ((NumberParameter)m_parameters["Height in trees"]).GetRandomValue();
+            m_rustling =((NumberParameter)m_parameters["Rustling"]).GetRandomValue();
+            m_leafy = ((NumberParameter)m_parameters["Leafy"]).GetRandomValue();
+            m_tone =((NumberParameter)m_parameters["Tone"]).GetRandomValue() ;
+            m_largeLeaves = ((NumberParameter)m_parameters["Large leaves"]).GetRandomValue();
+            m_smallLeaves = ((NumberParameter)m_parameters["Small leaves"]).GetRandomValue();
+            m_close = ((NumberParameter)m_parameters["Close"]).GetRandomValue() ;
+            m_far = ((NumberParameter)m_parameters["Far"]).GetRandomValue();
 
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
             // Seconds to samples. For example, 2 s at 44100 Hz gives 88200. Truncation makes
             // durations shorter than one sample become infinite.
             m_durationInSamples = (UInt32)(m_duration * Globals.Settings.SampleRate);

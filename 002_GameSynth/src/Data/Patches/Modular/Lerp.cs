@@ -49,7 +49,7 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             // Default ratio used when the ratio plug is not connected.
-            m_ratio = (float)((NumberParameter)m_parameters["Ratio"]).GetRandomValue();
+            m_ratio = ((NumberParameter)m_parameters["Ratio"]).GetRandomValue();
             m_isProcessing = false;
         }
 

@@ -52,11 +52,11 @@ namespace GameSynth.Data.Patches.Modular
         #region methods
         public override void Initialize()
         {
-            m_lookahead = (float)(m_parameters["Lookahead"] as NumberParameter).GetRandomValue();
-            m_release = (float)(m_parameters["Release"] as NumberParameter).GetRandomValue();
-            m_ceiling = (float)(m_parameters["Ceiling"] as NumberParameter).GetRandomValue();
-            m_inputGain = (float)(m_parameters["Input gain"] as NumberParameter).GetRandomValue();
-            m_outputGain = (float)(m_parameters["Output gain"] as NumberParameter).GetRandomValue();
+            m_lookahead = (m_parameters["Lookahead"] as NumberParameter).GetRandomValue();
+            m_release = (m_parameters["Release"] as NumberParameter).GetRandomValue();
+            m_ceiling = (m_parameters["Ceiling"] as NumberParameter).GetRandomValue();
+            m_inputGain = (m_parameters["Input gain"] as NumberParameter).GetRandomValue();
+            m_outputGain = (m_parameters["Output gain"] as NumberParameter).GetRandomValue();
             
             // Lookahead is multiplied by the sample rate with +0.5 for rounding. This value is not
             // read anywhere else in this class.

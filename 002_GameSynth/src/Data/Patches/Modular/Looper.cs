@@ -82,14 +82,14 @@ namespace GameSynth.Data.Patches.Modular
         {
             m_mixInput = (uint)(m_parameters["Input Mix"] as NumberParameter).GetRandomValue();
             m_repetitions = (uint)(m_parameters["Repetitions"] as NumberParameter).GetRandomValue();
-            m_duration = (float)(m_parameters["Loop Duration"] as NumberParameter).GetRandomValue();
-            m_attenuation = (float)(m_parameters["Attenuation"] as NumberParameter).GetRandomValue();
+            m_duration = (m_parameters["Loop Duration"] as NumberParameter).GetRandomValue();
+            m_attenuation = (m_parameters["Attenuation"] as NumberParameter).GetRandomValue();
             //convert to linear scale
             m_attenuation = AudioUtils.DBToLinear(m_attenuation);
             m_minRepetitions = (uint)(m_parameters["Repetitions"] as NumberParameter).m_minValue;
             m_maxRepetitions = (uint)(m_parameters["Repetitions"] as NumberParameter).m_maxValue;
-            m_minDuration = (float)(m_parameters["Loop Duration"] as NumberParameter).m_minValue;
-            m_maxDuration = (float)(m_parameters["Loop Duration"] as NumberParameter).m_maxValue;
+            m_minDuration = (m_parameters["Loop Duration"] as NumberParameter).m_minValue;
+            m_maxDuration = (m_parameters["Loop Duration"] as NumberParameter).m_maxValue;
             // The buffer is sized for the longest allowed duration, so a duration changed by the
             // control plug never needs reallocation. For example, 20 s at 48000 Hz is 960000
             // floats.
@@ -110,7 +110,7 @@ namespace GameSynth.Data.Patches.Modular
         /// </summary>
         private void GetLoopingParameters(ref ModularPatch patch, ref InputInstance[] inputInstances)
         {
-            float repetitions = (float)m_repetitions;
+            float repetitions = m_repetitions;
             if (GetInputPlugValue(ref patch, 2, ref inputInstances, ref repetitions))
             {
                 m_repetitions = (uint)MapInputValue(repetitions, (float)m_minRepetitions, (float)m_maxRepetitions);
@@ -118,7 +118,7 @@ namespace GameSynth.Data.Patches.Modular
             float duration = m_duration;
             if (GetInputPlugValue(ref patch, 3, ref inputInstances, ref duration))
             {
-                m_duration = (float)MapInputValue(duration, m_minDuration, m_maxDuration);
+                m_duration = MapInputValue(duration, m_minDuration, m_maxDuration);
             }
             // Truncated to whole samples. A duration short enough to give 0 samples would never
             // equal m_index after the first increment in Recording.

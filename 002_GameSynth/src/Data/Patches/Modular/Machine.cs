@@ -71,12 +71,12 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_throttle = (float)((NumberParameter)m_parameters["Throttle"]).GetRandomValue();
-            m_speed = (float)((NumberParameter)m_parameters["Speed"]).GetRandomValue();
-            m_tone = (float)((NumberParameter)m_parameters["Tone"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_throttle = ((NumberParameter)m_parameters["Throttle"]).GetRandomValue();
+            m_speed = ((NumberParameter)m_parameters["Speed"]).GetRandomValue();
+            m_tone = ((NumberParameter)m_parameters["Tone"]).GetRandomValue();
 
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
             m_index = 0;
             // Seconds to samples; 0 means infinite (see IsInfinite).
             m_durationInSamples = (UInt32)(m_duration * Globals.Settings.SampleRate);

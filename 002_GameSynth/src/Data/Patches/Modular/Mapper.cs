@@ -66,8 +66,8 @@ namespace GameSynth.Data.Patches.Modular
             // Process.
             m_points = (List<PointF>)m_parameters["Custom curve"].Value;
 
-            m_outMin = (float)((NumberParameter)m_parameters["Output min"]).GetRandomValue();
-            m_outMax = (float)((NumberParameter)m_parameters["Output max"]).GetRandomValue();
+            m_outMin = ((NumberParameter)m_parameters["Output min"]).GetRandomValue();
+            m_outMax = ((NumberParameter)m_parameters["Output max"]).GetRandomValue();
 
             m_isProcessing = false;
         }

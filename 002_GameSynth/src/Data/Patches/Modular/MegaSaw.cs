@@ -69,11 +69,11 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-			m_amplitude = (float)((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
-			m_frequency = (float)((NumberParameter) m_parameters["Frequency"]).GetRandomValue();
-			m_detune = (float)((NumberParameter) m_parameters["Detune"]).GetRandomValue();
-			m_mix = (float)((NumberParameter) m_parameters["Mix"]).GetRandomValue();
-			m_duration = (float)((NumberParameter) m_parameters["Duration"]).GetRandomValue();
+			m_amplitude = ((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
+			m_frequency = ((NumberParameter) m_parameters["Frequency"]).GetRandomValue();
+			m_detune = ((NumberParameter) m_parameters["Detune"]).GetRandomValue();
+			m_mix = ((NumberParameter) m_parameters["Mix"]).GetRandomValue();
+			m_duration = ((NumberParameter) m_parameters["Duration"]).GetRandomValue();
 
             // The oscillator must receive its parameters before Initialize, so that its setup at
             // the current sample rate sees the newly drawn values.

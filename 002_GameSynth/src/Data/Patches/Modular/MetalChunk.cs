@@ -55,13 +55,13 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_scrapSize = (float)((NumberParameter)m_parameters["Scrap Size"]).GetRandomValue();
-            m_rate = (float)((NumberParameter)m_parameters["Rate"]).GetRandomValue();
-            m_decay = (float)((NumberParameter)m_parameters["Decay"]).GetRandomValue();
-            m_tone = (float)((NumberParameter)m_parameters["Tone"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_scrapSize = ((NumberParameter)m_parameters["Scrap Size"]).GetRandomValue();
+            m_rate = ((NumberParameter)m_parameters["Rate"]).GetRandomValue();
+            m_decay = ((NumberParameter)m_parameters["Decay"]).GetRandomValue();
+            m_tone = ((NumberParameter)m_parameters["Tone"]).GetRandomValue();
 
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
             m_index = 0;
             m_durationInSamples = (uint)(m_duration * Globals.Settings.SampleRate);

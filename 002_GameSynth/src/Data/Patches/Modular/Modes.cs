@@ -76,7 +76,7 @@ namespace GameSynth.Data.Patches.Modular
         {
             if (m_modAmount != 0)
             {
-                m_modalRes.AuxFreqScale += m_modAmount * 0.0001f * (float)Math.Sin(Globals.Settings.AngularFreqScaler * m_modRate * (float)m_index);
+                m_modalRes.AuxFreqScale += m_modAmount * 0.0001f * (float)Math.Sin(Globals.Settings.AngularFreqScaler * m_modRate * m_index);
                 if (m_modalRes.AuxFreqScale < 0.1f)
                     m_modalRes.AuxFreqScale = 0.1f;
             }
@@ -210,13 +210,13 @@ namespace GameSynth.Data.Patches.Modular
 
             if (m_trigger == 1.0f)
             {
-                m_spread = (float)((NumberParameter)m_parameters["Spread"]).GetRandomValue();
-                m_modAmount = (float)((NumberParameter)m_parameters["Mod Amount"]).GetRandomValue();
-                m_modRate = (float)((NumberParameter)m_parameters["Mod Rate"]).GetRandomValue();
+                m_spread = ((NumberParameter)m_parameters["Spread"]).GetRandomValue();
+                m_modAmount = ((NumberParameter)m_parameters["Mod Amount"]).GetRandomValue();
+                m_modRate = ((NumberParameter)m_parameters["Mod Rate"]).GetRandomValue();
                 m_modes = ((ModesParameter)m_parameters["Modes"]).GetRandomValue();
-                m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-                m_damping = (float)((NumberParameter)m_parameters["Damping"]).GetRandomValue();
-                m_pitch = (float)((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
+                m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+                m_damping = ((NumberParameter)m_parameters["Damping"]).GetRandomValue();
+                m_pitch = ((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
 
                 if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_amp))
                     m_amp = AudioUtils.InnerValueToDisplayValue(m_amp, NumberParameter.Scale.Amplitude, kMinAmp, kMaxAmp);
@@ -229,7 +229,7 @@ namespace GameSynth.Data.Patches.Modular
                     m_surface = MapInputValue(m_surface, 0, 1);
 
 
-                ModalVoice voice = (ModalVoice)StartVoice<ModalVoice>();
+                ModalVoice voice = StartVoice<ModalVoice>();
                 if (voice != null)
                     voice.UpdateParameters(m_amp, Pitch, m_spread, m_damping, m_modAmount, m_modRate, m_modes, m_time, Surface);
 

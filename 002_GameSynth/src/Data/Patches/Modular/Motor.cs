@@ -99,12 +99,12 @@ namespace GameSynth.Data.Patches.Modular
             m_operatingSamples = (uint)((m_parameters["Operating Time"] as NumberParameter).GetRandomValue() * 0.001f * Globals.Settings.SampleRate);
             m_stoppingSamples = (uint)((m_parameters["Stopping Time"] as NumberParameter).GetRandomValue() * 0.001f * Globals.Settings.SampleRate);
 
-            m_rotorLevel = (float)((m_parameters["Rotor Level"] as NumberParameter).GetRandomValue());
-            m_brushLevel = (float)((m_parameters["Brush Level"] as NumberParameter).GetRandomValue());
-            m_statorLevel = (float)((m_parameters["Stator Level"] as NumberParameter).GetRandomValue());
+            m_rotorLevel = (m_parameters["Rotor Level"] as NumberParameter).GetRandomValue();
+            m_brushLevel = (m_parameters["Brush Level"] as NumberParameter).GetRandomValue();
+            m_statorLevel = (m_parameters["Stator Level"] as NumberParameter).GetRandomValue();
 
-            m_amp = (float)((m_parameters["Main Level"] as NumberParameter).GetRandomValue());
-            m_speed = (float)((m_parameters["Rotation Speed"] as NumberParameter).GetRandomValue());
+            m_amp = (m_parameters["Main Level"] as NumberParameter).GetRandomValue();
+            m_speed = (m_parameters["Rotation Speed"] as NumberParameter).GetRandomValue();
             
             m_noise = new GameSynth.DSP.Noise();
 

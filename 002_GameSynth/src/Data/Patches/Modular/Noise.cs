@@ -92,12 +92,12 @@ namespace GameSynth.Data.Patches.Modular
             m_highpass = new Biquad();
             m_highpass.BiquadType = Biquad.Type.Highpass;
 
-            m_amp = (float)((m_parameters["Amplitude"] as NumberParameter).GetRandomValue());
+            m_amp = (m_parameters["Amplitude"] as NumberParameter).GetRandomValue();
             // Cutoffs are kept as a fraction of the sample rate, which is the form Biquad.Fc takes
             // here. For example, 20000 Hz at 44100 Hz gives about 0.4535.
             m_lowCutoff = ( (float)(m_parameters["Lowpass"] as NumberParameter).GetRandomValue() ) / Globals.Settings.SampleRate;
             m_highCutoff = ((float)(m_parameters["Highpass"] as NumberParameter).GetRandomValue() ) / Globals.Settings.SampleRate;
-            m_duration = (float)(m_parameters["Duration"] as NumberParameter).GetRandomValue();
+            m_duration = (m_parameters["Duration"] as NumberParameter).GetRandomValue();
 
             m_index = 0;
             // Durations below one sample truncate to zero and are then treated as infinite.

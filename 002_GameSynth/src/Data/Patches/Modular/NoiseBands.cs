@@ -190,18 +190,18 @@ namespace GameSynth.Data.Patches.Modular
             // silent output that still runs for the duration.
             m_bandDefinitions = (List<NoiseBand>)((NoiseBandsParameter)m_parameters["Noise bands"]).Value;
 
-            m_amplitude = (float)(m_parameters["Amplitude"] as NumberParameter).GetRandomValue();
-            m_saturation = (float)(m_parameters["Noise saturation"] as NumberParameter).GetRandomValue();
-            m_lowestPitch = (float)(m_parameters["Lowest pitch"] as NumberParameter).GetRandomValue();
-            m_highestPitch = (float)(m_parameters["Highest pitch"] as NumberParameter).GetRandomValue();
-            m_bandwidthScale = (float)(m_parameters["Bandwidth scale"] as NumberParameter).GetRandomValue();
-            m_amplitudeVariationAmount = (float)(m_parameters["Amplitude fluctuation"] as NumberParameter).GetRandomValue();
-            m_amplitudeVariationRate = (float)(m_parameters["Amplitude fluctuation speed"] as NumberParameter).GetRandomValue();
-            m_pitchVariationAmount = (float)(m_parameters["Pitch fluctuation"] as NumberParameter).GetRandomValue();
-            m_pitchVariationRate = (float)(m_parameters["Pitch fluctuation speed"] as NumberParameter).GetRandomValue();
-            m_bandwidthVariationAmount = (float)(m_parameters["Bandwidth fluctuation"] as NumberParameter).GetRandomValue();
-            m_bandwidthVariationRate = (float)(m_parameters["Bandwidth fluctuation speed"] as NumberParameter).GetRandomValue();
-            m_duration = (float)(m_parameters["Duration"] as NumberParameter).GetRandomValue();
+            m_amplitude = (m_parameters["Amplitude"] as NumberParameter).GetRandomValue();
+            m_saturation = (m_parameters["Noise saturation"] as NumberParameter).GetRandomValue();
+            m_lowestPitch = (m_parameters["Lowest pitch"] as NumberParameter).GetRandomValue();
+            m_highestPitch = (m_parameters["Highest pitch"] as NumberParameter).GetRandomValue();
+            m_bandwidthScale = (m_parameters["Bandwidth scale"] as NumberParameter).GetRandomValue();
+            m_amplitudeVariationAmount = (m_parameters["Amplitude fluctuation"] as NumberParameter).GetRandomValue();
+            m_amplitudeVariationRate = (m_parameters["Amplitude fluctuation speed"] as NumberParameter).GetRandomValue();
+            m_pitchVariationAmount = (m_parameters["Pitch fluctuation"] as NumberParameter).GetRandomValue();
+            m_pitchVariationRate = (m_parameters["Pitch fluctuation speed"] as NumberParameter).GetRandomValue();
+            m_bandwidthVariationAmount = (m_parameters["Bandwidth fluctuation"] as NumberParameter).GetRandomValue();
+            m_bandwidthVariationRate = (m_parameters["Bandwidth fluctuation speed"] as NumberParameter).GetRandomValue();
+            m_duration = (m_parameters["Duration"] as NumberParameter).GetRandomValue();
 
             m_durationInSamples = (uint)(m_duration * Globals.Settings.SampleRate);
 

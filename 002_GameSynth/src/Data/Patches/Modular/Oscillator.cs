@@ -122,18 +122,18 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             // Each initialisation draws new random values, so every retrigger may sound different.
-            m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_pitch = (float)((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_pitch = ((NumberParameter)m_parameters["Frequency"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
             m_shape = (Shape)((EnumParameter)m_parameters["Shape"]).GetRandomValueIndex();
 
             // Range bounds are kept so control-plug values can be mapped onto the same range as
             // the parameter.
-            m_minAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_minValue;
-            m_maxAmp = (float)((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
+            m_minAmp = ((NumberParameter)m_parameters["Amplitude"]).m_minValue;
+            m_maxAmp = ((NumberParameter)m_parameters["Amplitude"]).m_maxValue;
 
-            m_minPitch = (float)((NumberParameter)m_parameters["Frequency"]).m_minValue;
-            m_maxPitch = (float)((NumberParameter)m_parameters["Frequency"]).m_maxValue;
+            m_minPitch = ((NumberParameter)m_parameters["Frequency"]).m_minValue;
+            m_maxPitch = ((NumberParameter)m_parameters["Frequency"]).m_maxValue;
 
             m_osc = new WaveTableOsc();
 

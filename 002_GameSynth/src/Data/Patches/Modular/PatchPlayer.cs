@@ -210,7 +210,7 @@ namespace GameSynth.Data.Patches.Modular
             }
 
             /// get amp if present
-            m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
             if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_amp))
             {
                 m_amp = MapInputValue(m_amp, kMinAmp, kMaxAmp);

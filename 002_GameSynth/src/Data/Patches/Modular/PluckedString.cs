@@ -148,7 +148,7 @@ namespace GameSynth.Data.Patches.Modular
 
             if (m_trigger == 1)
             {
-                m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+                m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
                 if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_amp, out state))
                 {
                     // Plug amplitude is clamped rather than mapped, so values outside 0 to 1 are
@@ -157,12 +157,12 @@ namespace GameSynth.Data.Patches.Modular
                 }
 
                 /// get duration
-                m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+                m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
                 /// get pitch
                 /// Remember, pitch is defined as the amount of oscillations per second (Hz)
                 /// This is NOT the delay
                 NumberParameter pitch_param = (NumberParameter)m_parameters["Pitch"];
-                m_pitch = (float)pitch_param.GetRandomValue();
+                m_pitch = pitch_param.GetRandomValue();
                 /// We are using EXACT mapping / unmapping here
                 if (GetInputPlugValue(ref patch, 2, ref inputInstances, ref m_pitch, out state))
                 {
@@ -171,11 +171,11 @@ namespace GameSynth.Data.Patches.Modular
                     m_pitch = AudioUtils.InnerValueToDisplayValue(m_pitch, pitch_param);
                 }
 
-                m_decay = (float)((NumberParameter)m_parameters["Decay"]).GetRandomValue();
+                m_decay = ((NumberParameter)m_parameters["Decay"]).GetRandomValue();
 
                 // StartVoice may return null, for example when no voice is free; the trigger is
                 // still used up.
-                PluckedStringVoice ps = (PluckedStringVoice)StartVoice<PluckedStringVoice>();
+                PluckedStringVoice ps = StartVoice<PluckedStringVoice>();
                 if (ps != null)
                 {
                     ps.UpdateParameters(m_amp, m_duration, m_pitch, m_decay, m_time);

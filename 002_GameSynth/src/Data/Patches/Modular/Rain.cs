@@ -132,24 +132,24 @@ namespace GameSynth.Data.Patches.Modular {
             m_rain.Initialize((int)Globals.Settings.SampleRate);
             // Every trigger calls this method, so all of these values are drawn again and each
             // triggered shower can sound different.
-            m_farShowerDistance = (float)((NumberParameter)m_parameters["Far shower distance"]).GetRandomValue();
-            m_farShowerDensity = (float)((NumberParameter)m_parameters["Far shower density"]).GetRandomValue();
-            m_farShowerAmplitude = (float)((NumberParameter)m_parameters["Far shower amplitude"]).GetRandomValue();
-            m_closeShowerDistance = (float)((NumberParameter)m_parameters["Close shower distance"]).GetRandomValue();
-            m_closeShowerDensity = (float)((NumberParameter)m_parameters["Close shower density"]).GetRandomValue();
-            m_closeShowerAmplitude = (float)((NumberParameter)m_parameters["Close shower amplitude"]).GetRandomValue();
-            m_lightDripRate = (float)((NumberParameter)m_parameters["Light drip rate"]).GetRandomValue();
-            m_lightDripAmplitude = (float)((NumberParameter)m_parameters["Light drip amplitude"]).GetRandomValue();
-            m_heavyDripRate = (float)((NumberParameter)m_parameters["Heavy drip rate"]).GetRandomValue();
-            m_heavyDripAmplitude = (float)((NumberParameter)m_parameters["Heavy drip amplitude"]).GetRandomValue();
-            m_closeDripRate = (float)((NumberParameter)m_parameters["Close drip rate"]).GetRandomValue();
-            m_closeDripAmplitude = (float)((NumberParameter)m_parameters["Close drip amplitude"]).GetRandomValue();
-            m_impactAmplitude = (float)((NumberParameter)m_parameters["Impact amplitude"]).GetRandomValue();
+            m_farShowerDistance = ((NumberParameter)m_parameters["Far shower distance"]).GetRandomValue();
+            m_farShowerDensity = ((NumberParameter)m_parameters["Far shower density"]).GetRandomValue();
+            m_farShowerAmplitude = ((NumberParameter)m_parameters["Far shower amplitude"]).GetRandomValue();
+            m_closeShowerDistance = ((NumberParameter)m_parameters["Close shower distance"]).GetRandomValue();
+            m_closeShowerDensity = ((NumberParameter)m_parameters["Close shower density"]).GetRandomValue();
+            m_closeShowerAmplitude = ((NumberParameter)m_parameters["Close shower amplitude"]).GetRandomValue();
+            m_lightDripRate = ((NumberParameter)m_parameters["Light drip rate"]).GetRandomValue();
+            m_lightDripAmplitude = ((NumberParameter)m_parameters["Light drip amplitude"]).GetRandomValue();
+            m_heavyDripRate = ((NumberParameter)m_parameters["Heavy drip rate"]).GetRandomValue();
+            m_heavyDripAmplitude = ((NumberParameter)m_parameters["Heavy drip amplitude"]).GetRandomValue();
+            m_closeDripRate = ((NumberParameter)m_parameters["Close drip rate"]).GetRandomValue();
+            m_closeDripAmplitude = ((NumberParameter)m_parameters["Close drip amplitude"]).GetRandomValue();
+            m_impactAmplitude = ((NumberParameter)m_parameters["Impact amplitude"]).GetRandomValue();
             m_inToOutDoorRatio = (float)((NumberParameter)m_parameters["Inside/Outside"]).GetRandomValue();
             // The enum index is cast straight to a Material, so MaterialsNames must list names in
             // the same order as the Material values.
             m_material = (MaterialResonator.Material)((EnumParameter)m_parameters["Material"]).GetRandomValueIndex();
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
             m_index = 0;
 
 

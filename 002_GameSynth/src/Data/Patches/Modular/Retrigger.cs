@@ -61,7 +61,7 @@ namespace GameSynth.Data.Patches.Modular
             m_intervalInSamples = (uint)MathUtils.FastCeil(m_interval * Globals.Settings.SampleRate + 0.5f);
             // The product is done in long before narrowing, so count times interval does not wrap
             // in int arithmetic.
-            m_durationInSamples = (uint)((long)m_intervalInSamples * m_maxCount);
+            m_durationInSamples = (uint)(m_intervalInSamples * m_maxCount);
 
             // Setup persistent variables.
             m_triggerTime = 0;
@@ -150,7 +150,7 @@ namespace GameSynth.Data.Patches.Modular
             if (m_intervalInSamples > 0)
             {
                 m_triggerTime++;
-                if (m_triggerTime >= (long)m_intervalInSamples)
+                if (m_triggerTime >= m_intervalInSamples)
                 {
                     // The phase wraps instead of resetting to 0, so an interval that shrinks below
                     // the current phase still lands in range.

@@ -75,8 +75,8 @@ namespace GameSynth.Data.Patches.Modular
             // construct LFO
             m_lfo = new DSP.LFO();
 
-            m_depth = (float)(m_parameters["Depth"] as NumberParameter).GetRandomValue();
-            m_rate = (float)(m_parameters["Rate"] as NumberParameter).GetRandomValue();
+            m_depth = (m_parameters["Depth"] as NumberParameter).GetRandomValue();
+            m_rate = (m_parameters["Rate"] as NumberParameter).GetRandomValue();
             // The chosen index is cast straight to LFO.Shape, so reordering either list changes
             // the waveform.
             m_shape = (DSP.LFO.Shape)(m_parameters["Shape"] as EnumParameter).GetRandomValueIndex();

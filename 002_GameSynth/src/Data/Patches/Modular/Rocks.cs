@@ -123,8 +123,8 @@ namespace GameSynth.Data.Patches.Modular {
         /// </summary>
         public override void Initialize() {
 
-            m_density=(float)((NumberParameter)m_parameters["Density"]).GetRandomValue();
-            m_amplitude= (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_density=((NumberParameter)m_parameters["Density"]).GetRandomValue();
+            m_amplitude= ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
             float duration= (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
             // Seconds become whole samples, and the fraction is dropped. For example, 1.5 s at

@@ -110,8 +110,8 @@ namespace GameSynth.Data.Patches.Modular {
             m_index = 0;
             m_bFinished = false;
 
-            m_pitch = (float)((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
-            m_masterVolume = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_pitch = ((NumberParameter)m_parameters["Pitch"]).GetRandomValue();
+            m_masterVolume = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
             float guttural = (float)((NumberParameter)m_parameters["Guttural"]).GetRandomValue();
 
             // A new generator is built on every Initialize, so each trigger starts from a fresh

@@ -129,9 +129,9 @@ namespace GameSynth.Data.Patches.Modular
 
                 // Parameters are drawn again on every trigger, so each voice can get different
                 // random values.
-                m_amp = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-                m_tuning = (float)((NumberParameter)m_parameters["Tuning"]).GetRandomValue();
-                m_start = (float)((NumberParameter)m_parameters["Start"]).GetRandomValue();
+                m_amp = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+                m_tuning = ((NumberParameter)m_parameters["Tuning"]).GetRandomValue();
+                m_start = ((NumberParameter)m_parameters["Start"]).GetRandomValue();
 
                 // check inputs
                 if (GetInputPlugValue(ref patch, 1, ref inputInstances, ref m_amp))
@@ -148,7 +148,7 @@ namespace GameSynth.Data.Patches.Modular
                 if (m_bFileRead)
                 {
                     // allocate a new voice
-                    SampleVoice voice = (SampleVoice)StartVoice<SampleVoice>();
+                    SampleVoice voice = StartVoice<SampleVoice>();
 
                     // StartVoice can return null, and then this trigger makes no sound.
                     if (voice != null)

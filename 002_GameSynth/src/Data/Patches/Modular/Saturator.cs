@@ -76,9 +76,9 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_saturation = (float)(m_parameters["Saturation"] as NumberParameter).GetRandomValue();
-            m_minSaturation = (float)(m_parameters["Saturation"] as NumberParameter).m_minValue;
-            m_maxSaturation = (float)(m_parameters["Saturation"] as NumberParameter).m_maxValue;
+            m_saturation = (m_parameters["Saturation"] as NumberParameter).GetRandomValue();
+            m_minSaturation = (m_parameters["Saturation"] as NumberParameter).m_minValue;
+            m_maxSaturation = (m_parameters["Saturation"] as NumberParameter).m_maxValue;
             DSP.Saturator.Type transType = (DSP.Saturator.Type)(m_parameters["Type"] as EnumParameter).GetRandomValueIndex();
             m_preGain = (m_parameters["Pre-gain"] as NumberParameter).GetRandomValue();
             // The gains are stored in dB (-96 to +12) and converted here, so 0 dB becomes a factor

@@ -130,8 +130,8 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
-            m_durationInSamples = (uint)((float)m_duration * Globals.Settings.SampleRate);
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_durationInSamples = (uint)(m_duration * Globals.Settings.SampleRate);
 
             m_index = 0;
             m_bTriggered = false;

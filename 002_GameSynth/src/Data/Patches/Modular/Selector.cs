@@ -73,7 +73,7 @@ namespace GameSynth.Data.Patches.Modular
             m_seqInput = 0;
             // Fixed seed so the sequence of picks repeats across runs.
             m_random = new Random(1456465);
-            m_lastRandom = (uint)kNumInputs;
+            m_lastRandom = kNumInputs;
             GetTriggeringOrder();
             m_selectedInput = 0;
             m_isProcessing = false;

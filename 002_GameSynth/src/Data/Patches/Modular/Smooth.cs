@@ -40,7 +40,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_smoothing = (float)((NumberParameter)m_parameters["Smoothing"]).GetRandomValue();
+            m_smoothing = ((NumberParameter)m_parameters["Smoothing"]).GetRandomValue();
             // A new filter is created on every Initialize, so no filter state carries over between
             // runs.
             m_filter = new MultiModeFilter(MultiModeFilter.Type.Lowpass12dB);

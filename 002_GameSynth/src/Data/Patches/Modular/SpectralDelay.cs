@@ -121,9 +121,9 @@ namespace GameSynth.Data.Patches.Modular
             float samplerate = Globals.Settings.SampleRate;
             // Rounds the randomised band count to the nearest integer; 19.6 becomes 20.
             m_numberOfBands = (int)((m_parameters["Bands"] as NumberParameter).GetRandomValue() + 0.5f);
-            m_amplitude = (float)(m_parameters["Amplitude"] as NumberParameter).GetRandomValue();
-            m_maxDelayTime = (float)(m_parameters["Delay"] as NumberParameter).GetRandomValue();
-            m_maxFeedback = (float)(m_parameters["Feedback"] as NumberParameter).GetRandomValue();
+            m_amplitude = (m_parameters["Amplitude"] as NumberParameter).GetRandomValue();
+            m_maxDelayTime = (m_parameters["Delay"] as NumberParameter).GetRandomValue();
+            m_maxFeedback = (m_parameters["Feedback"] as NumberParameter).GetRandomValue();
 
             // typecast, weird but true.
             this.m_bandLevels = (m_parameters["Band Levels"] as NumberListParameter).List;

@@ -99,7 +99,7 @@ namespace GameSynth.Data.Patches.Modular
                 
                 
                 // allocate a new voice
-                SpringVoice voice = (SpringVoice)StartVoice<SpringVoice>();
+                SpringVoice voice = StartVoice<SpringVoice>();
 
                 // If StartVoice returns null, this trigger is dropped without a sound.
                 if (voice != null)

@@ -92,14 +92,14 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
-            m_initialBurst = (float)((NumberParameter)m_parameters["Initial burst"]).GetRandomValue();
-            m_closeBurst = (float)((NumberParameter)m_parameters["Close burst"]).GetRandomValue();
-            m_valueOpen = (float)((NumberParameter)m_parameters["Valve open"]).GetRandomValue();
-            m_valueEnd = (float)((NumberParameter)m_parameters["Valve end"]).GetRandomValue();
-            m_cylinderLength = (float)((NumberParameter)m_parameters["Cylinder length"]).GetRandomValue();
-            m_cylinderDiameter = (float)((NumberParameter)m_parameters["Cylinder diameter"]).GetRandomValue();
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_initialBurst = ((NumberParameter)m_parameters["Initial burst"]).GetRandomValue();
+            m_closeBurst = ((NumberParameter)m_parameters["Close burst"]).GetRandomValue();
+            m_valueOpen = ((NumberParameter)m_parameters["Valve open"]).GetRandomValue();
+            m_valueEnd = ((NumberParameter)m_parameters["Valve end"]).GetRandomValue();
+            m_cylinderLength = ((NumberParameter)m_parameters["Cylinder length"]).GetRandomValue();
+            m_cylinderDiameter = ((NumberParameter)m_parameters["Cylinder diameter"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
             m_steam.Amplitude = m_amplitude;
             m_steam.InitialBurst = m_initialBurst;
@@ -116,7 +116,7 @@ namespace GameSynth.Data.Patches.Modular
             }
 
             // Q grows linearly with diameter: 50 mm gives 0.04994*50+0.005, about 2.502.
-            m_steam.Q = (float)m_cylinderDiameter * 0.04994f + 0.005f;
+            m_steam.Q = m_cylinderDiameter * 0.04994f + 0.005f;
             m_steam.Duration = m_duration;
             m_steam.Diameter = m_cylinderDiameter;
             m_steam.Length = m_cylinderLength;
@@ -128,7 +128,7 @@ namespace GameSynth.Data.Patches.Modular
             m_steam.Initialize(m_random);
 
             m_index = 0;
-            m_durationInSamples = (uint)((float)m_duration * Globals.Settings.SampleRate);
+            m_durationInSamples = (uint)(m_duration * Globals.Settings.SampleRate);
 
             m_bTriggered = false;
             m_bFinished = false;
@@ -194,7 +194,7 @@ namespace GameSynth.Data.Patches.Modular
             m_steam.Amplitude = m_amplitude;
 
             // constants for cylinder diameter in mm
-            m_steam.Q = (float)m_cylinderDiameter * 0.04994f + 0.005f;
+            m_steam.Q = m_cylinderDiameter * 0.04994f + 0.005f;
 
             // resonant frequency of cylinder resonance
             m_steam.Frequency = 34029f / m_cylinderLength / 2.0f / Globals.Settings.SampleRate;

@@ -57,13 +57,13 @@ namespace GameSynth.Data.Patches.Modular
         public override void Initialize()
         {
             m_steps = (uint)((NumberParameter)m_parameters["Steps"]).GetRandomValue();
-            m_start = (float)((NumberParameter)m_parameters["Starting Value"]).GetRandomValue();
-            m_end = (float)((NumberParameter)m_parameters["Ending Value"]).GetRandomValue();
+            m_start = ((NumberParameter)m_parameters["Starting Value"]).GetRandomValue();
+            m_end = ((NumberParameter)m_parameters["Ending Value"]).GetRandomValue();
             // E.g. 0 to 1 in 10 steps gives 0.1 per step; the sign flips on each alternation.
             m_stepInc = (m_end - m_start) / (float)m_steps;
-            m_period = (float)((NumberParameter)m_parameters["Period"]).GetRandomValue();
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
-            m_glidingTime = (float)((NumberParameter)m_parameters["Gliding Time"]).GetRandomValue();
+            m_period = ((NumberParameter)m_parameters["Period"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_glidingTime = ((NumberParameter)m_parameters["Gliding Time"]).GetRandomValue();
             m_glidingCurve = (GlidingCurve)((EnumParameter)m_parameters["Gliding Curve"]).GetRandomValueIndex();
             m_steppingMode = (SteppingMode)((EnumParameter)m_parameters["Stepping Mode"]).GetRandomValueIndex();
             m_index = 0;

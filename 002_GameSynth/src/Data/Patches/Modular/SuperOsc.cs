@@ -90,20 +90,20 @@ namespace GameSynth.Data.Patches.Modular
         {
 			// Every random parameter is drawn again here, so each new trigger can sound different
 			// within the configured ranges.
-			m_amp = (float)((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
-			m_pitch = (float)((NumberParameter) m_parameters["Pitch"]).GetRandomValue();
+			m_amp = ((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
+			m_pitch = ((NumberParameter) m_parameters["Pitch"]).GetRandomValue();
 			
-			m_duration = (float)((NumberParameter) m_parameters["Duration"]).GetRandomValue();
+			m_duration = ((NumberParameter) m_parameters["Duration"]).GetRandomValue();
 
-			m_a = (float)((NumberParameter) m_parameters["a"]).GetRandomValue();
-			m_b = (float)((NumberParameter) m_parameters["b"]).GetRandomValue();
+			m_a = ((NumberParameter) m_parameters["a"]).GetRandomValue();
+			m_b = ((NumberParameter) m_parameters["b"]).GetRandomValue();
 
-			m_m1 = (float)((NumberParameter) m_parameters["m1"]).GetRandomValue();
-			m_m2 = (float)((NumberParameter) m_parameters["m2"]).GetRandomValue();
+			m_m1 = ((NumberParameter) m_parameters["m1"]).GetRandomValue();
+			m_m2 = ((NumberParameter) m_parameters["m2"]).GetRandomValue();
 
-			m_n1 = (float)((NumberParameter) m_parameters["n1"]).GetRandomValue();
-			m_n2 = (float)((NumberParameter) m_parameters["n2"]).GetRandomValue();
-			m_n3 = (float)((NumberParameter) m_parameters["n3"]).GetRandomValue();
+			m_n1 = ((NumberParameter) m_parameters["n1"]).GetRandomValue();
+			m_n2 = ((NumberParameter) m_parameters["n2"]).GetRandomValue();
+			m_n3 = ((NumberParameter) m_parameters["n3"]).GetRandomValue();
 
 			m_index = 0;
 			// The cast truncates toward zero. Durations shorter than one sample become 0 and so

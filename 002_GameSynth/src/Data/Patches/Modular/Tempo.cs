@@ -35,7 +35,7 @@ namespace GameSynth.Data.Patches.Modular
 			// Window is about 50 ms rounded up to a power of two; at 44100 Hz, 2205 samples
 			// becomes 2048 or 4096 depending on how NextPowerOf2 rounds. The hop is half the
 			// window, so frames overlap by 50%.
-			int winSize = ((int)MathUtils.NextPowerOf2((int)(Globals.Settings.SampleRate * 0.05f)));
+			int winSize = (MathUtils.NextPowerOf2((int)(Globals.Settings.SampleRate * 0.05f)));
 			int hopSize = winSize / 2;
 
 			m_beatTracker.HopSize = hopSize;

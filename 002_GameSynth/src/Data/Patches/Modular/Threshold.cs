@@ -85,7 +85,7 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
 		{
-            string envelope = ENVELOPES[(int)((EnumParameter)m_parameters["Envelope"]).GetRandomValueIndex()];
+            string envelope = ENVELOPES[((EnumParameter)m_parameters["Envelope"]).GetRandomValueIndex()];
             // Envelope window is 10 ms of samples, never less than 7; at 44100 Hz that is 441
             // samples.
             int windowSize = Math.Max(Convert.ToInt32(ENV_WINDOW_SIZE * (float)Globals.Settings.SampleRate), 7);
@@ -98,7 +98,7 @@ namespace GameSynth.Data.Patches.Modular
                 m_filter = new MovingRMSFilter(windowSize);
             }
 
-            string condition = CONDITIONS[(int)((EnumParameter)m_parameters["Condition"]).GetRandomValueIndex()];
+            string condition = CONDITIONS[((EnumParameter)m_parameters["Condition"]).GetRandomValueIndex()];
             if (condition == HIGHER)
             {
                 m_condition = new HigherTrigger();

@@ -94,18 +94,18 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-			m_amplitude = (float)((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
-			m_lightningAmplitude = (float)((NumberParameter) m_parameters["Lightning amplitude"]).GetRandomValue();
-			m_thunderAmplitude = (float)((NumberParameter) m_parameters["Thunder amplitude"]).GetRandomValue();
-			m_thunderDelay = (float)((NumberParameter) m_parameters["Thunder delay"]).GetRandomValue();
-			m_distance = (float)((NumberParameter) m_parameters["Distance"]).GetRandomValue();
-			m_tone = (float)((NumberParameter) m_parameters["Tone"]).GetRandomValue();
-			m_dischargeRate = (float)((NumberParameter) m_parameters["Discharge rate"]).GetRandomValue();
-			m_rumble = (float)((NumberParameter) m_parameters["Rumble"]).GetRandomValue();
-			m_lightningAttack = (float)((NumberParameter) m_parameters["Lightning attack"]).GetRandomValue();
-			m_thunderDuration = (float)((NumberParameter) m_parameters["Thunder duration"]).GetRandomValue();
-			m_cloudDensity = (float)((NumberParameter) m_parameters["Cloud density"]).GetRandomValue();
-			m_duration = (float)((NumberParameter) m_parameters["Duration"]).GetRandomValue();
+			m_amplitude = ((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
+			m_lightningAmplitude = ((NumberParameter) m_parameters["Lightning amplitude"]).GetRandomValue();
+			m_thunderAmplitude = ((NumberParameter) m_parameters["Thunder amplitude"]).GetRandomValue();
+			m_thunderDelay = ((NumberParameter) m_parameters["Thunder delay"]).GetRandomValue();
+			m_distance = ((NumberParameter) m_parameters["Distance"]).GetRandomValue();
+			m_tone = ((NumberParameter) m_parameters["Tone"]).GetRandomValue();
+			m_dischargeRate = ((NumberParameter) m_parameters["Discharge rate"]).GetRandomValue();
+			m_rumble = ((NumberParameter) m_parameters["Rumble"]).GetRandomValue();
+			m_lightningAttack = ((NumberParameter) m_parameters["Lightning attack"]).GetRandomValue();
+			m_thunderDuration = ((NumberParameter) m_parameters["Thunder duration"]).GetRandomValue();
+			m_cloudDensity = ((NumberParameter) m_parameters["Cloud density"]).GetRandomValue();
+			m_duration = ((NumberParameter) m_parameters["Duration"]).GetRandomValue();
 
 			// Truncating cast. A duration of zero, or under one sample, means infinite.
 			m_durationInSamples = (uint) ( m_duration * Globals.Settings.SampleRate );

@@ -69,17 +69,17 @@ namespace GameSynth.Data.Patches.Modular
 		{
 			// Bands is an Integer parameter in 8..32, matching kMinBands and kMaxBands.
 			m_bands = (uint)((NumberParameter)m_parameters["Bands"]).GetRandomValue();
-			m_extCarrierLevel = (float)((NumberParameter)m_parameters["External Carrier Level"]).GetRandomValue();
-			m_noiseLevel = (float)((NumberParameter)m_parameters["Noise Level"]).GetRandomValue();
-			m_synthLevel = (float)((NumberParameter)m_parameters["Synth Level"]).GetRandomValue();
-			m_synthDetune = (float)((NumberParameter)m_parameters["Synth Detune"]).GetRandomValue();
-			m_resonance = (float)((NumberParameter)m_parameters["Resonance"]).GetRandomValue();
+			m_extCarrierLevel = ((NumberParameter)m_parameters["External Carrier Level"]).GetRandomValue();
+			m_noiseLevel = ((NumberParameter)m_parameters["Noise Level"]).GetRandomValue();
+			m_synthLevel = ((NumberParameter)m_parameters["Synth Level"]).GetRandomValue();
+			m_synthDetune = ((NumberParameter)m_parameters["Synth Detune"]).GetRandomValue();
+			m_resonance = ((NumberParameter)m_parameters["Resonance"]).GetRandomValue();
             List<float> bandLevels = ((NumberListParameter)m_parameters["Band Levels"]).List;
             m_bandLevels = bandLevels.ToArray();
 			// Kept so a connected detune control can be mapped onto the parameter's -1200..1200
 			// range.
-			m_minDetune = (float)((NumberParameter)m_parameters["Synth Detune"]).m_minValue;
-			m_maxDetune = (float)((NumberParameter)m_parameters["Synth Detune"]).m_maxValue;
+			m_minDetune = ((NumberParameter)m_parameters["Synth Detune"]).m_minValue;
+			m_maxDetune = ((NumberParameter)m_parameters["Synth Detune"]).m_maxValue;
 
 			// Band frequencies span 55 Hz to 7040 Hz, seven octaves.
 			m_vocoder = new GameSynth.DSP.Vocoder(

@@ -94,14 +94,14 @@ namespace GameSynth.Data.Patches.Modular
 
 			m_bLooping = (bool) m_parameters["Looping"].Value;
 
-			m_amplitude = (float)((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
-			m_speed = (float)((NumberParameter) m_parameters["Speed"]).GetRandomValue();
-			m_position = (float)((NumberParameter) m_parameters["Position"]).GetRandomValue();
+			m_amplitude = ((NumberParameter) m_parameters["Amplitude"]).GetRandomValue();
+			m_speed = ((NumberParameter) m_parameters["Speed"]).GetRandomValue();
+			m_position = ((NumberParameter) m_parameters["Position"]).GetRandomValue();
 			// Maps the 0–1 position parameter to a sample index. Example: 0.5 on a 1001-sample
 			// table gives 500.
 			m_position = AudioUtils.InnerValueToDisplayValue(m_position, NumberParameter.Scale.Linear, 0.0f, m_tableLength - 1);
 			
-			m_duration = (float)((NumberParameter) m_parameters["Duration"]).GetRandomValue();
+			m_duration = ((NumberParameter) m_parameters["Duration"]).GetRandomValue();
 			// Rounds to the nearest sample, unlike the other generators, which truncate. Zero
 			// means infinite.
 			m_durationInSamples = (uint) (m_duration * Globals.Settings.SampleRate + 0.5f);

@@ -245,21 +245,21 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_amplitude = (float)((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
+            m_amplitude = ((NumberParameter)m_parameters["Amplitude"]).GetRandomValue();
             // Wind speed is normalized to 0..1, e.g. 100 km/h gives (100 - 0) / 200 = 0.5. The
             // control input on plug 2 is expected in this same normalized range.
             m_windSpeed = (float)(((NumberParameter)m_parameters["Wind Speed"]).GetRandomValue() - MIN_WIND_SPEED) / MAX_WIND_SPEED;
-            m_fluctuation = (float)((NumberParameter)m_parameters["Fluctuation"]).GetRandomValue();
+            m_fluctuation = ((NumberParameter)m_parameters["Fluctuation"]).GetRandomValue();
             m_dayToNightRatio = (float)((NumberParameter)m_parameters["Day/Night"]).GetRandomValue();
             // Tornado diameter is normalized the same way, e.g. 250 m gives 0.25.
             m_tornadoDiameter = (float)(((NumberParameter)m_parameters["Tornado diameter"]).GetRandomValue() - MIN_TORNADO_DIAMETER) / MAX_TORNADO_DIAMETER;
-            m_whistle = (float)((NumberParameter)m_parameters["Whistle"]).GetRandomValue();
-            m_high = (float)((NumberParameter)m_parameters["High"]).GetRandomValue();
-            m_mid = (float)((NumberParameter)m_parameters["Mid"]).GetRandomValue();
-            m_low = (float)((NumberParameter)m_parameters["Low"]).GetRandomValue();
+            m_whistle = ((NumberParameter)m_parameters["Whistle"]).GetRandomValue();
+            m_high = ((NumberParameter)m_parameters["High"]).GetRandomValue();
+            m_mid = ((NumberParameter)m_parameters["Mid"]).GetRandomValue();
+            m_low = ((NumberParameter)m_parameters["Low"]).GetRandomValue();
             m_inToOutDoorRatio = (float)((NumberParameter)m_parameters["Inside/Outside"]).GetRandomValue();
 
-            m_duration = (float)((NumberParameter)m_parameters["Duration"]).GetRandomValue();
+            m_duration = ((NumberParameter)m_parameters["Duration"]).GetRandomValue();
 
             m_index = 0;
 

@@ -56,7 +56,7 @@ namespace GameSynth.Data.Patches.VoiceFX
                                              MultiModeFilter.Type.Bandpass12dB }
                 // The enum index picks from this array, so it must keep the same order as the
                 // option names.
-                [(int)patch.GetEnumParameterValueFromInfo(m_parameterMap["Type"])];
+                [patch.GetEnumParameterValueFromInfo(m_parameterMap["Type"])];
 
             m_filter = new MultiModeFilter(filterType);
             m_isProcessing = false;

@@ -156,7 +156,7 @@ namespace GameSynth.Data.Patches.VoiceFX
             float formant = FORMANTS[bp][m_vowel1] + morph * (FORMANTS[bp][m_vowel2] - FORMANTS[bp][m_vowel1]);
             m_bandpass[bp].SetFrequency(formant);
             // Each higher band gets a lower weight: 1.0, then 0.77, then 0.54.
-            float resonance = 1.0f - ((float)bp) * 0.23f;
+            float resonance = 1.0f - bp * 0.23f;
             accumulatedSignal += resonance * m_bandpass[bp].Tick(sampleIn);
           }
 

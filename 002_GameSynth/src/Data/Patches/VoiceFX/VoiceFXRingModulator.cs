@@ -79,7 +79,7 @@ namespace GameSynth.Data.Patches.VoiceFX
             m_lfo.Pol = POLARITY;
             // The enum index maps by position to this array, so its order must match the "Shape"
             // names given in the constructor.
-            m_lfo.Waveform = shapes[(int)patch.GetEnumParameterValueFromInfo(m_parameterMap["Shape"])];
+            m_lfo.Waveform = shapes[patch.GetEnumParameterValueFromInfo(m_parameterMap["Shape"])];
             // Retriggering puts the LFO back at phase zero so every render starts on the same
             // waveform position.
             m_lfo.Retrigger();

@@ -49,8 +49,8 @@ namespace GameSynth.Data.Patches.Modular
 
         public override void Initialize()
         {
-            m_scale = (float)(m_parameters["Scale"] as NumberParameter).GetRandomValue();
-            m_offset = (float)(m_parameters["Offset"] as NumberParameter).GetRandomValue();
+            m_scale = (m_parameters["Scale"] as NumberParameter).GetRandomValue();
+            m_offset = (m_parameters["Offset"] as NumberParameter).GetRandomValue();
 
             m_isProcessing = false;
         }

@@ -148,7 +148,7 @@ namespace GameSynth.Data.Patches.Modular
                 {
                     // The +1 makes sure the last event's sample is still processed before the
                     // sequencer finishes.
-                    m_loopEndIndex = (uint)((float)m_eventList.Last().Time * m_timeScale) + 1;
+                    m_loopEndIndex = (uint)(m_eventList.Last().Time * m_timeScale) + 1;
 
                     m_currentEvent = 0;
                     m_startEvent = 0;
@@ -181,7 +181,7 @@ namespace GameSynth.Data.Patches.Modular
                 for (int i = 0; i < m_eventList.Count; ++i)
                 {
                     // Despite the name, this holds a sample index, comparable to the loop bounds.
-                    uint eventTime_ms = (uint)((float)m_eventList[i].Time * m_timeScale);
+                    uint eventTime_ms = (uint)(m_eventList[i].Time * m_timeScale);
 
                     if (eventTime_ms >= m_loopStartIndex && eventTime_ms < m_loopEndIndex)
                     {
@@ -240,7 +240,7 @@ namespace GameSynth.Data.Patches.Modular
                 SequencerEvent currentEvent = m_eventList[m_currentEvent];
                 // Only one event fires per sample, so events sharing a time fire on consecutive
                 // samples.
-                if (m_index >= (uint)((float)currentEvent.Time * m_timeScale))
+                if (m_index >= (uint)(currentEvent.Time * m_timeScale))
                 {
                     trigger = 1.0f;
                     m_currentValue1 = currentEvent.Value1;
