@@ -220,7 +220,7 @@ namespace GameSynth.Controls
                         // pixels tall.
                         topLine[i].X = bottomLine[i].X = clipRect.Left + i;
                         topLine[i].Y = clipRect.Bottom - 1;
-                        bottomLine[i].Y = ((int)(clipRect.Bottom - 1) - (int)(val * (clipRect.Height - 1)));
+                        bottomLine[i].Y = ((clipRect.Bottom - 1) - (int)(val * (clipRect.Height - 1)));
                         
                         // draw gradient line
                         LinearGradientBrush lineBrush = new LinearGradientBrush(new Point(clipRect.Width / 2, 0), new Point(clipRect.Width / 2, clipRect.Height - 1), SignalColor1, SignalColor2);

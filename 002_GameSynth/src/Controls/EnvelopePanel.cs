@@ -1935,9 +1935,9 @@ namespace GameSynth.Controls
                 using (var filler = new Pen(Color.FromArgb(m_lineVisualSettings.FillAlpha, m_lineVisualSettings.FillColor), (m_nodeVisualSettings.Radius) * 2.0f))
                 {
                     // Filling in caps at the end
-                    g.DrawLine(filler, 0.0f, pList[1].Y, 0.0f, (float)this.Height);
+                    g.DrawLine(filler, 0.0f, pList[1].Y, 0.0f, this.Height);
                     g.DrawLine(filler, m_nodeVisualSettings.Radius, this.Height - 2, this.Width - m_nodeVisualSettings.Radius - 2.0f, this.Height - 2);
-                    g.DrawLine(filler, this.Width - 2, pList[pList.Count - 2].Y, this.Width - 2, (float)this.Height);
+                    g.DrawLine(filler, this.Width - 2, pList[pList.Count - 2].Y, this.Width - 2, this.Height);
                 }
             }
         }

@@ -202,7 +202,7 @@ namespace GameSynth.Controls
 
         internal GSCBStringEnumerator(GSCBStringCollection mappings)
         {
-            m_temp = (IEnumerable)(mappings);
+            m_temp = mappings;
             m_baseEnumerator = m_temp.GetEnumerator();
         }
 

@@ -90,7 +90,7 @@ namespace GameSynth.Controls
             for (uint column = 0; column < m_numColumns; ++column )
             {
                 for (uint itemIndex = 0; itemIndex < m_itemsPerColumn; ++itemIndex){
-                    uint item = (uint)(column * m_itemsPerColumn + itemIndex);
+                    uint item = column * m_itemsPerColumn + itemIndex;
                     if (item < m_items.Count)
                     {
                         SizeF measure = this.CreateGraphics().MeasureString(m_items[(int)item], this.Font);

@@ -250,9 +250,9 @@ namespace GameSynth.Controls
                 // Height fractions scale from the bottom: 0.7 on a 100 px target gives Y = 30 and
                 // Height = 70.
                 rect.Y = (float)drawTargetSize.Height - (float)drawTargetSize.Height * size.Height;
-                rect.Height = (float)drawTargetSize.Height * size.Height;
+                rect.Height = drawTargetSize.Height * size.Height;
                 rect.X = x;
-                rect.Width = (float)drawTargetSize.Width * size.Width;
+                rect.Width = drawTargetSize.Width * size.Width;
                 // In this overload each width is a share of the total, and bars are packed left to
                 // right with no gaps.
                 x = rect.Right;
@@ -270,7 +270,7 @@ namespace GameSynth.Controls
                     // Only Y is clamped, not Height, so a fraction above 1 draws from the top with
                     // its full unclamped height, and a negative fraction leaves a negative height.
                     if (r.Y < 0f) r.Y = 0f;
-                    if (r.Y > drawTargetSize.Height) r.Y = (float)drawTargetSize.Height;
+                    if (r.Y > drawTargetSize.Height) r.Y = drawTargetSize.Height;
 
                     // Bars with a zero fraction are skipped so no zero-height edge line is drawn.
                     if (r.Height != 0f)
@@ -307,22 +307,22 @@ namespace GameSynth.Controls
             {
                 RectangleF rect = new RectangleF();
                 rect.Y = (float)drawTargetSize.Height - (float)drawTargetSize.Height * size.Height;
-                rect.Height = (float)drawTargetSize.Height * size.Height;
-                rect.X = (float)drawTargetSize.Width * size.Width;
+                rect.Height = drawTargetSize.Height * size.Height;
+                rect.X = drawTargetSize.Width * size.Width;
                 // Bar X comes from the width list as a fraction of the target width; each entry is
                 // taken as the left edge of its bar, not as its width.
                 if (size == barSizeList.Last())
                 {
                     // The last bar is given the full target width, so it reaches past the right
                     // edge and is cut off by clipping.
-                    rect.Width = (float)drawTargetSize.Width;
+                    rect.Width = drawTargetSize.Width;
                 }
                 else
                 {
                     // Width runs up to the next bar's left edge. IndexOf finds the first equal
                     // SizeF, so duplicate entries resolve to the first match; with widths 0.0,
                     // 0.25, 0.5 on 200 px, bar 1 spans 50 to 100.
-                    rect.Width = (float)drawTargetSize.Width * barSizeList[barSizeList.IndexOf(size) + 1].Width - rect.X;
+                    rect.Width = drawTargetSize.Width * barSizeList[barSizeList.IndexOf(size) + 1].Width - rect.X;
                 }
                 newRectList.Add(rect);
             }
@@ -336,7 +336,7 @@ namespace GameSynth.Controls
                     RectangleF r = rect;
 
                     if (r.Y < 0f) r.Y = 0f;
-                    if (r.Y > drawTargetSize.Height) r.Y = (float)drawTargetSize.Height;
+                    if (r.Y > drawTargetSize.Height) r.Y = drawTargetSize.Height;
 
                     if (r.Height != 0f)
                     {
@@ -418,19 +418,19 @@ namespace GameSynth.Controls
                 // Heights are kept unclamped in m_heightList, so Y can go negative or past Height;
                 // drawing and hit tests clamp Y themselves.
                 rect.Y = (float)this.Height - (float)this.Height * m_heightList[i];
-                rect.Height = (float)this.Height * m_heightList[i];
+                rect.Height = this.Height * m_heightList[i];
                 // m_widthList entries are left-edge fractions of the control width, and the list
                 // must be at least as long as m_widthList or the indexer throws.
-                rect.X = (float)this.Width * m_widthList[i];
+                rect.X = this.Width * m_widthList[i];
                 if (i + 1 == m_widthList.Count)
                 {
                     // The last bar's width is set to the full control width; the visible part runs
                     // only to the right edge.
-                    rect.Width = (float)this.Width;
+                    rect.Width = this.Width;
                 }
                 else
                 {
-                    rect.Width = (float)this.Width * m_widthList[i + 1] - rect.X;
+                    rect.Width = this.Width * m_widthList[i + 1] - rect.X;
                 }
                 m_rectList.Add(rect);
             }
@@ -457,7 +457,7 @@ namespace GameSynth.Controls
                 }
                 if (rectDrawY > this.Height)
                 {
-                    rectDrawY = (float)this.Height;
+                    rectDrawY = this.Height;
                 }
                 // The grab zone is 10 px above and below the bar's top edge, using the same Y
                 // clamp that drawing uses.
@@ -1006,7 +1006,7 @@ namespace GameSynth.Controls
                         RectangleF r = rect;
 
                         if (r.Y < 0f) r.Y = 0f;
-                        if (r.Y > this.Height) r.Y = (float)this.Height;
+                        if (r.Y > this.Height) r.Y = this.Height;
 
                         // Bars with a zero height skip drawing, including their selection tint.
                         if (r.Height != 0f)

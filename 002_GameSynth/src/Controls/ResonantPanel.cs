@@ -379,13 +379,13 @@ namespace GameSynth.Controls
             /// </summary>
             private static Color ColorInterpolation(Color color1, Color color2, float factor)
 			{
-				float r1 = (float)color1.R;
-				float g1 = (float)color1.G;
-				float b1 = (float)color1.B;
+				float r1 = color1.R;
+				float g1 = color1.G;
+				float b1 = color1.B;
 
-				float r2 = (float)color2.R;
-				float g2 = (float)color2.G;
-				float b2 = (float)color2.B;
+				float r2 = color2.R;
+				float g2 = color2.G;
+				float b2 = color2.B;
 
 				float r = r1 + (r2 - r1) * factor;
 				float g = g1 + (g2 - g1) * factor;

@@ -96,7 +96,7 @@ namespace GameSynth.Controls
             }
 
             // Draw line
-            using (Pen pen = new Pen(m_lineColor, (float)m_lineWidth))
+            using (Pen pen = new Pen(m_lineColor, m_lineWidth))
             {
                 pen.DashStyle = m_lineStyle;
                 e.Graphics.DrawLine(pen, (float)image_width, pos_y, (float)this.ClientRectangle.Right, pos_y);

@@ -2246,7 +2246,7 @@ namespace GameSynth.Controls
                         continue;
                     // This creates one button whose name is the fake stylus name and whose id is a
                     // fresh Guid. If several constructors match, the last one invoked wins.
-                    buttons = (StylusButtons)sbCtor.Invoke(new object[] { (int)1, new Guid[] { Guid.NewGuid() }, new string[] { STYLUS_NAME_OF_FAKE } });
+                    buttons = (StylusButtons)sbCtor.Invoke(new object[] { 1, new Guid[] { Guid.NewGuid() }, new string[] { STYLUS_NAME_OF_FAKE } });
                 }
 
                 m_fakeStylus = (Stylus)ctorInfo.Invoke(new object[] { tabletContextId, buttonSetId, inverted, name, buttons });

@@ -67,8 +67,8 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
             // When the row height differs from the image height, the image is centred vertically;
             // e.g. a 24 pixel row with a 16 pixel image gives an offset of 12 - 8 = 4.
             if (cellBounds.Height != GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Height) {
-                rowTop += (int)cellBounds.Height / 2;
-                rowTop -= (int)GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Height / 2;
+                rowTop += cellBounds.Height / 2;
+                rowTop -= GameSynth.Properties.Resources.GSCHK_Default_Normal_Unchecked.Height / 2;
             }
 
             // チェックボックスを描画

@@ -164,7 +164,7 @@ namespace GameSynth.Controls.Editor
                     var data = new GameSynth.DSP.Signal(curveData, waveFile.SampleRate);
 
                     uint from = 0;
-                    uint to = (uint)data.Length;
+                    uint to = data.Length;
                     uint cnt = (uint)renderTargetSize.Width;
                     uint nth = 0;
                     uint pos = 0;
@@ -276,8 +276,8 @@ namespace GameSynth.Controls.Editor
         private static void DrawOriginalSignal(Graphics g, Pen pen, float[] curveData, Size renderTargetSize)
         {
             //Draw the waveform:
-            float yOffset = (float)renderTargetSize.Height * 0.5f;
-            float xOffset = (float)renderTargetSize.Width;
+            float yOffset = renderTargetSize.Height * 0.5f;
+            float xOffset = renderTargetSize.Width;
 
             // A single value cannot make a polyline, and Length - 1 would be zero in the
             // step-width division below.
@@ -331,8 +331,8 @@ namespace GameSynth.Controls.Editor
         /// <param name="renderTargetSize">The size of the render target.</param>
         private static void DrawCurve(Graphics g, Pen pen, float[] curveData, Size renderTargetSize)
         {
-            float yOffset = (float)renderTargetSize.Height;
-            float xOffset = (float)renderTargetSize.Width;
+            float yOffset = renderTargetSize.Height;
+            float xOffset = renderTargetSize.Width;
 
             // A single value is drawn as a flat line, which also avoids dividing by zero below.
             if (curveData.Length == 1)
@@ -491,16 +491,16 @@ namespace GameSynth.Controls.Editor
                 // pixel inside the border.
                 float stepWidth = (float)(m_pnlView.Width - 1) / segmentsVertical;
                 for (int k = 0; k <= segmentsVertical; k++)
-                    temp.Add((float)k * stepWidth);
+                    temp.Add(k * stepWidth);
                 foreach (float num in temp)
-                    g.DrawLine(pen1, num, 0.0f, num, (float)(m_pnlView.Height - 1));
+                    g.DrawLine(pen1, num, 0.0f, num, m_pnlView.Height - 1);
                 temp = new List<float>();
                 segmentsVertical = 10;
                 stepWidth = (float)(m_pnlView.Height - 1) / segmentsVertical;
                 for (int k = 0; k <= segmentsVertical; k++)
-                    temp.Add((float)k * stepWidth);
+                    temp.Add(k * stepWidth);
                 foreach (float num in temp)
-                    g.DrawLine(pen1, 0.0f, num, (float)(m_pnlView.Width - 1), num);
+                    g.DrawLine(pen1, 0.0f, num, m_pnlView.Width - 1, num);
             }
         }
 

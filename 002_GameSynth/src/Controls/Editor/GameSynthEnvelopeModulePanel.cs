@@ -201,16 +201,16 @@ namespace GameSynth.Controls.Editor
                 float segmentsVertical = 20;
                 float stepWidth = (float)(m_pnlView.Width - 1) / segmentsVertical;
                 for (int k = 0; k <= segmentsVertical; k++)
-                    temp.Add((float)k * stepWidth);
+                    temp.Add(k * stepWidth);
                 foreach (float num in temp)
-                    e.Graphics.DrawLine(pen1, num, 0.0f, num, (float)(m_pnlView.Height - 1));
+                    e.Graphics.DrawLine(pen1, num, 0.0f, num, m_pnlView.Height - 1);
                 temp = new List<float>();
                 segmentsVertical = 10;
                 stepWidth = (float)(m_pnlView.Height - 1) / segmentsVertical;
                 for (int k = 0; k <= segmentsVertical; k++)
-                    temp.Add((float)k * stepWidth);
+                    temp.Add(k * stepWidth);
                 foreach (float num in temp)
-                    e.Graphics.DrawLine(pen1, 0.0f, num, (float)(m_pnlView.Width - 1), num);
+                    e.Graphics.DrawLine(pen1, 0.0f, num, m_pnlView.Width - 1, num);
             }
             e.Graphics.DrawRectangle(Pens.Black, 0, 0, m_pnlView.Width - 1, m_pnlView.Height - 1);
             e.Graphics.SmoothingMode = SmoothingMode.HighQuality;

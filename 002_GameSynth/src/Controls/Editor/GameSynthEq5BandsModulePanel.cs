@@ -104,13 +104,13 @@ namespace GameSynth.Controls.Editor
             PointF[] points = new PointF[eqCurveData.FrequencyResponse.Length];
             for (int i = 0; i < points.Length; i++)
             {
-                points[i].X = (float)i;
+                points[i].X = i;
                 points[i].Y = (float)size.Height * (1f - (eqCurveData.FrequencyResponse[i] + 24f) / 36f);
                 if (float.IsNaN(points[i].Y) || float.IsInfinity(points[i].Y))
                 {
-                    points[i].Y = (float)size.Height;
+                    points[i].Y = size.Height;
                 }
-                points[i].Y = Math.Min((float)size.Height, points[i].Y);
+                points[i].Y = Math.Min(size.Height, points[i].Y);
             }
             if (points.Length < 2)
                 return;
@@ -118,8 +118,8 @@ namespace GameSynth.Controls.Editor
             using (SolidBrush brush = new SolidBrush(Color.FromArgb(32, m_curveColor)))
             {
                 List<PointF> polygon = new List<PointF>(points);
-                polygon.Add(new PointF(points.Last().X, (float)size.Height));
-                polygon.Add(new PointF(points.First().X, (float)size.Height));
+                polygon.Add(new PointF(points.Last().X, size.Height));
+                polygon.Add(new PointF(points.First().X, size.Height));
                 g.FillPolygon(brush, polygon.ToArray());
             }
             g.SmoothingMode = SmoothingMode.HighQuality;

@@ -254,8 +254,8 @@ namespace GameSynth.Controls.Editor
                     Point pntPanel = Point.Empty;
                     // Node positions are 0..1 fractions, and Y grows upward, so it is flipped for
                     // screen space. On a 360x240 panel, node (0.5, 0.25) maps to pixel (180, 180).
-                    pntPanel.X = (int)((float)m_pnlEnvelope.Width * nodeUnderCursor.Position.X);
-                    pntPanel.Y = (int)((float)m_pnlEnvelope.Height * (1f - nodeUnderCursor.Position.Y));
+                    pntPanel.X = (int)(m_pnlEnvelope.Width * nodeUnderCursor.Position.X);
+                    pntPanel.Y = (int)(m_pnlEnvelope.Height * (1f - nodeUnderCursor.Position.Y));
                     int marginPanelEdge = 10;
 
                     // The box is offset 10 px down and right from the node, so it never starts

@@ -38,7 +38,7 @@ namespace GameSynth.Controls.SequenceEventList
         public void SetEventData(SequencerEvent eventData)
         {
             m_bSettingEventData = true;
-            m_nudTime.Value = Math.Min(m_nudTime.Maximum, (decimal)eventData.Time);
+            m_nudTime.Value = Math.Min(m_nudTime.Maximum, eventData.Time);
             m_nudValue1.Value = ClampValue(eventData.Value1);
             m_nudValue2.Value = ClampValue(eventData.Value2);
             m_nudValue3.Value = ClampValue(eventData.Value3);

@@ -380,7 +380,7 @@ namespace GameSynth.Controls.SignalDisplay
             if (parameters.Regions != null)
             {
                 // Font, pen and brush are created once and shared by every region.
-                using (Font font = new Font(parameters.RegionParameters.FontName, (float)parameters.RegionParameters.FontSize, parameters.RegionParameters.FontStyle))
+                using (Font font = new Font(parameters.RegionParameters.FontName, parameters.RegionParameters.FontSize, parameters.RegionParameters.FontStyle))
                 {
                     Pen penRegion = new Pen(parameters.RegionParameters.BorderColor);
                     SolidBrush brushRegionLabel = new SolidBrush(parameters.RegionParameters.LabelColor);
@@ -487,7 +487,7 @@ namespace GameSynth.Controls.SignalDisplay
         {
             if (parameters.Markers != null)
             {
-                using (Font font = new Font(parameters.MarkerParameters.FontName, (float)parameters.MarkerParameters.FontSize, parameters.MarkerParameters.FontStyle))
+                using (Font font = new Font(parameters.MarkerParameters.FontName, parameters.MarkerParameters.FontSize, parameters.MarkerParameters.FontStyle))
                 {
                     Pen penMarker = new Pen(parameters.MarkerParameters.MarkerColor);
                     SolidBrush brushMarkerLabel = new SolidBrush(parameters.MarkerParameters.LabelColor);
@@ -839,7 +839,7 @@ namespace GameSynth.Controls.SignalDisplay
             {
                 // The column index is stretched onto the available peaks, so each peak covers
                 // several columns. MathUtils.Remap is assumed to be linear.
-                int index = (int)MathUtils.Remap((double)x, 0, numPeaks - 1, 0, peaks.Min.Length - 1);
+                int index = (int)MathUtils.Remap(x, 0, numPeaks - 1, 0, peaks.Min.Length - 1);
                     
                 // The x coordinate works out as x * n / (n - 1), so the last column lands exactly
                 // at numPeaks, one pixel past the last column of the bitmap.

@@ -228,7 +228,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 			g.SmoothingMode = SmoothingMode.Default;
 			List<Guid> guids = new List<Guid>();
 			ModuleInstance[] array = patch.ModuleInstances.Values.ToArray<ModuleInstance>();
-			for (int i = 0; i < (int)array.Length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
 				ModuleInstance moduleInstance = array[i];
 				this.SavePinPosition(moduleInstance, moduleInstance.GetBounds());
@@ -445,10 +445,10 @@ namespace GameSynth.Controls.Editor.HelperControl
 					List<PointF> pointFs = new List<PointF>();
 					// Samples are spaced two pixels apart, so only the first 100 samples fit in
 					// the 200 pixel strip; later ones land outside the bitmap.
-					for (int i = 0; i < (int)patch.WireWaveform.Length; i++)
+					for (int i = 0; i < patch.WireWaveform.Length; i++)
 					{
 						PointF empty = PointF.Empty;
-						empty.X = (float)(rectangle.Left + i * 2);
+						empty.X = rectangle.Left + i * 2;
 						// Samples are clamped to the range -1 to 1 before scaling, so loud values
 						// stay inside the strip. For example, 0.5 maps to y = 50 * (1 - 0.5) = 25.
 						empty.Y = (float)rectangle.Top + (float)num * (1f - Math.Min(1f, Math.Max(-1f, patch.WireWaveform[i])));
@@ -458,8 +458,8 @@ namespace GameSynth.Controls.Editor.HelperControl
 					// area between the curve and zero is filled. An empty waveform array would
 					// make First throw here.
 					List<PointF> list = pointFs.ToList<PointF>();
-					list.Insert(0, new PointF(pointFs.First<PointF>().X, (float)(rectangle.Top + num)));
-					list.Add(new PointF(pointFs.Last<PointF>().X, (float)(rectangle.Top + num)));
+					list.Insert(0, new PointF(pointFs.First<PointF>().X, rectangle.Top + num));
+					list.Add(new PointF(pointFs.Last<PointF>().X, rectangle.Top + num));
 					SolidBrush solidBrush = new SolidBrush(Color.LightYellow);
 					graphic.FillPolygon(solidBrush, list.ToArray());
 					solidBrush.Dispose();

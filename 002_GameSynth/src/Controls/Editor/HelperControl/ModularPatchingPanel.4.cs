@@ -333,7 +333,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 				list2.Sort((IModularPanelObject v1, IModularPanelObject v2) => (int)v1.Position.X - (int)v2.Position.X);
 				// Sizes are summed after rounding to whole units, so fractional widths or heights
 				// shift the computed gap slightly.
-				num = (float)list2.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Width);
+				num = list2.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Width);
 				// The far edge is taken from the object with the largest start, not the largest
 				// end; a wide object that starts earlier can reach further than this.
 				num3 = list2.Last<IModularPanelObject>().Position.X + list2.Last<IModularPanelObject>().Rectangle.Width;
@@ -342,7 +342,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 			else
 			{
 				list2.Sort((IModularPanelObject v1, IModularPanelObject v2) => (int)v1.Position.Y - (int)v2.Position.Y);
-				num = (float)list2.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Height);
+				num = list2.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Height);
 				num3 = list2.Last<IModularPanelObject>().Position.Y + list2.Last<IModularPanelObject>().Rectangle.Height;
 				num2 = list2.Min((IModularPanelObject v) => v.Position.Y);
 			}

@@ -25,7 +25,7 @@ namespace GameSynth.Controls.Exporter
         #region Constructor
         protected MiddlewareExportingPanelBase()
         {
-            this.Font = new Font("Calibri", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.Font = new Font("Calibri", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.ForeColor = Color.White;
             this.Size = new Size(637, 120);
             this.MinimumSize = new Size(637, 10);

@@ -41,7 +41,7 @@ namespace GameSynth.Controls.Exporter
             s_options.ExportPath = m_project;
             s_options.TracksUsed = m_pnlAssetsOrganization.TracksUsed;
             // The first track mode types a new track name, the second picks an existing track.
-            s_options.TrackName = ((int)s_options.TracksUsed == 0) ? m_pnlAssetsOrganization.TrackName : m_pnlAssetsOrganization.TrackSelected;
+            s_options.TrackName = (s_options.TracksUsed == 0) ? m_pnlAssetsOrganization.TrackName : m_pnlAssetsOrganization.TrackSelected;
             s_options.TypeOfOffset = m_pnlAssetsOrganization.OffsetMode;
             s_options.InsertionMode = m_pnlAssetsOrganization.InsertionMode;
             s_options.Offset = m_pnlAssetsOrganization.Offset;

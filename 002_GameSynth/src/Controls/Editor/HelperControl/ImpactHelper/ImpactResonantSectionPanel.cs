@@ -121,7 +121,7 @@ namespace GameSynth.Controls.Editor.HelperControl.ImpactHelper
                     ResonantPanel.PeakData data = new ResonantPanel.PeakData()
                     {
                         Position = new PointF(mode.Frequency, mode.Amplitude),
-                        ColorIndex = (float)mode.Damping
+                        ColorIndex = mode.Damping
                     };
 
                     if (mode.Envelope != null)

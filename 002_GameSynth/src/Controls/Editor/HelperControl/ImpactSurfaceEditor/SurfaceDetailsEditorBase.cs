@@ -27,7 +27,7 @@ namespace GameSynth.Controls.Editor.HelperControl.ImpactSurfaceEditor
             this.BackColor = Color.FromArgb(73, 77, 80);
             this.DoubleBuffered = true;
             this.Dock = DockStyle.Fill;
-            this.Font = new Font("Calibri", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.Font = new Font("Calibri", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.ForeColor = Color.White;
             this.Size = new Size(208, 113);
         }

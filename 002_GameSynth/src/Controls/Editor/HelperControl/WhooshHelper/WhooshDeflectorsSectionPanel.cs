@@ -126,7 +126,7 @@ namespace GameSynth.Controls.Editor.HelperControl.WhooshHelper
         {
             // -1 means "parameter not found" for Parameter_GetIndex, and each lookup below is
             // checked against it.
-            Int16 idx = (Int16)(-1);
+            Int16 idx = -1;
 
             #region * Analysis Sample *
             // The analysis sample parameter is set from the panel's stored path, not directly from

@@ -149,7 +149,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 					{
 						// Infinite or NaN values are pinned to the bottom edge so FillPolygon and
 						// DrawLines get finite coordinates.
-						pointF.Y = (float)this.m_bmpCurve.Height;
+						pointF.Y = this.m_bmpCurve.Height;
 					}
 					list.Add(pointF);
 				}
@@ -158,8 +158,8 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 					List<PointF> list2 = new List<PointF>(list);
 					// Closing the outline down to the bottom corners makes the fill cover the area
 					// under the curve.
-					list2.Add(new PointF(list.Last<PointF>().X, (float)this.m_bmpCurve.Height));
-					list2.Add(new PointF(list.First<PointF>().X, (float)this.m_bmpCurve.Height));
+					list2.Add(new PointF(list.Last<PointF>().X, this.m_bmpCurve.Height));
+					list2.Add(new PointF(list.First<PointF>().X, this.m_bmpCurve.Height));
 					graphics.FillPolygon(brush, list2.ToArray());
 				}
 				graphics.DrawLines(Pens.Red, list.ToArray());

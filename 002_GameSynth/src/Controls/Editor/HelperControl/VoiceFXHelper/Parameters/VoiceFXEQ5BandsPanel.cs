@@ -93,7 +93,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 			PointF[] array = new PointF[eQCurveData.FrequencyResponse.Length];
 			for (int i = 0; i < array.Length; i++)
 			{
-				array[i].X = (float)i;
+				array[i].X = i;
 				// Maps -24 dB to the bottom and +12 dB to the top across a 36 dB span; 0 dB on a
 				// 90 px graph lands at y = 30.
 				array[i].Y = (float)size.Height * (1f - (eQCurveData.FrequencyResponse[i] + 24f) / 36f);
@@ -101,17 +101,17 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 				{
 					// NaN or infinite values are pinned to the bottom so the drawing calls get
 					// finite coordinates.
-					array[i].Y = (float)size.Height;
+					array[i].Y = size.Height;
 				}
 				// Values below -24 dB are clamped to the bottom edge; values above +12 dB are not
 				// clamped.
-				array[i].Y = Math.Min((float)size.Height, array[i].Y);
+				array[i].Y = Math.Min(size.Height, array[i].Y);
 			}
 			using (SolidBrush brush = new SolidBrush(Color.FromArgb(32, Color.Red)))
 			{
 				List<PointF> list = new List<PointF>(array);
-				list.Add(new PointF(array.Last<PointF>().X, (float)size.Height));
-				list.Add(new PointF(array.First<PointF>().X, (float)size.Height));
+				list.Add(new PointF(array.Last<PointF>().X, size.Height));
+				list.Add(new PointF(array.First<PointF>().X, size.Height));
 				g.FillPolygon(brush, list.ToArray());
 			}
 			// Smoothing is enabled only after the fill, so only the outline is antialiased.
