@@ -1037,7 +1037,7 @@ namespace GameSynth
             {
                 if (waveFile == null) return false;
 
-                if ((float)waveFile.SampleRate != Globals.Settings.SampleRate)
+                if (waveFile.SampleRate != Globals.Settings.SampleRate)
                 {
                     var patch = Globals.Patch as VoiceFXPatch;
                     if (patch != null && patch.IsFromSketchPad == false)

@@ -237,7 +237,7 @@ namespace GameSynth
             }
 
             // The costs are summed as long so that many uint sizes cannot overflow the total.
-            m_lblValueTotalMemory.Text = m_dicPatchData.Values.Sum(pd => (long)pd.PatchCost.ModelDataSize).ToString() + " bytes";
+            m_lblValueTotalMemory.Text = m_dicPatchData.Values.Sum(pd => pd.PatchCost.ModelDataSize).ToString() + " bytes";
         }
         #endregion
 

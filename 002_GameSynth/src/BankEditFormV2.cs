@@ -631,7 +631,7 @@ namespace GameSynth
 
             // Each cost is widened to long before summing, so the total of many patches cannot
             // wrap as a uint sum would.
-            this.m_lblValueTotalMemory.Text = this.m_dicPatchData.Values.Sum((pd) => { return (long)pd.PatchCost.ModelDataSize; }).ToString() + " bytes";
+            this.m_lblValueTotalMemory.Text = this.m_dicPatchData.Values.Sum((pd) => { return pd.PatchCost.ModelDataSize; }).ToString() + " bytes";
         }
 
         /// <summary>

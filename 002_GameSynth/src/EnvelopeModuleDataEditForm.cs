@@ -806,15 +806,15 @@ namespace GameSynth
             float newPositionX = float.MinValue;
             // Clamps to the area and gives a normalized X in 0..1. With area X 10, width 400 and
             // mouse X 110, X is 0.25.
-            if ((float)mousePos.X <= drawingArea.Left) { newPositionX = 0f; }
-            else if ((float)mousePos.X >= drawingArea.Right) { newPositionX = 1f; }
+            if (mousePos.X <= drawingArea.Left) { newPositionX = 0f; }
+            else if (mousePos.X >= drawingArea.Right) { newPositionX = 1f; }
             else { newPositionX = (float)(mousePos.X - drawingArea.X) / drawingArea.Width; } 
 
             float newPositionY = float.MaxValue;
             // Screen Y is flipped, so the top of the area is 1. With area Y 10, height 400 and
             // mouse Y 110, Y is 0.75.
-            if ((float)mousePos.Y <= drawingArea.Top) { newPositionY = 1f; }
-            else if ((float)mousePos.Y >= drawingArea.Bottom) { newPositionY = 0f; }
+            if (mousePos.Y <= drawingArea.Top) { newPositionY = 1f; }
+            else if (mousePos.Y >= drawingArea.Bottom) { newPositionY = 0f; }
             else { newPositionY = 1 - (float)(mousePos.Y - drawingArea.Y) / drawingArea.Height; }
 
             return new PointF(newPositionX, newPositionY);

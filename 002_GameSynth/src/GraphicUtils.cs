@@ -460,8 +460,8 @@ namespace GameSynth
         public static Bitmap RotateBitmap(Bitmap bitmap, float angle)
         {
             int newWidth, newHeight, x, y;
-            double origWidth = (double)bitmap.Width;
-            double origHeight = (double)bitmap.Height;
+            double origWidth = bitmap.Width;
+            double origHeight = bitmap.Height;
             double thetaAngle = Math.Abs(angle);
 
             double sinTheta = 0;

@@ -660,9 +660,9 @@ namespace GameSynth
             m_ntxtRandomRangeEfficiencyValue.Multiline = false;
 
             // Backcolor is a little dark than m_lblValue.
-            float r = (float)m_lblValue.BackColor.R * 0.9f;
-            float g = (float)m_lblValue.BackColor.G * 0.9f;
-            float b = (float)m_lblValue.BackColor.B * 0.9f;
+            float r = m_lblValue.BackColor.R * 0.9f;
+            float g = m_lblValue.BackColor.G * 0.9f;
+            float b = m_lblValue.BackColor.B * 0.9f;
             m_ntxtRandomRangeEfficiencyValue.BackColor = Color.FromArgb(m_lblValue.BackColor.A, (int)r, (int)g, (int)b);
 
             m_ntxtRandomRangeEfficiencyValue.ValueChanged += m_ntxtRandomRangeEfficiencyValue_ValueChanged;

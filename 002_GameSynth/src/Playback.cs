@@ -456,7 +456,7 @@ namespace GameSynth {
 
             // The settings rate is truncated through uint so the comparison matches the integer
             // rate stored when the device was started.
-            if (Globals.Settings.SampleRate != (float)(uint)m_curSampleRate || Globals.Settings.FramesPerBuffer != m_curFramesPerBuffer)
+            if (Globals.Settings.SampleRate != (uint)m_curSampleRate || Globals.Settings.FramesPerBuffer != m_curFramesPerBuffer)
             {
                 this.StopSignal();
                 this.Stop();

@@ -265,7 +265,7 @@ namespace GameSynth
                 RectangleConverter rectConverter = new RectangleConverter();
                 // Invariant culture keeps the separator a comma regardless of the user's regional
                 // settings, matching the parse in Read.
-                key.SetValue("LastPosition", (string) rectConverter.ConvertToString(null, System.Globalization.CultureInfo.InvariantCulture, m_lastPosition));
+                key.SetValue("LastPosition", rectConverter.ConvertToString(null, System.Globalization.CultureInfo.InvariantCulture, m_lastPosition));
                 key.SetValue("WasMinimized", m_wasMinimized.ToString());
                 key.SetValue("WasMaximized", m_wasMaximized.ToString());
                 key.SetValue("LastModel", m_lastModel);

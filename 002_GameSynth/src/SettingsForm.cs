@@ -161,7 +161,7 @@ namespace GameSynth
             // value of -1.
             for (int i = 0; i < m_cmbDefaultModel.Items.Count; i++)
             {
-                if ((String) m_cmbDefaultModel.Items[i] == Globals.Settings.DefaultModel)
+                if (m_cmbDefaultModel.Items[i] == Globals.Settings.DefaultModel)
                 {
                     m_cmbDefaultModel.SelectedIndex = i;
                     break;

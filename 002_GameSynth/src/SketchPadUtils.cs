@@ -67,7 +67,7 @@ namespace GameSynth
             }
             else
             {
-                for (int strokeIndex = 0; strokeIndex < (long)data.SketchPadStrokeIndex; strokeIndex++)
+                for (int strokeIndex = 0; strokeIndex < data.SketchPadStrokeIndex; strokeIndex++)
                 {
                     Stroke stroke = data.Strokes[strokeIndex];
                     TabletDeviceKind device = TabletDeviceKind.Mouse;
@@ -98,7 +98,7 @@ namespace GameSynth
                         uint time;
                         MapTabletValues(data.SketchPadDPI, data.SketchPadSize, device, pressureMin, pressureMax, packetData, out posX, out posY, out pressure, out time);
                         //tablet packet time is in ms relative to the stroke start, we want to have it in samples (at output sample rate) relative to the stroke start
-                        time = (uint)((float)time * ticksPerMs);
+                        time = (uint)(time * ticksPerMs);
                         // Packets that land on the same sample time overwrite the previous point,
                         // so point times stay unique within a curve.
                         if (curveForOneStroke.ParameterCurvePoints.Count == 0 || time != curveForOneStroke.ParameterCurvePoints[curveForOneStroke.ParameterCurvePoints.Count - 1].Time)

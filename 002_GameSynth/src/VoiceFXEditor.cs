@@ -1022,7 +1022,7 @@ namespace GameSynth {
             VoiceFXEffectCell cell = this.m_dgvEffects[e.ColumnIndex, e.RowIndex] as VoiceFXEffectCell;
             if (cell != null && cell.Selected && e.Button == MouseButtons.Left) {
                 // Copy is what marks this as an add on drop.
-                this.m_dgvEffects.DoDragDrop((object)cell.Text, DragDropEffects.Copy);
+                this.m_dgvEffects.DoDragDrop(cell.Text, DragDropEffects.Copy);
             }
         }
 

@@ -184,7 +184,7 @@ namespace GameSynth
             {
                 // The stored value is clamped to Minimum..Maximum rather than rejected. Changing
                 // Minimum or Maximum afterwards does not re-clamp it.
-                m_value = (int)MathUtils.Clamp(value, m_minimum, m_maximum);
+                m_value = MathUtils.Clamp(value, m_minimum, m_maximum);
 
                 m_value = Math.Min( m_maximum, Math.Max( m_minimum, value ) );
             }

@@ -450,7 +450,7 @@ namespace GameSynth.Workers {
                 form.Update(reports, 40);
             }
 
-            WaveFile wav = new WaveFile(audioFile.Data, (uint)audioFile.SampleRate, (ushort)audioFile.Channels, 0);
+            WaveFile wav = new WaveFile(audioFile.Data, audioFile.SampleRate, (ushort)audioFile.Channels, 0);
             wav.Write(fileName, (ushort)m_parameters.BitDepth);
 
             if(form != null) {

@@ -1503,7 +1503,7 @@ namespace GameSynth.Export.DSPSeriesExporter
                 {
                     GameSynthMessageBox.Show("The name you entered is already used by another parameter of the same section.", "Wrong name",
                         GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Error);
-                    m_gridParams.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = (string)m_previousCellValue;
+                    m_gridParams.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = m_previousCellValue;
                     return false;
                 }
             }
