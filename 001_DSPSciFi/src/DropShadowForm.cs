@@ -320,10 +320,10 @@ namespace DSP_SciFi
                 System.Drawing.Imaging.BitmapData srcData = srcBmp.LockBits(destRect, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
                 // Initialize the pointer
-                byte* pFull = (byte*)((IntPtr)fullData.Scan0) + (maskRect.Y - fullRect.Y) * fullData.Stride + (maskRect.X - fullRect.X) * 4;
+                byte* pFull = (byte*)fullData.Scan0 + (maskRect.Y - fullRect.Y) * fullData.Stride + (maskRect.X - fullRect.X) * 4;
                 // Starts 2*blur rows and columns before the source origin; the bounds checks in
                 // the loop skip the out-of-range pixels so they are never read.
-                byte* pSrc = (byte*)((IntPtr)srcData.Scan0) + (0 - blur - blur) * srcData.Stride + (0 - blur - blur) * 4;
+                byte* pSrc = (byte*)srcData.Scan0 + (0 - blur - blur) * srcData.Stride + (0 - blur - blur) * 4;
 
                 // Initialize other infomations
                 int maskWidth = maskRect.Width;

@@ -760,7 +760,7 @@ namespace DSP_SciFi
         /// </summary>
         private void DrawBigSoundName(string soundName, ref Graphics g, SolidBrush brush, int offsetX, int offsetY)
         {
-            float posX = (float)offsetX;
+            float posX = offsetX;
             foreach (char letter in soundName)
             {
                 SizeF sz = new SizeF();
@@ -1615,7 +1615,7 @@ namespace DSP_SciFi
                 {
                     // x is clamped to the track ends (zone 0's first two path points), so dragging
                     // past either end gives Min or Max.
-                    float x = (float)GameSynth.MathUtils.Clamp((float)e.X, m_sliderEdited.ClickZones[0].PathPoints[0].X, m_sliderEdited.ClickZones[0].PathPoints[1].X);
+                    float x = (float)GameSynth.MathUtils.Clamp(e.X, m_sliderEdited.ClickZones[0].PathPoints[0].X, m_sliderEdited.ClickZones[0].PathPoints[1].X);
                     m_sliderEdited.Value = GetSliderValue(m_sliderEdited, (int)x);
                     m_sliderEdited.Value = ExporterUtils.GetNearestStepValue(m_sliderEdited.Value, m_sliderEdited);
                 }

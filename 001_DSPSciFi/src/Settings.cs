@@ -342,9 +342,9 @@ namespace DSP_SciFi
                     // Each missing value falls back to the current field, so defaults from the
                     // constructor survive a partial key.
                     m_bConfirmBeforeReset = Convert.ToBoolean(editingRegistry.GetValue("ConfirmBeforeReset", m_bConfirmBeforeReset));
-                    string defCat = (string)editingRegistry.GetValue("DefaultCategory", Category.Names.Ambiences.ToString()).ToString();
+                    string defCat = editingRegistry.GetValue("DefaultCategory", Category.Names.Ambiences.ToString()).ToString();
                     m_defaultCategory = (Category.Names)Enum.Parse(typeof(Category.Names), defCat);
-                    string lang = (string)editingRegistry.GetValue("Language", Language.English.ToString()).ToString();
+                    string lang = editingRegistry.GetValue("Language", Language.English.ToString()).ToString();
                     m_language = (Language)Enum.Parse(typeof(Language), lang);
                     editingRegistry.Close();
                 }

@@ -123,7 +123,7 @@ namespace DSP_SciFi
                 m_nudQuality.Enabled = compFormatIsVorbis;
                 // The quality box has a minimum of 1, so a stored value outside its range will not
                 // be accepted here.
-                m_nudQuality.Value = (Decimal)m_options.Quality;
+                m_nudQuality.Value = m_options.Quality;
                 bool RateSettingOverride = (m_options.SRateSettings == UnityOptions.SampleRateSettings.OverrideSampleRate);
                 m_lblNewSampleRate.Enabled = RateSettingOverride;
                 m_cbNewSampleRate.Enabled = RateSettingOverride;
@@ -278,14 +278,14 @@ namespace DSP_SciFi
                 int numFiles = (int)m_nudSounds.Value;
                 Globals.MainForm.NumFilesToRender = numFiles;
                 // The file count follows the numeric box, which is limited to between 1 and 20.
-                string[] file = new string[(int)numFiles];
+                string[] file = new string[numFiles];
                 Globals.MainForm.DurationRequested = false;
                 for(uint i=0;i<(uint)numFiles;++i) {
                     // With a single sound, no index suffix is added and the file is just the base
                     // name plus ".wav".
                     file[i] = tempFolderPath + Path.DirectorySeparatorChar + m_txtBaseName.Text;
                     if (numFiles > 1)
-                        file[i] += "_" + ((uint)(m_nudStartingIndex.Value + (Decimal)i)).ToString("D2");
+                        file[i] += "_" + ((uint)(m_nudStartingIndex.Value + i)).ToString("D2");
                     file[i] += ".wav";
 
                     // New random values are drawn before each render, so every file in a batch is

@@ -54,7 +54,7 @@ namespace DSP_Motion
 				CreateParams cp = base.CreateParams;
 				// WS_EX_LAYERED makes the window draw only through UpdateLayeredWindow in SetBits,
 				// so normal painting and BackColor never reach the screen.
-				cp.ExStyle |= (int)Win32Const.WS_EX_LAYERED;
+				cp.ExStyle |= Win32Const.WS_EX_LAYERED;
 				return cp; 
 			}
 		}

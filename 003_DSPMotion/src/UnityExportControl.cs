@@ -82,7 +82,7 @@ namespace DSP_Motion
       bool usingVorbis = m_options.Format == UnityOptions.AudioFormat.Vorbis;
       m_lblQuality.ForeColor = usingVorbis ? Color.White : Color.Gray;
       m_nudQuality.Enabled = usingVorbis;
-      m_nudQuality.Value = (decimal)m_options.Quality;
+      m_nudQuality.Value = m_options.Quality;
 
       bool usingOverride = m_options.SRateSettings == UnityOptions.SampleRateSettings.OverrideSampleRate;
       m_lblNewSampleRate.ForeColor = usingOverride ? Color.White : Color.Gray;
