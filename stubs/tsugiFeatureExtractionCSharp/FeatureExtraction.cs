@@ -218,7 +218,7 @@ namespace tsugiFeatureExtractionCSharp
             float[] result = new float[frames];
             for (int i = 0; i < frames; i++)
             {
-                result[i] = measure(Analysis.Frame(input, (long)i * hopSize, (int)frameSize));
+                result[i] = measure(Analysis.Frame(input, i * hopSize, (int)frameSize));
                 if (callback != null && callback((float)(i + 1) / frames))
                     return 2;
             }
