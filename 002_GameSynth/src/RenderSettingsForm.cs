@@ -245,7 +245,7 @@ namespace GameSynth
 							, Path.GetFileName( saveDialog.FileName )
 							, 0
 							, ( uint )( m_cmbChannels.SelectedIndex + 1 )
-							, ( m_s_bitDepths[ m_cmbBitDepth.SelectedIndex ] )
+							, m_s_bitDepths[ m_cmbBitDepth.SelectedIndex ]
 							, fDurationSec
 							, m_chkShowInFolder.Checked
 						)						;
@@ -337,7 +337,7 @@ namespace GameSynth
 							, m_txtDefaultBaseName.Text
 							, ( ( float )m_nudVariation.Value ) / 100
 							, ( uint )( m_cmbChannels.SelectedIndex + 1 )
-							, ( m_s_bitDepths[ m_cmbBitDepth.SelectedIndex ] )
+							, m_s_bitDepths[ m_cmbBitDepth.SelectedIndex ]
 							, ( int )m_nudNumberOfFiles.Value
 							, ( int )m_nudIndexStart.Value
 							, fDurationSec
