@@ -1,48 +1,66 @@
+using System;
+
 namespace GameSynth.DSP
 {
     /// <summary>
-    /// A labelled sample range carrying a payload of any type. The offsets are unsigned, so they
-    /// are never negative; nothing here requires StartOffset &lt;= EndOffset.
+    /// One envelope segment: the level at its start, its duration as a fraction of the total, and
+    /// the shape of the ramp toward the next level.
     /// </summary>
-    public class Segment<T>
+    public class Segment
     {
-        private string m_label;
+        private float m_level;
+        private float m_duration;
+        private SegmentType m_type;
 
-        private uint m_startOffset;
-        private uint m_endOffset;
-
-        private T m_data; // generic
-
-        public string Label
+        #region [ Properties ]
+        public float Level
         {
-            get { return m_label; }
-            set { m_label = value; }
+            get { return m_level; }
+            set { m_level = value; }
+        }
+        public float Duration
+        {
+            get { return m_duration; }
+            set { m_duration = value; }
+        }
+        public SegmentType Type
+        {
+            get { return m_type; }
+            set { m_type = value; }
+        }
+        #endregion
+
+        /// <summary>
+        /// The numeric values are written to the binary export, so reordering them changes the file
+        /// format.
+        /// </summary>
+        public enum SegmentType
+        {
+            None = 0,
+            Linear,
+            Exponential,
+            InverseExponential,
+            HalfSine,
+            InverseHalfSine,
+            End
         }
 
-        public uint StartOffset
+        #region [ Constructors ]
+        public Segment()
         {
-            get { return m_startOffset; }
-            set { m_startOffset = value; }
         }
 
-        public uint EndOffset
+        public Segment(SegmentType type, float level, float duration)
         {
-            get { return m_endOffset; }
-            set { m_endOffset = value; }
+            m_type = type;
+            m_level = level;
+            m_duration = duration;
         }
+        #endregion
 
-        public T Data
+        public override string ToString()
         {
-            get { return m_data; }
-            set { m_data = value; }
-        }
-
-        public Segment(string label, uint startOffset, uint endOffset, T data)
-        {
-            m_label = label;
-            m_startOffset = startOffset;
-            m_endOffset = endOffset;
-            m_data = data;
+            return "type: " + m_type.ToString() + " level: " + m_level.ToString("N3") + " duration: " + m_duration.ToString("N3");
         }
     }
 }
