@@ -23,15 +23,15 @@ namespace GameSynth.DSP
             // back.
             int index = this.m_write + 1;
             index = (index < this.m_input.Length) ? index : 0;
-            float num2 = (((input * this.Coefficient) + this.m_input[index]) - (this.Coefficient * this.m_output[index]));
+            float output = (((input * this.Coefficient) + this.m_input[index]) - (this.Coefficient * this.m_output[index]));
             this.m_input[this.m_write] = input;
-            this.m_output[this.m_write] = num2;
+            this.m_output[this.m_write] = output;
             this.m_write++;
             if (this.m_write == this.m_input.Length)
             {
                 this.m_write = 0;
             }
-            return num2;
+            return output;
         }
     }
 }

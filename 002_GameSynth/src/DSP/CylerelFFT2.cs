@@ -305,13 +305,13 @@ namespace GameSynth.DSP {
                 return (float)(Math.Pow((double)baseValue, (double)linearIndex) - 1.0) * scaleFactor + lowerBound;
             }
             private void GetExpBase(float lowerBound, float upperBound, out float baseValue, out float scaleFactor, float midPoint = 1000f) {
-                float num = midPoint - lowerBound;
-                float num2 = upperBound - lowerBound;
-                float num3 = num / num2;
-                // With 20, 20000 and 1000, num3 is about 0.049 and the base is about 416.
-                baseValue = 1f / num3 / num3;
+                float midOffset = midPoint - lowerBound;
+                float range = upperBound - lowerBound;
+                float midRatio = midOffset / range;
+                // With 20, 20000 and 1000, midRatio is about 0.049 and the base is about 416.
+                baseValue = 1f / midRatio / midRatio;
                 // Chosen so that base^1 - 1 times scale spans exactly upper - lower.
-                scaleFactor = num2 / (baseValue - 1f);
+                scaleFactor = range / (baseValue - 1f);
             }
             /// <summary> 
             /// Prepares real data for using the FFT on a complex data. 

@@ -47,34 +47,34 @@ namespace GameSynth.DSP
 
         private void AddToOutput()
         {
-            // The first num samples overlap output still queued and are added; the rest extend the
-            // queue.
-            int num = Math.Min(this.m_outputBufferCount, this.m_resampleLength);
-            int num2 = this.m_resampleLength / 2;
-            int num3 = this.m_outputBufferHead;
+            // The first overlap samples fall on output still queued and are added; the rest extend
+            // the queue.
+            int overlap = Math.Min(this.m_outputBufferCount, this.m_resampleLength);
+            int halfLength = this.m_resampleLength / 2;
+            int writeIndex = this.m_outputBufferHead;
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < overlap; i++)
             {
-                this.m_outputBuffer[num3++] += this.m_resampleBuffer[i];
-                if (num3 == this.m_outputBuffer.Length)
+                this.m_outputBuffer[writeIndex++] += this.m_resampleBuffer[i];
+                if (writeIndex == this.m_outputBuffer.Length)
                 {
-                    num3 = 0;
+                    writeIndex = 0;
                 }
             }
 
-            for (int j = num; j < this.m_resampleLength; j++)
+            for (int j = overlap; j < this.m_resampleLength; j++)
             {
-                this.m_outputBuffer[num3++] = this.m_resampleBuffer[j];
-                if (num3 == this.m_outputBuffer.Length)
+                this.m_outputBuffer[writeIndex++] = this.m_resampleBuffer[j];
+                if (writeIndex == this.m_outputBuffer.Length)
                 {
-                    num3 = 0;
+                    writeIndex = 0;
                 }
             }
 
-            this.m_outputBufferCount = this.m_outputBufferCount + this.m_resampleLength - num;
+            this.m_outputBufferCount = this.m_outputBufferCount + this.m_resampleLength - overlap;
             // The next grain starts half a grain later, e.g. a 400-sample grain (period 200) every
             // 200 samples.
-            this.m_samplesBeforeUpdate = num2;
+            this.m_samplesBeforeUpdate = halfLength;
             this.m_resampleLength = 0;
         }
 
@@ -91,36 +91,36 @@ namespace GameSynth.DSP
         {
             // Start point counted from the oldest of the last winSize samples; the negative from
             // used by Tick moves it earlier, and a negative result is wrapped once.
-            int num = this.m_write - this.m_winSize + from;
+            int start = this.m_write - this.m_winSize + from;
             // Move the start earlier when the grain would otherwise read past the newest sample.
             int span = Math.Min((int)Math.Ceiling((size - 1) * this.Scale) + 1, this.m_buffer.Length);
-            num = Math.Min(num, this.m_write - span);
+            start = Math.Min(start, this.m_write - span);
             
-            if (num < 0)
+            if (start < 0)
             {
-                num += this.m_buffer.Length;
+                start += this.m_buffer.Length;
             }
 
             for (int i = 0; i < size; i++)
             {
                 // Reads advance Scale input samples per output sample: 1 copies the grain, above 1
                 // raises the pitch, below 1 lowers it.
-                float num2 = (float)i * this.Scale + (float)num;
-                int num3 = (int)num2;
-                num2 -= num3;
-                int num4 = num3 + 1;
+                float position = (float)i * this.Scale + (float)start;
+                int index = (int)position;
+                position -= index;
+                int nextIndex = index + 1;
 
-                while (num3 >= this.m_buffer.Length)
+                while (index >= this.m_buffer.Length)
                 {
-                    num3 -= this.m_buffer.Length;
+                    index -= this.m_buffer.Length;
                 }
 
-                while (num4 >= this.m_buffer.Length)
+                while (nextIndex >= this.m_buffer.Length)
                 {
-                    num4 -= this.m_buffer.Length;
+                    nextIndex -= this.m_buffer.Length;
                 }
 
-                this.m_resampleBuffer[i] = Interpolation.Linear(this.m_buffer[num3], this.m_buffer[num4], num2);
+                this.m_resampleBuffer[i] = Interpolation.Linear(this.m_buffer[index], this.m_buffer[nextIndex], position);
             }
             this.m_resampleLength = size;
         }
@@ -132,16 +132,16 @@ namespace GameSynth.DSP
         {
             // Copies the newest winSize samples into a straight array so lag comparisons need no
             // wrapping.
-            int num = this.m_write - this.m_winSize;
-            if (num < 0)
+            int readIndex = this.m_write - this.m_winSize;
+            if (readIndex < 0)
             {
-                num += this.m_buffer.Length;
+                readIndex += this.m_buffer.Length;
             }
 
             for (int i = 0; i < this.m_winSize; i++)
             {
-                this.m_yin[i] = this.m_buffer[num++];
-                if (num >= this.m_buffer.Length) num -= this.m_buffer.Length;
+                this.m_yin[i] = this.m_buffer[readIndex++];
+                if (readIndex >= this.m_buffer.Length) readIndex -= this.m_buffer.Length;
             }
 
             int size = this.m_winSize / 2;

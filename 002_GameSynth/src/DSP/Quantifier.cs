@@ -23,10 +23,10 @@ namespace GameSynth.DSP
         public void Init(uint numBits)
         {
             m_numBits = numBits;
-            // 8 bits gives num 256, so levels run from -128 to 127.
-            int num = (int)Math.Pow(2.0, m_numBits);
-            m_maxValue = num / 2 - 1;
-            m_minValue = -(num / 2);
+            // 8 bits gives 256 levels, which run from -128 to 127.
+            int levels = (int)Math.Pow(2.0, m_numBits);
+            m_maxValue = levels / 2 - 1;
+            m_minValue = -(levels / 2);
         }
         public float Tick(float input)
         {
