@@ -112,9 +112,9 @@ namespace GameSynth
 						// space are removed and the rest is read as a number. Example: with
 						// "Filter 2" and "Filter 5" present, the next name is "Filter 6". With
 						// none present, the first name is "Filter 2".
-						uint num = Convert.ToUInt32(instance.Name.Remove(0, moduleName.Length + 1));
-						if (num > counter)
-							counter = num;
+						uint instanceNumber = Convert.ToUInt32(instance.Name.Remove(0, moduleName.Length + 1));
+						if (instanceNumber > counter)
+							counter = instanceNumber;
 					}
 				}
 			}
