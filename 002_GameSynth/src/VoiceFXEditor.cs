@@ -131,18 +131,18 @@ namespace GameSynth {
             if (!this.ActiveControlIsTextBox(this.ActiveControl)) {
                 e.Handled = true;
 
-                List<Control> list = this.GetEffectItemControlTopPositionSortedList();
+                List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
                 switch (e.KeyCode) {
                     case Keys.Home:
                         // Home and End call First and Last, so they assume at least one panel
                         // exists.
-                        this.m_pnlEffects.ScrollControlIntoView(list.First<Control>());
-                        list.First<Control>().Focus();
+                        this.m_pnlEffects.ScrollControlIntoView(panels.First<Control>());
+                        panels.First<Control>().Focus();
                         return;
 
                     case Keys.End:
-                        this.m_pnlEffects.ScrollControlIntoView(list.Last<Control>());
-                        list.Last<Control>().Focus();
+                        this.m_pnlEffects.ScrollControlIntoView(panels.Last<Control>());
+                        panels.Last<Control>().Focus();
                         return;
 
                     case Keys.Tab:
@@ -150,17 +150,17 @@ namespace GameSynth {
                         if (e.Control) {
                             e.Handled = true;
                             Control item = null;
-                            if (this.m_lastEnteredEffect == null || !list.Contains(this.m_lastEnteredEffect)) {
-                                item = e.Shift ? list.Last<Control>() : list.First<Control>();
+                            if (this.m_lastEnteredEffect == null || !panels.Contains(this.m_lastEnteredEffect)) {
+                                item = e.Shift ? panels.Last<Control>() : panels.First<Control>();
                             } else {
                                 // Ctrl+Tab moves to the next panel and Ctrl+Shift+Tab to the
                                 // previous one, wrapping at both ends. With nothing entered yet,
                                 // it starts at the first or last panel.
-                                int num = list.IndexOf(this.m_lastEnteredEffect);
+                                int index = panels.IndexOf(this.m_lastEnteredEffect);
                                 if (e.Shift) {
-                                    item = this.m_lastEnteredEffect != list.First<Control>() ? list[num - 1] : list.Last<Control>();
+                                    item = this.m_lastEnteredEffect != panels.First<Control>() ? panels[index - 1] : panels.Last<Control>();
                                 } else {
-                                    item = this.m_lastEnteredEffect != list.Last<Control>() ? list[num + 1] : list.First<Control>();
+                                    item = this.m_lastEnteredEffect != panels.Last<Control>() ? panels[index + 1] : panels.First<Control>();
                                 }
                             }
                             this.m_pnlEffects.ScrollControlIntoView(item);
@@ -170,11 +170,11 @@ namespace GameSynth {
 
                     case Keys.Delete:
                         {
-                            if (!list.Exists((Control ctrl) => ctrl.ContainsFocus)) {
+                            if (!panels.Exists((Control ctrl) => ctrl.ContainsFocus)) {
                                 return;
                             }
                             // Single expects exactly one panel to contain the focus.
-                            VoiceFXEffectPanelBase voiceFXEffect = list.Single(ctrl => ctrl.ContainsFocus) as VoiceFXEffectPanelBase;
+                            VoiceFXEffectPanelBase voiceFXEffect = panels.Single(ctrl => ctrl.ContainsFocus) as VoiceFXEffectPanelBase;
                             if (voiceFXEffect != null) {
                                 voiceFXEffect.Remove();
                             }
@@ -503,14 +503,14 @@ namespace GameSynth {
             // Rows are listed by sorted effect name; each cell's text is the key used to look up
             // the effect type.
             this.m_dicEffectItems = GameSynth.Data.VoiceFXPatch.AvailableEffects;
-            List<String> list = this.m_dicEffectItems.Keys.ToList<String>();
-            list.Sort();
+            List<String> effectNames = this.m_dicEffectItems.Keys.ToList<String>();
+            effectNames.Sort();
 
             this.m_dgvEffects.BeginUpdate(false);
-            foreach (String str in list) {
+            foreach (String effectName in effectNames) {
                 GameSynth.Controls.CustomDataGridViewItems.VoiceFXEffectCell current = this.m_dgvEffects.Rows[this.m_dgvEffects.Rows.Add()].Cells[0] as GameSynth.Controls.CustomDataGridViewItems.VoiceFXEffectCell;
                 if (current != null) {
-                    current.Text = str;
+                    current.Text = effectName;
                 }
             }
             this.m_dgvEffects.EndUpdate();
@@ -603,11 +603,11 @@ namespace GameSynth {
             VoiceFXEffect effect = Activator.CreateInstance(effectType) as VoiceFXEffect;
             if (effect != null) {
                 VoiceFXEffectInstance effectInstance = new VoiceFXEffectInstance(effect);
-                List<Control> list = this.GetEffectItemControlTopPositionSortedList();
+                List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
 
-                for (int i = 0; i < list.Count - 1; i++) {
-                    if (this.m_positionOfDrop.Value > list[i].Bottom && this.m_positionOfDrop.Value < list[i + 1].Top) {
-                        VoiceFXEffectPanelBase targetPanel = list[i] as VoiceFXEffectPanelBase;
+                for (int i = 0; i < panels.Count - 1; i++) {
+                    if (this.m_positionOfDrop.Value > panels[i].Bottom && this.m_positionOfDrop.Value < panels[i + 1].Top) {
+                        VoiceFXEffectPanelBase targetPanel = panels[i] as VoiceFXEffectPanelBase;
                         if (targetPanel != null) {
                             int targetPos = voiceFX.Effects.IndexOf(targetPanel.EffectInstance) + 1;
                             voiceFX.Effects.Insert(targetPos, effectInstance);
@@ -630,14 +630,14 @@ namespace GameSynth {
                 return this.m_pnlEffects.Padding.Top + pnlEffect.Margin.Top;
             }
 
-            int num = this.m_pnlEffects.Controls[0].Bottom;
+            int bottom = this.m_pnlEffects.Controls[0].Bottom;
             foreach (Control control in this.m_pnlEffects.Controls) {
                 VoiceFXEffectPanelBase panel = control as VoiceFXEffectPanelBase;
                 if (panel != null) {
-                    num = Math.Max(num, panel.Bottom);
+                    bottom = Math.Max(bottom, panel.Bottom);
                 }
             }
-            return num;
+            return bottom;
         }
 
         public Int32 EffectItemYPositionGetter_AddLast(VoiceFXEffectPanelBase pnlEffect) {
@@ -656,14 +656,14 @@ namespace GameSynth {
         /// back to placing the panel last.
         /// </summary>
         public Int32 EffectItemYPositionGetter_Insert(VoiceFXEffectPanelBase pnlEffect) {
-            List<Control> list = this.GetEffectItemControlTopPositionSortedList();
-            for (int i = 0; i < list.Count - 1; i++) {
-                if (this.m_positionOfDrop.Value > list[i].Bottom && this.m_positionOfDrop.Value < list[i + 1].Top) {
-                    int top = list[i + 1].Top;
-                    int num3 = top + pnlEffect.PreferredSize.Height + pnlEffect.Margin.Vertical;
-                    for (int j = i + 1; j < list.Count; j++) {
-                        list[j].Top = num3;
-                        num3 = list[j].Bottom + list[j].Margin.Vertical;
+            List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
+            for (int i = 0; i < panels.Count - 1; i++) {
+                if (this.m_positionOfDrop.Value > panels[i].Bottom && this.m_positionOfDrop.Value < panels[i + 1].Top) {
+                    int top = panels[i + 1].Top;
+                    int nextTop = top + pnlEffect.PreferredSize.Height + pnlEffect.Margin.Vertical;
+                    for (int j = i + 1; j < panels.Count; j++) {
+                        panels[j].Top = nextTop;
+                        nextTop = panels[j].Bottom + panels[j].Margin.Vertical;
                     }
                     return top;
                 }
@@ -692,21 +692,21 @@ namespace GameSynth {
             }
 
             if (this.m_typeOfEffectListDrop == EffectListDropTypes.ReplaceEffectItemPosition) {
-                List<Control> list = this.GetEffectItemControlTopPositionSortedList();
+                List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
                 // Fewer than four panels leaves no gap where a move would change the order.
-                if (list.Count < 4) {
+                if (panels.Count < 4) {
                     return;
                 }
 
-                for (int i = 0; i < list.Count - 1; i++) {
+                for (int i = 0; i < panels.Count - 1; i++) {
                     // Only the gap strictly between the bottom of panel i and the top of panel i +
                     // 1 counts as a drop target; a drop onto a panel itself does nothing.
-                    if (this.m_positionOfDrop.Value <= list[i].Bottom || this.m_positionOfDrop.Value >= list[i + 1].Top) {
+                    if (this.m_positionOfDrop.Value <= panels[i].Bottom || this.m_positionOfDrop.Value >= panels[i + 1].Top) {
                         continue;
                     }
 
-                    VoiceFXEffectPanelBase targetPanel = list[i] as VoiceFXEffectPanelBase;
-                    VoiceFXEffectPanelBase droppedNextPanel= list[i + 1] as VoiceFXEffectPanelBase;                    
+                    VoiceFXEffectPanelBase targetPanel = panels[i] as VoiceFXEffectPanelBase;
+                    VoiceFXEffectPanelBase droppedNextPanel= panels[i + 1] as VoiceFXEffectPanelBase;                    
                     if (targetPanel == null || droppedNextPanel == null) {
                         break;
                     }
@@ -781,15 +781,15 @@ namespace GameSynth {
         }
 
         private List<Control> GetEffectItemControlTopPositionSortedList() {
-            List<Control> list = new List<Control>();
+            List<Control> controls = new List<Control>();
             foreach (Control control in this.m_pnlEffects.Controls) {
-                list.Add(control);
+                controls.Add(control);
             }
 
-            list.Sort(delegate(Control c1, Control c2) {
+            controls.Sort(delegate(Control c1, Control c2) {
                 return c1.Top - c2.Top;
             });
-            return list;
+            return controls;
         }
 
         private void AddEffectItem(VoiceFXEffectInstance effectInstance, Func<VoiceFXEffectPanelBase, Int32> yPositionGetter) {
@@ -810,26 +810,26 @@ namespace GameSynth {
 
             // The panel type must have a constructor that takes the effect instance. Each
             // subscription here is undone in UnsubscribePanels.
-            VoiceFXEffectPanelBase base2 = Activator.CreateInstance(this.m_dicEffectItemControls[type], new object[] { effectInstance }) as VoiceFXEffectPanelBase;
-            if (base2 != null) {
-                base2.SizeChanged += new System.EventHandler(this.pnlEffect_SizeChanged);
-                base2.RemoveEffect += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_RemoveEffect);
-                base2.BypassStateChanged += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_BypassStateChanged);
-                base2.FilePathChanged += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_FilePathChanged);
-                base2.SliderMetaParameterAssigned += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_SliderMetaParameterAssigned);
-                base2.ModulationSourceChanged += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_ModulationSourceChanged);
-                base2.Enter += new System.EventHandler(this.pnlEffect_Enter);
-                return base2;
+            VoiceFXEffectPanelBase panel = Activator.CreateInstance(this.m_dicEffectItemControls[type], new object[] { effectInstance }) as VoiceFXEffectPanelBase;
+            if (panel != null) {
+                panel.SizeChanged += new System.EventHandler(this.pnlEffect_SizeChanged);
+                panel.RemoveEffect += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_RemoveEffect);
+                panel.BypassStateChanged += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_BypassStateChanged);
+                panel.FilePathChanged += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_FilePathChanged);
+                panel.SliderMetaParameterAssigned += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_SliderMetaParameterAssigned);
+                panel.ModulationSourceChanged += new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_ModulationSourceChanged);
+                panel.Enter += new System.EventHandler(this.pnlEffect_Enter);
+                return panel;
             }
             return null;
         }
 
         private void ResetEffectPanelTabIndex() {
-            List<Control> list = this.GetEffectItemControlTopPositionSortedList();
-            for (int i = 0; i < list.Count; i++) {
-                list[i].TabIndex = i;
+            List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
+            for (int i = 0; i < panels.Count; i++) {
+                panels[i].TabIndex = i;
                 // Child order is made to follow Top order, and tab order follows as well.
-                this.m_pnlEffects.Controls.SetChildIndex(list[i], i);
+                this.m_pnlEffects.Controls.SetChildIndex(panels[i], i);
             }
         }
 
@@ -847,15 +847,15 @@ namespace GameSynth {
                 return;
             }
 
-            bool flag = true;
+            bool outsidePanels = true;
             foreach (Control control in this.m_pnlEffects.Controls) {
                 if (point.Y >= control.Top && point.Y <= control.Bottom) {
-                    flag = false;
+                    outsidePanels = false;
                     break;
                 }
             }
 
-            if (flag) {
+            if (outsidePanels) {
                 e.Effect = e.AllowedEffect;
                 this.m_positionOfDrop = new Int32?(point.Y);
                 this.m_typeOfEffectListDrop = typeOfEffectListDrop;
@@ -863,27 +863,27 @@ namespace GameSynth {
         }
 
         private void ClearAllEffects() {
-            List<VoiceFXEffectPanelBase> list = new List<VoiceFXEffectPanelBase>();
+            List<VoiceFXEffectPanelBase> panels = new List<VoiceFXEffectPanelBase>();
             VoiceFXEffectPanelBase item;
 
             foreach (Control control in this.m_pnlEffects.Controls) {
                 if (!(control is VoiceFXInputPanel) && !(control is VoiceFXOutputPanel)) {
                     VoiceFXEffectPanelBase panel = control as VoiceFXEffectPanelBase;
                     if (panel != null) {
-                        list.Add(panel);
+                        panels.Add(panel);
                     }
                 }
             }
 
-            if (list.Count == 0) {
+            if (panels.Count == 0) {
                 return;
             }
 
             this.m_pnlEffects.Visible = false;
             // Input and output panels are never removed here; when only those remain, nothing
             // happens.
-            item = list.Last<VoiceFXEffectPanelBase>();
-            list.Remove(item);
+            item = panels.Last<VoiceFXEffectPanelBase>();
+            panels.Remove(item);
             // m_bSkipReplaceEffect stops the ControlRemoved handler from re-stacking and
             // re-syncing for each removal. The last panel is held back and removed after the flag
             // is cleared, so the re-stack and patch update run exactly once for it. For the
@@ -891,11 +891,11 @@ namespace GameSynth {
             this.m_pnlEffects.SuspendLayout();
             this.m_bSkipReplaceEffect = true;
 
-            list.ForEach(delegate(VoiceFXEffectPanelBase effect) {
+            panels.ForEach(delegate(VoiceFXEffectPanelBase effect) {
                 this.m_pnlEffects.Controls.Remove(effect);
             });
-            list.Clear();
-            list = null;
+            panels.Clear();
+            panels = null;
 
             this.m_bSkipReplaceEffect = false;
             this.m_pnlEffects.ResumeLayout();
@@ -904,12 +904,12 @@ namespace GameSynth {
         }
 
         private List<Control> GetAllControls(Control parent) {
-            List<Control> list = new List<Control>();
+            List<Control> controls = new List<Control>();
             foreach (Control control in parent.Controls) {
-                list.Add(control);
-                list.AddRange(this.GetAllControls(control));
+                controls.Add(control);
+                controls.AddRange(this.GetAllControls(control));
             }
-            return list;
+            return controls;
         }
 
         private void ForEachEffectPanels(Action<VoiceFXEffectPanelBase> action) {
@@ -1052,18 +1052,18 @@ namespace GameSynth {
                 m_pnlEffects.AutoScroll = false;
                 // <-- to save update time, layout event triggers must be disabled
 
-                List<Control> list = this.GetEffectItemControlTopPositionSortedList();
-                if (list.Count != 0) {
-                    int num = this.m_pnlEffects.Padding.Top + list[0].Margin.Top;
-                    num -= this.m_pnlEffects.VerticalScroll.Value;
-                    foreach (Control control in list) {
-                        control.Top = num;
-                        num = control.Bottom + control.Margin.Vertical;
+                List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
+                if (panels.Count != 0) {
+                    int top = this.m_pnlEffects.Padding.Top + panels[0].Margin.Top;
+                    top -= this.m_pnlEffects.VerticalScroll.Value;
+                    foreach (Control control in panels) {
+                        control.Top = top;
+                        top = control.Bottom + control.Margin.Vertical;
                     }
 
-                    for (int i = 0; i < list.Count; i++) {
-                        list[i].TabIndex = i;
-                        this.m_pnlEffects.Controls.SetChildIndex(list[i], i);
+                    for (int i = 0; i < panels.Count; i++) {
+                        panels[i].TabIndex = i;
+                        this.m_pnlEffects.Controls.SetChildIndex(panels[i], i);
                     }
                 }
                 this.m_pnlEffects.RedrawScrollBars();
@@ -1088,13 +1088,13 @@ namespace GameSynth {
 
         private void m_pnlEffects_Paint(object sender, PaintEventArgs e) {
             if (this.m_positionOfDrop.HasValue) {
-                List<Control> list = this.GetEffectItemControlTopPositionSortedList();
+                List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
                 int y = -1;
-                for (int i = 0; i < list.Count - 1; i++) {
-                    if (this.m_positionOfDrop.Value > list[i].Bottom && this.m_positionOfDrop.Value < list[i + 1].Top) {
+                for (int i = 0; i < panels.Count - 1; i++) {
+                    if (this.m_positionOfDrop.Value > panels[i].Bottom && this.m_positionOfDrop.Value < panels[i + 1].Top) {
                         // The marker is drawn halfway into the bottom margin of the panel above
                         // the gap. Example: Bottom 200 and Margin.Bottom 6 give y = 203.
-                        y = list[i].Bottom + list[i].Margin.Bottom / 2;
+                        y = panels[i].Bottom + panels[i].Margin.Bottom / 2;
                         break;
                     }
                 }
@@ -1119,10 +1119,10 @@ namespace GameSynth {
             }
 
             if (e.Data.GetDataPresent(DataFormats.StringFormat)) {
-                String str = e.Data.GetData(DataFormats.StringFormat).ToString();
+                String dragText = e.Data.GetData(DataFormats.StringFormat).ToString();
                 // Text drags naming an automation curve or meta-parameter belong to other targets
                 // and are refused here.
-                if (str.Contains("AutomationCurve") || str.Contains("MetaParameter")) {
+                if (dragText.Contains("AutomationCurve") || dragText.Contains("MetaParameter")) {
                     return;
                 }
                 this.UpdateDropPosition(e, EffectListDropTypes.AddEffectItem);
@@ -1158,9 +1158,9 @@ namespace GameSynth {
         private void m_pnlEffects_DragEnter(object sender, DragEventArgs e) {
             // Every nested control gets the handler so auto-scroll keeps working while the cursor
             // is over a child panel.
-            List<Control> list = this.GetAllControls(this);
-            list.Add(this);
-            foreach (Control control in list) {
+            List<Control> controls = this.GetAllControls(this);
+            controls.Add(this);
+            foreach (Control control in controls) {
                 // Removing before adding keeps exactly one subscription per control, even when
                 // DragEnter fires many times.
                 control.DragOver -= new System.Windows.Forms.DragEventHandler(this.ctrl_DragOver);
@@ -1184,14 +1184,14 @@ namespace GameSynth {
         }
 
         private void pnlEffect_SizeChanged(object sender, EventArgs e) {
-            List<Control> list = this.GetEffectItemControlTopPositionSortedList();
-            if (list.Count != 0) {
-                int num = this.m_pnlEffects.Padding.Top + list[0].Margin.Top;
-                num -= this.m_pnlEffects.VerticalScroll.Value;
+            List<Control> panels = this.GetEffectItemControlTopPositionSortedList();
+            if (panels.Count != 0) {
+                int top = this.m_pnlEffects.Padding.Top + panels[0].Margin.Top;
+                top -= this.m_pnlEffects.VerticalScroll.Value;
 
-                foreach (Control control in list) {
-                    control.Top = num;
-                    num = control.Bottom + control.Margin.Vertical;
+                foreach (Control control in panels) {
+                    control.Top = top;
+                    top = control.Bottom + control.Margin.Vertical;
                 }
                 this.m_pnlEffects.RedrawScrollBars();
             }
