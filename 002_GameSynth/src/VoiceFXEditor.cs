@@ -262,10 +262,10 @@ namespace GameSynth {
 
             this.UnsubscribePanels(this.m_pnlEffects.Controls);
 
-            foreach (Control control2 in this.m_pnlEffects.Controls) {
-                VoiceFXEffectPanelBase res = control2 as VoiceFXEffectPanelBase;
-                if (res != null) {
-                    patch.Effects.Remove(res.EffectInstance);
+            foreach (Control control in this.m_pnlEffects.Controls) {
+                VoiceFXEffectPanelBase panel = control as VoiceFXEffectPanelBase;
+                if (panel != null) {
+                    patch.Effects.Remove(panel.EffectInstance);
                 }
             }
 
@@ -300,10 +300,10 @@ namespace GameSynth {
                 this.AddEffectItem(effectInstance, new Func<VoiceFXEffectPanelBase, Int32>(this.EffectItemYPositionGetter_Initial));
             });
 
-            foreach (Control control3 in this.m_pnlEffects.Controls) {
-                IVoiceFXFilePathResettable res2 = control3 as IVoiceFXFilePathResettable;
-                if (res2 != null) {
-                    res2.ResetFilePath();
+            foreach (Control control in this.m_pnlEffects.Controls) {
+                IVoiceFXFilePathResettable resettable = control as IVoiceFXFilePathResettable;
+                if (resettable != null) {
+                    resettable.ResetFilePath();
                 }
             }
 
@@ -435,15 +435,15 @@ namespace GameSynth {
                         }
                     } else if (id == TutorialManager.TutorialID.VoiceFX3) {
                         actScrollControlIntoView(this.m_dgvEffects);
-                        Point location2 = this.m_dgvEffects.Location;
-                        location2.X += this.m_dgvEffects.Width;
-                        location2.Y += this.m_dgvEffects.Height / 3;
-                        pointerLocation = new Point?(this.m_dgvEffects.Parent.PointToScreen(location2));
+                        Point location = this.m_dgvEffects.Location;
+                        location.X += this.m_dgvEffects.Width;
+                        location.Y += this.m_dgvEffects.Height / 3;
+                        pointerLocation = new Point?(this.m_dgvEffects.Parent.PointToScreen(location));
                     } else if (id == TutorialManager.TutorialID.VoiceFX4) {
                         actScrollControlIntoView(this.m_picTitleModulations);
-                        System.Drawing.Point location3 = this.m_picTitleModulations.Location;
-                        location3.Y += (this.m_pnlEnvelope1.Bottom - this.m_picTitleModulations.Top) / 2;
-                        pointerLocation = new Point?(this.m_picTitleModulations.Parent.PointToScreen(location3));
+                        System.Drawing.Point location = this.m_picTitleModulations.Location;
+                        location.Y += (this.m_pnlEnvelope1.Bottom - this.m_picTitleModulations.Top) / 2;
+                        pointerLocation = new Point?(this.m_picTitleModulations.Parent.PointToScreen(location));
                     }
                     return pointerLocation;
                 }, delegate(TutorialManager.TutorialID id) {
