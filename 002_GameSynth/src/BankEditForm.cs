@@ -303,14 +303,14 @@ namespace GameSynth
 
         void m_dgvPatchInfomations_SortCompare(object sender, DataGridViewSortCompareEventArgs e)
         {
-            DataGridViewCell index1 = m_dgvPatchInfomations.Rows[e.RowIndex1].Cells[e.Column.Name];
-            DataGridViewCell index2 = m_dgvPatchInfomations.Rows[e.RowIndex2].Cells[e.Column.Name];
+            DataGridViewCell cell1 = m_dgvPatchInfomations.Rows[e.RowIndex1].Cells[e.Column.Name];
+            DataGridViewCell cell2 = m_dgvPatchInfomations.Rows[e.RowIndex2].Cells[e.Column.Name];
             // The Model column is ordered by the text in each cell's Tag rather than by its image.
             // Memory cost is ordered by the unsigned number in its Tag. Any other column uses the
             // grid's default comparison.
             if (e.Column.HeaderText == "Model")
             {
-                e.SortResult = index1.Tag.ToString().CompareTo(index2.Tag.ToString());
+                e.SortResult = cell1.Tag.ToString().CompareTo(cell2.Tag.ToString());
                 e.Handled = true;
             }
 
@@ -318,7 +318,7 @@ namespace GameSynth
             {
                 // The difference between the two unsigned values is cast to int so that only its
                 // sign decides the order.
-                e.SortResult = (int)(Convert.ToUInt32(index1.Tag) - Convert.ToUInt32(index2.Tag));
+                e.SortResult = (int)(Convert.ToUInt32(cell1.Tag) - Convert.ToUInt32(cell2.Tag));
                 e.Handled = true;
             }
             
