@@ -222,15 +222,15 @@ namespace GameSynth {
 
         private void UnsubscribePanels(Control.ControlCollection c) {
             foreach (Control control in c) {
-                VoiceFXEffectPanelBase res = control as VoiceFXEffectPanelBase;
-                if (res != null) {
-                    res.SizeChanged -= new System.EventHandler(this.pnlEffect_SizeChanged);
-                    res.RemoveEffect -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_RemoveEffect);
-                    res.BypassStateChanged -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_BypassStateChanged);
-                    res.FilePathChanged -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_FilePathChanged);
-                    res.SliderMetaParameterAssigned -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_SliderMetaParameterAssigned);
-                    res.ModulationSourceChanged -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_ModulationSourceChanged);
-                    res.Enter -= new System.EventHandler(this.pnlEffect_Enter);
+                VoiceFXEffectPanelBase panel = control as VoiceFXEffectPanelBase;
+                if (panel != null) {
+                    panel.SizeChanged -= new System.EventHandler(this.pnlEffect_SizeChanged);
+                    panel.RemoveEffect -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_RemoveEffect);
+                    panel.BypassStateChanged -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_BypassStateChanged);
+                    panel.FilePathChanged -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_FilePathChanged);
+                    panel.SliderMetaParameterAssigned -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_SliderMetaParameterAssigned);
+                    panel.ModulationSourceChanged -= new VoiceFXEffectPanelBase.VoiceFXEffectPanelEventHandler(this.pnlEffect_ModulationSourceChanged);
+                    panel.Enter -= new System.EventHandler(this.pnlEffect_Enter);
                 }
             }
         }
@@ -240,7 +240,7 @@ namespace GameSynth {
 
             base.ResetParameters(source);
             GameSynth.Data.VoiceFXPatch patch = Globals.Patch as GameSynth.Data.VoiceFXPatch;
-            String empty = String.Empty;
+            String inputFileName = String.Empty;
 
             foreach (Control inputPanel in this.m_pnlEffects.Controls) {
                 VoiceFXInputPanel voiceFXInputPanel = inputPanel as VoiceFXInputPanel;
@@ -248,7 +248,7 @@ namespace GameSynth {
                     voiceFXInputPanel.CloseSettingsForm();
                     // Only the first input panel is considered; its settings form is closed before
                     // the panels are rebuilt.
-                    empty = voiceFXInputPanel.FileName;
+                    inputFileName = voiceFXInputPanel.FileName;
                     break;
                 }
             }
@@ -508,9 +508,9 @@ namespace GameSynth {
 
             this.m_dgvEffects.BeginUpdate(false);
             foreach (String effectName in effectNames) {
-                GameSynth.Controls.CustomDataGridViewItems.VoiceFXEffectCell current = this.m_dgvEffects.Rows[this.m_dgvEffects.Rows.Add()].Cells[0] as GameSynth.Controls.CustomDataGridViewItems.VoiceFXEffectCell;
-                if (current != null) {
-                    current.Text = effectName;
+                GameSynth.Controls.CustomDataGridViewItems.VoiceFXEffectCell cell = this.m_dgvEffects.Rows[this.m_dgvEffects.Rows.Add()].Cells[0] as GameSynth.Controls.CustomDataGridViewItems.VoiceFXEffectCell;
+                if (cell != null) {
+                    cell.Text = effectName;
                 }
             }
             this.m_dgvEffects.EndUpdate();
@@ -674,9 +674,9 @@ namespace GameSynth {
         private void EffectItemsDragDrop_AddEffectItem(DragEventArgs e) {
             if (this.m_typeOfEffectListDrop == EffectListDropTypes.AddEffectItem) {
                 // The string is the effect name set as drag data in the list's CellMouseMove.
-                String res = e.Data.GetData(DataFormats.StringFormat).ToString();
-                if (this.m_dicEffectItems.ContainsKey(res) && this.m_positionOfDrop.HasValue) {
-                    this.AddEffectItem(this.EffectInstanceCreator_Insert(this.m_dicEffectItems[res]), new Func<VoiceFXEffectPanelBase, Int32>(this.EffectItemYPositionGetter_Insert));
+                String effectName = e.Data.GetData(DataFormats.StringFormat).ToString();
+                if (this.m_dicEffectItems.ContainsKey(effectName) && this.m_positionOfDrop.HasValue) {
+                    this.AddEffectItem(this.EffectInstanceCreator_Insert(this.m_dicEffectItems[effectName]), new Func<VoiceFXEffectPanelBase, Int32>(this.EffectItemYPositionGetter_Insert));
                 }
             }
         }
@@ -914,9 +914,9 @@ namespace GameSynth {
 
         private void ForEachEffectPanels(Action<VoiceFXEffectPanelBase> action) {
             foreach (Control control in this.m_pnlEffects.Controls) {
-                VoiceFXEffectPanelBase arg = control as VoiceFXEffectPanelBase;
-                if (arg != null && action != null) {
-                    action(arg);
+                VoiceFXEffectPanelBase panel = control as VoiceFXEffectPanelBase;
+                if (panel != null && action != null) {
+                    action(panel);
                 }
             }
         }
@@ -1212,9 +1212,9 @@ namespace GameSynth {
         private void pnlEffect_FilePathChanged(VoiceFXEffectPanelBase sender) {}
 
         private void pnlEffect_Enter(object sender, EventArgs e) {
-            VoiceFXEffectPanelBase res = sender as VoiceFXEffectPanelBase;
-            if (res != null) {
-                this.m_lastEnteredEffect = res;
+            VoiceFXEffectPanelBase panel = sender as VoiceFXEffectPanelBase;
+            if (panel != null) {
+                this.m_lastEnteredEffect = panel;
             }
         }
 
