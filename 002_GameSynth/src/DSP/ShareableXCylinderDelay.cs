@@ -110,7 +110,7 @@ namespace GameSynth.DSP
             if (m_20msUpdate.Tick()) {
                 UpdateAllDelays(cycleRPM);
                 // The target gain falls in the range 0.98 to 0.999.
-                line.SetTarget(Globals.Random.Next(-20, m_randomness) * 0.001f + 1f);
+                line.SetTarget(Globals.Random.Next(-m_randomness, m_randomness) * 0.001f + 1f);
             }
 
             m_writer.Write(sample, m_buffer);
