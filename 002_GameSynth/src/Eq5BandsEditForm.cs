@@ -1130,8 +1130,8 @@ namespace GameSynth
                     case Keys.Down:
                         if (eq.Filters[m_idxEditTarget].Enable == false) break;
 
-                        // Steps gain by 0.1 dB each way; Q_MINIMUM also equals 0.1.
-                        gain += e.KeyCode == Keys.Up ? Q_MINIMUM : -0.1f;
+                        // Steps gain by 0.1 dB each way.
+                        gain += e.KeyCode == Keys.Up ? 0.1f : -0.1f;
 
                         // Check value range
                         gain = Math.Min(GAIN_MAXIMUM, Math.Max(GAIN_MINIMUM, gain));
