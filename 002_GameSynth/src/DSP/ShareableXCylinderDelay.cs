@@ -109,7 +109,7 @@ namespace GameSynth.DSP
         public override float Tick(float sample, float cycleRPM) {
             if (m_20msUpdate.Tick()) {
                 UpdateAllDelays(cycleRPM);
-                // The target gain falls in the range 0.98 to 0.999.
+                // The target gain falls in the range 0.98 to 1.019.
                 line.SetTarget(Globals.Random.Next(-m_randomness, m_randomness) * 0.001f + 1f);
             }
 
