@@ -36,7 +36,7 @@ namespace GameSynth.DSP {
             float pitchOffset = ((W * (0.5f - Slope / 4.0f)) + (O * 0.5f));
             // The pitch swings ±5 octaves around Frequency as pitchOffset goes from 0 to 1.
             float tempFreq = Frequency * (float)System.Math.Pow(2, (pitchOffset - 0.5f) * 10f);
-            float ret = SineOsc.FastSin(sinePhi * 6.2831855f);
+            float ret = SineOsc.FastSin(sinePhi * MathUtils.PI2);
             sinePhi = sinePhi + (tempFreq / fs);
             if (sinePhi >= 1) {
                 sinePhi -= (int)sinePhi;

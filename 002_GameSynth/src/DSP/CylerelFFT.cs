@@ -136,7 +136,7 @@ namespace GameSynth.DSP {
                 for (int i = n << 1, m = 2; i > m;) {
                     int k = m << 1;
                     //回転因子の計算
-                    float divider/*割る数*/ = -6.283185307178f / m;
+                    float divider/*割る数*/ = -MathUtils.PI2 / m;
                     float unitImg = (float)Math.Sin(divider);//単位円の回転
                     float unitReal = (float)Math.Cos(divider);//単位円の回転
                     //複素演算
@@ -202,7 +202,7 @@ namespace GameSynth.DSP {
                 for (int i = size << 1, m = 2; i > m;) {
                     int j = m << 1;
                     //回転因子の計算 正 実数部コサイン, 虚数部サイン. 負 実数部コサイン, 虚数部マイナスサイン.
-                    float temp = -6.283185307178f / m;
+                    float temp = -MathUtils.PI2 / m;
                     float unitImgc = (float)Math.Sin(temp);
                     float unitRealc = (float)Math.Cos(temp);
                     float unitReal = 1f, unitImg = 0f;

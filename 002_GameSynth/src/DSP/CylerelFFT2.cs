@@ -152,7 +152,7 @@ namespace GameSynth.DSP {
                 for (int i = size << 1, m = 2; i > m;) {
                     int j = m << 1;
                     //回転因子の計算 正 実数部コサイン, 虚数部サイン. 負 実数部コサイン, 虚数部マイナスサイン.
-                    float temp = -6.283185307178f / m;
+                    float temp = -MathUtils.PI2 / m;
                     float unitImgc = (float)Math.Sin(temp);
                     float unitRealc = (float)Math.Cos(temp);
                     float unitReal = 1f, unitImg = 0f;

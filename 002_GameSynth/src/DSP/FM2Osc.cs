@@ -57,8 +57,8 @@ namespace GameSynth.DSP {
 
         public float Tick() {
             Debug.Assert(m_CIndex < 1 && m_CIndex > -1);
-            float modSine = SineOsc.FastSin(m_MIndex * 6.2831855f);
-            float carSine = SineOsc.FastSin(m_CIndex * 6.2831855f);
+            float modSine = SineOsc.FastSin(m_MIndex * MathUtils.PI2);
+            float carSine = SineOsc.FastSin(m_CIndex * MathUtils.PI2);
             m_MIndex = m_MIndex + (m_MInc);
             if (m_MIndex > 1) {
                 m_MIndex -= (int)m_MIndex;

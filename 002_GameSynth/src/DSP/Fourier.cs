@@ -72,7 +72,7 @@ namespace GameSynth.DSP
                 wi = 0.0f;
                 // mh >> 1 is the half-block in complex elements. The first pass therefore uses arg
                 // = pi, and each twiddle step is 2*pi divided by the block length.
-                arg = (float)(3.14159265359f / (mh >> 1)); // pi/(L/2) L is the size of the block of data,  so this is pi / (the size of the block of data divided in half)
+                arg = (float)(MathUtils.PI / (mh >> 1)); // pi/(L/2) L is the size of the block of data,  so this is pi / (the size of the block of data divided in half)
                 wrp = (float)Math.Cos(arg); // cos(1/(L/2))
                 wip = (float)(sign * Math.Sin(arg)); // sin(1/(L/2))
                 for (m = 0; m < mh; m += 2)
@@ -111,7 +111,7 @@ namespace GameSynth.DSP
             // positive for a forward transform of real data
             float wndSign;
             // PI radians divided by (N/2)
-            float wTheta = 3.14159265358979323846f / nn;
+            float wTheta = MathUtils.PI / nn;
             // if doing an inverse real transform change all signs
 
             if (direction == TransformDirection.Forward) // forward, real ffts

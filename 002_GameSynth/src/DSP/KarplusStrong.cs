@@ -46,7 +46,7 @@ namespace GameSynth.DSP
 			{
 				// Otherwise the averaging weight SS is lowered so the filter gain at the
 				// fundamental equals Gf, by solving a quadratic for SS.
-				cosf1=(float)Math.Cos((6.283185307179586f*f1)/((float)(fe)));
+				cosf1=(float)Math.Cos((MathUtils.PI2*f1)/((float)(fe)));
 				a=2.0-2.0*cosf1;
 				b=2.0*cosf1-2.0;
 				c=1.0-Gf*Gf;

@@ -73,7 +73,7 @@ namespace GameSynth.DSP {
             float output = 0.0f;
 
             if (m_harmonics > 0.0f) {
-                output += SineOsc.FastSin(m_phase * 6.2831855f) * m_harmonics;
+                output += SineOsc.FastSin(m_phase * MathUtils.PI2) * m_harmonics;
                 m_phase += m_inc;
                 if (m_phase >= 1.0f) {
                     m_phase -= (int)m_phase;

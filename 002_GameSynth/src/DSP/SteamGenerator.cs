@@ -49,7 +49,7 @@ namespace GameSynth.DSP {
             m_diameter = Diameter * 0.01f;
             m_length = Length * 0.01f;
             // Tube volume in metres, 2*pi*d^2*L; defaults give 0.003^2*6.28*0.1, about 5.7e-6.
-            m_volume = m_diameter * m_diameter * 6.2831855f * m_length;
+            m_volume = m_diameter * m_diameter * MathUtils.PI2 * m_length;
 
             m_noiseEnvelope.SetY(1, 0.1579076f + 8E-3f * m_volume);
             m_noiseEnvelope.SetY(3, 0.6085158f + 3.2E-3f * m_volume);
@@ -77,7 +77,7 @@ namespace GameSynth.DSP {
             m_waveguide1D.Length = Interpolation.Linear(5.3f, 20.0f, Diameter / 100.0f);
             m_waveguide1D.Lowpass = MathUtils.Sqrt(Length) * 442.729f;
 
-            m_volume = m_diameter * m_diameter * 6.2831855f * m_length;
+            m_volume = m_diameter * m_diameter * MathUtils.PI2 * m_length;
 
             m_noiseEnvelope.SetY(1, 0.1579076f + 8E-3f * m_volume);
             m_noiseEnvelope.SetY(3, 0.6085158f + 3.2E-3f * m_volume);

@@ -35,7 +35,7 @@ namespace GameSynth.DSP
             {
                 // Blackman Window
                 blackman = new float[blackmanLength];
-                float hd = 2 * 3.14159265359f / blackmanLength;
+                float hd = 2 * MathUtils.PI / blackmanLength;
                 for (uint i = 0; i < blackmanLength; ++i)
                 {
                     float n = hd * i;
