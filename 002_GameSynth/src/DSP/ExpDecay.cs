@@ -74,6 +74,6 @@ namespace GameSynth.DSP
             return result;
         }
 
-        private static float LOG_EPS = (float)Math.Log(9.999999747378752E-05);
+        private static float LOG_EPS = (float)Math.Log(EPS);
     }
 }
