@@ -429,7 +429,7 @@ namespace DSP_SciFi
             {
                 Win32.Win32API.Win32Point topLoc = new Win32.Win32API.Win32Point(Left, Top);
                 Win32.Win32API.Win32Size bitMapSize = new Win32.Win32API.Win32Size(bitmap.Width, bitmap.Height);
-                Win32.Win32API.BLENDCUNCTION blendFunc = new Win32.Win32API.BLENDCUNCTION();
+                Win32.Win32API.BLENDFUNCTION blendFunc = new Win32.Win32API.BLENDFUNCTION();
                 Win32.Win32API.Win32Point srcLoc = new Win32.Win32API.Win32Point(0, 0);
 
                 // Color.FromArgb(0) is fully transparent black, used as the background colour for

@@ -220,7 +220,7 @@ namespace DSP_SciFi
                 // Set pos and size of the window
                 Win32API.Win32Point topLoc = new Win32API.Win32Point(Left, Top);
                 Win32API.Win32Size bitMapSize = new Win32API.Win32Size(bitmap.Width, bitmap.Height);
-                Win32API.BLENDCUNCTION blendFunc = new Win32API.BLENDCUNCTION();
+                Win32API.BLENDFUNCTION blendFunc = new Win32API.BLENDFUNCTION();
                 Win32API.Win32Point srcLoc = new Win32API.Win32Point(0, 0);
 
                 // Select bitmap into memory DC                

@@ -231,7 +231,7 @@ namespace DSP_Motion
 			{
 				Win32API.Win32Point topLoc = new Win32API.Win32Point(this.Left, this.Top);
 				Win32API.Win32Size bitMapSize = new Win32API.Win32Size(bitmap.Width, bitmap.Height);
-				Win32API.BLENDCUNCTION blendFunc = new Win32API.BLENDCUNCTION();
+				Win32API.BLENDFUNCTION blendFunc = new Win32API.BLENDFUNCTION();
 				Win32API.Win32Point srcLoc = new Win32API.Win32Point(0, 0);
 
 				// This GDI bitmap is owned here and must be deleted. It is deselected first

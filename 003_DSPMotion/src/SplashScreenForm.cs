@@ -202,19 +202,19 @@ namespace DSP_Motion
 				Win32API.Win32Point topLoc = new Win32API.Win32Point(this.Left, this.Top);
 				Win32API.Win32Size bitMapSize = new Win32API.Win32Size(bitmap.Width, bitmap.Height);
 
-				Win32API.BLENDCUNCTION blendCunction = new Win32API.BLENDCUNCTION();
+				Win32API.BLENDFUNCTION blendFunc = new Win32API.BLENDFUNCTION();
 				Win32API.Win32Point srcLoc = new Win32API.Win32Point(0, 0);
 
 				// A transparent background colour keeps the alpha channel in the GDI bitmap.
 				hBitmap = bitmap.GetHbitmap(Color.FromArgb(0));
 				oldBits = Win32API.SelectObject(memDc, hBitmap);
 
-				blendCunction.BlendOp = Win32API.AC_SRC_OVER;
-				blendCunction.SourceConstantAlpha = 255;
-				blendCunction.AlphaFormat = Win32API.AC_SRC_ALPHA;
-				blendCunction.BlendFlags = 0;
+				blendFunc.BlendOp = Win32API.AC_SRC_OVER;
+				blendFunc.SourceConstantAlpha = 255;
+				blendFunc.AlphaFormat = Win32API.AC_SRC_ALPHA;
+				blendFunc.BlendFlags = 0;
  
-				Win32API.UpdateLayeredWindow(Handle, screenDC, ref topLoc, ref bitMapSize, memDc, ref srcLoc, 0, ref blendCunction, Win32API.ULW_ALPHA);
+				Win32API.UpdateLayeredWindow(Handle, screenDC, ref topLoc, ref bitMapSize, memDc, ref srcLoc, 0, ref blendFunc, Win32API.ULW_ALPHA);
 			}
 			finally
 			{

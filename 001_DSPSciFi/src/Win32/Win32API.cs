@@ -65,7 +65,7 @@ namespace DSP_SciFi.Win32
         }
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-        public struct BLENDCUNCTION
+        public struct BLENDFUNCTION
         {
             public byte BlendOp;
             public byte BlendFlags;
@@ -93,7 +93,7 @@ namespace DSP_SciFi.Win32
         private static extern bool NativeDeleteObject(IntPtr hObject);
 
         [DllImport("user32.dll", EntryPoint = "UpdateLayeredWindow", ExactSpelling = true, SetLastError = true)]
-        private static extern bool NativeUpdateLayeredWindow(IntPtr hwnd, IntPtr hdcDst, ref Win32Point pptDst, ref Win32Size psize, IntPtr hdcSrc, ref Win32Point pprSrc, int crKey, ref BLENDCUNCTION pblend, int dwFlags);
+        private static extern bool NativeUpdateLayeredWindow(IntPtr hwnd, IntPtr hdcDst, ref Win32Point pptDst, ref Win32Size psize, IntPtr hdcSrc, ref Win32Point pprSrc, int crKey, ref BLENDFUNCTION pblend, int dwFlags);
 
         [DllImport("user32.dll", EntryPoint = "GetCaretPos")]
         private static extern bool NativeGetCaretPos(out Point lpPoint);
@@ -211,7 +211,7 @@ namespace DSP_SciFi.Win32
         /// into hdcSrc as its background, and its region becomes the bitmap's opaque part (alpha of
         /// at least half). The bitmap is kept per window handle until the next update.
         /// </summary>
-        public static bool UpdateLayeredWindow(IntPtr hwnd, IntPtr hdcDst, ref Win32Point pptDst, ref Win32Size psize, IntPtr hdcSrc, ref Win32Point pprSrc, int crKey, ref BLENDCUNCTION pblend, int dwFlags)
+        public static bool UpdateLayeredWindow(IntPtr hwnd, IntPtr hdcDst, ref Win32Point pptDst, ref Win32Size psize, IntPtr hdcSrc, ref Win32Point pprSrc, int crKey, ref BLENDFUNCTION pblend, int dwFlags)
         {
             if (!m_bManaged)
             {
