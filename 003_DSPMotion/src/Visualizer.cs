@@ -635,7 +635,7 @@ namespace DSP_Motion
                 }
 
                 int nWaves = 20;
-                float amplitude = NUMBER_OF_FRAMES;
+                float amplitude = 20;
                 for (uint waveIndex = 0; waveIndex < nWaves; waveIndex++)
                 {
                     float phase = waveIndex * 2 * 3.1415927F / nWaves;
@@ -1046,7 +1046,7 @@ namespace DSP_Motion
         {
             float x0 = Polygon[(int)Corner.TopLeft].X + 8;
             float y0 = Polygon[(int)Corner.TopLeft].Y;
-            float diameter = NUMBER_OF_FRAMES;
+            float diameter = 20;
             float step = 24;
 
             this.m_diamonds = new List<PointF[]>[3];
@@ -1311,7 +1311,7 @@ namespace DSP_Motion
         {
             if (m_spectrumData != null)
             {
-                float radio = NUMBER_OF_FRAMES;
+                float radio = 20;
                 // Uses only the first 382 / 30 = 12 bins, placed as 12 points around a closed
                 // curve centred in the area. The radius is 20 plus up to 51 with the level.
                 PointF[] points = new PointF[m_spectrumData.Length / 30];
@@ -1358,7 +1358,7 @@ namespace DSP_Motion
             {
                 float pos_x = (float)(Polygon[(int)Corner.TopLeft].X + 191 + random.NextDouble() * 382 * 0.9f);
                 float pos_y = (float)(Polygon[(int)Corner.TopLeft].Y + 52 + random.NextDouble() * 104 * 0.9f);
-                float size = NUMBER_OF_FRAMES;
+                float size = 20.0f;
                 m_shapes.Add(new Shape(new PointF(pos_x, pos_y), size, Shape.ShapeType.Circle));
             }
 
