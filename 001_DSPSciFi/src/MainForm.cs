@@ -669,8 +669,8 @@ namespace DSP_SciFi
         {
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 
-            int posX = m_sliderYSpread;
-            int posY = m_sliderYSpread;
+            int posX = 200;
+            int posY = 200;
 
             // Category
             string cateogyName = (m_category + 1).ToString("D2");
