@@ -1347,8 +1347,8 @@ namespace DSP_Motion
             short bigCirclesCount = 8;
             for (short i = 0; i < bigCirclesCount; i++)
             {
-                float pos_x = (float)(Polygon[(int)Corner.TopLeft].X + 38.2 + random.NextDouble() * 382 * 0.8f);
-                float pos_y = (float)(Polygon[(int)Corner.TopLeft].Y + 10.4 + random.NextDouble() * 104 * 0.8f);
+                float pos_x = (float)(Polygon[(int)Corner.TopLeft].X + 38.2 + random.NextDouble() * WIDTH * 0.8f);
+                float pos_y = (float)(Polygon[(int)Corner.TopLeft].Y + 10.4 + random.NextDouble() * HEIGHT * 0.8f);
                 float size = 50.0f;
                 m_shapes.Add(new Shape(new PointF(pos_x, pos_y), size, Shape.ShapeType.Circle));
             }
@@ -1356,8 +1356,8 @@ namespace DSP_Motion
             short lowCirclesCount = 12;
             for (short i = 0; i < lowCirclesCount; i++)
             {
-                float pos_x = (float)(Polygon[(int)Corner.TopLeft].X + 191 + random.NextDouble() * 382 * 0.9f);
-                float pos_y = (float)(Polygon[(int)Corner.TopLeft].Y + 52 + random.NextDouble() * 104 * 0.9f);
+                float pos_x = (float)(Polygon[(int)Corner.TopLeft].X + 191 + random.NextDouble() * WIDTH * 0.9f);
+                float pos_y = (float)(Polygon[(int)Corner.TopLeft].Y + 52 + random.NextDouble() * HEIGHT * 0.9f);
                 float size = 20.0f;
                 m_shapes.Add(new Shape(new PointF(pos_x, pos_y), size, Shape.ShapeType.Circle));
             }
@@ -1365,8 +1365,8 @@ namespace DSP_Motion
             short highCirclesCount = 20;
             for (short i = 0; i < highCirclesCount; i++)
             {
-                float pos_x = (float)(Polygon[(int)Corner.TopLeft].X + 76.4 + random.NextDouble() * 382 * 0.96f);
-                float pos_y = (float)(Polygon[(int)Corner.TopLeft].Y + 20.8 + random.NextDouble() * 104 * 0.96f);
+                float pos_x = (float)(Polygon[(int)Corner.TopLeft].X + 76.4 + random.NextDouble() * WIDTH * 0.96f);
+                float pos_y = (float)(Polygon[(int)Corner.TopLeft].Y + 20.8 + random.NextDouble() * HEIGHT * 0.96f);
                 float size = 10.0f;
                 m_shapes.Add(new Shape(new PointF(pos_x, pos_y), size, Shape.ShapeType.Circle));
             }
