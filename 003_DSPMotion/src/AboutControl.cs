@@ -16,8 +16,8 @@ namespace DSP_Motion
 	/// </summary>
 	public class AboutControl : UserControl
 	{
-		private const int DSPSCIFI_LOGO_X = 47;
-		private const int DSPSCIFI_LOGO_Y = 17;
+		private const int DSPMOTION_LOGO_X = 47;
+		private const int DSPMOTION_LOGO_Y = 17;
 		private Bitmap m_bmpLogo;
 
         private System.ComponentModel.IContainer components;
@@ -76,8 +76,8 @@ namespace DSP_Motion
 				// Fixed pixel position, not scaled by the Dpi auto-scaling.
 				e.Graphics.DrawImage(
 					this.m_bmpLogo,
-					DSPSCIFI_LOGO_X,
-					DSPSCIFI_LOGO_Y,
+					DSPMOTION_LOGO_X,
+					DSPMOTION_LOGO_Y,
 					this.m_bmpLogo.Width,
 					this.m_bmpLogo.Height
 					);
