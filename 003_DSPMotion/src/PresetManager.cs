@@ -455,10 +455,9 @@ namespace DSP_Motion
                 // The 90-degree offset picks where on the figure the path starts. end is in
                 // degrees of this base parameter, so 180 traces half the parameter range and 360
                 // traces all of it.
-                double _1 = (degree + 90);
-                double _1rad = DegreeToRadian(_1);
-                float x = (float)(Math.Cos(_1rad * a));
-                float y = (float)(Math.Sin(_1rad * b));
+                double rad = DegreeToRadian(degree + 90);
+                float x = (float)(Math.Cos(rad * a));
+                float y = (float)(Math.Sin(rad * b));
 
                 output.Add(new DSPDrawingPad.CurvePoint(new PointF(x, y), 0));
             }
@@ -474,13 +473,12 @@ namespace DSP_Motion
             // y = cos(t/2)
             for (double degree = 0; degree <= 360 * 2; degree++)
             {
-                double _1 = (degree + 90);
-                double _1rad = DegreeToRadian(_1);
+                double rad = DegreeToRadian(degree + 90);
                 // x runs from 0 to 2 over each 360 degrees while y = cos(t/2) needs 720 degrees
                 // for one period. That is why the loop covers two full turns: the figure closes
                 // only then.
-                float x = (float)(1 + Math.Sin(_1rad));
-                float y = (float)(Math.Cos(_1rad / 2));
+                float x = (float)(1 + Math.Sin(rad));
+                float y = (float)(Math.Cos(rad / 2));
 
                 output.Add(new DSPDrawingPad.CurvePoint(new PointF(x, y), 0));
             }
@@ -509,13 +507,13 @@ namespace DSP_Motion
             List<DSPDrawingPad.CurvePoint> output = new List<DSPDrawingPad.CurvePoint>();
             for (double degree = 0; degree <= 360 * 3; degree++)
             {
-                double _2rad = DegreeToRadian(degree);
+                double rad = DegreeToRadian(degree);
                 float a = 5, b = 3, d = 5;
                 // a = 5, b = 3, d = 5 make the inner term turn at (a-b)/b = 2/3 of the base rate,
                 // so the curve closes only after three full turns; the loop runs to 1080 degrees
                 // for that.
-                float x = (a - b) * (float)(Math.Cos(_2rad)) + d*(float)(Math.Cos((a - b) * _2rad / b));
-                float y = (a - b) * (float)(Math.Sin(_2rad)) - d * (float)(Math.Sin((a - b) * _2rad / b));
+                float x = (a - b) * (float)(Math.Cos(rad)) + d*(float)(Math.Cos((a - b) * rad / b));
+                float y = (a - b) * (float)(Math.Sin(rad)) - d * (float)(Math.Sin((a - b) * rad / b));
 
                 output.Add(new DSPDrawingPad.CurvePoint(new PointF(x, y), 0));
             }
@@ -584,8 +582,7 @@ namespace DSP_Motion
             // logarithmic spiral
             for (double degree = 0; degree <= 360; degree++)
             {
-                double _1 = (degree + 90);
-                double theta = DegreeToRadian(_1);
+                double theta = DegreeToRadian(degree + 90);
                 // -- swap sin and cos in the formulas to "invert" the clockwise
                 //    spiral into an anticlockwise one --
                 // swap  x --> sin(t); y --> cos(t)
