@@ -89,12 +89,12 @@ namespace DSP_Motion
             loadTmpData.Add(tmpData);
 
             // combine data
-            uint tmp = 0;
+            uint totalSamples = 0;
             foreach (float[] chunk in loadTmpData)
             {
-                tmp += (uint)(chunk.Length);
+                totalSamples += (uint)(chunk.Length);
             }
-            data = new float[tmp];
+            data = new float[totalSamples];
             for (int i = 0; i < loadTmpData.Count; i++)
             {
                 // Places chunk i at i * 65536 * channels. This relies on every chunk but the last

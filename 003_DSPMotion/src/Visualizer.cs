@@ -521,10 +521,10 @@ namespace DSP_Motion
                 float[] position = new float[resolution];
                 for (int i = 0; i < resolution; i++)
                 {
-                    float tmp = Math.Min(1.0f, Math.Max(-1.0f, frameData[i]));
+                    float peak = Math.Min(1.0f, Math.Max(-1.0f, frameData[i]));
                     // 52 * (2 - peak) maps a peak of 0 to y = 104 (bottom) and a peak of 1 to y =
                     // 52 (centre).
-                    position[i] = 52 * (2 - tmp);
+                    position[i] = 52 * (2 - peak);
                 }
 
                 m_waveformHistory.Insert(0, position);
