@@ -570,13 +570,13 @@ namespace DSP_SciFi
             }
 
             // Render Num
-            string val = m_numFilesToRender.ToString("D2");
+            string digits = m_numFilesToRender.ToString("D2");
             // First number
-            int num = val[0] - '0';
-            g.DrawImage(m_numberBitmaps[num], 574, 586, m_numberBitmaps[num].Width, m_numberBitmaps[num].Height);
+            int digit = digits[0] - '0';
+            g.DrawImage(m_numberBitmaps[digit], 574, 586, m_numberBitmaps[digit].Width, m_numberBitmaps[digit].Height);
             // Second number
-            num = val[1] - '0';
-            g.DrawImage(m_numberBitmaps[num], 583, 586, m_numberBitmaps[num].Width, m_numberBitmaps[num].Height);
+            digit = digits[1] - '0';
+            g.DrawImage(m_numberBitmaps[digit], 583, 586, m_numberBitmaps[digit].Width, m_numberBitmaps[digit].Height);
 
             // Visualizer
             Globals.Visualizer.Draw(g);
@@ -1706,8 +1706,8 @@ namespace DSP_SciFi
             }
 
             // Select sound button
-            int index2 = -1;
-            if (IsOverSoundButton(pt, out index2))
+            int soundIndex = -1;
+            if (IsOverSoundButton(pt, out soundIndex))
             {
                 changed = false;
                 for (int i = 0; i < Category.MaxSounds; i++)
@@ -1720,7 +1720,7 @@ namespace DSP_SciFi
                     }
 
                     // Unused sound slots and the selected sound never take the hover state.
-                    if (i == index2 && i != m_lastSelectedSound && sound.State != Sound.SoundState.Unused)
+                    if (i == soundIndex && i != m_lastSelectedSound && sound.State != Sound.SoundState.Unused)
                     {
                         sound.State = Sound.SoundState.Hover;
                         if (m_lastSoundHover != i)
@@ -1750,16 +1750,16 @@ namespace DSP_SciFi
             }
 
             // Select parameter slider
-            int index3 = -1;
-            DSPParameter param3 = null;
-            if (IsOverParameter(pt, out param3, out index3))
+            int clickZone = -1;
+            DSPParameter param = null;
+            if (IsOverParameter(pt, out param, out clickZone))
             {
                 // Only a slider knob (zone 1) shows the hover look. Enumerations and the slider
                 // track do not.
-                if (param3.Type != DSPParameter.DSPParameterType.Enum && index3 == 1)
+                if (param.Type != DSPParameter.DSPParameterType.Enum && clickZone == 1)
                 {
-                    m_lastParamHover = param3;
-                    param3.ThumbState = DSPParameter.SliderThumbState.Hover;
+                    m_lastParamHover = param;
+                    param.ThumbState = DSPParameter.SliderThumbState.Hover;
                     DrawForm();
                 }
                 return;
@@ -1776,9 +1776,9 @@ namespace DSP_SciFi
             }
 
             // Select command button
-            int index4 = -1;
-            SFCommandButton btn4 = null;
-            if (IsOverCommandButton(pt, out btn4, out index4))
+            int buttonIndex = -1;
+            SFCommandButton btn = null;
+            if (IsOverCommandButton(pt, out btn, out buttonIndex))
             {
                 changed = false;
                 for (int i = 0; i < m_commandButtons.Count; i++)
@@ -1799,7 +1799,7 @@ namespace DSP_SciFi
                         changed = true;
                     }
 
-                    if (i == index4 && i != m_lastSelectedCmdButton)
+                    if (i == buttonIndex && i != m_lastSelectedCmdButton)
                     {
                         button.ButtonState = SFCommandButton.State.Hover;
                         if (m_lastCmdButtonHover != i)
@@ -1915,9 +1915,9 @@ namespace DSP_SciFi
             if (changed)
             {
                 SFCommandButton btn;
-                int o;
+                int buttonIndex;
                 // The button still under the cursor gets its hover look back.
-                if (IsOverCommandButton(e.Location, out btn, out o))
+                if (IsOverCommandButton(e.Location, out btn, out buttonIndex))
                 {
                     btn.ButtonState = SFCommandButton.State.Hover;
                 }
@@ -2040,9 +2040,9 @@ namespace DSP_SciFi
                 return;
             }
 
-            int index5 = -1;
+            int buttonIndex = -1;
             SFCommandButton btn = null;
-            if (IsOverCommandButton(pt, out btn, out index5))
+            if (IsOverCommandButton(pt, out btn, out buttonIndex))
             {
                 // CLOSE calls CloseProgram directly; the button is not selected first.
                 if (btn.Name == "CLOSE")
