@@ -3251,20 +3251,20 @@ namespace DSP_SciFi
             DSPPatch dspPatch = Globals.Categories[m_category].Sounds[m_lastSelectedSound].Patch;
 
             // --- Transition stuff ---
-            float minSilky = 0;
-            float minGain = 0;
-            float minFade = 0;
+            float drySilkyBefore = 0;
+            float gainBefore = 0;
+            float fadeBefore = 0;
 
-            float maxSilky = 0;
+            float silkyDryBefore = 0;
 
             // For the sound named "Transition", four parameters at fixed section and parameter
             // indices are read before randomizing; these positions must match that patch.
             if (Globals.Categories[m_category].Sounds[m_lastSelectedSound].Name == "Transition")
             {
-                minSilky = dspPatch.Sections[0].DSPParameters[2].Value;
-                minGain = dspPatch.Sections[1].DSPParameters[1].Value;
-                minFade = dspPatch.Sections[2].DSPParameters[0].Value;
-                maxSilky = dspPatch.Sections[3].DSPParameters[0].Value;
+                drySilkyBefore = dspPatch.Sections[0].DSPParameters[2].Value;
+                gainBefore = dspPatch.Sections[1].DSPParameters[1].Value;
+                fadeBefore = dspPatch.Sections[2].DSPParameters[0].Value;
+                silkyDryBefore = dspPatch.Sections[3].DSPParameters[0].Value;
             }
 
             // --- Transition stuff end ---
@@ -3331,73 +3331,73 @@ namespace DSP_SciFi
             // 3rd Step : If transition then correctly paste the computed random numbers together
             if (Globals.Categories[m_category].Sounds[m_lastSelectedSound].Name == "Transition")
             {
-                float maximumRandom = 0;
+                float lowestValue = 0;
                 DSPParameter drySilkyParam = dspPatch.Sections[0].DSPParameters[2];
-                float minDrySilky = drySilkyParam.Value;
-                maximumRandom = minDrySilky;
+                float drySilkyValue = drySilkyParam.Value;
+                lowestValue = drySilkyValue;
                 // The lower band limit is computed from the value before randomizing, value -
                 // Range*(Max-Min), clamped to Min.
-                float min = minSilky - drySilkyParam.Range * (drySilkyParam.Max - drySilkyParam.Min);
-                if (min < drySilkyParam.Min)
+                float drySilkyLow = drySilkyBefore - drySilkyParam.Range * (drySilkyParam.Max - drySilkyParam.Min);
+                if (drySilkyLow < drySilkyParam.Min)
                 {
-                    min = drySilkyParam.Min;
+                    drySilkyLow = drySilkyParam.Min;
                 }
 
                 DSPParameter gainParam = dspPatch.Sections[1].DSPParameters[1];
-                float minGainVar = gainParam.Value;
-                if (minGainVar < maximumRandom)
+                float gainValue = gainParam.Value;
+                if (gainValue < lowestValue)
                 {
-                    maximumRandom = minGainVar;
+                    lowestValue = gainValue;
                 }
-                float max = minGain - gainParam.Range * (gainParam.Max - gainParam.Min);
-                if (max < gainParam.Min)
+                float gainLow = gainBefore - gainParam.Range * (gainParam.Max - gainParam.Min);
+                if (gainLow < gainParam.Min)
                 {
-                    max = gainParam.Min;
+                    gainLow = gainParam.Min;
                 }
 
                 DSPParameter fadeParam = dspPatch.Sections[2].DSPParameters[0];
-                float minFadeVar = fadeParam.Value;
-                if (minFadeVar < maximumRandom)
+                float fadeValue = fadeParam.Value;
+                if (fadeValue < lowestValue)
                 {
-                    maximumRandom = minFadeVar;
+                    lowestValue = fadeValue;
                 }
-                float max1 = minFade - fadeParam.Range * (fadeParam.Max - fadeParam.Min);
-                if (max1 < fadeParam.Min)
+                float fadeLow = fadeBefore - fadeParam.Range * (fadeParam.Max - fadeParam.Min);
+                if (fadeLow < fadeParam.Min)
                 {
-                    max1 = fadeParam.Min;
+                    fadeLow = fadeParam.Min;
                 }
 
                 DSPParameter silkyDryParam = dspPatch.Sections[3].DSPParameters[0];
-                float maxDrySilky = silkyDryParam.Value;
-                if (maxDrySilky < maximumRandom)
+                float silkyDryValue = silkyDryParam.Value;
+                if (silkyDryValue < lowestValue)
                 {
-                    maximumRandom = maxDrySilky;
+                    lowestValue = silkyDryValue;
                 }
-                float max3 = maxSilky - silkyDryParam.Range * (silkyDryParam.Max - silkyDryParam.Min);
-                if (max3 < silkyDryParam.Min)
+                float silkyDryLow = silkyDryBefore - silkyDryParam.Range * (silkyDryParam.Max - silkyDryParam.Min);
+                if (silkyDryLow < silkyDryParam.Min)
                 {
-                    max3 = silkyDryParam.Min;
+                    silkyDryLow = silkyDryParam.Min;
                 }
 
 
                 // Make sure over max val 0.3
-                if (maximumRandom > 0.30f)
+                if (lowestValue > 0.30f)
                 {
-                    if (min < 0.30f)
+                    if (drySilkyLow < 0.30f)
                     {
-                        drySilkyParam.Value = min + (float)rand.NextDouble() * (0.30f - min);
+                        drySilkyParam.Value = drySilkyLow + (float)rand.NextDouble() * (0.30f - drySilkyLow);
                     }
-                    else if (max < 0.30f)
+                    else if (gainLow < 0.30f)
                     {
-                        gainParam.Value = max + (float)rand.NextDouble() * (0.30f - max);
+                        gainParam.Value = gainLow + (float)rand.NextDouble() * (0.30f - gainLow);
                     }
-                    else if (max1 < 0.30f)
+                    else if (fadeLow < 0.30f)
                     {
-                        fadeParam.Value = max1 + (float)rand.NextDouble() * (0.30f - max1);
+                        fadeParam.Value = fadeLow + (float)rand.NextDouble() * (0.30f - fadeLow);
                     }
-                    else if (max3 < 0.30f)
+                    else if (silkyDryLow < 0.30f)
                     {
-                        silkyDryParam.Value = max3 + (float)rand.NextDouble() * (0.30f - max3);
+                        silkyDryParam.Value = silkyDryLow + (float)rand.NextDouble() * (0.30f - silkyDryLow);
                     }
                 }
             }
