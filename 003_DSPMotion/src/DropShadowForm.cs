@@ -156,15 +156,15 @@ namespace DSP_Motion
 			{
 				// Fills the strip with the icon's top-left pixel colour, full form height, so the
 				// strip matches the icon's own background.
-				Bitmap phesBmp = new Bitmap(iconImage.Width, Height);
-				Graphics g2 = Graphics.FromImage(phesBmp);
+				Bitmap iconBorder = new Bitmap(iconImage.Width, Height);
+				Graphics g2 = Graphics.FromImage(iconBorder);
 				g2.SmoothingMode = SmoothingMode.HighQuality;
 				Color color = iconImage.GetPixel(0,0);
 				DrawRoundCornerFillPath(g2, 1, color);
-				g.DrawImage(phesBmp,
+				g.DrawImage(iconBorder,
 					0, 0,
 					new RectangleF(0, 0,
-					iconImage.Width, phesBmp.Height),
+					iconImage.Width, iconBorder.Height),
 					GraphicsUnit.Pixel);
 
 				// Centres the icon vertically, e.g. height 200 and icon 64 give top 68.
