@@ -370,12 +370,12 @@ namespace GameSynth.Data
 
 		public List<string> Parameter_GetNames()
 		{
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			foreach (Parameter parameter in this.m_parameters)
 			{
-				list.Add(parameter.Name);
+				names.Add(parameter.Name);
 			}
-			return list;
+			return names;
 		}
 
 		public Parameter Parameter_GetInfo(short index)
@@ -499,8 +499,8 @@ namespace GameSynth.Data
 			uint bits = 0u;
 			for (int i = 0; i < this.m_metaParameters.Count; i++)
 			{
-				List<string> list = this.MetaParameter_GetTargets(this.m_metaParameters[i].Name);
-				if (list != null && list.Contains(name))
+				List<string> targets = this.MetaParameter_GetTargets(this.m_metaParameters[i].Name);
+				if (targets != null && targets.Contains(name))
 				{
 					bits += 1u << i;
 				}
@@ -781,12 +781,12 @@ namespace GameSynth.Data
 
 		public List<string> MetaParameter_GetNames()
 		{
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			foreach (MetaParameter metaParameter in this.m_metaParameters)
 			{
-				list.Add(metaParameter.Name);
+				names.Add(metaParameter.Name);
 			}
-			return list;
+			return names;
 		}
 
 		public string MetaParameter_GetNewName()
@@ -802,25 +802,25 @@ namespace GameSynth.Data
 			{
 				return null;
 			}
-			List<string> list = new List<string>();
+			List<string> targets = new List<string>();
 			foreach (ParameterVariation variation in this.m_metaParameters[index].Variations)
 			{
-				list.Add(variation.ParameterName);
+				targets.Add(variation.ParameterName);
 			}
-			return list;
+			return targets;
 		}
 
 		public List<string> MetaParameter_GetAllTargets()
 		{
-			List<string> list = new List<string>();
+			List<string> targets = new List<string>();
 			for (short i = 0; i < this.m_metaParameters.Count; i += 1)
 			{
 				foreach (ParameterVariation variation in this.m_metaParameters[i].Variations)
 				{
-					list.Add(variation.ParameterName);
+					targets.Add(variation.ParameterName);
 				}
 			}
-			return list;
+			return targets;
 		}
 
 		public void MetaParameter_Dump()
@@ -853,12 +853,12 @@ namespace GameSynth.Data
 			{
 				return false;
 			}
-			Dictionary<string, Parameter> dictionary = new Dictionary<string, Parameter>();
+			Dictionary<string, Parameter> parameterValues = new Dictionary<string, Parameter>();
 			foreach (Parameter parameter in this.m_parameters)
 			{
-				dictionary.Add(parameter.Name, parameter);
+				parameterValues.Add(parameter.Name, parameter);
 			}
-			Preset item = new Preset(name, dictionary);
+			Preset item = new Preset(name, parameterValues);
 			this.m_presets.Add(item);
 			this.IsModified = true;
 			return true;
@@ -931,12 +931,12 @@ namespace GameSynth.Data
 
 		public List<string> Preset_GetNames()
 		{
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			foreach (Preset preset in this.m_presets)
 			{
-				list.Add(preset.Name);
+				names.Add(preset.Name);
 			}
-			return list;
+			return names;
 		}
 
 		public string Preset_GetNewName()
@@ -999,15 +999,15 @@ namespace GameSynth.Data
 
 		public List<string> Event_GetNames(Patch.EventType type = Patch.EventType.All)
 		{
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			foreach (Event @event in this.m_events)
 			{
 				if (type == Patch.EventType.All || (type == Patch.EventType.Activated && @event.Activated) || (type == Patch.EventType.Deactivated && !@event.Activated))
 				{
-					list.Add(@event.Name);
+					names.Add(@event.Name);
 				}
 			}
-			return list;
+			return names;
 		}
 
 		/// <summary>
@@ -1035,15 +1035,15 @@ namespace GameSynth.Data
 
 		public List<string> Event_GetActivatedEventNames()
 		{
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			for (short i = 0; i < this.m_events.Count; i += 1)
 			{
 				if (this.m_events[i].Activated)
 				{
-					list.Add(this.m_events[i].Name);
+					names.Add(this.m_events[i].Name);
 				}
 			}
-			return list;
+			return names;
 		}
 
 		public short Event_GetIndex(string name)
@@ -1310,12 +1310,12 @@ namespace GameSynth.Data
 
 		public List<string> AutomationCurve_GetNames()
 		{
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			foreach (AutomationCurve automationCurve in this.m_automationCurves)
 			{
-				list.Add(automationCurve.Name);
+				names.Add(automationCurve.Name);
 			}
-			return list;
+			return names;
 		}
 
 		public List<string> AutomationCurve_GetParameters(string curve)
@@ -1324,15 +1324,15 @@ namespace GameSynth.Data
 			{
 				return null;
 			}
-			List<string> list = new List<string>();
+			List<string> parameterNames = new List<string>();
 			foreach (Parameter parameter in this.m_parameters)
 			{
 				if (parameter.CanHaveAutomationCurve() && parameter.AutomationCurve == curve)
 				{
-					list.Add(parameter.Name);
+					parameterNames.Add(parameter.Name);
 				}
 			}
-			return list;
+			return parameterNames;
 		}
 
 		/// <summary>
@@ -1455,28 +1455,28 @@ namespace GameSynth.Data
 
 		public List<string> InputControl_GetControlledMetaParameters()
 		{
-			List<string> list = new List<string>();
+			List<string> metaParameterNames = new List<string>();
 			foreach (InputControl inputControl in this.m_inputControls)
 			{
-				if (!list.Contains(inputControl.MetaParameterName))
+				if (!metaParameterNames.Contains(inputControl.MetaParameterName))
 				{
-					list.Add(inputControl.MetaParameterName);
+					metaParameterNames.Add(inputControl.MetaParameterName);
 				}
 			}
-			return list;
+			return metaParameterNames;
 		}
 
 		public List<string> InputControl_GetControlledMetaParameters(string deviceName)
 		{
-			List<string> list = new List<string>();
+			List<string> metaParameterNames = new List<string>();
 			foreach (InputControl inputControl in this.m_inputControls)
 			{
-				if (inputControl.DeviceName == deviceName && !list.Contains(inputControl.MetaParameterName))
+				if (inputControl.DeviceName == deviceName && !metaParameterNames.Contains(inputControl.MetaParameterName))
 				{
-					list.Add(inputControl.MetaParameterName);
+					metaParameterNames.Add(inputControl.MetaParameterName);
 				}
 			}
-			return list;
+			return metaParameterNames;
 		}
 
 		public bool InputControl_DoesExist(string deviceName, string inputName, string metaParameterName)
@@ -1802,9 +1802,9 @@ namespace GameSynth.Data
 					// data.
 					if (Bank.GetAssetType(assetPath) == 0u)
 					{
-						string text = "";
+						string errorText = "";
 						byte[] data = null;
-						platform.GetEncodedAsset(assetPath, GSEncoding.GS_ENCODING_AUDIO_FLOAT, out data, out text);
+						platform.GetEncodedAsset(assetPath, GSEncoding.GS_ENCODING_AUDIO_FLOAT, out data, out errorText);
 						writer.Write(1u);
 						writer.Write((uint)data.Length);
 						writer.Write(1u);
@@ -2015,13 +2015,13 @@ namespace GameSynth.Data
 		protected List<object> ReduceListByAlgoParameter(List<object> objectList, string algoParameterName)
 		{
 			int maxCount = Convert.ToInt32(this.AlgoParameter_GetValue(algoParameterName));
-			List<object> list = new List<object>(objectList);
-			list.Sort();
-			if (list.Count > maxCount)
+			List<object> reducedList = new List<object>(objectList);
+			reducedList.Sort();
+			if (reducedList.Count > maxCount)
 			{
-				list.RemoveRange(0, Convert.ToInt32(list.Count - maxCount));
+				reducedList.RemoveRange(0, Convert.ToInt32(reducedList.Count - maxCount));
 			}
-			return list;
+			return reducedList;
 		}
 
 		/// <summary>
@@ -2063,22 +2063,22 @@ namespace GameSynth.Data
 			{
 				return;
 			}
-			List<string> list = new List<string>();
+			List<string> missingNames = new List<string>();
 			foreach (Parameter parameter in from param in this.m_parameters
 			where param is NumberParameter
 			select param)
 			{
 				if (!Patch.s_dicPatchRandomRangeData[type].ContainsKey(parameter.Name))
 				{
-					list.Add(parameter.Name);
+					missingNames.Add(parameter.Name);
 				}
 			}
-			if (list.Count != 0)
+			if (missingNames.Count != 0)
 			{
-				string text = "DEBUG---" + Environment.NewLine + type.Name + ": Please implement RandomRangeData fileds" + Environment.NewLine;
-				foreach (string name in list)
+				string message = "DEBUG---" + Environment.NewLine + type.Name + ": Please implement RandomRangeData fileds" + Environment.NewLine;
+				foreach (string name in missingNames)
 				{
-					text = text + "- " + name + Environment.NewLine;
+					message = message + "- " + name + Environment.NewLine;
 				}
 			}
 		}
@@ -2094,14 +2094,14 @@ namespace GameSynth.Data
 			{
 				return;
 			}
-			Dictionary<string, FieldInfo> dictionary = Patch.s_dicPatchRandomRangeData[type];
+			Dictionary<string, FieldInfo> randomRangeFields = Patch.s_dicPatchRandomRangeData[type];
 			foreach (Parameter parameter in from param in this.m_parameters
 			where param is NumberParameter
 			select param)
 			{
-				if (dictionary.ContainsKey(parameter.Name))
+				if (randomRangeFields.ContainsKey(parameter.Name))
 				{
-					dictionary[parameter.Name].SetValue(this, ((NumberParameter)parameter).GetRandomRangeData(this.m_randomPlay));
+					randomRangeFields[parameter.Name].SetValue(this, ((NumberParameter)parameter).GetRandomRangeData(this.m_randomPlay));
 				}
 			}
 		}
@@ -2181,7 +2181,7 @@ namespace GameSynth.Data
 				string prefix = parameter.Prefix;
 				string name = parameter.Name;
 				uint instanceCount = parameter.InstanceCount;
-				List<GeneralParameterInfo.MetaParameterInfo> list = new List<GeneralParameterInfo.MetaParameterInfo>();
+				List<GeneralParameterInfo.MetaParameterInfo> metaParameterInfos = new List<GeneralParameterInfo.MetaParameterInfo>();
 				// Only randomizable parameters take part in modulation. Others get a map entry
 				// with no meta-parameter or curve information.
 				if (parameter is IRandomizable)
@@ -2194,7 +2194,7 @@ namespace GameSynth.Data
 						{
 							if (name == metaParameter.Variations[variationIndex].ParameterName && prefix == metaParameter.Variations[variationIndex].ParameterPrefix && instanceCount == metaParameter.Variations[variationIndex].InstanceCount)
 							{
-								list.Add(new GeneralParameterInfo.MetaParameterInfo
+								metaParameterInfos.Add(new GeneralParameterInfo.MetaParameterInfo
 								{
 									Index = metaIndex,
 									VariationIndex = variationIndex,
@@ -2225,7 +2225,7 @@ namespace GameSynth.Data
 						Prefix = prefix,
 						Name = name,
 						InstanceCount = instanceCount,
-						MetaParameterInfos = list,
+						MetaParameterInfos = metaParameterInfos,
 						AutomationCurveIndex = automationCurveIndex,
 						ParameterIndex = parameterIndex,
 						CurrentValue = currentValue,
@@ -2240,7 +2240,7 @@ namespace GameSynth.Data
 						Prefix = prefix,
 						Name = name,
 						InstanceCount = instanceCount,
-						MetaParameterInfos = list,
+						MetaParameterInfos = metaParameterInfos,
 						ParameterIndex = parameterIndex
 					});
 				}
@@ -2462,15 +2462,15 @@ namespace GameSynth.Data
 
 		public Dictionary<string, GeneralParameterInfo> GetParameterInfoOfAnInstance(string prefix, uint instanceCount)
 		{
-			Dictionary<string, GeneralParameterInfo> dictionary = new Dictionary<string, GeneralParameterInfo>();
+			Dictionary<string, GeneralParameterInfo> instanceInfos = new Dictionary<string, GeneralParameterInfo>();
 			foreach (GeneralParameterInfo parameterInfo in this.m_parameterMap.Values)
 			{
 				if (parameterInfo.Prefix == prefix && parameterInfo.InstanceCount == instanceCount)
 				{
-					dictionary.Add(parameterInfo.Name, parameterInfo);
+					instanceInfos.Add(parameterInfo.Name, parameterInfo);
 				}
 			}
-			return dictionary;
+			return instanceInfos;
 		}
 
 		/// <summary>
