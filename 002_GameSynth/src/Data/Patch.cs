@@ -858,8 +858,7 @@ namespace GameSynth.Data
 			{
 				parameterValues.Add(parameter.Name, parameter);
 			}
-			Preset item = new Preset(name, parameterValues);
-			this.m_presets.Add(item);
+			this.m_presets.Add(new Preset(name, parameterValues));
 			this.IsModified = true;
 			return true;
 		}
@@ -1371,8 +1370,7 @@ namespace GameSynth.Data
 			if (info.CurveIndex != -1)
 			{
 				float innerValue = this.m_automationValues[info.CurveIndex];
-				float value = AudioUtils.InnerValueToDisplayValue(innerValue, info.Scale, info.MinValue, info.MaxValue);
-				result = value;
+				result = AudioUtils.InnerValueToDisplayValue(innerValue, info.Scale, info.MinValue, info.MaxValue);
 			}
 			else
 			{
@@ -2041,8 +2039,7 @@ namespace GameSynth.Data
 				{
 					curveIndex = this.AutomationCurve_GetIndex(automationCurve);
 				}
-				ParameterAutomationInfo parameterAutomationInfo = new ParameterAutomationInfo(curveIndex, numberParameter.m_minValue, numberParameter.m_maxValue, numberParameter.m_scale);
-				result = parameterAutomationInfo;
+				result = new ParameterAutomationInfo(curveIndex, numberParameter.m_minValue, numberParameter.m_maxValue, numberParameter.m_scale);
 			}
 			else
 			{
