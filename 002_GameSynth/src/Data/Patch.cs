@@ -2623,7 +2623,7 @@ namespace GameSynth.Data
 		/// <summary>
 		/// All bits set. Written in place of an asset index when there is no asset.
 		/// </summary>
-		public static readonly uint NO_EXTERNAL_ASSET = 4294967295u;
+		public static readonly uint NO_EXTERNAL_ASSET = uint.MaxValue;
 
 		public static readonly string[] EXTERNAL_REFERENCE_ASSET_TYPES = new string[]
 		{
