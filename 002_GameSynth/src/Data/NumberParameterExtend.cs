@@ -23,18 +23,18 @@ namespace GameSynth.Data {
                 return val;
             // Works in the normalised 0..1 inner space so that the spread is even across a
             // nonlinear scale.
-            var val2 = (float)AudioUtils.DisplayValueToInnerValue(val, me.m_scale, me.m_minValue, me.m_maxValue);
+            var innerValue = (float)AudioUtils.DisplayValueToInnerValue(val, me.m_scale, me.m_minValue, me.m_maxValue);
             // Capped at half the random level. With RandomPlay at 200 the spread is at most 1.
             var range = (float)Math.Min(0.5f * randomLevel/*ランダム値で1周分位相を動かさせないため*/, Math.Max(0, me.RandomRange * randomLevel));//ランダム性の割合
             /* CAST UNSAFE TO SAFE RANGE */
-            var a = (float)Math.Max(0f, Math.Min(val2, val2 - range));
-            var b = (float)Math.Min(1, Math.Max(val2, val2 + range));
-            var c = (float)AudioUtils.InnerValueToDisplayValue((float)MathUtils.Remap(Globals.Random.NextDouble(), 0, 1/*ランダム性*/, a, b), me.m_scale, me.m_minValue, me.m_maxValue);
+            var lowerBound = (float)Math.Max(0f, Math.Min(innerValue, innerValue - range));
+            var upperBound = (float)Math.Min(1, Math.Max(innerValue, innerValue + range));
+            var randomValue = (float)AudioUtils.InnerValueToDisplayValue((float)MathUtils.Remap(Globals.Random.NextDouble(), 0, 1/*ランダム性*/, lowerBound, upperBound), me.m_scale, me.m_minValue, me.m_maxValue);
             // A duration of exactly zero would insert a silent gap, so it is lifted to 0.01 ms
             // while randomising.
-            if(me.m_scale == NumberParameter.Scale.DurationWithInfinity && c == 0 && range != 0)
-                c = MINIMUM_VALUE_OF_RANDOM_RANGE_OF_DURATION_WITH_INIFINITY;
-            return c;
+            if(me.m_scale == NumberParameter.Scale.DurationWithInfinity && randomValue == 0 && range != 0)
+                randomValue = MINIMUM_VALUE_OF_RANDOM_RANGE_OF_DURATION_WITH_INIFINITY;
+            return randomValue;
         }
         public static bool HasRandomRange(this NumberParameter me) {
             var randomLevel = Globals.Patch.RandomPlay / 100f;//[0 2]
