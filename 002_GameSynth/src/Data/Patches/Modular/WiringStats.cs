@@ -94,13 +94,13 @@ namespace GameSynth.Data.Patches.Modular
           {
             sourceNameFound = true;
             bool destFound = false;
-            foreach (WireDestination item2 in item.Value)
+            foreach (WireDestination destination in item.Value)
             {
               // Every matching destination is incremented. Duplicates are only ever added when no
               // match exists, so in practice only one entry matches.
-              if (item2.ModuleName == destName && item2.PlugName == wire.DestPlug)
+              if (destination.ModuleName == destName && destination.PlugName == wire.DestPlug)
               {
-                item2.Count++;
+                destination.Count++;
                 destFound = true;
               }
             }
@@ -112,10 +112,10 @@ namespace GameSynth.Data.Patches.Modular
         }
         if (!sourceNameFound)
         {
-          WireSource key1 = new WireSource(sourceName, wire.SourcePlug);
-          List<WireDestination> list1 = new List<WireDestination>();
-          list1.Add(new WireDestination(destName, wire.DestPlug));
-          m_wireStats.Add(key1, list1);
+          WireSource source = new WireSource(sourceName, wire.SourcePlug);
+          List<WireDestination> destinations = new List<WireDestination>();
+          destinations.Add(new WireDestination(destName, wire.DestPlug));
+          m_wireStats.Add(source, destinations);
         }
       }
     }
@@ -180,12 +180,12 @@ namespace GameSynth.Data.Patches.Modular
         xmlOut.WriteAttributeString("Name", item.Key.ModuleName);
         xmlOut.WriteAttributeString("Plug", item.Key.PlugName);
 
-        foreach (WireDestination item2 in item.Value)
+        foreach (WireDestination destination in item.Value)
         {
           xmlOut.WriteStartElement("DestModule");
-          xmlOut.WriteAttributeString("Name", item2.ModuleName);
-          xmlOut.WriteAttributeString("Plug", item2.PlugName);
-          xmlOut.WriteAttributeString("Count", item2.Count.ToString());
+          xmlOut.WriteAttributeString("Name", destination.ModuleName);
+          xmlOut.WriteAttributeString("Plug", destination.PlugName);
+          xmlOut.WriteAttributeString("Count", destination.Count.ToString());
           xmlOut.WriteEndElement();
         }
         xmlOut.WriteEndElement();
