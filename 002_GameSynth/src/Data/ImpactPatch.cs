@@ -1861,9 +1861,9 @@ namespace GameSynth.Data
             m_envelopeModel.Points = material.NoiseEnvelope;
 
             // update also the gui
-            var parameter1 = Parameter_GetInfo(Parameter_GetIndex("Resonant Modes")) as ModesParameter;
-            var parameter2 = AlgoParameter_GetInfo(AlgoParameter_GetIndex("Max Modes")) as NumberParameter;
-            if (parameter1 != null && parameter2 != null)
+            var modesParameter = Parameter_GetInfo(Parameter_GetIndex("Resonant Modes")) as ModesParameter;
+            var maxModesParameter = AlgoParameter_GetInfo(AlgoParameter_GetIndex("Max Modes")) as NumberParameter;
+            if (modesParameter != null && maxModesParameter != null)
             {
                 // set parameters
                 MaterialTemplate t = factory.GetMaterialTemplate(type);
@@ -1878,81 +1878,81 @@ namespace GameSynth.Data
 
                     modes.Add(new Mode(frequency, decay, mode.Amplitude));
                 }
-                parameter1.Modes = modes;
+                modesParameter.Modes = modes;
             }
-            var parameter3 = Parameter_GetInfo(Parameter_GetIndex("Modulation Amount")) as NumberParameter;
-            if (parameter3 != null)
+            var modulationAmountParameter = Parameter_GetInfo(Parameter_GetIndex("Modulation Amount")) as NumberParameter;
+            if (modulationAmountParameter != null)
             {
-                parameter3.Value = m_modulationAmount;
+                modulationAmountParameter.Value = m_modulationAmount;
             }
-            var parameter4 = Parameter_GetInfo(Parameter_GetIndex("Modulation Rate")) as NumberParameter;
-            if (parameter4 != null)
+            var modulationRateParameter = Parameter_GetInfo(Parameter_GetIndex("Modulation Rate")) as NumberParameter;
+            if (modulationRateParameter != null)
             {
-                parameter4.Value = m_modulationRate;
+                modulationRateParameter.Value = m_modulationRate;
             }
 
-            var parameter5 = Parameter_GetInfo(Parameter_GetIndex("Hard Impact Level")) as NumberParameter;
-            if (parameter5 != null)
+            var hardImpactLevelParameter = Parameter_GetInfo(Parameter_GetIndex("Hard Impact Level")) as NumberParameter;
+            if (hardImpactLevelParameter != null)
             {
-                parameter5.Value = m_hardImpactLevel;
+                hardImpactLevelParameter.Value = m_hardImpactLevel;
             }
-            var parameter6 = Parameter_GetInfo(Parameter_GetIndex("Soft Impact Level")) as NumberParameter;
-            if (parameter6 != null)
+            var softImpactLevelParameter = Parameter_GetInfo(Parameter_GetIndex("Soft Impact Level")) as NumberParameter;
+            if (softImpactLevelParameter != null)
             {
-                parameter6.Value = m_softImpactLevel;
+                softImpactLevelParameter.Value = m_softImpactLevel;
             }
-            var parameter7 = Parameter_GetInfo(Parameter_GetIndex("Soft Impact Density")) as NumberParameter;
-            if (parameter7 != null)
+            var softImpactDensityParameter = Parameter_GetInfo(Parameter_GetIndex("Soft Impact Density")) as NumberParameter;
+            if (softImpactDensityParameter != null)
             {
-                parameter7.Value = m_softImpactDensity;
+                softImpactDensityParameter.Value = m_softImpactDensity;
             }
-            var parameter8 = Parameter_GetInfo(Parameter_GetIndex("Soft Impact Attenuation")) as NumberParameter;
-            if (parameter8 != null)
+            var softImpactAttenuationParameter = Parameter_GetInfo(Parameter_GetIndex("Soft Impact Attenuation")) as NumberParameter;
+            if (softImpactAttenuationParameter != null)
             {
-                parameter8.Value = m_softImpactAttenuation;
+                softImpactAttenuationParameter.Value = m_softImpactAttenuation;
             }
-            var parameter9 = Parameter_GetInfo(Parameter_GetIndex("Impact Noise Duration")) as NumberParameter;
-            if (parameter9 != null)
+            var noiseDurationParameter = Parameter_GetInfo(Parameter_GetIndex("Impact Noise Duration")) as NumberParameter;
+            if (noiseDurationParameter != null)
             {
-                parameter9.Value = m_noiseDuration;
+                noiseDurationParameter.Value = m_noiseDuration;
             }
 
             // compute envelope
-            var parameter10 = Parameter_GetInfo(Parameter_GetIndex("Noise Bands")) as NoiseBandsParameter;
-            var parameter11 = AlgoParameter_GetInfo(AlgoParameter_GetIndex("Max Noise Bands")) as NumberParameter;
-            if (parameter10 != null && parameter11 != null)
+            var noiseBandsParameter = Parameter_GetInfo(Parameter_GetIndex("Noise Bands")) as NoiseBandsParameter;
+            var maxNoiseBandsParameter = AlgoParameter_GetInfo(AlgoParameter_GetIndex("Max Noise Bands")) as NumberParameter;
+            if (noiseBandsParameter != null && maxNoiseBandsParameter != null)
             {
                 // The noise curve is only overwritten when the material supplies envelope points.
                 // The bands are always replaced.
                 if (m_envelopeModel.Points != null)
                 {
-                    parameter10.Curve.Data = m_envelopeModel.Points;
+                    noiseBandsParameter.Curve.Data = m_envelopeModel.Points;
                 }
-                parameter10.Bands = material.NoiseBands;
+                noiseBandsParameter.Bands = material.NoiseBands;
             }
 
-            var parameter24 = Parameter_GetInfo(Parameter_GetIndex("Global Damping")) as NumberParameter;
-            if (parameter24 != null)
+            var globalDampingParameter = Parameter_GetInfo(Parameter_GetIndex("Global Damping")) as NumberParameter;
+            if (globalDampingParameter != null)
             {
-                parameter24.Value = material.ModesDamping;
+                globalDampingParameter.Value = material.ModesDamping;
             }
 
-            var parameter25 = Parameter_GetInfo(Parameter_GetIndex("Pitch Spread")) as NumberParameter;
-            if (parameter25 != null)
+            var pitchSpreadParameter = Parameter_GetInfo(Parameter_GetIndex("Pitch Spread")) as NumberParameter;
+            if (pitchSpreadParameter != null)
             {
-                parameter25.Value = material.ModesPitchSpread;
+                pitchSpreadParameter.Value = material.ModesPitchSpread;
             }
 
-            var parameter26 = Parameter_GetInfo(Parameter_GetIndex("Global Amplitude")) as NumberParameter;
-            if (parameter26 != null)
+            var globalAmplitudeParameter = Parameter_GetInfo(Parameter_GetIndex("Global Amplitude")) as NumberParameter;
+            if (globalAmplitudeParameter != null)
             {
-                parameter26.Value = material.ModesAmplitude;
+                globalAmplitudeParameter.Value = material.ModesAmplitude;
             }
 
-            var parameter27 = Parameter_GetInfo(Parameter_GetIndex("Base Pitch")) as NumberParameter;
-            if (parameter27 != null)
+            var basePitchParameter = Parameter_GetInfo(Parameter_GetIndex("Base Pitch")) as NumberParameter;
+            if (basePitchParameter != null)
             {
-                parameter27.Value = material.ModesBasePitch;
+                basePitchParameter.Value = material.ModesBasePitch;
             }
         }
 
