@@ -128,16 +128,16 @@ namespace GameSynth.Data.Patches.Modular
             if( !m_has2AudioInput && is2InputConnected )
                 m_has2AudioInput = true;
 
-            float dmy = 0;
-            if(GetInputPlugValue(ref patch, 2, ref inputInstances, ref dmy))
+            float gainInput = 0;
+            if(GetInputPlugValue(ref patch, 2, ref inputInstances, ref gainInput))
             {
                 // IMPORTANT to ensure it has exactly the same range as the user slider
-                m_gain1 = AudioUtils.LogDBScaleIndexToAmplitude(dmy, m_sliderMin, m_sliderMax);
+                m_gain1 = AudioUtils.LogDBScaleIndexToAmplitude(gainInput, m_sliderMin, m_sliderMax);
             }
-            if(GetInputPlugValue(ref patch, 3, ref inputInstances, ref dmy))
+            if(GetInputPlugValue(ref patch, 3, ref inputInstances, ref gainInput))
             {
                 // IMPORTANT to ensure it has exactly the same range as the user slider
-                m_gain2 = AudioUtils.LogDBScaleIndexToAmplitude(dmy, m_sliderMin, m_sliderMax);
+                m_gain2 = AudioUtils.LogDBScaleIndexToAmplitude(gainInput, m_sliderMin, m_sliderMax);
             }
 
             // Gains are applied before convolution and before the pass-through sum.
