@@ -930,8 +930,8 @@ namespace GameSynth.Data
             }
             
             // Footstep synthesis
-            float step1 = 0.0f;
-            float step2 = 0.0f;
+            float stepsLeft = 0.0f;
+            float stepsRight = 0.0f;
             // Iterating backwards lets RemoveAt drop finished footsteps without skipping the next
             // one.
             for (int i = m_footsteps.Count - 1; i >= 0; --i)
@@ -940,8 +940,8 @@ namespace GameSynth.Data
                 footstep.Ticks++;
                 float l = 0.0f, r = 0.0f;
                 footstep.Tick(ref l, ref r);
-                step1 += l;
-                step2 += r;
+                stepsLeft += l;
+                stepsRight += r;
 
                 if (footstep.DSPLifeTime > 0)
                 {
@@ -982,10 +982,10 @@ namespace GameSynth.Data
 
             // Signal order is footsteps, then reverb, then EQ per channel, then gain, then clamp
             // to -1..1.
-            m_reverb.Tick(step1, step2, out step1, out step2); // Apply reverb
+            m_reverb.Tick(stepsLeft, stepsRight, out stepsLeft, out stepsRight); // Apply reverb
 
-            left = m_EQ5BandsLeft.Tick(step1);
-            right = m_EQ5BandsRight.Tick(step2);
+            left = m_EQ5BandsLeft.Tick(stepsLeft);
+            right = m_EQ5BandsRight.Tick(stepsRight);
 
             // Gain modulation
             left = left * m_currentGain;
