@@ -63,7 +63,7 @@ namespace GameSynth.Data
             {
                 // A point halfway between center and rim (distance 0.5) gives 0.4 + 0.6 * 0.5 =
                 // 0.7.
-                this.m_opacity = 0.4f + ((0.6f * (1f - distance)));
+                this.m_opacity = MIN_OPACITY + ((0.6f * (1f - distance)));
             }
         }
 
@@ -100,13 +100,13 @@ namespace GameSynth.Data
             }
             // The background art is drawn only above the minimum opacity of 0.4. Its own alpha
             // goes from 0 to 1 as the opacity goes from 0.4 to 1, for example 0.7 gives 0.5.
-            if (bRealTime && (this.m_opacity > 0.4f))
+            if (bRealTime && (this.m_opacity > MIN_OPACITY))
             {
                 // The smoothing mode is saved and restored so that drawing the image does not
                 // change the mode the caller uses for later shapes.
                 SmoothingMode smoothingMode = g.SmoothingMode;
                 g.SmoothingMode = SmoothingMode.None;
-                Bitmap elementBackground = this.GetElementBackground(this.m_radius, (this.m_opacity - 0.4f) / 0.6f);
+                Bitmap elementBackground = this.GetElementBackground(this.m_radius, (this.m_opacity - MIN_OPACITY) / 0.6f);
                 Rectangle srcRect = new Rectangle(0, 0, elementBackground.Width, elementBackground.Height);
                 g.DrawImage(elementBackground, rect, srcRect, GraphicsUnit.Pixel);
                 elementBackground.Dispose();
@@ -308,7 +308,7 @@ namespace GameSynth.Data
         {
             // Wraps any frame count into the 30 prepared frames, so PrepareScaledFrames must have
             // run first.
-            frameNumber = frameNumber % 30;
+            frameNumber = frameNumber % NUM_FRAMES;
             return this.m_scaledFrames[(int)frameNumber];
         }
 
@@ -457,7 +457,7 @@ namespace GameSynth.Data
             int index = 0;
             // Builds all 30 frames at half scale and half alpha, so each element keeps its own
             // copy of the scaled frames.
-            while (index < 30L)
+            while (index < NUM_FRAMES)
             {
                 this.m_scaledFrames.Add(this.GetElementAnimationFrame(element, index, 0.5f, 0.5f));
                 index++;
@@ -488,7 +488,7 @@ namespace GameSynth.Data
 
         public void ResetOpacity()
         {
-            this.m_opacity = 0.4f;
+            this.m_opacity = MIN_OPACITY;
         }
 
         public virtual float Tick(ref WeatherPatch patch)
@@ -544,7 +544,7 @@ namespace GameSynth.Data
             set
             {
                 this.m_currentFrame = value;
-                if (this.m_currentFrame == 30)
+                if (this.m_currentFrame == NUM_FRAMES)
                 {
                     this.m_currentFrame = 0;
                 }
@@ -578,8 +578,8 @@ namespace GameSynth.Data
             set
             {
                 this.m_center = value;
-                this.m_parameters[1].Value = this.m_center.X;
-                this.m_parameters[2].Value = this.m_center.Y;
+                this.m_parameters[PARAM_POSX].Value = this.m_center.X;
+                this.m_parameters[PARAM_POSY].Value = this.m_center.Y;
             }
         }
 
@@ -608,7 +608,7 @@ namespace GameSynth.Data
             set
             {
                 this.m_radius = value;
-                this.m_parameters[3].Value = this.m_radius;
+                this.m_parameters[PARAM_RADIUS].Value = this.m_radius;
             }
         }
 
@@ -621,7 +621,7 @@ namespace GameSynth.Data
             set
             {
                 this.m_bIsActive = value;
-                this.m_parameters[0].Value = this.m_bIsActive;
+                this.m_parameters[PARAM_ACTIVE].Value = this.m_bIsActive;
             }
         }
 
