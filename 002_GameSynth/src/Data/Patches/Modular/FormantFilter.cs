@@ -12,7 +12,7 @@ namespace GameSynth.Data.Patches.Modular
     public class FormantFilter : Module
     {
         #region members
-        private DSP.Bandpass[] m_bandpass = new DSP.Bandpass[3];
+        private DSP.Bandpass[] m_bandpass = new DSP.Bandpass[NUM_BP];
 
         private float m_morph = 0.0f;
         private const float kMinMorph = 0f;

@@ -72,7 +72,7 @@ namespace GameSynth.Data.Patches.Modular
             m_outputDefs.Add("output", new ModulePlug("output", ModulePlug.PlugType.Audio, ModulePlug.PlugDirection.Output, new Point(0.5f, 1)));
 
             // user parametrisation
-            m_parameters.Add("Bands", new NumberParameter("Bands", "Number of bands of the vocoder", "", 20f, 8, 32, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.Flags.Random));
+            m_parameters.Add("Bands", new NumberParameter("Bands", "Number of bands of the vocoder", "", 20f, kMinBands, kMaxBands, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.Flags.Random));
 
             // it's too complicated with UI Widgets to change the vector size at runtime
             // therefore we need to increase it to its maximum size _here_ 

@@ -23,7 +23,7 @@ namespace GameSynth.Data.Patches.Modular
 			m_inputDefs.Add("carrier", new ModulePlug("carrier", ModulePlug.PlugType.Audio, ModulePlug.PlugDirection.Input, new System.Drawing.PointF(0.5f, 0f)));
 			m_inputDefs.Add("detune", new ModulePlug("detune", ModulePlug.PlugType.Control, ModulePlug.PlugDirection.Input, new System.Drawing.PointF(0.75f, 0f)));
 			m_outputDefs.Add("output", new ModulePlug("output", ModulePlug.PlugType.Audio, ModulePlug.PlugDirection.Output, new System.Drawing.PointF(0.5f, 1f)));
-			m_parameters.Add("Bands", new NumberParameter("Bands", "Number of bands of the vocoder", "", 20.0f, 8.0f, 32.0f, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.Flags.Random));
+			m_parameters.Add("Bands", new NumberParameter("Bands", "Number of bands of the vocoder", "", 20.0f, kMinBands, kMaxBands, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.Flags.Random));
 			List<float> bandlevels = new List<float>();
 			// One level per possible band (32), so the list covers any band count the Bands
 			// parameter can pick.
