@@ -206,7 +206,7 @@ namespace GameSynth.Data
 
             m_algoParameters.Add(new NumberParameter(
                 "Max Deflectors", "maximum number of deflectors", "",
-                10.0f, 1, 10, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.NoFlags));
+                MaxDeflectors, 1, MaxDeflectors, NumberParameter.NumberType.Integer, NumberParameter.Scale.Linear, Parameter.NoFlags));
 
             m_algoParameters.Add(new EnumParameter(
                 "Env. Interpolation", "type of interpolation used for envelopes", "",
