@@ -122,7 +122,7 @@ namespace GameSynth.Data
                 this.m_rainGenerator.CloseDripAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Close drip amplitude", true);
                 this.m_rainGenerator.CloseDripRate = patch.GetValueFromNumberParameter(this.m_prefix + "Close drip rate", true);
                 this.m_rainGenerator.ImpactAmplitude = patch.GetValueFromNumberParameter(this.m_prefix + "Impact amplitude", true);
-                this.m_rainGenerator.IndoorToOutdoorRatio = (float)patch.GetValueFromNumberParameter(this.m_prefix + "Inside/Outside", true);
+                this.m_rainGenerator.IndoorToOutdoorRatio = patch.GetValueFromNumberParameter(this.m_prefix + "Inside/Outside", true);
                 // Material is drawn by GetRandomValueIndex rather than read as a fixed value, so
                 // each initialization can pick a different resonator material.
                 this.m_rainGenerator.Material = (MaterialResonator.Material)(patch.Parameter_GetInfo(patch.Parameter_GetIndex(this.m_prefix + "Material")) as EnumParameter).GetRandomValueIndex();
