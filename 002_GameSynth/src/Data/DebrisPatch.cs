@@ -566,9 +566,9 @@ namespace GameSynth.Data
             right = m_saturator.Tick(right);
 
             // Delay
-            if (m_modulations[6] != -1)
+            if (m_modulations[(int)ModDest.DelayMix] != -1)
             {
-                m_delayL.Wet = m_delayR.Wet = 100.0f * m_modulations[6];
+                m_delayL.Wet = m_delayR.Wet = 100.0f * m_modulations[(int)ModDest.DelayMix];
             }
             else
             {

@@ -227,77 +227,77 @@ namespace GameSynth.Data
                     {
                         if ((paramName == "Far shower density") || (paramName == "Close shower density"))
                         {
-                            return patch.Modulations[12];
+                            return patch.Modulations[(int)WeatherPatch.ModDest.RainShowersDensity];
                         }
                         if (((paramName == "Heavy drip amplitude") || (paramName == "Light drip amplitude")) || (paramName == "Close drip amplitude"))
                         {
-                            return patch.Modulations[13];
+                            return patch.Modulations[(int)WeatherPatch.ModDest.RainDrippingAmplitude];
                         }
                         if (((paramName == "Heavy drip rate") || (paramName == "Light drip rate")) || (paramName == "Close drip rate"))
                         {
-                            return patch.Modulations[14];
+                            return patch.Modulations[(int)WeatherPatch.ModDest.RainDrippingRate];
                         }
                         if (paramName == "Impact amplitude")
                         {
-                            return patch.Modulations[15];
+                            return patch.Modulations[(int)WeatherPatch.ModDest.RainImpactAmplitude];
                         }
                         break;
                     }
-                    return patch.Modulations[11];
+                    return patch.Modulations[(int)WeatherPatch.ModDest.RainShowersAmplitude];
 
                 case WeatherPatch.Element.Hail:
                     if (paramName == "Shower amplitude")
                     {
-                        return patch.Modulations[0x10];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.HailShowerAmplitude];
                     }
                     if (paramName == "Shower density")
                     {
-                        return patch.Modulations[0x11];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.HailShowerDensity];
                     }
                     if ((paramName == "Hailstone amplitude") || (paramName == "Ice pellet amplitude"))
                     {
-                        return patch.Modulations[0x12];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.HailPelletsAmplitude];
                     }
                     if ((paramName == "Hailstone rate") || (paramName == "Ice pellet rate"))
                     {
-                        return patch.Modulations[0x13];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.HailPelletsRate];
                     }
                     break;
 
                 case WeatherPatch.Element.Wind:
                     if (paramName == "Speed")
                     {
-                        return patch.Modulations[4];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.WindSpeed];
                     }
                     if (paramName == "Fluctuation")
                     {
-                        return patch.Modulations[5];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.WindFluctuation];
                     }
                     break;
 
                 case WeatherPatch.Element.Leaves:
                     if (paramName == "Wind speed")
                     {
-                        return patch.Modulations[6];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.LeavesWindSpeed];
                     }
                     if (paramName == "Wind fluctuation")
                     {
-                        return patch.Modulations[7];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.LeavesWindFluctuation];
                     }
                     break;
 
                 case WeatherPatch.Element.Thunder:
                     if (paramName == "Thunder amplitude")
                     {
-                        return patch.Modulations[9];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.ThunderAmplitude];
                     }
                     if (paramName == "Discharge rate")
                     {
-                        return patch.Modulations[10];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.ThunderDischargeRate];
                     }
                     if (paramName == "Lightning amplitude")
                     {
-                        return patch.Modulations[8];
+                        return patch.Modulations[(int)WeatherPatch.ModDest.LightningAmplitude];
                     }
                     break;
             }
