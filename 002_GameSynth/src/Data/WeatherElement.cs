@@ -117,20 +117,20 @@ namespace GameSynth.Data
             {
                 if (this.m_bIsSelected)
                 {
-                    picture = this.SketchPadPictures[4];
+                    picture = this.SketchPadPictures[(int)State.Global_Selected];
                 }
                 else
                 {
-                    picture = this.SketchPadPictures[3];
+                    picture = this.SketchPadPictures[(int)State.Global_Normal];
                 }
             }
             else if (this.m_bIsSelected)
             {
-                picture = this.SketchPadPictures[1];
+                picture = this.SketchPadPictures[(int)State.Selected];
             }
             else
             {
-                picture = this.SketchPadPictures[0];
+                picture = this.SketchPadPictures[(int)State.Normal];
             }
             // The icon is centered on the element center and keeps its own pixel size, whatever
             // the radius.
