@@ -199,11 +199,11 @@ namespace GameSynth.Controls.Editor.HelperControl
 			this.m_dicOutputPlugPositions[mi.ID].Clear();
 			foreach (KeyValuePair<string, ModulePlug> output in mi.Module.Outputs)
 			{
-				float single1 = moduleRectangle.Left + moduleRectangle.Width * output.Value.Position.X;
-				float top1 = moduleRectangle.Top + moduleRectangle.Height * output.Value.Position.Y;
-				single1 -= this.m_moduleElementRenderer.PinSize / 2f;
-				top1 -= this.m_moduleElementRenderer.PinSize / 2f;
-				this.m_dicOutputPlugPositions[mi.ID].Add(new Tuple<string, PointF>(output.Key, new PointF(single1, top1)));
+				float outputLeft = moduleRectangle.Left + moduleRectangle.Width * output.Value.Position.X;
+				float outputTop = moduleRectangle.Top + moduleRectangle.Height * output.Value.Position.Y;
+				outputLeft -= this.m_moduleElementRenderer.PinSize / 2f;
+				outputTop -= this.m_moduleElementRenderer.PinSize / 2f;
+				this.m_dicOutputPlugPositions[mi.ID].Add(new Tuple<string, PointF>(output.Key, new PointF(outputLeft, outputTop)));
 			}
 		}
 
@@ -227,10 +227,10 @@ namespace GameSynth.Controls.Editor.HelperControl
 			SmoothingMode smoothingMode = g.SmoothingMode;
 			g.SmoothingMode = SmoothingMode.Default;
 			List<Guid> guids = new List<Guid>();
-			ModuleInstance[] array = patch.ModuleInstances.Values.ToArray<ModuleInstance>();
-			for (int i = 0; i < array.Length; i++)
+			ModuleInstance[] moduleInstances = patch.ModuleInstances.Values.ToArray<ModuleInstance>();
+			for (int i = 0; i < moduleInstances.Length; i++)
 			{
-				ModuleInstance moduleInstance = array[i];
+				ModuleInstance moduleInstance = moduleInstances[i];
 				this.SavePinPosition(moduleInstance, moduleInstance.GetBounds());
 				// During a move, selected modules are not drawn here. Their IDs are returned so
 				// they can be drawn later, above the other modules and wires.
@@ -343,9 +343,9 @@ namespace GameSynth.Controls.Editor.HelperControl
 				}
 				else
 				{
-					Point point = base.PointToClient(this.m_signalAnalyzer.WiringStartPoint);
-					Point point1 = base.PointToClient(Control.MousePosition);
-					this.m_moduleElementRenderer.DrawWireForSignalAnalysis(g, point, point1);
+					Point wiringStartPoint = base.PointToClient(this.m_signalAnalyzer.WiringStartPoint);
+					Point mousePoint = base.PointToClient(Control.MousePosition);
+					this.m_moduleElementRenderer.DrawWireForSignalAnalysis(g, wiringStartPoint, mousePoint);
 					return;
 				}
 			}
@@ -370,28 +370,28 @@ namespace GameSynth.Controls.Editor.HelperControl
 			{
 				if (this.m_signalAnalyzer.FirstPlug != null)
 				{
-					PointF startPointOfWiring = this.GetStartPointOfWiring(this.m_signalAnalyzer.FirstPlugModuleId, this.m_signalAnalyzer.FirstPlug.Name);
+					PointF firstStartPoint = this.GetStartPointOfWiring(this.m_signalAnalyzer.FirstPlugModuleId, this.m_signalAnalyzer.FirstPlug.Name);
 					// The plug point is in patch coordinates and is converted to client
 					// coordinates by hand, while the analyzer pin is converted from the analyzer's
 					// own space through the screen.
-					startPointOfWiring.X *= this.m_zoom.X;
-					startPointOfWiring.Y *= this.m_zoom.Y;
-					startPointOfWiring.X += this.m_pan.X;
-					startPointOfWiring.Y += this.m_pan.Y;
-					Point point = this.m_signalAnalyzer.PointToScreen(Point.Round(this.m_signalAnalyzer.FirstPinCenter));
-					point = base.PointToClient(point);
-					this.m_moduleElementRenderer.DrawWireForSignalAnalysis(g, startPointOfWiring, point);
+					firstStartPoint.X *= this.m_zoom.X;
+					firstStartPoint.Y *= this.m_zoom.Y;
+					firstStartPoint.X += this.m_pan.X;
+					firstStartPoint.Y += this.m_pan.Y;
+					Point firstPinPoint = this.m_signalAnalyzer.PointToScreen(Point.Round(this.m_signalAnalyzer.FirstPinCenter));
+					firstPinPoint = base.PointToClient(firstPinPoint);
+					this.m_moduleElementRenderer.DrawWireForSignalAnalysis(g, firstStartPoint, firstPinPoint);
 				}
 				if (this.m_signalAnalyzer.SecondPlug != null)
 				{
-					PointF pointFs = this.GetStartPointOfWiring(this.m_signalAnalyzer.SecondPlugModuleId, this.m_signalAnalyzer.SecondPlug.Name);
-					pointFs.X *= this.m_zoom.X;
-					pointFs.Y *= this.m_zoom.Y;
-					pointFs.X += this.m_pan.X;
-					pointFs.Y += this.m_pan.Y;
-					Point point1 = this.m_signalAnalyzer.PointToScreen(Point.Round(this.m_signalAnalyzer.SecondPinCenter));
-					point1 = base.PointToClient(point1);
-					this.m_moduleElementRenderer.DrawWireForSignalAnalysis(g, pointFs, point1);
+					PointF secondStartPoint = this.GetStartPointOfWiring(this.m_signalAnalyzer.SecondPlugModuleId, this.m_signalAnalyzer.SecondPlug.Name);
+					secondStartPoint.X *= this.m_zoom.X;
+					secondStartPoint.Y *= this.m_zoom.Y;
+					secondStartPoint.X += this.m_pan.X;
+					secondStartPoint.Y += this.m_pan.Y;
+					Point secondPinPoint = this.m_signalAnalyzer.PointToScreen(Point.Round(this.m_signalAnalyzer.SecondPinCenter));
+					secondPinPoint = base.PointToClient(secondPinPoint);
+					this.m_moduleElementRenderer.DrawWireForSignalAnalysis(g, secondStartPoint, secondPinPoint);
 				}
 			}
 		}
@@ -439,31 +439,31 @@ namespace GameSynth.Controls.Editor.HelperControl
 				graphic.DrawImage(cursorMagnifier, 0, 0, cursorMagnifier.Width, cursorMagnifier.Height);
 				// The zero line sits 50 pixels down, so a sample of 1 is drawn at the top of the
 				// strip and a sample of -1 at the bottom.
-				int num = 50;
+				int halfHeight = 50;
 				if (patch.WireWaveform != null)
 				{
-					List<PointF> pointFs = new List<PointF>();
+					List<PointF> waveformPoints = new List<PointF>();
 					// Samples are spaced two pixels apart, so only the first 100 samples fit in
 					// the 200 pixel strip; later ones land outside the bitmap.
 					for (int i = 0; i < patch.WireWaveform.Length; i++)
 					{
-						PointF empty = PointF.Empty;
-						empty.X = rectangle.Left + i * 2;
+						PointF samplePoint = PointF.Empty;
+						samplePoint.X = rectangle.Left + i * 2;
 						// Samples are clamped to the range -1 to 1 before scaling, so loud values
 						// stay inside the strip. For example, 0.5 maps to y = 50 * (1 - 0.5) = 25.
-						empty.Y = (float)rectangle.Top + (float)num * (1f - Math.Min(1f, Math.Max(-1f, patch.WireWaveform[i])));
-						pointFs.Add(empty);
+						samplePoint.Y = (float)rectangle.Top + (float)halfHeight * (1f - Math.Min(1f, Math.Max(-1f, patch.WireWaveform[i])));
+						waveformPoints.Add(samplePoint);
 					}
 					// The fill polygon is closed with points on the zero line at both ends, so the
 					// area between the curve and zero is filled. An empty waveform array would
 					// make First throw here.
-					List<PointF> list = pointFs.ToList<PointF>();
-					list.Insert(0, new PointF(pointFs.First<PointF>().X, rectangle.Top + num));
-					list.Add(new PointF(pointFs.Last<PointF>().X, rectangle.Top + num));
+					List<PointF> fillPoints = waveformPoints.ToList<PointF>();
+					fillPoints.Insert(0, new PointF(waveformPoints.First<PointF>().X, rectangle.Top + halfHeight));
+					fillPoints.Add(new PointF(waveformPoints.Last<PointF>().X, rectangle.Top + halfHeight));
 					SolidBrush solidBrush = new SolidBrush(Color.LightYellow);
-					graphic.FillPolygon(solidBrush, list.ToArray());
+					graphic.FillPolygon(solidBrush, fillPoints.ToArray());
 					solidBrush.Dispose();
-					graphic.DrawLines(Pens.Yellow, pointFs.ToArray());
+					graphic.DrawLines(Pens.Yellow, waveformPoints.ToArray());
 				}
 			}
 			// Each column of the strip takes its alpha from m_wireOpacities[j], which must hold at
@@ -497,12 +497,12 @@ namespace GameSynth.Controls.Editor.HelperControl
 		private T GetToolStripDropDownItemFromType<T>(string text)
 		where T : ToolStripItem, new()
 		{
-			T t1 = new T();
-			t1.Text = text;
-			t1.AutoSize = false;
-			t1.Size = TextRenderer.MeasureText(text, t1.Font);
-			t1.Height = 20;
-			return t1;
+			T item = new T();
+			item.Text = text;
+			item.AutoSize = false;
+			item.Size = TextRenderer.MeasureText(text, item.Font);
+			item.Height = 20;
+			return item;
 		}
 
 		private void SetupNewModuleContextMenus()

@@ -25,10 +25,10 @@ namespace GameSynth.Controls.Editor.HelperControl
 			}
 			// The patch may hold only one audio output module; when it already has one, copied
 			// output modules and wires feeding them are skipped.
-			bool flag = modularPatch.HasAudioOutputModule();
+			bool patchHasAudioOutput = modularPatch.HasAudioOutputModule();
 			// Wires are rebuilt as new objects so that remapping IDs below does not change the
 			// copied wire list, which keeps later pastes working.
-			List<Wire> list = new List<Wire>();
+			List<Wire> pastedWires = new List<Wire>();
 			using (List<Wire>.Enumerator enumerator = this.m_copiedSourceWires.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -37,54 +37,54 @@ namespace GameSynth.Controls.Editor.HelperControl
 					// A wire is dropped when its destination is a copied audio output module and
 					// the patch already has one, because that module is not pasted and the wire
 					// would point at nothing. Single assumes the copied modules have unique IDs.
-					if (!flag || !this.m_copiedSourceModules.Exists((ModuleInstance mi) => mi.ID == source.DestModule) || !modularPatch.IsAudioOutputModule(this.m_copiedSourceModules.Single((ModuleInstance mi) => mi.ID == source.DestModule).Module))
+					if (!patchHasAudioOutput || !this.m_copiedSourceModules.Exists((ModuleInstance mi) => mi.ID == source.DestModule) || !modularPatch.IsAudioOutputModule(this.m_copiedSourceModules.Single((ModuleInstance mi) => mi.ID == source.DestModule).Module))
 					{
-						list.Add(new Wire(source.SourceModule, source.SourcePlug, source.DestModule, source.DestPlug));
+						pastedWires.Add(new Wire(source.SourceModule, source.SourcePlug, source.DestModule, source.DestPlug));
 					}
 				}
 			}
 			// Copied positions are treated as offsets and shifted by the current mouse position in
 			// patch coordinates.
-			PointF pointF = this.MouseToPatch(null);
+			PointF mousePosition = this.MouseToPatch(null);
 			foreach (ModuleInstance moduleInstance in this.m_copiedSourceModules)
 			{
-				if (!flag || !modularPatch.IsAudioOutputModule(moduleInstance.Module))
+				if (!patchHasAudioOutput || !modularPatch.IsAudioOutputModule(moduleInstance.Module))
 				{
-					ModuleInstance moduleInstance2 = moduleInstance.Copy();
+					ModuleInstance newModuleInstance = moduleInstance.Copy();
 					PointF position = new PointF(moduleInstance.Position.X, moduleInstance.Position.Y);
-					position.X += pointF.X;
-					position.Y += pointF.Y;
-					moduleInstance2.Position = position;
-					modularPatch.AddExistingModuleInstance(moduleInstance2);
-					foreach (Wire wire in list)
+					position.X += mousePosition.X;
+					position.Y += mousePosition.Y;
+					newModuleInstance.Position = position;
+					modularPatch.AddExistingModuleInstance(newModuleInstance);
+					foreach (Wire wire in pastedWires)
 					{
 						// Each wire end that still points at the source module is redirected to
 						// the new copy. Connecting waits until every module exists, because a wire
 						// may reach a module pasted later.
 						if (wire.SourceModule == moduleInstance.ID)
 						{
-							wire.SourceModule = moduleInstance2.ID;
+							wire.SourceModule = newModuleInstance.ID;
 						}
 						if (wire.DestModule == moduleInstance.ID)
 						{
-							wire.DestModule = moduleInstance2.ID;
+							wire.DestModule = newModuleInstance.ID;
 						}
 					}
-					this.CopyParameters(moduleInstance, moduleInstance2);
-					moduleInstance2.Initialize();
+					this.CopyParameters(moduleInstance, newModuleInstance);
+					newModuleInstance.Initialize();
 					this.UpdateAutoWiring(ref modularPatch);
 				}
 			}
-			foreach (Wire wire2 in list)
+			foreach (Wire wire in pastedWires)
 			{
-				modularPatch.Connect(wire2.SourceModule, wire2.SourcePlug, wire2.DestModule, wire2.DestPlug);
+				modularPatch.Connect(wire.SourceModule, wire.SourcePlug, wire.DestModule, wire.DestPlug);
 			}
 			foreach (Note note in this.m_copiedSourceNotes)
 			{
-				PointF position2 = new PointF(note.Position.X, note.Position.Y);
-				position2.X += pointF.X;
-				position2.Y += pointF.Y;
-				Note item = new Note(note.Text, position2, note.Color, note.FontSize);
+				PointF notePosition = new PointF(note.Position.X, note.Position.Y);
+				notePosition.X += mousePosition.X;
+				notePosition.Y += mousePosition.Y;
+				Note item = new Note(note.Text, notePosition, note.Color, note.FontSize);
 				modularPatch.Notes.Add(item);
 			}
 			this.RaiseIsModifiedFlag(false);
@@ -104,8 +104,8 @@ namespace GameSynth.Controls.Editor.HelperControl
 			}
 			// The selection is copied to a list first, because removing modules while enumerating
 			// the dictionary would invalidate the enumerator.
-			List<KeyValuePair<Guid, ModuleInstance>> list = patch.ModuleInstances.Where((KeyValuePair<Guid, ModuleInstance> pair) => pair.Value.Selected).ToList<KeyValuePair<Guid, ModuleInstance>>();
-			using (List<KeyValuePair<Guid, ModuleInstance>>.Enumerator enumerator = list.GetEnumerator())
+			List<KeyValuePair<Guid, ModuleInstance>> selectedModules = patch.ModuleInstances.Where((KeyValuePair<Guid, ModuleInstance> pair) => pair.Value.Selected).ToList<KeyValuePair<Guid, ModuleInstance>>();
+			using (List<KeyValuePair<Guid, ModuleInstance>>.Enumerator enumerator = selectedModules.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -127,7 +127,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 					foreach (string name in patch.MetaParameter_GetNames())
 					{
 						MetaParameter metaParam = patch.MetaParameter_Get(name);
-						List<ParameterVariation> list2 = new List<ParameterVariation>();
+						List<ParameterVariation> variationsToRemove = new List<ParameterVariation>();
 						foreach (ParameterVariation item in metaParam.Variations)
 						{
 							// Meta-parameter variations are matched by whether their parameter
@@ -136,10 +136,10 @@ namespace GameSynth.Controls.Editor.HelperControl
 							// during its own enumeration.
 							if (item.ParameterName.Contains(pair.Key.ToString()))
 							{
-								list2.Add(item);
+								variationsToRemove.Add(item);
 							}
 						}
-						list2.ForEach(delegate(ParameterVariation variation)
+						variationsToRemove.ForEach(delegate(ParameterVariation variation)
 						{
 							metaParam.Variations.Remove(variation);
 						});
@@ -157,7 +157,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 			}
 			if (this.DeleteModules != null)
 			{
-				this.DeleteModules(this, list.Select((KeyValuePair<Guid, ModuleInstance> pair) => pair.Value).ToList<ModuleInstance>());
+				this.DeleteModules(this, selectedModules.Select((KeyValuePair<Guid, ModuleInstance> pair) => pair.Value).ToList<ModuleInstance>());
 			}
 			// Notes are removed from the end backwards, so removing one does not shift the indices
 			// still to be visited.
@@ -189,25 +189,25 @@ namespace GameSynth.Controls.Editor.HelperControl
 			{
 				return;
 			}
-			List<IModularPanelObject> list = (from obj in modularPatch.ModuleInstances.Values
+			List<IModularPanelObject> selectedObjects = (from obj in modularPatch.ModuleInstances.Values
 			where obj.Selected
 			select obj).ToList<IModularPanelObject>();
-			list.AddRange(
+			selectedObjects.AddRange(
 				from note in modularPatch.Notes
 			where note.Selected
 			select note);
-			if (list.Count == 0)
+			if (selectedObjects.Count == 0)
 			{
 				return;
 			}
 			// The starting edge is the first object's edge; the loop then widens it to the minimum
 			// left or top edge, or the maximum right or bottom edge, over all selected objects.
-			PointF a = list[0].Rectangle.Location;
+			PointF edge = selectedObjects[0].Rectangle.Location;
 			if (alignment == ModularPatchingPanel.Alignment.Right || alignment == ModularPatchingPanel.Alignment.Bottom)
 			{
-				a += list[0].Rectangle.Size;
+				edge += selectedObjects[0].Rectangle.Size;
 			}
-			using (List<IModularPanelObject>.Enumerator enumerator = list.GetEnumerator())
+			using (List<IModularPanelObject>.Enumerator enumerator = selectedObjects.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -215,74 +215,74 @@ namespace GameSynth.Controls.Editor.HelperControl
 					switch (alignment)
 					{
 					case ModularPatchingPanel.Alignment.Left:
-						if (modularPanelObject.Position.X < a.X)
+						if (modularPanelObject.Position.X < edge.X)
 						{
-							a.X = modularPanelObject.Position.X;
+							edge.X = modularPanelObject.Position.X;
 						}
 						break;
 					case ModularPatchingPanel.Alignment.Right:
-						if (modularPanelObject.Position.X + modularPanelObject.Rectangle.Width > a.X)
+						if (modularPanelObject.Position.X + modularPanelObject.Rectangle.Width > edge.X)
 						{
-							a.X = modularPanelObject.Position.X + modularPanelObject.Rectangle.Width;
+							edge.X = modularPanelObject.Position.X + modularPanelObject.Rectangle.Width;
 						}
 						break;
 					case ModularPatchingPanel.Alignment.Top:
-						if (modularPanelObject.Position.Y < a.Y)
+						if (modularPanelObject.Position.Y < edge.Y)
 						{
-							a.Y = modularPanelObject.Position.Y;
+							edge.Y = modularPanelObject.Position.Y;
 						}
 						break;
 					case ModularPatchingPanel.Alignment.Bottom:
-						if (modularPanelObject.Position.Y + modularPanelObject.Rectangle.Height > a.Y)
+						if (modularPanelObject.Position.Y + modularPanelObject.Rectangle.Height > edge.Y)
 						{
-							a.Y = modularPanelObject.Position.Y + modularPanelObject.Rectangle.Height;
+							edge.Y = modularPanelObject.Position.Y + modularPanelObject.Rectangle.Height;
 						}
 						break;
 					}
 				}
 			}
-			using (List<IModularPanelObject>.Enumerator enumerator2 = list.GetEnumerator())
+			using (List<IModularPanelObject>.Enumerator enumerator = selectedObjects.GetEnumerator())
 			{
-				while (enumerator2.MoveNext())
+				while (enumerator.MoveNext())
 				{
-					IModularPanelObject modularPanelObject2 = enumerator2.Current;
+					IModularPanelObject modularPanelObject = enumerator.Current;
 					switch (alignment)
 					{
 					case ModularPatchingPanel.Alignment.Left:
-						modularPanelObject2.Position = new PointF(a.X, modularPanelObject2.Position.Y);
+						modularPanelObject.Position = new PointF(edge.X, modularPanelObject.Position.Y);
 						break;
 					case ModularPatchingPanel.Alignment.Right:
-						modularPanelObject2.Position = new PointF(a.X - modularPanelObject2.Rectangle.Width, modularPanelObject2.Position.Y);
+						modularPanelObject.Position = new PointF(edge.X - modularPanelObject.Rectangle.Width, modularPanelObject.Position.Y);
 						break;
 					case ModularPatchingPanel.Alignment.Top:
-						modularPanelObject2.Position = new PointF(modularPanelObject2.Position.X, a.Y);
+						modularPanelObject.Position = new PointF(modularPanelObject.Position.X, edge.Y);
 						break;
 					case ModularPatchingPanel.Alignment.Bottom:
-						modularPanelObject2.Position = new PointF(modularPanelObject2.Position.X, a.Y - modularPanelObject2.Rectangle.Height);
+						modularPanelObject.Position = new PointF(modularPanelObject.Position.X, edge.Y - modularPanelObject.Rectangle.Height);
 						break;
 					}
 				}
 			}
 			// After aligning, objects may overlap. If any pair intersects, they are spread along
 			// the other axis without a second refresh, because a refresh follows below.
-			bool flag = false;
-			foreach (IModularPanelObject modularPanelObject3 in list)
+			bool hasOverlap = false;
+			foreach (IModularPanelObject modularPanelObject in selectedObjects)
 			{
-				RectangleF recta = new RectangleF(modularPanelObject3.Position, modularPanelObject3.Rectangle.Size);
-				foreach (IModularPanelObject modularPanelObject4 in list)
+				RectangleF recta = new RectangleF(modularPanelObject.Position, modularPanelObject.Rectangle.Size);
+				foreach (IModularPanelObject otherPanelObject in selectedObjects)
 				{
-					if (modularPanelObject3.ID != modularPanelObject4.ID)
+					if (modularPanelObject.ID != otherPanelObject.ID)
 					{
-						RectangleF rectb = new RectangleF(modularPanelObject4.Position, modularPanelObject4.Rectangle.Size);
+						RectangleF rectb = new RectangleF(otherPanelObject.Position, otherPanelObject.Rectangle.Size);
 						if (recta.IntersectsWith(rectb))
 						{
-							flag = true;
+							hasOverlap = true;
 							break;
 						}
 					}
 				}
 			}
-			if (flag)
+			if (hasOverlap)
 			{
 				switch (alignment)
 				{
@@ -307,58 +307,58 @@ namespace GameSynth.Controls.Editor.HelperControl
 			{
 				return;
 			}
-			List<IModularPanelObject> list = (from obj in modularPatch.ModuleInstances.Values
+			List<IModularPanelObject> selectedObjects = (from obj in modularPatch.ModuleInstances.Values
 			where obj.Selected
 			select obj).ToList<IModularPanelObject>();
-			list.AddRange(
+			selectedObjects.AddRange(
 				from note in modularPatch.Notes
 			where note.Selected
 			select note);
-			if (list.Count == 0)
+			if (selectedObjects.Count == 0)
 			{
 				return;
 			}
-			float num = 0f;
-			float num2 = 3.40282347E+38f;
-			float num3 = -3.40282347E+38f;
-			List<IModularPanelObject> list2 = new List<IModularPanelObject>();
-			foreach (IModularPanelObject item in list)
+			float totalSize = 0f;
+			float minPosition = 3.40282347E+38f;
+			float farEdge = -3.40282347E+38f;
+			List<IModularPanelObject> sortedObjects = new List<IModularPanelObject>();
+			foreach (IModularPanelObject item in selectedObjects)
 			{
-				list2.Add(item);
+				sortedObjects.Add(item);
 			}
 			if (direction == ModularPatchingPanel.Direction.Horizontally)
 			{
 				// The comparer truncates positions to int, so objects less than one unit apart
 				// compare equal and their order is left to the unstable sort.
-				list2.Sort((IModularPanelObject v1, IModularPanelObject v2) => (int)v1.Position.X - (int)v2.Position.X);
+				sortedObjects.Sort((IModularPanelObject v1, IModularPanelObject v2) => (int)v1.Position.X - (int)v2.Position.X);
 				// Sizes are summed after rounding to whole units, so fractional widths or heights
 				// shift the computed gap slightly.
-				num = list2.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Width);
+				totalSize = sortedObjects.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Width);
 				// The far edge is taken from the object with the largest start, not the largest
 				// end; a wide object that starts earlier can reach further than this.
-				num3 = list2.Last<IModularPanelObject>().Position.X + list2.Last<IModularPanelObject>().Rectangle.Width;
-				num2 = list2.Min((IModularPanelObject v) => v.Position.X);
+				farEdge = sortedObjects.Last<IModularPanelObject>().Position.X + sortedObjects.Last<IModularPanelObject>().Rectangle.Width;
+				minPosition = sortedObjects.Min((IModularPanelObject v) => v.Position.X);
 			}
 			else
 			{
-				list2.Sort((IModularPanelObject v1, IModularPanelObject v2) => (int)v1.Position.Y - (int)v2.Position.Y);
-				num = list2.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Height);
-				num3 = list2.Last<IModularPanelObject>().Position.Y + list2.Last<IModularPanelObject>().Rectangle.Height;
-				num2 = list2.Min((IModularPanelObject v) => v.Position.Y);
+				sortedObjects.Sort((IModularPanelObject v1, IModularPanelObject v2) => (int)v1.Position.Y - (int)v2.Position.Y);
+				totalSize = sortedObjects.Sum((IModularPanelObject v) => v.Rectangle.Size.ToSize().Height);
+				farEdge = sortedObjects.Last<IModularPanelObject>().Position.Y + sortedObjects.Last<IModularPanelObject>().Rectangle.Height;
+				minPosition = sortedObjects.Min((IModularPanelObject v) => v.Position.Y);
 			}
-			float num4 = 0f;
+			float gap = 0f;
 			// When the objects already overlap or touch, the free span is not positive and the gap
 			// stays 0, so objects are packed edge to edge.
-			if (num3 - num2 > num)
+			if (farEdge - minPosition > totalSize)
 			{
 				// Gap between neighbours: free span divided by the number of gaps. Example: three
 				// objects 40, 60 and 50 wide, from X 0 to 300, give (300 - 0 - 150) / 2 = 75. With
 				// one object the span equals its own size, so this branch is not reached and no
 				// division by zero occurs.
-				num4 = (num3 - num2 - num) / (float)(list2.Count - 1);
+				gap = (farEdge - minPosition - totalSize) / (float)(sortedObjects.Count - 1);
 			}
-			float num5 = num2;
-			foreach (IModularPanelObject panelObj in list2)
+			float nextPosition = minPosition;
+			foreach (IModularPanelObject panelObj in sortedObjects)
 			{
 				ModularPatchingPanel.Direction direction2 = direction;
 				if (direction2 != ModularPatchingPanel.Direction.Horizontally)
@@ -370,31 +370,31 @@ namespace GameSynth.Controls.Editor.HelperControl
 							// The note's rectangle is captured before the move and written back
 							// afterwards, so the note keeps its size after its position changes.
 							RectangleF rect = new RectangleF(panelObj.Position, panelObj.Rectangle.Size);
-							panelObj.Position = new PointF(panelObj.Position.X, num5);
+							panelObj.Position = new PointF(panelObj.Position.X, nextPosition);
 							((Note)panelObj).Rectangle = rect;
 						}
 						else if (panelObj is ModuleInstance)
 						{
-							panelObj.Position = new PointF(panelObj.Position.X, num5);
+							panelObj.Position = new PointF(panelObj.Position.X, nextPosition);
 						}
 						// The next start is taken from where this object now ends, plus the gap,
 						// so each object is placed after the previous one in sorted order.
-						num5 = panelObj.Position.Y + panelObj.Rectangle.Height + num4;
+						nextPosition = panelObj.Position.Y + panelObj.Rectangle.Height + gap;
 					}
 				}
 				else
 				{
 					if (panelObj is Note)
 					{
-						RectangleF rect2 = new RectangleF(panelObj.Position, panelObj.Rectangle.Size);
-						panelObj.Position = new PointF(num5, panelObj.Position.Y);
-						((Note)panelObj).Rectangle = rect2;
+						RectangleF rect = new RectangleF(panelObj.Position, panelObj.Rectangle.Size);
+						panelObj.Position = new PointF(nextPosition, panelObj.Position.Y);
+						((Note)panelObj).Rectangle = rect;
 					}
 					else if (panelObj is ModuleInstance)
 					{
-						panelObj.Position = new PointF(num5, panelObj.Position.Y);
+						panelObj.Position = new PointF(nextPosition, panelObj.Position.Y);
 					}
-					num5 = panelObj.Position.X + panelObj.Rectangle.Width + num4;
+					nextPosition = panelObj.Position.X + panelObj.Rectangle.Width + gap;
 				}
 			}
 			this.RaiseIsModifiedFlag(false);
@@ -432,36 +432,36 @@ namespace GameSynth.Controls.Editor.HelperControl
 				this.Delete();
 				RandomPatchCreator randomPatchCreator = new RandomPatchCreator();
 				this.Cursor = Cursors.WaitCursor;
-				ModularPatch modularPatch2 = randomPatchCreator.CreateNewPatch();
+				ModularPatch randomPatch = randomPatchCreator.CreateNewPatch();
 				this.Cursor = Cursors.Arrow;
-				List<Wire> list = new List<Wire>();
-				foreach (Wire wire in modularPatch2.Wires)
+				List<Wire> randomWires = new List<Wire>();
+				foreach (Wire wire in randomPatch.Wires)
 				{
-					list.Add(new Wire(wire.SourceModule, wire.SourcePlug, wire.DestModule, wire.DestPlug));
+					randomWires.Add(new Wire(wire.SourceModule, wire.SourcePlug, wire.DestModule, wire.DestPlug));
 				}
-				foreach (KeyValuePair<Guid, ModuleInstance> keyValuePair in modularPatch2.ModuleInstances)
+				foreach (KeyValuePair<Guid, ModuleInstance> keyValuePair in randomPatch.ModuleInstances)
 				{
 					// Modules from the generated patch are copied in and given new IDs. The wires
 					// are remapped the same way as in Paste before they are connected.
 					ModuleInstance moduleInstance = keyValuePair.Value.Copy();
 					moduleInstance.Position = keyValuePair.Value.Position;
 					modularPatch.AddExistingModuleInstance(moduleInstance);
-					foreach (Wire wire2 in list)
+					foreach (Wire wire in randomWires)
 					{
-						if (wire2.SourceModule == keyValuePair.Value.ID)
+						if (wire.SourceModule == keyValuePair.Value.ID)
 						{
-							wire2.SourceModule = moduleInstance.ID;
+							wire.SourceModule = moduleInstance.ID;
 						}
-						if (wire2.DestModule == keyValuePair.Value.ID)
+						if (wire.DestModule == keyValuePair.Value.ID)
 						{
-							wire2.DestModule = moduleInstance.ID;
+							wire.DestModule = moduleInstance.ID;
 						}
 					}
 					this.CopyParameters(keyValuePair.Value, moduleInstance);
 				}
-				foreach (Wire wire3 in list)
+				foreach (Wire wire in randomWires)
 				{
-					modularPatch.Connect(wire3.SourceModule, wire3.SourcePlug, wire3.DestModule, wire3.DestPlug);
+					modularPatch.Connect(wire.SourceModule, wire.SourcePlug, wire.DestModule, wire.DestPlug);
 				}
 				this.RaiseIsModifiedFlag(true);
 				modularPatch.Initialize(false);
