@@ -66,8 +66,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 			clientPoint.Y *= this.m_zoom.Y;
 			clientPoint.X += this.m_pan.X;
 			clientPoint.Y += this.m_pan.Y;
-			Point point = new Point((int)clientPoint.X, (int)clientPoint.Y);
-			return base.PointToScreen(point);
+			return base.PointToScreen(new Point((int)clientPoint.X, (int)clientPoint.Y));
 		}
 
 		public List<ModuleInstance> GetSelectedModuleInstances(ModularPatch patch = null)

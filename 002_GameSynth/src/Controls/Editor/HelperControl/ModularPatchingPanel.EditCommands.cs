@@ -84,8 +84,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 				PointF notePosition = new PointF(note.Position.X, note.Position.Y);
 				notePosition.X += mousePosition.X;
 				notePosition.Y += mousePosition.Y;
-				Note item = new Note(note.Text, notePosition, note.Color, note.FontSize);
-				modularPatch.Notes.Add(item);
+				modularPatch.Notes.Add(new Note(note.Text, notePosition, note.Color, note.FontSize));
 			}
 			this.RaiseIsModifiedFlag(false);
 			this.Refresh();
@@ -360,10 +359,9 @@ namespace GameSynth.Controls.Editor.HelperControl
 			float nextPosition = minPosition;
 			foreach (IModularPanelObject panelObj in sortedObjects)
 			{
-				ModularPatchingPanel.Direction direction2 = direction;
-				if (direction2 != ModularPatchingPanel.Direction.Horizontally)
+				if (direction != ModularPatchingPanel.Direction.Horizontally)
 				{
-					if (direction2 == ModularPatchingPanel.Direction.Vertically)
+					if (direction == ModularPatchingPanel.Direction.Vertically)
 					{
 						if (panelObj is Note)
 						{
