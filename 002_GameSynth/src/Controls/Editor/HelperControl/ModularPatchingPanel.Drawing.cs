@@ -429,8 +429,8 @@ namespace GameSynth.Controls.Editor.HelperControl
 			Bitmap cursorMagnifier = Resources.CursorMagnifier;
 			// The cursor image is the magnifier icon followed by a 200 by 100 pixel strip that
 			// holds the waveform.
-			Bitmap bitmap = new Bitmap(cursorMagnifier.Width + 200, 100);
-			Rectangle rectangle = new Rectangle(cursorMagnifier.Width, 0, 200, 100);
+			Bitmap bitmap = new Bitmap(cursorMagnifier.Width + WIRESCOPE_WIDTH, WIRESCOPE_HEIGHT);
+			Rectangle rectangle = new Rectangle(cursorMagnifier.Width, 0, WIRESCOPE_WIDTH, WIRESCOPE_HEIGHT);
 			using (Graphics graphic = Graphics.FromImage(bitmap))
 			{
 				graphic.SmoothingMode = SmoothingMode.HighQuality;
@@ -467,9 +467,9 @@ namespace GameSynth.Controls.Editor.HelperControl
 			}
 			// Each column of the strip takes its alpha from m_wireOpacities[j], which must hold at
 			// least 200 entries. Pixels whose colour name is "0" are skipped and stay as they are.
-			for (int j = 0; j < 200; j++)
+			for (int j = 0; j < WIRESCOPE_WIDTH; j++)
 			{
-				for (int k = 0; k < 100; k++)
+				for (int k = 0; k < WIRESCOPE_HEIGHT; k++)
 				{
 					Color pixel = bitmap.GetPixel(cursorMagnifier.Width + j, k);
 					if (pixel.Name != "0")

@@ -318,8 +318,8 @@ namespace GameSynth.Controls.Editor.HelperControl
 				return;
 			}
 			float totalSize = 0f;
-			float minPosition = 3.40282347E+38f;
-			float farEdge = -3.40282347E+38f;
+			float minPosition = float.MaxValue;
+			float farEdge = float.MinValue;
 			List<IModularPanelObject> sortedObjects = new List<IModularPanelObject>();
 			foreach (IModularPanelObject item in selectedObjects)
 			{

@@ -821,7 +821,7 @@ namespace GameSynth.Controls.Editor.HelperControl
             Rectangle rcPatchBounds = GetPatchBoundingRectangle(modularPatch);
             // Tries zoom 1.0, 0.8, 0.6 and so on until the scaled patch fits; if none fits, the
             // last tried zoom is kept, and float steps may end the loop just above 0.2.
-            for (float zoom = 1f; zoom >= 0.2f; zoom -= 0.2f)
+            for (float zoom = 1f; zoom >= ZOOM_MINIMUM; zoom -= ZOOM_INCREMENT)
             {
                 // Only the size is scaled, the location stays, so the fit test is approximate.
                 Rectangle rcBounds = new Rectangle(rcPatchBounds.Location, rcPatchBounds.Size);
