@@ -67,7 +67,7 @@ namespace GameSynth.Controls.Editor.HelperControl
         }
 
         /// <summary>
-        /// MODIF - XD-130 - hide the tooltip
+        /// hide the tooltip
         /// </summary>
         private void m_cmsWires_Opening(object sender, CancelEventArgs e)
         {
@@ -77,13 +77,12 @@ namespace GameSynth.Controls.Editor.HelperControl
                 return;
             }
 
-            //MODIF - XD-130 - hide the tooltip
+            //hide the tooltip
             this.m_bShowToolTip = false;
             this.m_strFakeToolTipText = string.Empty;
             Refresh();
-            //MODIF - XD-130 - change the cursor to default
+            //change the cursor to default
             Cursor = Cursors.Default;
-            //END MODIF
 
             m_tsmiDisconnectSingleWire.Enabled = false;
             m_tsmiDisconnectWiresFromPlug.Enabled = false;
@@ -156,7 +155,7 @@ namespace GameSynth.Controls.Editor.HelperControl
                 
                 // The audio output module can never be disabled, so the item is greyed out and
                 // shows "Disable" whatever its state.
-                if (modularPatch.IsAudioOutputModule(moduleInstance.Module))  //XD-110
+                if (modularPatch.IsAudioOutputModule(moduleInstance.Module))
                 {
                     m_tsmiEnableOrDisable.Enabled = false;
                     m_tsmiEnableOrDisable.Text = "Disable";
@@ -308,7 +307,7 @@ namespace GameSynth.Controls.Editor.HelperControl
                     Rectangle bounds = GetTransformedModuleRectangle(moduleInstance, false);
                     
                     /**
-                     * XD-162 - Providing an easy way to connect a newly added module
+                     * Providing an easy way to connect a newly added module
                      */
                     p.Y += bounds.Height + bounds.Height / 3;
 
