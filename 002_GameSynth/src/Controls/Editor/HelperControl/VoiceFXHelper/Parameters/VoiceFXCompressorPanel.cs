@@ -34,38 +34,38 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 
 		protected override Control[] GetSpecificContentControls()
 		{
-			GameSynthVoiceFXSliderPanel randomRangeSlider = base.GetRandomRangeSlider("Threshold");
-			randomRangeSlider.Location = base.TitleLabelLeftBottom;
-			GameSynthVoiceFXSliderPanel randomRangeSlider2 = base.GetRandomRangeSlider("Ratio (1:x)");
-			randomRangeSlider2.Location = new Point(randomRangeSlider.Right + 6, randomRangeSlider.Top);
-			GameSynthVoiceFXSliderPanel randomRangeSlider3 = base.GetRandomRangeSlider("Knee");
-			randomRangeSlider3.Location = new Point(randomRangeSlider2.Right + 6, randomRangeSlider2.Top);
-			GameSynthVoiceFXSliderPanel randomRangeSlider4 = base.GetRandomRangeSlider("Pre Gain");
-			randomRangeSlider4.Location = new Point(randomRangeSlider2.Left, randomRangeSlider2.Bottom + 6);
-			GameSynthVoiceFXSliderPanel randomRangeSlider5 = base.GetRandomRangeSlider("Post Gain");
-			randomRangeSlider5.Location = new Point(randomRangeSlider4.Right + 6, randomRangeSlider4.Top);
-			GameSynthVoiceFXSliderPanel randomRangeSlider6 = base.GetRandomRangeSlider("Attack Time");
-			randomRangeSlider6.Location = new Point(randomRangeSlider4.Left, randomRangeSlider4.Bottom + 6);
-			GameSynthVoiceFXSliderPanel randomRangeSlider7 = base.GetRandomRangeSlider("Release Time");
-			randomRangeSlider7.Location = new Point(randomRangeSlider5.Left, randomRangeSlider5.Bottom + 6);
+			GameSynthVoiceFXSliderPanel thresholdSliderPanel = base.GetRandomRangeSlider("Threshold");
+			thresholdSliderPanel.Location = base.TitleLabelLeftBottom;
+			GameSynthVoiceFXSliderPanel ratioSliderPanel = base.GetRandomRangeSlider("Ratio (1:x)");
+			ratioSliderPanel.Location = new Point(thresholdSliderPanel.Right + 6, thresholdSliderPanel.Top);
+			GameSynthVoiceFXSliderPanel kneeSliderPanel = base.GetRandomRangeSlider("Knee");
+			kneeSliderPanel.Location = new Point(ratioSliderPanel.Right + 6, ratioSliderPanel.Top);
+			GameSynthVoiceFXSliderPanel preGainSliderPanel = base.GetRandomRangeSlider("Pre Gain");
+			preGainSliderPanel.Location = new Point(ratioSliderPanel.Left, ratioSliderPanel.Bottom + 6);
+			GameSynthVoiceFXSliderPanel postGainSliderPanel = base.GetRandomRangeSlider("Post Gain");
+			postGainSliderPanel.Location = new Point(preGainSliderPanel.Right + 6, preGainSliderPanel.Top);
+			GameSynthVoiceFXSliderPanel attackTimeSliderPanel = base.GetRandomRangeSlider("Attack Time");
+			attackTimeSliderPanel.Location = new Point(preGainSliderPanel.Left, preGainSliderPanel.Bottom + 6);
+			GameSynthVoiceFXSliderPanel releaseTimeSliderPanel = base.GetRandomRangeSlider("Release Time");
+			releaseTimeSliderPanel.Location = new Point(postGainSliderPanel.Left, postGainSliderPanel.Bottom + 6);
 			this.m_pnlCurve = new GameSynthDoubleBufferedPanel();
-			this.m_pnlCurve.Location = new Point(randomRangeSlider.Left, randomRangeSlider.Bottom + 6);
+			this.m_pnlCurve.Location = new Point(thresholdSliderPanel.Left, thresholdSliderPanel.Bottom + 6);
 			this.m_pnlCurve.BackColor = VoiceFXEffectPanelBase.BACKGROUND_DARK;
 			this.m_pnlCurve.Paint += this.m_pnlCurve_Paint;
 			// The curve spans the rows of Pre Gain down to Attack Time, so it sits beside those
 			// sliders at the same height.
-			this.m_pnlCurve.Height = randomRangeSlider6.Bottom - randomRangeSlider4.Top;
-			this.m_pnlCurve.Width = randomRangeSlider.Width;
+			this.m_pnlCurve.Height = attackTimeSliderPanel.Bottom - preGainSliderPanel.Top;
+			this.m_pnlCurve.Width = thresholdSliderPanel.Width;
 			return new Control[]
 			{
 				this.m_pnlCurve,
-				randomRangeSlider,
-				randomRangeSlider2,
-				randomRangeSlider3,
-				randomRangeSlider4,
-				randomRangeSlider5,
-				randomRangeSlider6,
-				randomRangeSlider7
+				thresholdSliderPanel,
+				ratioSliderPanel,
+				kneeSliderPanel,
+				preGainSliderPanel,
+				postGainSliderPanel,
+				attackTimeSliderPanel,
+				releaseTimeSliderPanel
 			};
 		}
 
@@ -79,13 +79,13 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 			}
 			// Only these three parameters shape the curve; gain and timing changes leave it
 			// untouched.
-			List<string> list = new List<string>
+			List<string> curveParameterNames = new List<string>
 			{
 				"Threshold",
 				"Ratio (1:x)",
 				"Knee"
 			};
-			if (list.Contains(parameter.Name))
+			if (curveParameterNames.Contains(parameter.Name))
 			{
 				this.UpdateCurveImage();
 			}
@@ -139,30 +139,30 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 				graphics.SmoothingMode = SmoothingMode.HighQuality;
 				// The curve covers -96 dB to 12 dB with one point per pixel of panel width.
 				var compressorCurve = CompressorCurveUtils.GetCompressorCurve(threshold, ratio, knee, this.m_pnlCurve.Width, -96, 12);
-				List<PointF> list = new List<PointF>();
+				List<PointF> points = new List<PointF>();
 				foreach (PointF p in compressorCurve.Points)
 				{
 					// Curve points are normalized 0..1; Y is flipped because screen Y grows
 					// downward, so p.Y = 0.25 on a 100 px panel lands at y = 75.
-					PointF pointF = new PointF((float)this.m_bmpCurve.Width * p.X, (float)this.m_bmpCurve.Height * (1f - p.Y));
-					if (float.IsInfinity(pointF.Y) || float.IsNaN(pointF.Y))
+					PointF newPoint = new PointF((float)this.m_bmpCurve.Width * p.X, (float)this.m_bmpCurve.Height * (1f - p.Y));
+					if (float.IsInfinity(newPoint.Y) || float.IsNaN(newPoint.Y))
 					{
 						// Infinite or NaN values are pinned to the bottom edge so FillPolygon and
 						// DrawLines get finite coordinates.
-						pointF.Y = this.m_bmpCurve.Height;
+						newPoint.Y = this.m_bmpCurve.Height;
 					}
-					list.Add(pointF);
+					points.Add(newPoint);
 				}
 				using (SolidBrush brush = new SolidBrush(Color.FromArgb(32, Color.Red)))
 				{
-					List<PointF> list2 = new List<PointF>(list);
+					List<PointF> polyPoints = new List<PointF>(points);
 					// Closing the outline down to the bottom corners makes the fill cover the area
 					// under the curve.
-					list2.Add(new PointF(list.Last<PointF>().X, this.m_bmpCurve.Height));
-					list2.Add(new PointF(list.First<PointF>().X, this.m_bmpCurve.Height));
-					graphics.FillPolygon(brush, list2.ToArray());
+					polyPoints.Add(new PointF(points.Last<PointF>().X, this.m_bmpCurve.Height));
+					polyPoints.Add(new PointF(points.First<PointF>().X, this.m_bmpCurve.Height));
+					graphics.FillPolygon(brush, polyPoints.ToArray());
 				}
-				graphics.DrawLines(Pens.Red, list.ToArray());
+				graphics.DrawLines(Pens.Red, points.ToArray());
 			}
 			this.m_pnlCurve.Refresh();
 		}

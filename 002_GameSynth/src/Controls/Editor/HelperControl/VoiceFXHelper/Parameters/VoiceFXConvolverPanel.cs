@@ -76,15 +76,15 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 			this.m_pnlWaveform.DragEnter += this.m_pnlWaveform_DragEnter;
 			this.m_pnlWaveform.DragDrop += this.m_pnlWaveform_DragDrop;
 			this.m_pnlWaveform.Paint += this.m_pnlWaveform_Paint;
-			GameSynthVoiceFXSliderPanel randomRangeSlider = base.GetRandomRangeSlider("Gain");
-			GameSynthVoiceFXSliderPanel randomRangeSlider2 = base.GetRandomRangeSlider("Quality");
+			GameSynthVoiceFXSliderPanel gainSliderPanel = base.GetRandomRangeSlider("Gain");
+			GameSynthVoiceFXSliderPanel qualitySliderPanel = base.GetRandomRangeSlider("Quality");
 			// Sliders are right-aligned 203 px from the content edge and the waveform fills the
 			// space to their left.
-			randomRangeSlider.Left = (randomRangeSlider2.Left = base.ContentsPanelWidth - 203);
-			randomRangeSlider.Top = this.m_pnlWaveform.Top;
-			randomRangeSlider2.Top = randomRangeSlider.Bottom + 6;
-			this.m_pnlWaveform.Height = randomRangeSlider2.Bottom - randomRangeSlider.Top;
-			this.m_pnlWaveform.Width = randomRangeSlider.Left - 6 - base.TitleLabelLeftBottom.X;
+			gainSliderPanel.Left = (qualitySliderPanel.Left = base.ContentsPanelWidth - 203);
+			gainSliderPanel.Top = this.m_pnlWaveform.Top;
+			qualitySliderPanel.Top = gainSliderPanel.Bottom + 6;
+			this.m_pnlWaveform.Height = qualitySliderPanel.Bottom - gainSliderPanel.Top;
+			this.m_pnlWaveform.Width = gainSliderPanel.Left - 6 - base.TitleLabelLeftBottom.X;
 			// Sync the selector, parameter and waveform with the file already loaded in the
 			// effect.
 			this.ResetFilePath();
@@ -92,8 +92,8 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 			{
 				this.m_waveFileSelector,
 				this.m_pnlWaveform,
-				randomRangeSlider,
-				randomRangeSlider2
+				gainSliderPanel,
+				qualitySliderPanel
 			};
 		}
 
@@ -156,17 +156,17 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 			}
 			string text;
 			string title;
-			uint num;
+			uint fileLength;
 			// A true result means the header was rejected; the message text and title come from
 			// the check.
-			if (AudioUtils.WAVFileManager.CheckAudioHeaderForImpulseResponse(path, out text, out title, out num))
+			if (AudioUtils.WAVFileManager.CheckAudioHeaderForImpulseResponse(path, out text, out title, out fileLength))
 			{
 				GameSynthMessageBox.Show(this, text, title, GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Error);
 				return string.Empty;
 			}
 			// Longer impulses are still accepted; the user is only warned that 65536 samples will
 			// be used.
-			if (num > 65536u)
+			if (fileLength > 65536u)
 			{
 				GameSynthMessageBox.Show(this, "This WAV file is too long. Only the first 65536 samples will be used for convolution.", "WAV file is too long", GameSynthMessageBox.Buttons.Ok, GameSynthMessageBox.Types.Warning);
 			}
@@ -208,12 +208,12 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 		{
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
+				string[] fileNames = (string[])e.Data.GetData(DataFormats.FileDrop);
 				// Exactly one file is accepted; with several, the effect stays None and the drop
 				// is refused.
-				if (array.Length == 1)
+				if (fileNames.Length == 1)
 				{
-					List<string> list = new List<string>
+					List<string> supportedExtensions = new List<string>
 					{
 						".aif",
 						".aiff",
@@ -224,7 +224,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 					};
 					// Extension match is case-insensitive through ToLower; file contents are
 					// checked only on drop.
-					if (list.Contains(Path.GetExtension(array[0]).ToLower()))
+					if (supportedExtensions.Contains(Path.GetExtension(fileNames[0]).ToLower()))
 					{
 						// Copy is granted only if the source allows it, otherwise the result is
 						// None.
@@ -239,10 +239,10 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 			// Only drops that DragEnter accepted as Copy are applied.
 			if (e.Effect == DragDropEffects.Copy)
 			{
-				string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
-				if (array.Length == 1)
+				string[] fileNames = (string[])e.Data.GetData(DataFormats.FileDrop);
+				if (fileNames.Length == 1)
 				{
-					this.FileName = array[0];
+					this.FileName = fileNames[0];
 				}
 			}
 		}

@@ -23,17 +23,17 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 
 		protected override Control[] GetSpecificContentControls()
 		{
-			GameSynthVoiceFXSliderPanel randomRangeSlider = base.GetRandomRangeSlider("Quantification");
-			randomRangeSlider.Location = base.TitleLabelLeftBottom;
-			GameSynthVoiceFXSliderPanel randomRangeSlider2 = base.GetRandomRangeSlider("Decimation");
+			GameSynthVoiceFXSliderPanel quantificationSliderPanel = base.GetRandomRangeSlider("Quantification");
+			quantificationSliderPanel.Location = base.TitleLabelLeftBottom;
+			GameSynthVoiceFXSliderPanel decimationSliderPanel = base.GetRandomRangeSlider("Decimation");
 			// Copying the location first keeps both sliders on the same row before the second is
 			// shifted right of the first.
-			randomRangeSlider2.Location = randomRangeSlider.Location;
-			randomRangeSlider2.Left = randomRangeSlider.Right + 6;
+			decimationSliderPanel.Location = quantificationSliderPanel.Location;
+			decimationSliderPanel.Left = quantificationSliderPanel.Right + 6;
 			return new Control[]
 			{
-				randomRangeSlider,
-				randomRangeSlider2
+				quantificationSliderPanel,
+				decimationSliderPanel
 			};
 		}
 

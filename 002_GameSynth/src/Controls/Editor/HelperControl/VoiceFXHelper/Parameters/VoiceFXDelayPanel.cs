@@ -24,29 +24,29 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 
 		protected override Control[] GetSpecificContentControls()
 		{
-			GameSynthVoiceFXSliderPanel randomRangeSlider = base.GetRandomRangeSlider("Time");
-			randomRangeSlider.Location = base.TitleLabelLeftBottom;
-			GameSynthVoiceFXSliderPanel randomRangeSlider2 = base.GetRandomRangeSlider("Feedback");
-			randomRangeSlider2.Location = base.TitleLabelLeftBottom;
-			randomRangeSlider2.Left = randomRangeSlider.Right + 6;
-			GameSynthVoiceFXSliderPanel randomRangeSlider3 = base.GetRandomRangeSlider("Dry/Wet Mix");
-			randomRangeSlider3.Location = base.TitleLabelLeftBottom;
-			randomRangeSlider3.Left = randomRangeSlider2.Right + 6;
+			GameSynthVoiceFXSliderPanel timeSliderPanel = base.GetRandomRangeSlider("Time");
+			timeSliderPanel.Location = base.TitleLabelLeftBottom;
+			GameSynthVoiceFXSliderPanel feedbackSliderPanel = base.GetRandomRangeSlider("Feedback");
+			feedbackSliderPanel.Location = base.TitleLabelLeftBottom;
+			feedbackSliderPanel.Left = timeSliderPanel.Right + 6;
+			GameSynthVoiceFXSliderPanel dryWetMixSliderPanel = base.GetRandomRangeSlider("Dry/Wet Mix");
+			dryWetMixSliderPanel.Location = base.TitleLabelLeftBottom;
+			dryWetMixSliderPanel.Left = feedbackSliderPanel.Right + 6;
 			// The unit is cleared because the display callback already writes both halves of the
 			// mix.
-			randomRangeSlider3.Unit = string.Empty;
-			randomRangeSlider3.GetDisplayValue += this.sliderMix_GetDisplayValue;
+			dryWetMixSliderPanel.Unit = string.Empty;
+			dryWetMixSliderPanel.GetDisplayValue += this.sliderMix_GetDisplayValue;
 			// Re-applies the stored value so the label is drawn with the new display callback.
-			randomRangeSlider3.SetRealValue((float)base.EffectInstance.Effect.Parameters["Dry/Wet Mix"].Value);
-			GameSynthVoiceFXComboBoxPanel comboBox = base.GetComboBox("Trim point", randomRangeSlider.Width);
+			dryWetMixSliderPanel.SetRealValue((float)base.EffectInstance.Effect.Parameters["Dry/Wet Mix"].Value);
+			GameSynthVoiceFXComboBoxPanel comboBox = base.GetComboBox("Trim point", timeSliderPanel.Width);
 			comboBox.Location = base.TitleLabelLeftBottom;
-			comboBox.Top = randomRangeSlider.Bottom + 6;
+			comboBox.Top = timeSliderPanel.Bottom + 6;
 			comboBox.Margin += new Padding(0, 0, 0, 2);
 			return new Control[]
 			{
-				randomRangeSlider,
-				randomRangeSlider2,
-				randomRangeSlider3,
+				timeSliderPanel,
+				feedbackSliderPanel,
+				dryWetMixSliderPanel,
 				comboBox
 			};
 		}
@@ -55,8 +55,8 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 		{
 			// Shows the mix as dry / wet; 30 shows as "70 / 30". The fraction is truncated, so
 			// 30.9 also shows as "70 / 30".
-			int num = (int)value;
-			return (100 - num).ToString() + " / " + num.ToString();
+			int wet = (int)value;
+			return (100 - wet).ToString() + " / " + wet.ToString();
 		}
 
 		protected override void Dispose(bool disposing)

@@ -25,24 +25,24 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 
 		protected override Control[] GetSpecificContentControls()
 		{
-			GameSynthVoiceFXSliderPanel randomRangeSlider = base.GetRandomRangeSlider("Variation");
-			randomRangeSlider.Location = base.TitleLabelLeftBottom;
-			GameSynthVoiceFXSliderPanel randomRangeSlider2 = base.GetRandomRangeSlider("Smoothness");
-			randomRangeSlider2.Top = randomRangeSlider.Top;
-			randomRangeSlider2.Left = randomRangeSlider.Right + 6;
-			GameSynthVoiceFXSliderPanel randomRangeSlider3 = base.GetRandomRangeSlider("Tuning");
-			randomRangeSlider3.Top = randomRangeSlider2.Top;
-			randomRangeSlider3.Left = randomRangeSlider2.Right + 6;
+			GameSynthVoiceFXSliderPanel variationSliderPanel = base.GetRandomRangeSlider("Variation");
+			variationSliderPanel.Location = base.TitleLabelLeftBottom;
+			GameSynthVoiceFXSliderPanel smoothnessSliderPanel = base.GetRandomRangeSlider("Smoothness");
+			smoothnessSliderPanel.Top = variationSliderPanel.Top;
+			smoothnessSliderPanel.Left = variationSliderPanel.Right + 6;
+			GameSynthVoiceFXSliderPanel tuningSliderPanel = base.GetRandomRangeSlider("Tuning");
+			tuningSliderPanel.Top = smoothnessSliderPanel.Top;
+			tuningSliderPanel.Left = smoothnessSliderPanel.Right + 6;
 			GameSynthVoiceFXComboBoxPanel comboBox = base.GetComboBox("Voice Type", 200);
-			comboBox.Left = randomRangeSlider.Left;
-			comboBox.Top = randomRangeSlider.Bottom + 6;
+			comboBox.Left = variationSliderPanel.Left;
+			comboBox.Top = variationSliderPanel.Bottom + 6;
 			// Adds 2 px of space under the combo box.
 			comboBox.Margin += new Padding(0, 0, 0, 2);
 			return new Control[]
 			{
-				randomRangeSlider,
-				randomRangeSlider2,
-				randomRangeSlider3,
+				variationSliderPanel,
+				smoothnessSliderPanel,
+				tuningSliderPanel,
 				comboBox
 			};
 		}

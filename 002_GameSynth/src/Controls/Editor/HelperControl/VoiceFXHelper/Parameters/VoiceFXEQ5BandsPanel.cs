@@ -44,17 +44,17 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 
 		protected override Control[] GetSpecificContentControls()
 		{
-			GameSynthVoiceFXSliderPanel randomRangeSlider = base.GetRandomRangeSlider("Pre Gain");
-			randomRangeSlider.Top = base.TitleLabelLeftBottom.Y;
-			randomRangeSlider.Left = base.ContentsPanelWidth - 203;
-			GameSynthVoiceFXSliderPanel randomRangeSlider2 = base.GetRandomRangeSlider("Post Gain");
-			randomRangeSlider2.Left = randomRangeSlider.Left;
-			randomRangeSlider2.Top = randomRangeSlider.Bottom + 6;
+			GameSynthVoiceFXSliderPanel preGainSliderPanel = base.GetRandomRangeSlider("Pre Gain");
+			preGainSliderPanel.Top = base.TitleLabelLeftBottom.Y;
+			preGainSliderPanel.Left = base.ContentsPanelWidth - 203;
+			GameSynthVoiceFXSliderPanel postGainSliderPanel = base.GetRandomRangeSlider("Post Gain");
+			postGainSliderPanel.Left = preGainSliderPanel.Left;
+			postGainSliderPanel.Top = preGainSliderPanel.Bottom + 6;
 			GameSynthDoubleBufferedPanel gameSynthDoubleBufferedPanel = new GameSynthDoubleBufferedPanel();
 			gameSynthDoubleBufferedPanel.Location = base.TitleLabelLeftBottom;
 			gameSynthDoubleBufferedPanel.BackColor = VoiceFXEffectPanelBase.BACKGROUND_DARK;
-			gameSynthDoubleBufferedPanel.Width = randomRangeSlider.Left - 6 - base.TitleLabelLeftBottom.X;
-			gameSynthDoubleBufferedPanel.Height = randomRangeSlider2.Bottom - randomRangeSlider.Top;
+			gameSynthDoubleBufferedPanel.Width = preGainSliderPanel.Left - 6 - base.TitleLabelLeftBottom.X;
+			gameSynthDoubleBufferedPanel.Height = postGainSliderPanel.Bottom - preGainSliderPanel.Top;
 			gameSynthDoubleBufferedPanel.Cursor = Cursors.Hand;
 			gameSynthDoubleBufferedPanel.TabStop = true;
 			gameSynthDoubleBufferedPanel.ChangeSelectableState(true);
@@ -69,8 +69,8 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 			return new Control[]
 			{
 				gameSynthDoubleBufferedPanel,
-				randomRangeSlider,
-				randomRangeSlider2
+				preGainSliderPanel,
+				postGainSliderPanel
 			};
 		}
 
@@ -90,35 +90,35 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 		{
 			// One response sample per pixel column, in dB, over the range -24 to +12 dB.
 			EQCurveData eQCurveData = EQCurveUtils.BiquadsToFrequencyResponse(this.m_eqCurveParameter.EqInstance.Filters, Globals.Settings.SampleRate, size.Width, EQCurveUtils.Unit.dB, 12f, -24f);
-			PointF[] array = new PointF[eQCurveData.FrequencyResponse.Length];
-			for (int i = 0; i < array.Length; i++)
+			PointF[] points = new PointF[eQCurveData.FrequencyResponse.Length];
+			for (int i = 0; i < points.Length; i++)
 			{
-				array[i].X = i;
+				points[i].X = i;
 				// Maps -24 dB to the bottom and +12 dB to the top across a 36 dB span; 0 dB on a
 				// 90 px graph lands at y = 30.
-				array[i].Y = (float)size.Height * (1f - (eQCurveData.FrequencyResponse[i] + 24f) / 36f);
-				if (float.IsNaN(array[i].Y) || float.IsInfinity(array[i].Y))
+				points[i].Y = (float)size.Height * (1f - (eQCurveData.FrequencyResponse[i] + 24f) / 36f);
+				if (float.IsNaN(points[i].Y) || float.IsInfinity(points[i].Y))
 				{
 					// NaN or infinite values are pinned to the bottom so the drawing calls get
 					// finite coordinates.
-					array[i].Y = size.Height;
+					points[i].Y = size.Height;
 				}
 				// Values below -24 dB are clamped to the bottom edge; values above +12 dB are not
 				// clamped.
-				array[i].Y = Math.Min(size.Height, array[i].Y);
+				points[i].Y = Math.Min(size.Height, points[i].Y);
 			}
 			using (SolidBrush brush = new SolidBrush(Color.FromArgb(32, Color.Red)))
 			{
-				List<PointF> list = new List<PointF>(array);
-				list.Add(new PointF(array.Last<PointF>().X, size.Height));
-				list.Add(new PointF(array.First<PointF>().X, size.Height));
-				g.FillPolygon(brush, list.ToArray());
+				List<PointF> polyPoints = new List<PointF>(points);
+				polyPoints.Add(new PointF(points.Last<PointF>().X, size.Height));
+				polyPoints.Add(new PointF(points.First<PointF>().X, size.Height));
+				g.FillPolygon(brush, polyPoints.ToArray());
 			}
 			// Smoothing is enabled only after the fill, so only the outline is antialiased.
 			g.SmoothingMode = SmoothingMode.HighQuality;
 			using (Pen pen = new Pen(Color.Red, 1f))
 			{
-				g.DrawLines(pen, array);
+				g.DrawLines(pen, points);
 			}
 		}
 
