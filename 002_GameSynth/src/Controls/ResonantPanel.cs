@@ -1855,45 +1855,45 @@ namespace GameSynth.Controls
 			}
 			else
 			{
-				// num is the 60-degree sector and num2 the position within it. num3, num4 and num5
-				// are the fixed low, rising and falling channels for that sector.
-				int num = (int)(hue / 60.0f);
-				float num2 = hue / 60.0f - num;
-				int num3 = (int)(v * (1.0f - saturation));
-				int num4 = num3 + (int)(num2 * v * saturation);
-				int num5 = v - (int)(num2 * v * saturation);
+				// sector is the 60-degree sector and fraction the position within it. low is the fixed
+				// low channel, and rising and falling the two channels that change within that sector.
+				int sector = (int)(hue / 60.0f);
+				float fraction = hue / 60.0f - sector;
+				int low = (int)(v * (1.0f - saturation));
+				int rising = low + (int)(fraction * v * saturation);
+				int falling = v - (int)(fraction * v * saturation);
 
-				switch (num)
+				switch (sector)
 				{
 					case 0:
 						r = v;
-						g = num4;
-						b = num3;
+						g = rising;
+						b = low;
 						break;
 					case 1:
-						r = num5;
+						r = falling;
 						g = v;
-						b = num3;
+						b = low;
 						break;
 					case 2:
-						r = num3;
+						r = low;
 						g = v;
-						b = num4;
+						b = rising;
 						break;
 					case 3:
-						r = num3;
-						g = num5;
+						r = low;
+						g = falling;
 						b = v;
 						break;
 					case 4:
-						r = num4;
-						g = num3;
+						r = rising;
+						g = low;
 						b = v;
 						break;
 					case 5:
 						r = v;
-						g = num3;
-						b = num5;
+						g = low;
+						b = falling;
 						break;
 				}
 			}

@@ -2038,27 +2038,27 @@ namespace GameSynth.Controls
         /// </summary>
         private void UpdateTabIndex()
         {
-            int num = 0;
-            m_backgroundSelector.TabIndex = num++;
-            m_comboBox.TabIndex = num++;
-            m_pnlStroke.TabIndex = num++;
-            m_numHighest.TabIndex = num++;
+            int tabIndex = 0;
+            m_backgroundSelector.TabIndex = tabIndex++;
+            m_comboBox.TabIndex = tabIndex++;
+            m_pnlStroke.TabIndex = tabIndex++;
+            m_numHighest.TabIndex = tabIndex++;
             if (m_ctrlExtraRight != null)
-                m_ctrlExtraRight.TabIndex = num++;
-            m_numLowest.TabIndex = num++;
-            m_btnRandom.TabIndex = num++;
-            m_btnColor.TabIndex = num++;
-            m_btnUndoStroke.TabIndex = num++;
-            m_btnRedoStroke.TabIndex = num++;
-            m_chkEnvelope.TabIndex = num++;
-            m_chkPressure.TabIndex = num++;
-            m_chkPan.TabIndex = num++;
-            m_btnPlay.TabIndex = num++;
-            m_btnLoad.TabIndex = num++;
-            m_btnSave.TabIndex = num++;
+                m_ctrlExtraRight.TabIndex = tabIndex++;
+            m_numLowest.TabIndex = tabIndex++;
+            m_btnRandom.TabIndex = tabIndex++;
+            m_btnColor.TabIndex = tabIndex++;
+            m_btnUndoStroke.TabIndex = tabIndex++;
+            m_btnRedoStroke.TabIndex = tabIndex++;
+            m_chkEnvelope.TabIndex = tabIndex++;
+            m_chkPressure.TabIndex = tabIndex++;
+            m_chkPan.TabIndex = tabIndex++;
+            m_btnPlay.TabIndex = tabIndex++;
+            m_btnLoad.TabIndex = tabIndex++;
+            m_btnSave.TabIndex = tabIndex++;
             if (m_ctrlExtraBottom != null)
-                m_ctrlExtraBottom.TabIndex = num++;
-            m_btnColor.TabIndex = num++;
+                m_ctrlExtraBottom.TabIndex = tabIndex++;
+            m_btnColor.TabIndex = tabIndex++;
         }
 
         /// <summary>

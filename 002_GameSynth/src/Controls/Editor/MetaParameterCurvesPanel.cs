@@ -2570,14 +2570,14 @@ namespace GameSynth.Controls.Editor
                 // a non-number second part, throws.
                 string[] splitted = parameterName.Split('-');
                 string pre = splitted[0];
-                uint num = uint.Parse(splitted[1]) - 1;
+                uint instanceIndex = uint.Parse(splitted[1]) - 1;
                 string para = splitted[2];
                 m_currentTargetCurveIndex = -1;
                 for (int i = 0; i < m_parameterCurveList.Count; i++)
                 {
                     ParameterCurve pc = m_parameterCurveList[i];
                     // All three must match, since several instances can share a parameter name.
-                    if (pc.ParameterInstanceCount == num && pc.ParameterName == para && pc.ParameterPrefix == pre)
+                    if (pc.ParameterInstanceCount == instanceIndex && pc.ParameterName == para && pc.ParameterPrefix == pre)
                     {
                         m_currentTargetCurveIndex = i;
                         break;
@@ -2593,11 +2593,11 @@ namespace GameSynth.Controls.Editor
         {
             string[] splitted = parameterName.Split('-');
             string pre = splitted[0];
-            uint num = uint.Parse(splitted[1]) - 1;
+            uint instanceIndex = uint.Parse(splitted[1]) - 1;
             string para = splitted[2];
             foreach (ParameterCurve pc in m_parameterCurveList)
             {
-                if (pc.ParameterInstanceCount == num
+                if (pc.ParameterInstanceCount == instanceIndex
                     && pc.ParameterName == para
                     && pc.ParameterPrefix == pre)
                 {
@@ -2614,11 +2614,11 @@ namespace GameSynth.Controls.Editor
         {
             string[] splitted = parameterName.Split('-');
             string pre = splitted[0];
-            uint num = uint.Parse(splitted[1]) - 1;
+            uint instanceIndex = uint.Parse(splitted[1]) - 1;
             string para = splitted[2];
             foreach (ParameterCurve pc in m_parameterCurveList)
             {
-                if (pc.ParameterInstanceCount == num
+                if (pc.ParameterInstanceCount == instanceIndex
                     && pc.ParameterName == para
                     && pc.ParameterPrefix == pre)
                 {

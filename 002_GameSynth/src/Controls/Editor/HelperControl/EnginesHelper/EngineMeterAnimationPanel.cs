@@ -209,7 +209,7 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
             {
                 return;
             }
-            int num = 0;
+            int labelValue = 0;
 
             int c = 0;
 
@@ -242,7 +242,7 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
                     endPoint.X += half + offset.X;
                     endPoint.Y += half + offset.Y;
 
-                    Size textSize = TextRenderer.MeasureText(num.ToString(), font);
+                    Size textSize = TextRenderer.MeasureText(labelValue.ToString(), font);
 
                     Rectangle textRectangle = new Rectangle((int)endPoint.X, (int)endPoint.Y, textSize.Width, textSize.Height);
 
@@ -254,11 +254,11 @@ namespace GameSynth.Controls.Editor.HelperControl.EnginesHelper
 
                     textRectangle.Offset(offsetValue);
 
-                    TextRenderer.DrawText(g, num.ToString(), font, textRectangle, Color.Black);
+                    TextRenderer.DrawText(g, labelValue.ToString(), font, textRectangle, Color.Black);
 
                     // Labels count up by ScaleInterval starting from 0, one for each long tick.
                     // They are not taken from ScaleMax.
-                    num += m_scaleInterval;
+                    labelValue += m_scaleInterval;
                 }
                 else
                 {
