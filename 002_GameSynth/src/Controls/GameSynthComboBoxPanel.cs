@@ -486,7 +486,7 @@ namespace GameSynth.Controls
 
             // Guards the index before drawing: a negative value other than NON_SELECTED_INDEX, or
             // an index left behind after Items shrank, draws no text instead of throwing.
-            if (m_selectedIndex != -1 && m_items.Count != 0 && m_selectedIndex < m_items.Count)
+            if (m_selectedIndex != NON_SELECTED_INDEX && m_items.Count != 0 && m_selectedIndex < m_items.Count)
                 TextRenderer.DrawText(g, m_items[m_selectedIndex], this.Font, bounds, SelectedTextForeColor, flag);
         }
 

@@ -153,7 +153,7 @@ namespace GameSynth.Controls
         #endregion
 
         #region SelectedIndex
-        int m_selectedIndex = -1;
+        int m_selectedIndex = NON_SELECTED_INDEX;
         string m_beforeSlectedText = string.Empty;
         public int SelectedIndex
         {

@@ -102,7 +102,7 @@ namespace GameSynth.Controls
             {
                 this.DoubleBuffered = true;
                 this.Text = text;
-                this.Font = new Font("Calibri", 9);
+                this.Font = new Font("Calibri", FONTSIZE_TAB_RADIO_BUTTON);
                 this.Width = TextRenderer.MeasureText(Text, Font).Width;
                 this.BackColor = m_normalBackColor;
             }

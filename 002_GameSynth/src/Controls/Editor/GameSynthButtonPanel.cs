@@ -21,15 +21,15 @@ namespace GameSynth.Controls.Editor
 
             public ButtonImages(Image baseImage)
             {
-                Left = new Bitmap(3, 19);
+                Left = new Bitmap(3, BUTTON_HEIGHT);
                 using (Graphics gfx = Graphics.FromImage(Left))
-                    gfx.DrawImage(baseImage, new Rectangle(0, 0, 3, 19), new Rectangle(0, 0, 3, 19), GraphicsUnit.Pixel);
-                Center = new Bitmap(1, 19);
+                    gfx.DrawImage(baseImage, new Rectangle(0, 0, 3, BUTTON_HEIGHT), new Rectangle(0, 0, 3, BUTTON_HEIGHT), GraphicsUnit.Pixel);
+                Center = new Bitmap(1, BUTTON_HEIGHT);
                 using (Graphics gfx = Graphics.FromImage(Center))
-                    gfx.DrawImage(baseImage, new Rectangle(0, 0, 1, 19), new Rectangle(3, 0, 1, 19), GraphicsUnit.Pixel);
-                Right = new Bitmap(3, 19);
+                    gfx.DrawImage(baseImage, new Rectangle(0, 0, 1, BUTTON_HEIGHT), new Rectangle(3, 0, 1, BUTTON_HEIGHT), GraphicsUnit.Pixel);
+                Right = new Bitmap(3, BUTTON_HEIGHT);
                 using (Graphics gfx = Graphics.FromImage(Right))
-                    gfx.DrawImage(baseImage, new Rectangle(0, 0, 3, 19), new Rectangle(baseImage.Width - 3, 0, 3, 19), GraphicsUnit.Pixel);
+                    gfx.DrawImage(baseImage, new Rectangle(0, 0, 3, BUTTON_HEIGHT), new Rectangle(baseImage.Width - 3, 0, 3, BUTTON_HEIGHT), GraphicsUnit.Pixel);
             }
 
             /// <summary>

@@ -260,7 +260,7 @@ namespace GameSynth.Controls.Editor
             m_numericTextBox.Minimum = 0;
             m_numericTextBox.Maximum = 1;
             m_numericTextBox.Value = 0;
-            m_numericTextBox.Increment = 0.1f;
+            m_numericTextBox.Increment = WEIGHT_INCREMENT;
             m_numericTextBox.IsInteger = false;
             m_numericTextBox.TextAlign = HorizontalAlignment.Center;
             m_numericTextBox.Multiline = false;

@@ -28,7 +28,7 @@ namespace GameSynth.Controls.Editor.HelperControl.ModulePatchingPanel
             private static readonly Size SIZE_OF_METER = new Size(31, 145);
             private static readonly Size SIZE_OF_METER_COLOR_BAR = new Size(15, 145);
             private static readonly Size SIZE_OF_GARAPH_WHOLE = new Size(235, 175);
-            private static readonly Size SIZE_OF_ACTUAL_GRAPH_AREA = new Size(220, 160);
+            private static readonly Size SIZE_OF_ACTUAL_GRAPH_AREA = new Size(WIDTH_OF_GRAPH, 160);
 
             private const int WIDTH_OF_METER_AREA = 42;
             private const int WIDTH_OF_GRAPH = 220;
