@@ -233,7 +233,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 
         private NewGameSynthToolStripMenuItem GetAlignContextMenuItem()
         {
-            NewGameSynthToolStripMenuItem tsmiOpacity = GetToolStripDropDownItemFromType<NewGameSynthToolStripMenuItem>("Align");
+            NewGameSynthToolStripMenuItem tsmiAlign = GetToolStripDropDownItemFromType<NewGameSynthToolStripMenuItem>("Align");
             List<GameSynthToolStripDropDownButton> alignButtonList = new List<GameSynthToolStripDropDownButton>();
 
             // One button is made for each value of Alignment, in enum order. The Tag holds that
@@ -248,48 +248,48 @@ namespace GameSynth.Controls.Editor.HelperControl
 
             alignButtonList.ForEach(btn => btn.Width = alignButtonList.Max(btnWM => btnWM.Width));
 
-            GameSynthToolStripDropDown dropDownOpacity = new GameSynthToolStripDropDown();
-            dropDownOpacity.Items.AddRange(alignButtonList.ToArray());
+            GameSynthToolStripDropDown dropDownAlign = new GameSynthToolStripDropDown();
+            dropDownAlign.Items.AddRange(alignButtonList.ToArray());
 
-            tsmiOpacity.DropDown = dropDownOpacity;
-            if (tsmiOpacity.DropDown != null && tsmiOpacity.DropDown.Items.Count > 0)
+            tsmiAlign.DropDown = dropDownAlign;
+            if (tsmiAlign.DropDown != null && tsmiAlign.DropDown.Items.Count > 0)
             {
-                tsmiOpacity.Width += tsmiOpacity.Height;
+                tsmiAlign.Width += tsmiAlign.Height;
             }
             // The item is kept in a field so that other code can reach it after the menu is built.
-            m_tsmiAlign = tsmiOpacity;
+            m_tsmiAlign = tsmiAlign;
 
-            return tsmiOpacity;
+            return tsmiAlign;
         }
 
         private NewGameSynthToolStripMenuItem GetSpaceEvenlyContextMenuItem()
         {
-            NewGameSynthToolStripMenuItem tsmiOpacity = GetToolStripDropDownItemFromType<NewGameSynthToolStripMenuItem>("Space evenly");
+            NewGameSynthToolStripMenuItem tsmiSpaceEvenly = GetToolStripDropDownItemFromType<NewGameSynthToolStripMenuItem>("Space evenly");
             List<GameSynthToolStripDropDownButton> spaceEvenlyButtonList = new List<GameSynthToolStripDropDownButton>();
 
             // One button is made for each value of Direction, in enum order. The Tag holds that
             // value for the click handler.
             foreach (Direction direction in Enum.GetValues(typeof(Direction)))
             {
-                GameSynthToolStripDropDownButton alignButton = GetToolStripDropDownItemFromType<GameSynthToolStripDropDownButton>(Enum.GetName(typeof(Direction), direction));
-                alignButton.Tag = direction;
-                alignButton.Click += new EventHandler(tsddbSpaceEvenly_Click);
-                spaceEvenlyButtonList.Add(alignButton);
+                GameSynthToolStripDropDownButton spaceEvenlyButton = GetToolStripDropDownItemFromType<GameSynthToolStripDropDownButton>(Enum.GetName(typeof(Direction), direction));
+                spaceEvenlyButton.Tag = direction;
+                spaceEvenlyButton.Click += new EventHandler(tsddbSpaceEvenly_Click);
+                spaceEvenlyButtonList.Add(spaceEvenlyButton);
             }
 
             spaceEvenlyButtonList.ForEach(btn => btn.Width = spaceEvenlyButtonList.Max(btnWM => btnWM.Width));
 
-            GameSynthToolStripDropDown dropDownOpacity = new GameSynthToolStripDropDown();
-            dropDownOpacity.Items.AddRange(spaceEvenlyButtonList.ToArray());
+            GameSynthToolStripDropDown dropDownSpaceEvenly = new GameSynthToolStripDropDown();
+            dropDownSpaceEvenly.Items.AddRange(spaceEvenlyButtonList.ToArray());
 
-            tsmiOpacity.DropDown = dropDownOpacity;
-            if (tsmiOpacity.DropDown != null && tsmiOpacity.DropDown.Items.Count > 0)
+            tsmiSpaceEvenly.DropDown = dropDownSpaceEvenly;
+            if (tsmiSpaceEvenly.DropDown != null && tsmiSpaceEvenly.DropDown.Items.Count > 0)
             {
-                tsmiOpacity.Width += tsmiOpacity.Height;
+                tsmiSpaceEvenly.Width += tsmiSpaceEvenly.Height;
             }
-            m_tsmiSpaceEvenly = tsmiOpacity;
+            m_tsmiSpaceEvenly = tsmiSpaceEvenly;
 
-            return tsmiOpacity;
+            return tsmiSpaceEvenly;
         }
 
         private void SetupWiresContextMenu()
@@ -363,23 +363,23 @@ namespace GameSynth.Controls.Editor.HelperControl
 
         private void SetupAudioAnalyzerContextMenu()
         {
-            NewGameSynthContextMenuStrip cmsLineToText = new NewGameSynthContextMenuStrip();
-            cmsLineToText.AutoSize = false;
+            NewGameSynthContextMenuStrip cmsAnalyzer = new NewGameSynthContextMenuStrip();
+            cmsAnalyzer.AutoSize = false;
 
             NewGameSynthToolStripMenuItem tsmiDisconnectFirstWire = GetToolStripDropDownItemFromType<NewGameSynthToolStripMenuItem>("Disconnect first wire");
-            cmsLineToText.Items.Add(tsmiDisconnectFirstWire);
+            cmsAnalyzer.Items.Add(tsmiDisconnectFirstWire);
 
             NewGameSynthToolStripMenuItem tsmiDisconnectSecondWire = GetToolStripDropDownItemFromType<NewGameSynthToolStripMenuItem>("Disconnect second wire");
-            cmsLineToText.Items.Add(tsmiDisconnectSecondWire);
+            cmsAnalyzer.Items.Add(tsmiDisconnectSecondWire);
 
             NewGameSynthToolStripMenuItem tsmiDisconnectBothWires = GetToolStripDropDownItemFromType<NewGameSynthToolStripMenuItem>("Disconnect both wires");
-            cmsLineToText.Items.Add(tsmiDisconnectBothWires);
+            cmsAnalyzer.Items.Add(tsmiDisconnectBothWires);
 
-            GUIUtils.AdjustmentContextMenuStripSize(cmsLineToText, false);
+            GUIUtils.AdjustmentContextMenuStripSize(cmsAnalyzer, false);
 
             // These three items have no Click handlers here. The menu is handed to the signal
             // analyzer to use.
-            m_signalAnalyzer.SetContextMenu(cmsLineToText);
+            m_signalAnalyzer.SetContextMenu(cmsAnalyzer);
         }
 
         public void Cut()
