@@ -1640,9 +1640,9 @@ namespace GameSynth.Controls
 		{
 			// Moving the selected peak to the end of the list makes it draw last and so appear on
 			// top.
-			var obj = m_peakList.Single(peak => peak.Index == m_selectedPeakIndex);
-			m_peakList.Remove(obj);
-			m_peakList.Add(obj);
+			var selectedPeak = m_peakList.Single(peak => peak.Index == m_selectedPeakIndex);
+			m_peakList.Remove(selectedPeak);
+			m_peakList.Add(selectedPeak);
 		}
 		#endregion
 

@@ -782,8 +782,8 @@ namespace GameSynth.Controls.Editor.HelperControl
             // added here, even for several wave files.
             m_listNewModuleInstancesByDrag = new List<ModuleInstance>();
             m_bCanAddedByDragDrop = false;
-            object obj;
-            DropSources sourceType = GetDropData(e.Data, out obj);
+            object dropData;
+            DropSources sourceType = GetDropData(e.Data, out dropData);
             if (sourceType != DropSources.CannotDrop)
             {
                 e.Effect = DragDropEffects.Copy;
@@ -793,19 +793,19 @@ namespace GameSynth.Controls.Editor.HelperControl
                 switch (sourceType)
                 {
                     case DropSources.AutomationCurve:
-                        moduleInstance = GetGameSynthParameterModuleInstance(typeof(AutomationCurveInput), (string)obj);
+                        moduleInstance = GetGameSynthParameterModuleInstance(typeof(AutomationCurveInput), (string)dropData);
                         break;
 
                     case DropSources.Event:
-                        moduleInstance = GetGameSynthParameterModuleInstance(typeof(EventOutput), (string)obj);
+                        moduleInstance = GetGameSynthParameterModuleInstance(typeof(EventOutput), (string)dropData);
                         break;
 
                     case DropSources.MetaParameter:
-                        moduleInstance = GetGameSynthParameterModuleInstance(typeof(MetaParameterInput), (string)obj);
+                        moduleInstance = GetGameSynthParameterModuleInstance(typeof(MetaParameterInput), (string)dropData);
                         break;
 
                     case DropSources.WaveFiles:
-                        moduleInstance = GetSamplePalyerOrGranularPlayerModuleInstance((string[])obj);
+                        moduleInstance = GetSamplePalyerOrGranularPlayerModuleInstance((string[])dropData);
                         break;
                 }
 
