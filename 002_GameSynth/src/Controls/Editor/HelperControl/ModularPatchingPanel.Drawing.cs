@@ -306,7 +306,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 			foreach (Note note in patch.Notes)
 			{
 				gPath.Reset();
-				gPath.AddString(note.Text, this.m_noteFontFamily, 2, note.FontSize, note.Position, this.m_noteStringFormat);
+				gPath.AddString(note.Text, this.m_noteFontFamily, (int)FontStyle.Italic, note.FontSize, note.Position, this.m_noteStringFormat);
 				// The note rectangle is set once from the untransformed text path, so it stays in
 				// patch coordinates and is never refreshed when the text or font changes.
 				if (note.Rectangle == RectangleF.Empty)
