@@ -225,7 +225,7 @@ namespace GameSynth.Controls.Editor.HelperControl
 		{
 			SmoothingMode smoothingMode = g.SmoothingMode;
 			g.SmoothingMode = SmoothingMode.Default;
-			List<Guid> guids = new List<Guid>();
+			List<Guid> movingModuleIds = new List<Guid>();
 			ModuleInstance[] moduleInstances = patch.ModuleInstances.Values.ToArray<ModuleInstance>();
 			for (int i = 0; i < moduleInstances.Length; i++)
 			{
@@ -251,11 +251,11 @@ namespace GameSynth.Controls.Editor.HelperControl
 				}
 				else
 				{
-					guids.Add(moduleInstance.ID);
+					movingModuleIds.Add(moduleInstance.ID);
 				}
 			}
 			g.SmoothingMode = smoothingMode;
-			return guids;
+			return movingModuleIds;
 		}
 
 		private List<Wire> DrawAllConnections(ModularPatch patch, Graphics g, GraphicsPath graphicsPatch, List<Guid> listSelectedModuleIds)

@@ -319,13 +319,13 @@ namespace GameSynth.Controls.Editor.HelperControl
                     // module; this runs on every paint.
                     m_pnlUtilityButtons.SetButtonsEnableByModuleCount(modularPatch.ModuleInstances.Count != 0);
 
-                    var listDrawnModuleInstances = DrawAllModules(modularPatch, e.Graphics, path);
+                    var listMovingModuleIds = DrawAllModules(modularPatch, e.Graphics, path);
 
-                    var listDrawnWires = DrawAllConnections(modularPatch, e.Graphics, path, listDrawnModuleInstances);
+                    var listMovingWires = DrawAllConnections(modularPatch, e.Graphics, path, listMovingModuleIds);
 
-                    DrawModules(modularPatch, e.Graphics, path, listDrawnModuleInstances);
+                    DrawModules(modularPatch, e.Graphics, path, listMovingModuleIds);
 
-                    DrawWires(e.Graphics, path, listDrawnWires);
+                    DrawWires(e.Graphics, path, listMovingWires);
                 }
 
                 DrawFloatingWire(e.Graphics, path);
