@@ -573,32 +573,32 @@ namespace GameSynth.Controls.Editor.HelperControl
 		private void InitializeShortcutMethodDictionaries()
 		{
 			this.m_dicShortcutMethodForKeyDown = new Dictionary<Keys, Action>();
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.X, new Action(this.ShortcutCutSelectedModules));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.C, new Action(this.ShortcutCopySelectedModules));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.V, new Action(this.ShortcutPasteCopiedModules));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.Delete, new Action(this.ShortcutDeleteSelectedModules));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.A, new Action(this.ShortcutSelectAllModules));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.D, new Action(this.ShortcutDeselectAllModules));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.Apps, new Action(this.ShortcutOpenEditContextMenuByKeyDown));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.M, new Action(this.ShortcutChangeAddModuleModeByKeyDown));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.Home, new Action(this.ShortcutMoveToAllModulesCenter));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.P, new Action(this.ShortcutCreateRandomPatch));
-			this.m_dicShortcutMethodForKeyDown.Add(Keys.T, new Action(this.ShortcutMatchDurations));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_CUT_SELECTED_MODULES, new Action(this.ShortcutCutSelectedModules));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_COPY_SELECTED_MODULES, new Action(this.ShortcutCopySelectedModules));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_PASTE_SELECTED_MODULES, new Action(this.ShortcutPasteCopiedModules));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_DELETE_SELECTED_MODULES, new Action(this.ShortcutDeleteSelectedModules));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_SELECT_ALL_MODULES, new Action(this.ShortcutSelectAllModules));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_DESELECT_ALL_MODULES, new Action(this.ShortcutDeselectAllModules));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_OPEN_EDIT_CONTEXTMENU, new Action(this.ShortcutOpenEditContextMenuByKeyDown));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_GO_TO_ADD_MODULE_MODE, new Action(this.ShortcutChangeAddModuleModeByKeyDown));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_MOVE_TO_ALL_MODULES_CENTER, new Action(this.ShortcutMoveToAllModulesCenter));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_CREATE_RANDOM_PATCH, new Action(this.ShortcutCreateRandomPatch));
+			this.m_dicShortcutMethodForKeyDown.Add(HOT_KEY_MATCH_DURATIONS, new Action(this.ShortcutMatchDurations));
 			this.m_dicShortcutMethodForEditContextKeyDown = new Dictionary<Keys, Action>();
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.X, new Action(this.ShortcutCutSelectedModules));
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.C, new Action(this.ShortcutCopySelectedModules));
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.V, new Action(this.ShortcutPasteCopiedModules));
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.Delete, new Action(this.ShortcutDeleteSelectedModules));
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.A, new Action(this.ShortcutSelectAllModules));
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.D, new Action(this.ShortcutDeselectAllModules));
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.M, new Action(this.ShortcutChangeAddModuleModeByEditContextKeyDown));
-			this.m_dicShortcutMethodForEditContextKeyDown.Add(Keys.Home, new Action(this.ShortcutMoveToAllModulesCenter));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_CUT_SELECTED_MODULES, new Action(this.ShortcutCutSelectedModules));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_COPY_SELECTED_MODULES, new Action(this.ShortcutCopySelectedModules));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_PASTE_SELECTED_MODULES, new Action(this.ShortcutPasteCopiedModules));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_DELETE_SELECTED_MODULES, new Action(this.ShortcutDeleteSelectedModules));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_SELECT_ALL_MODULES, new Action(this.ShortcutSelectAllModules));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_DESELECT_ALL_MODULES, new Action(this.ShortcutDeselectAllModules));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_GO_TO_ADD_MODULE_MODE, new Action(this.ShortcutChangeAddModuleModeByEditContextKeyDown));
+			this.m_dicShortcutMethodForEditContextKeyDown.Add(HOT_KEY_MOVE_TO_ALL_MODULES_CENTER, new Action(this.ShortcutMoveToAllModulesCenter));
 			// The module context menu supports only cut, copy and delete; paste and the other
 			// shortcuts are left out.
 			this.m_dicShortcutMethodForModuleContext = new Dictionary<Keys, Action>();
-			this.m_dicShortcutMethodForModuleContext.Add(Keys.X, new Action(this.ShortcutCutSelectedModules));
-			this.m_dicShortcutMethodForModuleContext.Add(Keys.C, new Action(this.ShortcutCopySelectedModules));
-			this.m_dicShortcutMethodForModuleContext.Add(Keys.Delete, new Action(this.ShortcutDeleteSelectedModules));
+			this.m_dicShortcutMethodForModuleContext.Add(HOT_KEY_CUT_SELECTED_MODULES, new Action(this.ShortcutCutSelectedModules));
+			this.m_dicShortcutMethodForModuleContext.Add(HOT_KEY_COPY_SELECTED_MODULES, new Action(this.ShortcutCopySelectedModules));
+			this.m_dicShortcutMethodForModuleContext.Add(HOT_KEY_DELETE_SELECTED_MODULES, new Action(this.ShortcutDeleteSelectedModules));
 		}
 	}
 }
