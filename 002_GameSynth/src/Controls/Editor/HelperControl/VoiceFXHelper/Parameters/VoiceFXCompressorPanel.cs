@@ -153,7 +153,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 					}
 					points.Add(newPoint);
 				}
-				using (SolidBrush brush = new SolidBrush(Color.FromArgb(32, Color.Red)))
+				using (SolidBrush brush = new SolidBrush(Color.FromArgb(ALPHA_VALUE_OF_CURVE, Color.Red)))
 				{
 					List<PointF> polyPoints = new List<PointF>(points);
 					// Closing the outline down to the bottom corners makes the fill cover the area

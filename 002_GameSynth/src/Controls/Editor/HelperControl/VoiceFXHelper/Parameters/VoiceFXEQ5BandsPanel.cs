@@ -107,7 +107,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
 				// clamped.
 				points[i].Y = Math.Min(size.Height, points[i].Y);
 			}
-			using (SolidBrush brush = new SolidBrush(Color.FromArgb(32, Color.Red)))
+			using (SolidBrush brush = new SolidBrush(Color.FromArgb(ALPHA_VALUE_OF_CURVE, Color.Red)))
 			{
 				List<PointF> polyPoints = new List<PointF>(points);
 				polyPoints.Add(new PointF(points.Last<PointF>().X, size.Height));

@@ -174,7 +174,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
                     points.Add(newPoint);
                 }
 
-                using (SolidBrush solidBrush = new SolidBrush(Color.FromArgb(32, Color.Red)))
+                using (SolidBrush solidBrush = new SolidBrush(Color.FromArgb(ALPHA_VALUE_OF_CURVE, Color.Red)))
                 {
                     List<PointF> polyPoints = new List<PointF>(points);
                     // Two corners are appended along the bottom edge, closing the curve into a

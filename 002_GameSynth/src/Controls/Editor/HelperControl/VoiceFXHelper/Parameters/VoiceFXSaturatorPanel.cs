@@ -145,7 +145,7 @@ namespace GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.Parameters
                     points.Add(newP);
                 }
 
-                using (var b = new SolidBrush(Color.FromArgb(32, Color.Red)))
+                using (var b = new SolidBrush(Color.FromArgb(ALPHA_VALUE_OF_CURVE, Color.Red)))
                 {
                     // The curve is closed down to the bottom edge at both ends, giving a filled
                     // area under it.
