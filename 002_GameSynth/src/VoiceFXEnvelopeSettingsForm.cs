@@ -248,12 +248,12 @@ namespace GameSynth {
 		private void MoveMultipleNodes(Point mouseLocation) {
 			List<PointF> targetData = (List<PointF>)m_envelopeData.Parameters["Envelope"].Value;
 
-			// Point1 holds the latest mouse position and Point2 the previous one, so the X delta
-			// is negated to read as new minus old. Y needs no minus because screen Y is inverted
-			// against envelope Y.
-			float xOffset = -(m_multiNodeMoveSource.Point2.X - m_multiNodeMoveSource.Point1.X) / m_rectDrawArea.Width;
+			// Point1 holds the mouse position of the previous event, so the X delta is negated to
+			// read as new minus old. Y needs no minus because screen Y is inverted against
+			// envelope Y.
+			float xOffset = -(m_multiNodeMoveSource.Point1.X - mouseLocation.X) / m_rectDrawArea.Width;
 
-			float yOffset = (m_multiNodeMoveSource.Point2.Y - m_multiNodeMoveSource.Point1.Y) / m_rectDrawArea.Height;
+			float yOffset = (m_multiNodeMoveSource.Point1.Y - mouseLocation.Y) / m_rectDrawArea.Height;
 
 			foreach (int i in m_listMoveTargetNodes) {
 				PointF pt = targetData[i];

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -145,6 +146,45 @@ namespace Program.Tests
 				((GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.VoiceFXEffectPanelBase)gain).Remove();
 				Assert.DoesNotContain(gain, rack.Controls.Cast<Control>());
 				m_fx.Host.Key(Keys.Control | Keys.Shift | Keys.Tab);
+			});
+		}
+
+		/// <summary>
+		/// Two envelope nodes chosen with a rubber band in the VoiceFX envelope dialog and dragged by
+		/// one of them: both end as far off as the cursor went.
+		/// </summary>
+		[Fact]
+		public void VoiceFXEnvelopeDialogDragsTheSelectedNodesAsFarAsTheCursor()
+		{
+			Select("VoiceFX");
+			m_fx.Ui(() =>
+			{
+				var panel = AllControls(m_fx.Host).OfType<GameSynth.Controls.Editor.HelperControl.VoiceFXHelper.VoiceFXModulationEnvelopePanel>().First();
+				List<PointF> nodes = (List<PointF>)panel.EnvelopeInstance.Parameters["Envelope"].Value;
+				nodes.Clear();
+				nodes.AddRange(new[] { new PointF(0f, 0.5f), new PointF(0.25f, 0.5f), new PointF(0.5f, 0.5f), new PointF(1f, 0.5f) });
+				// A click on the envelope in the modulation row opens its dialog
+				Raise(panel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+				VoiceFXEnvelopeSettingsForm form = Application.OpenForms.OfType<VoiceFXEnvelopeSettingsForm>().Single(f => f.EnvelopeInstance == panel.EnvelopeInstance);
+				Control pad = AllControls(form).First(c => c.Name == "m_pnlEnvelope");
+				// The nodes are drawn inside the pad, 6 px in from each edge
+				float width = pad.Width - 12f, height = pad.Height - 12f;
+				Func<float, float, Point> at = (x, y) => new Point((int)Math.Round(4.5f + width * x), (int)Math.Round(4.5f + height * (1f - y)));
+				Action<string, Point> mouse = (handler, point) => Raise(pad, handler, new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+				mouse("OnMouseDown", at(0.125f, 0.75f));
+				mouse("OnMouseMove", at(0.625f, 0.25f));
+				mouse("OnMouseUp", at(0.625f, 0.25f));
+				Point grab = at(0.25f, 0.5f);
+				mouse("OnMouseDown", grab);
+				for (int i = 1; i <= 4; i++)
+					mouse("OnMouseMove", new Point(grab.X + 10 * i, grab.Y + 8 * i));
+				mouse("OnMouseUp", new Point(grab.X + 40, grab.Y + 32));
+				((Button)AllControls(form).First(c => c.Name == "m_btnOk")).PerformClick();
+				for (int i = 1; i <= 2; i++)
+				{
+					Assert.Equal(0.25f * i + 40 / width, nodes[i].X, 0.002);
+					Assert.Equal(0.5f - 32 / height, nodes[i].Y, 0.002);
+				}
 			});
 		}
 
