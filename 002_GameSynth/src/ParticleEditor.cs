@@ -802,8 +802,8 @@ namespace GameSynth
                     this.m_bmpRenderTarget.Dispose();
                     this.m_bmpRenderTarget = null;
                 }
+                this.m_listParticles.Clear();
             }
-            this.m_listParticles.Clear();
             this.m_sketchPad.StrokePanel.Invalidate();
         }
 
