@@ -18,5 +18,32 @@ namespace Program.Tests
 			Assert.InRange(dc[511], 0.99f, 1.01f);
 			Assert.InRange(Math.Abs(nyquist[511]), 0f, 0.01f);
 		}
+
+		/// <summary>
+		/// Peak of the last half second of a 1 kHz sine run through the filter at 48 kHz.
+		/// </summary>
+		private static float PeakAt1kHz(Func<float, float> tick)
+		{
+			float peak = 0f;
+			for (int i = 0; i < 48000; i++)
+			{
+				float y = tick((float)Math.Sin(2 * Math.PI * 1000 * i / 48000.0));
+				if (i >= 24000) peak = Math.Max(peak, Math.Abs(y));
+			}
+			return peak;
+		}
+
+		[Fact]
+		public void ButterworthHighpassAndBandpassCutLikeTheLowpassAtTheirLowCutoff()
+		{
+			// Each second-order section passes 1/sqrt(2) of a sine at its cutoff, as the low-pass does.
+			foreach (uint order in new uint[] { 2, 4 })
+			{
+				float expected = (float)Math.Pow(0.5, order / 4.0);
+				Assert.InRange(PeakAt1kHz(new ButterLowpass(order, 1000f, 48000f).Tick), expected - 0.01f, expected + 0.01f);
+				Assert.InRange(PeakAt1kHz(new ButterHighpass(order, 1000f, 48000f).Tick), expected - 0.01f, expected + 0.01f);
+				Assert.InRange(PeakAt1kHz(new ButterBandpass(order, 1000f, 20000f, 48000f).Tick), expected - 0.01f, expected + 0.01f);
+			}
+		}
 	}
 }

@@ -17,11 +17,13 @@ namespace GameSynth.DSP
         {
         }
 
-        public override float Tick(float x)
+        protected override void UpdateCoeff()
         {
-            // High-pass as the complement of the low-pass at the same cutoff: input minus
-            // low-passed input.
-            return x - base.Tick(x);
+            // Same poles as the low-pass at this cutoff; the zeros move from Nyquist to DC, which
+            // scales the feedforward terms by c^2 and negates the middle one.
+            base.UpdateCoeff();
+            a0 *= c2;
+            a1 = -2.0f * a0;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace GameSynth.DSP
             public float y2;
         } 
 
-        private float a0, a1, b1, b2, x1, x2, c, sqrt_2_c, c2;
+        protected float a0, a1, b1, b2, x1, x2, c, sqrt_2_c, c2;
         private float m_frequency;
         private ButterLowpass.FilterOutput[] m_filtersOut;
 
@@ -80,7 +80,7 @@ namespace GameSynth.DSP
          * Update common coefficients to next time variation of c
          * c depends on cutoff frequency
          */
-        private void UpdateCoeff()
+        protected virtual void UpdateCoeff()
         {
             // All sections share these coefficients. With c = 1: a0 ≈ 0.2929, a1 ≈ 0.5858, b1 = 0,
             // b2 ≈ 0.1716.
