@@ -45,5 +45,19 @@ namespace Program.Tests
 				Assert.InRange(PeakAt1kHz(new ButterBandpass(order, 1000f, 20000f, 48000f).Tick), expected - 0.01f, expected + 0.01f);
 			}
 		}
+
+		[Fact]
+		public void ConvolutionGivesTheSameOutputWithItsInputsSwapped()
+		{
+			// Convolution commutes; a tone near Nyquist against a click train reaches the top bins.
+			var ab = new Convolution(256);
+			var ba = new Convolution(256);
+			for (int i = 0; i < 2048; i++)
+			{
+				float a = (float)Math.Sin(2.9 * i) + (float)Math.Sin(0.3 * i);
+				float b = (i % 37 == 0) ? 1f : 0f;
+				Assert.Equal(ab.Tick(a, b), ba.Tick(b, a), 3);
+			}
+		}
 	}
 }

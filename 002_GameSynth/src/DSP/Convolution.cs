@@ -72,6 +72,8 @@ namespace GameSynth.DSP
                     k += 2;
                     n -= 2;
                 }
+                // k is now the Nyquist bin, which has no mirror either.
+                l = k + 1;
                 CylerelFFT.ComplexMul(out m_fftWorkspaceA[k], out m_fftWorkspaceA[l], m_fftWorkspaceA[k], m_fftWorkspaceA[l], m_fftWorkspaceB[k], m_fftWorkspaceB[l]);
                 // RingFrame keeps only the real parts of the IFFT.
                 m_outputBuffer.Write(CylerelFFT.IFFT(m_fftWorkspaceA));
