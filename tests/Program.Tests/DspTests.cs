@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GameSynth.DSP;
 using Xunit;
 
@@ -58,6 +59,25 @@ namespace Program.Tests
 				float b = (i % 37 == 0) ? 1f : 0f;
 				Assert.Equal(ab.Tick(a, b), ba.Tick(b, a), 3);
 			}
+		}
+
+		[Fact]
+		public void ModalAnalysisFindsTheDecayOfAModeThatStartsAfterSilence()
+		{
+			// Half a second of silence, then a 1171.875 Hz sine (bin 100 of the 4096-point window)
+			// that decays by e^-4 per second.
+			int rate = 48000, silence = rate / 2;
+			var data = new float[silence + 3 * rate];
+			for (int i = silence; i < data.Length; i++)
+			{
+				double t = (i - silence) / (double)rate;
+				data[i] = (float)(Math.Exp(-4 * t) * Math.Sin(2 * Math.PI * 1171.875 * t));
+			}
+			Signal residual = null;
+			var modes = new ModalAnalysis().GetModes(new GameSynth.WaveFile(data, (uint)rate, 1), ref residual, false);
+			Mode mode = modes.OrderBy(m => Math.Abs(m.Frequency - 1171.875f)).First();
+			Assert.Equal(1171.875f, mode.Frequency, 1);
+			Assert.InRange(mode.Damping, 3.6f, 4.4f);
 		}
 	}
 }

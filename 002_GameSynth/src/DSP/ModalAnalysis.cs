@@ -136,12 +136,10 @@ namespace GameSynth.DSP
 
                 int binIndex = maxNumPeaksIndex;
                 int numAmps = m_ampNum[binIndex];
-                // Least-squares line through the log amplitudes of a bin over its frames; t, d, k
-                // and j are the sums for frames 0..n-1. A bin with a single amplitude makes d
-                // divide by zero.
+                // Least-squares line through the log amplitudes of a bin over its above-floor
+                // frames, counted 0..n-1 from the first as m_ampMoment weights them; t, d, k and j
+                // are the sums for 0..n-1. A bin with a single amplitude makes d divide by zero.
                 float t = (numAmps - 1) * .5f;
-                // The fit assumes the above-floor frames run 0..n-1, while m_ampMoment holds the
-                // real frame numbers.
                 float d = 12.0f / (numAmps * (numAmps - 1) * (numAmps + 1));
                 float k = (numAmps * (numAmps - 1)) * .5f;
                 float j = 1.0f / numAmps;
@@ -258,7 +256,7 @@ namespace GameSynth.DSP
                 {
                     // Accumulate amplitles and nums of amps above noise floor
                     m_ampSum[i] += blockAmp[i];
-                    m_ampMoment[i] += m_frame * blockAmp[i];
+                    m_ampMoment[i] += m_ampNum[i] * blockAmp[i];
                     m_ampNum[i]++;
                 }
             }
