@@ -93,6 +93,14 @@ namespace GameSynth.DSP
             }
         }
 
+        public void setSquare(float gain)
+        {
+            for (uint i = 0; i < m_oscTableLength; i++)
+            {
+                m_oscTable[i] = (i < m_oscTableLength / 2) ? gain : -gain;
+            }
+        }
+
         /// <summary>
         /// Adds scaled copies of entries 2 to 4 places ahead to each sample. Those entries come
         /// from the current table contents, so the result depends on what the table held before,

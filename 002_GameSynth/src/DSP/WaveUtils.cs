@@ -12,7 +12,8 @@ namespace GameSynth.DSP
         {
             WaveTableOsc osc = new WaveTableOsc();
 
-            // Sine and cosine use gain 0.5, so their peak is 0.5. The saw factories use 1.0.
+            // Sine and cosine use gain 0.5, so their peak is 0.5. The saw and square factories
+            // use 1.0.
             osc.setSineTable(0.5f);
 
             return osc;
@@ -38,9 +39,7 @@ namespace GameSynth.DSP
         {
             WaveTableOsc osc = new WaveTableOsc();
 
-            // Despite the name, this starts from an empty table and builds the saw variant with
-            // added upper terms.
-            osc.setSawWithHighHarmonics(1.0f);
+            osc.setSquare(1.0f);
             return osc;
         }        
     }
