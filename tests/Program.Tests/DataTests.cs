@@ -349,6 +349,19 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PresetKeepsItsModesWhenThePatchsModesAreEdited()
+		{
+			GameSynth.DSP.Mode mode = new GameSynth.DSP.Mode(0.5f, 0.2f, 0.8f) { Envelope = new[] { new System.Drawing.PointF(0f, 1f), new System.Drawing.PointF(1f, 0f) } };
+			ModesParameter modes = new ModesParameter("Modes", "", new List<GameSynth.DSP.Mode>() { mode }, Parameter.NoFlags);
+			Preset preset = new Preset("Preset", new Dictionary<string, Parameter>() { { "Modes", modes } });
+			mode.Amplitude = 0.1f;
+			mode.Envelope[0].Y = 0.5f;
+			GameSynth.DSP.Mode kept = ((ModesParameter)preset.ParameterValues["Modes"]).Modes[0];
+			Assert.Equal(0.8f, kept.Amplitude);
+			Assert.Equal(1f, kept.Envelope[0].Y);
+		}
+
+		[Fact]
 		public void FootstepsPatchSavesLoadsAndRenders()
 		{
 			AssertRendersSound(SaveAndLoad(new FootstepsPatch()));

@@ -184,9 +184,10 @@ namespace GameSynth.Data
                 this.m_source = modesParameter.m_source;
                 this.m_sourcePath = modesParameter.m_sourcePath;
 
-                // Clone copies the array of references only; the new list holds the same Mode
-                // objects as the source.
-                this.Modes = new List<Mode>((Mode[])modesParameter.Modes.ToArray().Clone());
+                // Each mode and its envelope are copied, so editing one parameter's modes leaves
+                // the other's unchanged.
+                this.Modes = modesParameter.Modes.Select(mode => new Mode(mode.Frequency, mode.Damping, mode.Amplitude)
+                    { Envelope = mode.Envelope == null ? null : (PointF[])mode.Envelope.Clone() }).ToList();
             }
         }
 
