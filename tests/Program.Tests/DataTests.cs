@@ -362,6 +362,19 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PatternParameterRowsAreItsOwn()
+		{
+			// Random values leave the default rows clear.
+			ushort[] rows = { 0, 0, 0, 0 };
+			PatternParameter pattern = new PatternParameter("Pattern", "", rows);
+			Random random = new Random(3);
+			pattern.Random(ref random);
+			Assert.Contains((ushort[])pattern.Value, row => row != 0);
+			Assert.Equal(new ushort[4], rows);
+			Assert.Equal(new ushort[4], (ushort[])pattern.DefaultValue);
+		}
+
+		[Fact]
 		public void FootstepsPatchSavesLoadsAndRenders()
 		{
 			AssertRendersSound(SaveAndLoad(new FootstepsPatch()));

@@ -145,13 +145,14 @@ namespace GameSynth.Data
 
         public override void Random(ref Random random)
         {
-            // Mutates the array in place. The constructor sets m_defValue and m_value to the same
-            // array, so the default changes too.
-            ushort[] values = (ushort[])this.m_value;
+            // Fills a new array, so the default and any parameter sharing the old array keep their
+            // rows.
+            ushort[] values = new ushort[((ushort[])this.m_value).Length];
             for (ushort i = 0; i < values.Length; ++i)
             {
                 values[i] = (ushort)random.Next(65536);
             }
+            this.m_value = values;
         }
 
         public override void WriteBinary(ref EndianBinaryWriter writer, ref BinaryContext context)
