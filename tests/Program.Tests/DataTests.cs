@@ -372,6 +372,12 @@ namespace Program.Tests
 			Assert.Contains((ushort[])pattern.Value, row => row != 0);
 			Assert.Equal(new ushort[4], rows);
 			Assert.Equal(new ushort[4], (ushort[])pattern.DefaultValue);
+
+			// A module copied as the patching panel copies it: a beat set in the copy stays out of the source.
+			Pattern source = new Pattern(), copy = new Pattern();
+			copy.Parameters["Pattern"].SetDataFromParameter(source.Parameters["Pattern"]);
+			((ushort[])copy.Parameters["Pattern"].Value)[0] = 0x8000;
+			Assert.Equal(0, ((ushort[])source.Parameters["Pattern"].Value)[0]);
 		}
 
 		[Fact]

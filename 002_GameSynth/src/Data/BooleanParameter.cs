@@ -207,6 +207,8 @@ namespace GameSynth.Data
         public override void SetDataFromParameter(Parameter parameter)
         {
             this.SetGeneralParameterDataFromParameter(parameter);
+            // The rows are copied, so editing one parameter's pattern leaves the other's alone.
+            this.m_value = ((ushort[])parameter.Value).Clone();
         }
     }
 }
