@@ -289,6 +289,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PatchPlayerOfAnUnreadableSubPatchPlaysSilence()
+		{
+			// The file names a modular patch but holds none: the player stays silent and the read path is put back.
+			string path = Path.Combine(Folder, "unreadable.gspatch");
+			File.WriteAllText(path, "<GameSynth><Patch PatchName=\"ModularPatch\" /></GameSynth>");
+			Globals.CurrentReadPatchPath = string.Empty;
+			float[] output = RenderModule<Modular.PatchPlayer>(m => m.Parameters["Patch"].Value = path);
+			Assert.DoesNotContain(output, s => s != 0f);
+			Assert.Equal(string.Empty, Globals.CurrentReadPatchPath);
+		}
+
+		[Fact]
 		public void RepeaterModuleRepeatsANoteThatStartsLate()
 		{
 			// A string plucked by a sequencer event at 100 ms rings for 0.2 s and is repeated twice:

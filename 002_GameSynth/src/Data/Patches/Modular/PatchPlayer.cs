@@ -132,15 +132,17 @@ namespace GameSynth.Data.Patches.Modular
             }
 
             string oldPath = Globals.CurrentReadPatchPath;
-            // The current read path is swapped while the sub-patch loads and restored afterwards;
-            // if loading throws, it is not restored.
+            // The current read path is swapped while the sub-patch loads and restored afterwards,
+            // also when the sub-patch cannot be read.
             Globals.CurrentReadPatchPath = fileName;
 
             m_patch = System.Activator.CreateInstance(patchType) as Patch;
 
             if (m_patch == null || !m_patch.Read(fileStream, fileName, Patch.LoadingSource.PatchPlayer))
             {
-                throw new Exception("The patch cannot be created");
+                Globals.CurrentReadPatchPath = oldPath;
+                m_patch = null;
+                return;
             }
             Globals.CurrentReadPatchPath = oldPath;
             // The sub-patch follows the outer patch's random-play setting.
