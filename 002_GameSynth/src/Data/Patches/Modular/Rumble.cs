@@ -165,10 +165,10 @@ namespace GameSynth.Data.Patches.Modular {
                 if (GetInputPlugValue(ref patch, 3, ref inputInstances, ref value))
                     m_Rumble.Guttural = Limit(value);
 
-                // The generator output is shaped by the envelope and then scaled by the drawn
-                // amplitude.
+                // The generator output, whose volume already holds the amplitude, is shaped by
+                // the envelope.
                 float returnValue = m_Rumble.Tick() * m_envelope.Tick();
-                patch.InstanceOutputs[calculationIndex, 0] = returnValue * m_masterVolume;
+                patch.InstanceOutputs[calculationIndex, 0] = returnValue;
 
                 // The end of the sound is only reported for a non-looping envelope, on the sample
                 // where the counter reaches the envelope length.
