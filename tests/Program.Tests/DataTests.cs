@@ -349,6 +349,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void VoiceFXEffectInstanceReadsBackTheValuesItWrote()
+		{
+			GameSynth.Data.Patches.VoiceFX.VoiceFXEffectInstance instance = GameSynth.Data.Patches.VoiceFX.VoiceFXEffectInstance.CreateInstance<GameSynth.Data.Patches.VoiceFX.VoiceFXGain>(new VoiceFXPatch());
+			instance.Effect.Parameters["Gain"].Value = -6f;
+			StringWriter text = new StringWriter();
+			System.Xml.XmlTextWriter writer = XmlUtils.Writer = new System.Xml.XmlTextWriter(text);
+			instance.Write(ref writer);
+			writer.Flush();
+			System.Xml.XmlDocument file = new System.Xml.XmlDocument();
+			file.LoadXml(text.ToString());
+
+			GameSynth.Data.Patches.VoiceFX.VoiceFXEffectInstance loaded = new GameSynth.Data.Patches.VoiceFX.VoiceFXEffectInstance();
+			loaded.Read(file.DocumentElement);
+			Assert.Equal(-6f, loaded.Effect.Parameters["Gain"].Value);
+		}
+
+		[Fact]
 		public void PresetKeepsItsModesWhenThePatchsModesAreEdited()
 		{
 			GameSynth.DSP.Mode mode = new GameSynth.DSP.Mode(0.5f, 0.2f, 0.8f) { Envelope = new[] { new System.Drawing.PointF(0f, 1f), new System.Drawing.PointF(1f, 0f) } };

@@ -206,7 +206,7 @@ namespace GameSynth.Data.Patches.VoiceFX
             writer.WriteAttributeString("Enabled", m_bEnabled.ToString());
 
             // The effect's own element is nested inside EffectInstance, which Read later finds
-            // through the Rack search.
+            // through the Effect search.
             m_effect.Write(ref writer);
 
             writer.WriteEndElement();
@@ -238,9 +238,9 @@ namespace GameSynth.Data.Patches.VoiceFX
                 // The saved name doubles as the key into AvailableEffects, so a renamed instance
                 // whose name is no longer a registered effect fails to load.
                 m_effect = (VoiceFXEffect)Activator.CreateInstance(VoiceFXPatch.AvailableEffects[m_name]);
-                // The search reaches all descendants, so the first Rack element anywhere under
+                // The search reaches all descendants, so the first Effect element anywhere under
                 // this node is used.
-                XmlNode effectNode = node.SelectSingleNode(".//Rack");
+                XmlNode effectNode = node.SelectSingleNode(".//Effect");
                 
                 if (effectNode != null)
                 {
