@@ -44,14 +44,6 @@ namespace DSP_SciFi
         [STAThread]
         static void Main()
         {
-            // Allow only one instance of the program
-            if (!IsSingleInstance())
-            {
-                System.Windows.Forms.MessageBox.Show("You can only run one instance of DSP Sci-Fi at a time.", "Cannot start the program");
-                Process p = Process.GetCurrentProcess();
-                p.Kill();
-            }
-				
 			GameSynth.Globals.Random = new System.Random();
 			GameSynth.Globals.Settings = new GameSynth.Settings();
 			GameSynth.Globals.Settings.SampleRate = 48000f;
@@ -157,10 +149,16 @@ namespace DSP_SciFi
 
         private class DSPSciFiApp : WindowsFormsApplicationBase
         {
+            public DSPSciFiApp()
+            {
+                // Run reads this before anything else: a later launch hands its command line to
+                // this instance and ends instead of starting a copy of its own
+                IsSingleInstance = true;
+            }
+
             protected override void OnCreateSplashScreen()
             {
                 SplashScreen = new SplashScreenForm();
-                IsSingleInstance = true;
                 StartupNextInstance += new StartupNextInstanceEventHandler(application_StartupNextInstance);
             }
 

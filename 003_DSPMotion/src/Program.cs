@@ -33,10 +33,16 @@ namespace DSP_Motion
 		/// </summary>
 		private class DSPMotionApp : WindowsFormsApplicationBase
 		{
+			public DSPMotionApp()
+			{
+				// Run reads this before anything else: a later launch hands its command line to
+				// this instance and ends instead of starting a copy of its own.
+				this.IsSingleInstance = true;
+			}
+
 			protected override void OnCreateSplashScreen()
 			{
 				this.SplashScreen = new SplashScreenForm();
-				this.IsSingleInstance = true;
 				// Routes the command line of a later launch to this running instance.
 				this.StartupNextInstance += application_StartupNextInstance;
 			}
@@ -110,14 +116,6 @@ namespace DSP_Motion
 		[STAThread]
 		static void Main()
 		{
-			// Runs before any engine or logger setup. Kill ends the process at once, skipping the
-			// shutdown steps below.
-			if (!IsSingleInstance())
-			{
-				MessageBox.Show("You can only run one instance of DSP Motion at a time.", "Cannot start the program");
-				Process.GetCurrentProcess().Kill();
-			}
-
 			Test.Display("Initialize DSP Engine settings");
 			// Initalize the DSP Engine settings necessary for us to run.
 			GameSynth.Globals.Random											= new System.Random();

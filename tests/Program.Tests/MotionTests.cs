@@ -164,6 +164,15 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void OpeningAMotionFileWhileTheProgramRunsHandsItToTheRunningCopy()
+		{
+			Select(5, 6);
+			string file = Path.Combine(m_fx.Folder, "opened.motion");
+			m_fx.AnswerDialogs(file, () => m_fx.Host.SavePatch());
+			ProgramStart.OpenWhileRunning(typeof(MainForm).Assembly.Location, file);
+		}
+
+		[Fact]
 		public void ChooseAMotionAndAMaterial()
 		{
 			Select(1, 1);

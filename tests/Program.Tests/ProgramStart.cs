@@ -1,7 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Program.Tests
@@ -12,9 +15,9 @@ namespace Program.Tests
 	/// </summary>
 	internal static class ProgramStart
 	{
-		public static void Run(string exe, Action<Process> whileRunning = null)
+		public static void Run(string exe, Action<Process> whileRunning = null, string file = null)
 		{
-			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"");
+			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"" + (file == null ? "" : " \"" + file + "\""));
 			start.UseShellExecute = false;
 			start.RedirectStandardOutput = true;
 			start.RedirectStandardError = true;
@@ -27,6 +30,37 @@ namespace Program.Tests
 				Assert.True(program.WaitForExit(90000), Path.GetFileName(exe) + " did not end after its licence check");
 				Assert.DoesNotContain("Exception", errors.Result + output.Result);
 				Assert.Equal(0, program.ExitCode);
+			}
+		}
+
+		/// <summary>
+		/// Starts the exe, and once its splash shows, starts it again with a file as a double-click
+		/// on the file does; the second launch must end while the first still runs.
+		/// </summary>
+		public static void OpenWhileRunning(string exe, string file)
+		{
+			// Saved by the test runner under its own product name: the exe reads only its own
+			File.WriteAllText(file, File.ReadAllText(file).Replace(Application.ProductName.Replace(" ", "") + "Data", Path.GetFileNameWithoutExtension(exe) + "Data"), Encoding.Unicode);
+			Run(exe, first =>
+			{
+				for (int i = 0; i < 300 && X("search --onlyvisible --name SplashScreenForm") == "" && !first.HasExited; i++)
+				{
+					Thread.Sleep(100);
+				}
+				Run(exe, null, file);
+				Assert.False(first.HasExited, "the second launch ran a copy of its own");
+			});
+		}
+
+		/// <summary>Runs an X tool (xdotool) on the tests' display and returns its output.</summary>
+		private static string X(string arguments)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+			using (Process tool = Process.Start(start))
+			{
+				string output = tool.StandardOutput.ReadToEnd();
+				tool.WaitForExit();
+				return output.Trim();
 			}
 		}
 	}

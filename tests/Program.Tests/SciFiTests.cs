@@ -130,6 +130,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void OpeningASoundFileWhileTheProgramRunsHandsItToTheRunningCopy()
+		{
+			SelectSoundWithData();
+			string file = Path.Combine(m_fx.Folder, "opened.scifi");
+			m_fx.AnswerDialogs(file, () => m_fx.Host.Key(Keys.Control | Keys.S));
+			ProgramStart.OpenWhileRunning(typeof(MainForm).Assembly.Location, file);
+			Assert.Contains("Loading sound parameters: " + file, File.ReadAllText(MainForm.DSPSCIFI_DATA_FOLDER + "log.txt"));
+		}
+
+		[Fact]
 		public void SelectCategoryAndSoundWithTheKeys()
 		{
 			string name = m_fx.Ui(() =>
