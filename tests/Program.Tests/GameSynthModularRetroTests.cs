@@ -124,7 +124,8 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// Modules added, wired and removed with the patching panel's mouse paint, play and render;
+		/// Modules added, wired and removed with the patching panel's mouse paint, play (with the
+		/// play button, and with the space key, which leaves the edits marked unsaved) and render;
 		/// random ranges vary the render, and the saved patch dropped on the model selector plays.
 		/// </summary>
 		[Fact]
@@ -138,6 +139,9 @@ namespace Program.Tests
 				Assert.Equal(new[] { "Oscillator", "Mono" }, ((ModularPatch)Globals.Patch).ModuleInstances.Values.Select(m => m.Module.Name));
 				Assert.Single(((ModularPatch)Globals.Patch).Wires);
 				m_fx.Host.PerformPlayButtonClick();
+				AssertPlayingThenStop();
+				m_fx.Host.Key(Keys.Space);
+				Assert.True(Globals.Patch.IsModified);
 				AssertPlayingThenStop();
 			});
 			byte[] plain = Render("plain");

@@ -909,9 +909,6 @@ namespace GameSynth.Controls.Editor.HelperControl
                 m_editingMode = EditingMode.Normal;
                 m_signalAnalyzer.DrawFloatingWire = false;
                 Cursor = Cursors.Default;
-                // Cancelling wiring clears the global modified flag whatever it was set to before
-                // wiring began.
-                Globals.Patch.IsModified = false;
                 Refresh();
             }
         }
