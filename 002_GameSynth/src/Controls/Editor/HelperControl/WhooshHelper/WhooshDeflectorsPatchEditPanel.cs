@@ -89,9 +89,9 @@ namespace GameSynth.Controls.Editor.HelperControl.WhooshHelper
 
 				// The selected destinations are read back from the whoosh patch before the lists
 				// are rebuilt, since clearing a combo box drops its selection.
-				short xIndex = ((EnumParameter)whooshPatch.Parameter_GetInfo(whooshPatch.Parameter_GetIndex("SketchPad X Destination"))).GetRandomValueIndex();
-				short yIndex = ((EnumParameter)whooshPatch.Parameter_GetInfo(whooshPatch.Parameter_GetIndex("SketchPad Y Destination"))).GetRandomValueIndex();
-				short pressureIndex = ((EnumParameter)whooshPatch.Parameter_GetInfo(whooshPatch.Parameter_GetIndex("SketchPad Pressure Destination"))).GetRandomValueIndex();
+				short xIndex = Convert.ToInt16(((EnumParameter)whooshPatch.Parameter_GetInfo(whooshPatch.Parameter_GetIndex("SketchPad X Destination"))).Value);
+				short yIndex = Convert.ToInt16(((EnumParameter)whooshPatch.Parameter_GetInfo(whooshPatch.Parameter_GetIndex("SketchPad Y Destination"))).Value);
+				short pressureIndex = Convert.ToInt16(((EnumParameter)whooshPatch.Parameter_GetInfo(whooshPatch.Parameter_GetIndex("SketchPad Pressure Destination"))).Value);
 
 				UpdateMetaParameters(ref patch, m_cmbXModDest, xIndex);
 				UpdateMetaParameters(ref patch, m_cmbYModDest, yIndex);
