@@ -154,5 +154,37 @@ namespace Program.Tests
 
 			Assert.Equal(new[] { folder, patches, patches }, texts);
 		}
+
+		/// <summary>
+		/// A check box of the settings dialog clicked with the mouse changes its state and, with the
+		/// mouse still over it, shows the hot image of the new state.
+		/// </summary>
+		[Fact]
+		public void SettingsCheckBoxClickedWithTheMouseShowsItsNewStateHot()
+		{
+			bool[] shown = new bool[2];
+			OnUiThread(() =>
+			{
+				Globals.Settings = new Settings();
+				Globals.ModelsInfo = new System.Collections.Generic.List<GameSynth.Data.ModelInformation>();
+				using (SettingsForm settings = new SettingsForm())
+				{
+					settings.Show();
+					GameSynthCheckBox box = (GameSynthCheckBox)settings.Controls.Find("m_chkAutoPlayPreset", true).Single();
+					bool before = box.Checked;
+					Raise(box, "OnMouseEnter");
+					// The left button's down and up messages, as the box's window receives them
+					foreach (int message in new[] { 0x201, 0x202 })
+					{
+						Message m = Message.Create(box.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)((3 << 16) | 3));
+						box.WindowTarget.OnMessage(ref m);
+					}
+					shown[0] = box.Checked != before;
+					shown[1] = box.Image == (box.Checked ? box.ForeCheckedHot : box.ForeUncheckedHot);
+				}
+			}, 30, "the settings dialog did not close");
+
+			Assert.Equal(new[] { true, true }, shown);
+		}
 	}
 }

@@ -261,7 +261,7 @@ namespace GameSynth.Controls
         protected override void OnMouseDown(MouseEventArgs mevent)
         {
             // The pressed image reflects the state before the click; OnCheckedChanged then swaps
-            // to the pressed image of the new state.
+            // to the hot image of the new state.
             if (this.Checked)
             {
                 this.Image = this.m_checkedPressed;
@@ -318,17 +318,18 @@ namespace GameSynth.Controls
         /// </summary>
         protected override void OnCheckedChanged(EventArgs e)
         {
-            // A click inside the control toggles Checked while the mouse is still over it, so the
-            // pressed image of the new state is kept until mouse up.
+            // A click inside the control toggles Checked in the base mouse-up handling, after
+            // OnMouseUp chose the hot image of the old state, so the hot image of the new state is
+            // set here.
             if (m_bEnterdMouse)
             {
                 if (this.Checked)
                 {
-                    this.Image = this.m_checkedPressed;
+                    this.Image = this.m_checkedHot;
                 }
                 else
                 {
-                    this.Image = this.m_uncheckedPressed;
+                    this.Image = this.m_uncheckedHot;
                 }
             }
             else
