@@ -160,11 +160,11 @@ namespace GameSynth.Controls
                 // the pointer is over have it rerouted.
                 if (m_control.CanFocus && !m_control.Focused && m_bIsMouseOverControl)
                 {
-                    // The message is retargeted to the control's handle and run through this
-                    // NativeWindow's WndProc. Returning true keeps the original target from also
+                    // The message is retargeted to the control's handle and run through the
+                    // control's own WndProc. Returning true keeps the original target from also
                     // handling it.
                     m.HWnd = m_control.Handle;
-                    WndProc(ref m);
+                    m_control.WindowTarget.OnMessage(ref m);
                     return true;
                 }
             }
