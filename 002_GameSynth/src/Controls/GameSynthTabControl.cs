@@ -489,14 +489,15 @@ namespace GameSynth.Controls
 
             // ページを追加するときにタブページという辞書にキーと値として登録する
             // Register as a dictionary with key and value.
+            // A name already added keeps its page and its single tab.
             if (false == m_tabPageDictionary.ContainsKey(pageName))
             {
                 m_tabPageDictionary.Add(pageName, pageContent);
-            }
 
-            // タブを追加する
-            // Add the tab to switch the page
-            AddTab(pageName);
+                // タブを追加する
+                // Add the tab to switch the page
+                AddTab(pageName);
+            }
 
             // もしページが1つも無い場合、追加したページを表示する
             // When there's no page, it display the new page.
