@@ -808,13 +808,20 @@ namespace GameSynth
     /// <param name="row2"></param>
     public static void SwapGridRows(DataGridView grid, int row1, int row2)
     {
+      // A swap is the same either way round, so row1 is made the lower index.
+      if (row1 > row2)
+      {
+        int row = row1;
+        row1 = row2;
+        row2 = row;
+      }
 
       DataGridViewRow r2 = grid.Rows[row2];
       DataGridViewRow r1 = grid.Rows[row1];
 
       // Both rows are taken out before either is reinserted, so the second Remove and the Inserts
       // use indexes as they stand after each step. Inserting at row1 first and then at row2 puts
-      // each row back in the other's slot when row1 < row2. For example, swapping 1 and 3 in rows
+      // each row back in the other's slot, as row1 < row2. For example, swapping 1 and 3 in rows
       // A,B,C,D gives A,D,C,B.
       grid.Rows.Remove(r1);
       grid.Rows.Remove(r2);
