@@ -225,6 +225,34 @@ namespace Program.Tests
 			Assert.Equal(points.Select(p => p.X).OrderBy(x => x), points.Select(p => p.X));
 		}
 
+		/// <summary>A Whoosh patch that plays a saved Modular patch opens again after that Modular patch was moved away.</summary>
+		[Fact]
+		public void WhooshPatchOpensAfterTheModularPatchItPlaysWasMoved()
+		{
+			string played = Path.Combine(m_fx.Folder, "played.gspatch");
+			string whoosh = Path.Combine(m_fx.Folder, "player.gspatch");
+			NewOscillatorIntoOutput();
+			m_fx.AnswerDialogs(played, () => m_fx.Host.Key(Keys.Control | Keys.S));
+			m_fx.AnswerDialogs(null, () =>
+			{
+				m_fx.Host.SelectModel("Whoosh");
+				m_fx.Host.Key(Keys.Control | Keys.N);
+			});
+			m_fx.Ui(() =>
+			{
+				// The deflectors' "Patch" mode, with the Modular patch chosen in its file box
+				Control section = AllControls(m_fx.Host).First(c => c.Name == "m_sectionDeflectors");
+				((RadioButton)section.Controls.Find("m_radioPatch", true).Single()).Checked = true;
+				AllControls(section).OfType<GameSynth.Controls.Editor.GameSynthStringPanel>().Single().Text = played;
+			});
+			m_fx.AnswerDialogs(whoosh, () => m_fx.Host.Key(Keys.Control | Keys.S));
+			File.Move(played, played + ".moved");
+			m_fx.Messages.Clear();
+			m_fx.AnswerDialogs(whoosh, () => m_fx.Host.Key(Keys.Control | Keys.O));
+			Assert.Empty(m_fx.Messages);
+			Assert.Equal(whoosh, m_fx.Ui(() => Globals.Patch.Path));
+		}
+
 		/// <summary>A stroke drawn with the mouse, at the mouse's own pace, is opened as it was saved and renders the same.</summary>
 		[Fact]
 		public void RetroStrokeSavedAndOpenedComesBackTheSameAndRendersTheSame()

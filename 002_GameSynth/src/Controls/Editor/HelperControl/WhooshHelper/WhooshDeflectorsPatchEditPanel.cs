@@ -80,11 +80,12 @@ namespace GameSynth.Controls.Editor.HelperControl.WhooshHelper
 			// Enable or disable parameter panels
 			EnableMetaParameters(!string.IsNullOrWhiteSpace(m_ctrlPatch.Text));
 
-			// Update Meta-Parameters
-			if (!string.IsNullOrWhiteSpace(path))
+			// Update Meta-Parameters. A path to no readable patch (a file since moved) lists none.
+			Type patchType = string.IsNullOrWhiteSpace(path) ? null : XmlUtils.GetPatchType(path);
+			if (patchType != null)
 			{
 				// Load patch
-				Patch patch = Activator.CreateInstance(XmlUtils.GetPatchType(path)) as Patch;
+				Patch patch = Activator.CreateInstance(patchType) as Patch;
 				patch.Read(null, path, Patch.LoadingSource.GUI);
 
 				// The selected destinations are read back from the whoosh patch before the lists
