@@ -19,18 +19,6 @@ namespace Program.Tests
 {
 	public class CompositesTests
 	{
-		/// <summary>Runs an X tool (xdotool) on the tests' display and returns its output.</summary>
-		private static string X(string arguments)
-		{
-			ProcessStartInfo start = new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-			using (Process tool = Process.Start(start))
-			{
-				string output = tool.StandardOutput.ReadToEnd();
-				tool.WaitForExit();
-				return output.Trim();
-			}
-		}
-
 		[Fact]
 		public void StartShowsTheMainWindowThenTheLicenceCheckRefusesAndEndsIt()
 		{
@@ -42,11 +30,11 @@ namespace Program.Tests
 				for (int i = 0; i < 90 && refusal == "" && !program.HasExited; i++)
 				{
 					Thread.Sleep(1000);
-					refusal = X("search --name \"license server\"");
+					refusal = ProgramStart.X("search --name \"license server\"");
 				}
-				Assert.NotEqual("", X("search --name \"GameSynth Tool\""));
+				Assert.NotEqual("", ProgramStart.X("search --name \"GameSynth Tool\""));
 				Assert.NotEqual("", refusal);
-				X("key --window " + refusal.Split('\n')[0] + " Return");
+				ProgramStart.X("key --window " + refusal.Split('\n')[0] + " Return");
 			});
 		}
 

@@ -53,7 +53,7 @@ namespace Program.Tests
 		}
 
 		/// <summary>Runs an X tool (xdotool) on the tests' display and returns its output.</summary>
-		private static string X(string arguments)
+		public static string X(string arguments)
 		{
 			ProcessStartInfo start = new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
 			using (Process tool = Process.Start(start))
