@@ -515,6 +515,20 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BankWithADebrisPatchIsExported()
+		{
+			string debrisPath = Path.Combine(Folder, "bank debris.gspatch");
+			Assert.True(new DebrisPatch().Write(debrisPath));
+			Patch debris = new DebrisPatch();
+			Assert.True(debris.Read(null, debrisPath, Patch.LoadingSource.BinaryExport));
+			Bank bank = new Bank();
+			bank.PatchFilePaths.Add(debrisPath);
+			bank.Patches.Add(debris);
+			string errorText;
+			Assert.True(bank.Export(Path.Combine(Folder, "Debris.gsb"), "PC", out errorText), errorText);
+		}
+
+		[Fact]
 		public void BankSavesLoadsAndExportsItsBinaryFile()
 		{
 			RetroPatch retro = new RetroPatch();

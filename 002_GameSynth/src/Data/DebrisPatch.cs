@@ -724,7 +724,7 @@ namespace GameSynth.Data
 
         public override List<string> GetExternalAssetsPaths()
         {
-            List<string> pathList = ((SampleListParameter)Parameter_GetInfo(Parameter_GetIndex("Samples"))).Samples.Keys.ToList();
+            List<string> pathList = new List<string>();
             return pathList;
         }
     }
