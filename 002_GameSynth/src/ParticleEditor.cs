@@ -307,7 +307,10 @@ namespace GameSynth
                     this.m_sketchPad.Focus();
                     this.m_timerAnimation.Stop();
                     this.m_listPackets.Clear();
-                    this.m_listParticles.Clear();
+                    lock (this.m_syncObject)
+                    {
+                        this.m_listParticles.Clear();
+                    }
                     this.m_lastTickCount = Environment.TickCount;
                     this.m_timerAnimation.Start();
                 });
@@ -391,12 +394,15 @@ namespace GameSynth
             if (this.m_timerAnimation.Enabled)
             {
                 this.m_timerAnimation.Stop();
-                this.m_listParticles.Clear();
-                if (this.m_bmpRenderTargetClone != null)
+                lock (this.m_syncObject)
                 {
-                    this.m_bmpRenderTargetClone.Dispose();
-                    this.m_bmpRenderTargetClone = null;
-                    this.m_sketchPad.Refresh();
+                    this.m_listParticles.Clear();
+                    if (this.m_bmpRenderTargetClone != null)
+                    {
+                        this.m_bmpRenderTargetClone.Dispose();
+                        this.m_bmpRenderTargetClone = null;
+                        this.m_sketchPad.Refresh();
+                    }
                 }
             }
 
