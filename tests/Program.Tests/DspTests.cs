@@ -79,5 +79,31 @@ namespace Program.Tests
 			Assert.Equal(1171.875f, mode.Frequency, 1);
 			Assert.InRange(mode.Damping, 3.6f, 4.4f);
 		}
+
+		/// <summary>
+		/// Spread in dB of the mean levels of 1024-sample frames of the noise synthesized after
+		/// analyzing white noise whose level swings by depth dB at 3 Hz.
+		/// </summary>
+		private static double SynthesizedLevelSpreadDb(double depth)
+		{
+			var rnd = new Random(1);
+			var data = new float[65536];
+			for (int i = 0; i < data.Length; i++)
+				data[i] = (float)((rnd.NextDouble() * 2 - 1) * Math.Pow(10, depth * Math.Sin(2 * Math.PI * 3 * i / 44100) / 20));
+			var analyzer = new MultiBandsAnalyzer { WinSize = 1024, NumberOfBands = 2, MinFrequency = 500, MaxFrequency = 4000, NumberOfSubbands = 2, SubbandMinFrequency = 200, SubbandMaxFrequency = 1000, Order = 2 };
+			analyzer.Analyze(new GameSynth.WaveFile(data, 44100, 1));
+			float[] output = analyzer.Process(1.5f, 44100);
+			double[] levels = Enumerable.Range(0, output.Length / 1024).Select(f => Enumerable.Range(f * 1024, 1024).Average(i => 20 * Math.Log10(Math.Abs(output[i]) + 1e-30))).ToArray();
+			double mean = levels.Average();
+			return Math.Sqrt(levels.Average(l => (l - mean) * (l - mean)));
+		}
+
+		[Fact]
+		public void MultiBandsSynthesisLevelSwingGrowsInProportionToTheAnalyzedOne()
+		{
+			// The synthesized dB levels are scaled by the learned standard deviation, so four times
+			// the input's swing gives about four times the output's, not sixteen.
+			Assert.InRange(SynthesizedLevelSpreadDb(40) / SynthesizedLevelSpreadDb(10), 1.0, 6.0);
+		}
 	}
 }

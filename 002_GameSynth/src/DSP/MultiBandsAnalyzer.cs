@@ -511,9 +511,9 @@ namespace GameSynth.DSP
                         var sample = (float)normRnd.Tick();
                         for (int k = 0; k < subbands[j].Count; k++)
                         {
-                            var sd = m_subbandsMoments[j][k].Item2;
+                            var sd = (float)Math.Sqrt(m_subbandsMoments[j][k].Item2);
                             // The band mean in dB plus each subband's filtered Gaussian noise,
-                            // scaled by that subband's variance and offset by its mean.
+                            // scaled by that subband's standard deviation and offset by its mean.
                             mean += (subbands[j][k].Tick(sample) * sd + m_subbandsMoments[j][k].Item1);
                         }
 
