@@ -1,14 +1,15 @@
 namespace GameSynth.DSP
 {
     /// <summary>
-    /// Precomputes a 64-sample table at construction and then loops it. The output repeats every 64
-    /// samples whatever the frequency.
+    /// Precomputes one sine cycle in a 64-sample table at construction, then steps through it by a
+    /// fractional phase that the frequency sets, reading the entry at or below the phase.
     /// </summary>
     public class SineOsc
     {
         static int LOOP_INTEGER = 64;
         float[] m_memory = new float[LOOP_INTEGER];
-        int m_index = 0;
+        float m_index = 0;
+        float m_increment;
 
         public SineOsc(float freq)
         {
@@ -19,10 +20,10 @@ namespace GameSynth.DSP
         {
             m_index = 0;
 
-            float freq = frequency * 2 / (float)Globals.Settings.SampleRate;
+            m_increment = frequency * LOOP_INTEGER / Globals.Settings.SampleRate;
             for (int i = 0; i < LOOP_INTEGER; i++)
             {
-                float newvalue = FastSin(freq * i * Globals.Settings.AngularFreqScaler);
+                float newvalue = FastSin(360f * i / LOOP_INTEGER);
                 m_memory[i] = newvalue;
             }
         }
@@ -41,9 +42,9 @@ namespace GameSynth.DSP
 
         public float Tick()
         {
-            float outp = m_memory[m_index];
+            float outp = m_memory[(int)m_index];
 
-            m_index++;
+            m_index += m_increment;
             m_index%=LOOP_INTEGER;
 
             return outp;
