@@ -92,9 +92,8 @@ namespace GameSynth
     static GUIUtils()
     {
       // Reads the DPI applied to the current user's desktop from the registry; any value other
-      // than 96 sets Not96DPI. This runs in the static constructor, so an absent key or value
-      // throws a TypeInitializationException the first time GUIUtils is used.
-      Not96DPI = (int.Parse(Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop\WindowMetrics").GetValue("AppliedDPI").ToString()) == 96) ? false : true;
+      // than 96 sets Not96DPI. An absent key or value counts as 96.
+      Not96DPI = (int.Parse((Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop\WindowMetrics")?.GetValue("AppliedDPI") ?? 96).ToString()) == 96) ? false : true;
     }
 
     /// <summary>

@@ -15,13 +15,14 @@ namespace Program.Tests
 	/// </summary>
 	internal static class ProgramStart
 	{
-		public static void Run(string exe, Action<Process> whileRunning = null, string file = null)
+		public static void Run(string exe, Action<Process> whileRunning = null, string file = null, string home = null)
 		{
 			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"" + (file == null ? "" : " \"" + file + "\""));
 			start.UseShellExecute = false;
 			start.RedirectStandardOutput = true;
 			start.RedirectStandardError = true;
 			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			if (home != null) start.EnvironmentVariables["HOME"] = home;
 			using (Process program = Process.Start(start))
 			{
 				Task<string> output = program.StandardOutput.ReadToEndAsync();

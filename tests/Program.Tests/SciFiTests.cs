@@ -130,6 +130,13 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void StartsForAUserWhoseRegistryHasNoDpiValue()
+		{
+			// A home of its own: Mono's registry there holds no AppliedDPI, which GUIUtils reads as 96
+			ProgramStart.Run(typeof(MainForm).Assembly.Location, home: Directory.CreateDirectory(Path.Combine(m_fx.Folder, "home")).FullName);
+		}
+
+		[Fact]
 		public void OpeningASoundFileWhileTheProgramRunsHandsItToTheRunningCopy()
 		{
 			SelectSoundWithData();
