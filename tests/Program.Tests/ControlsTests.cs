@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using GameSynth;
 using GameSynth.Controls;
+using GameSynth.Data;
 using Xunit;
 using static Program.Tests.FormTools;
 
@@ -185,6 +186,44 @@ namespace Program.Tests
 			}, 30, "the settings dialog did not close");
 
 			Assert.Equal(new[] { true, true }, shown);
+		}
+
+		/// <summary>
+		/// Curves of the Houdini export dialog ticked with the mouse over the middle of their cells,
+		/// where the base check box lies, are each ticked once and all exported.
+		/// </summary>
+		[Fact]
+		public void HoudiniExportCurvesClickedOverTheBaseCheckBoxAreExported()
+		{
+			string[] exported = null;
+			OnUiThread(() =>
+			{
+				Globals.Settings = new Settings();
+				Globals.Patch = new RetroPatch();
+				foreach (string name in new[] { "Rise", "Fall" })
+					Globals.Patch.AutomationCurve_Add(new AutomationCurve() { Name = name, Duration = 1f, Curve = new Curve() { Data = new[] { new PointF(0f, 0f), new PointF(1f, 1f) } } });
+				// As the automation curve dialog's Save to a .chan or .clip file opens it
+				using (HoudiniExportSettingForm form = new HoudiniExportSettingForm() { CurveNames = Globals.Patch.AutomationCurve_GetNames(), SingleCheckMode = false })
+				{
+					form.Show();
+					DataGridView grid = (DataGridView)form.Controls["m_dgvChannels"];
+					for (int row = 0; row < 2; row++)
+					{
+						// The left button's down and up messages at the centre of the base check box
+						Rectangle box = grid[0, row].ContentBounds;
+						box.Offset(grid.GetCellDisplayRectangle(0, row, false).Location);
+						foreach (int message in new[] { 0x201, 0x202 })
+						{
+							Message m = Message.Create(grid.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)(((box.Top + box.Height / 2) << 16) | (box.Left + box.Width / 2)));
+							grid.WindowTarget.OnMessage(ref m);
+						}
+					}
+					((Button)form.Controls["m_btnOk"]).PerformClick();
+					exported = form.ChannelFile.Channels.Select(c => c.Name).ToArray();
+				}
+			}, 30, "the Houdini export dialog did not close");
+
+			Assert.Equal(new[] { "Rise", "Fall" }, exported);
 		}
 	}
 }

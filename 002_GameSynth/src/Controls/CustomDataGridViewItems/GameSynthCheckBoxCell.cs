@@ -48,6 +48,9 @@ namespace GameSynth.Controls.CustomDataGridViewItems {
         public GameSynthCheckBoxCell()
             : base() {
             this.ThreeState = false;
+            // A click flips the state in OnClick alone: read-only keeps the base check box from
+            // toggling an edited value of its own, which the grid would commit over that flip.
+            this.ReadOnly = true;
         }
         #region 描画関連
         /// <summary>
