@@ -96,6 +96,22 @@ namespace Program.Tests
 		}
 
 		/// <summary>
+		/// Saves the patch under the name and makes a bank of it, read back as the bank editor reads
+		/// each listed patch for the export.
+		/// </summary>
+		private static Bank BankOf(Patch patch, string name)
+		{
+			string path = Path.Combine(Folder, name);
+			Assert.True(patch.Write(path));
+			Patch read = (Patch)Activator.CreateInstance(patch.GetType());
+			Assert.True(read.Read(null, path, Patch.LoadingSource.BinaryExport));
+			Bank bank = new Bank();
+			bank.PatchFilePaths.Add(path);
+			bank.Patches.Add(read);
+			return bank;
+		}
+
+		/// <summary>
 		/// Renders the patch offline as the current patch, in stereo and from the start.
 		/// </summary>
 		private static float[] Render(Patch patch)
@@ -495,14 +511,8 @@ namespace Program.Tests
 		[Fact]
 		public void BankExportedOverALargerFileHoldsOnlyTheNewBank()
 		{
-			string retroPath = Path.Combine(Folder, "overwrite retro.gspatch");
-			Assert.True(new RetroPatch().Write(retroPath));
-			Patch retro = new RetroPatch();
-			Assert.True(retro.Read(null, retroPath, Patch.LoadingSource.BinaryExport));
-			Bank bank = new Bank();
+			Bank bank = BankOf(new RetroPatch(), "overwrite retro.gspatch");
 			bank.Name = "Overwrite";
-			bank.PatchFilePaths.Add(retroPath);
-			bank.Patches.Add(retro);
 
 			string errorText;
 			string binaryPath = Path.Combine(Folder, "Overwrite.gsb");
@@ -517,13 +527,7 @@ namespace Program.Tests
 		[Fact]
 		public void BankWithADebrisPatchIsExported()
 		{
-			string debrisPath = Path.Combine(Folder, "bank debris.gspatch");
-			Assert.True(new DebrisPatch().Write(debrisPath));
-			Patch debris = new DebrisPatch();
-			Assert.True(debris.Read(null, debrisPath, Patch.LoadingSource.BinaryExport));
-			Bank bank = new Bank();
-			bank.PatchFilePaths.Add(debrisPath);
-			bank.Patches.Add(debris);
+			Bank bank = BankOf(new DebrisPatch(), "bank debris.gspatch");
 			string errorText;
 			Assert.True(bank.Export(Path.Combine(Folder, "Debris.gsb"), "PC", out errorText), errorText);
 		}
